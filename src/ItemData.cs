@@ -1,0 +1,17 @@
+using ITEM;
+using UnityEngine;
+using DUN ;
+using MAP ;
+using UTIL;
+using ABILITY;
+using MAGIC;
+
+/// <summary>
+/// One item kind with the count held.
+/// </summary>
+[System.Serializable]
+public class ItemData
+{
+    public EITEMID eITEMID;
+    public int Number;
+}
