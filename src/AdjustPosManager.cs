@@ -6,7 +6,6 @@ using UnityEngine.EventSystems;
 using TMPro;
 using UnityEngine.Events;
 using Cysharp.Threading.Tasks;
-using DevelopDataDefine;
 /// <summary>
 /// Keeps target objects for repositioning per command; SetPos has an empty body and moves nothing.
 /// </summary>

@@ -121,7 +121,7 @@ public class AmuletSelectManager : SingletonMonoBehaviour<AmuletSelectManager>
         SingletonMonoBehaviour<AudioManager>.Ins.SetCancelSE(AUDIO.ESE.SELECT);
 
         // NONE means the slot is empty, so focus starts on the cancel icon.
-        if (amuletSelectManager_In.AmuletID == AMULET.EAMULETID.NONE)
+        if (amuletSelectManager_In.AmuletID == AMULET.EAMULETID.AM_NONE)
         {
             _amuletIcons[0].GetComponent<Button>().Select();
         }
@@ -232,7 +232,7 @@ public class AmuletSelectManager : SingletonMonoBehaviour<AmuletSelectManager>
             AMULET.Amulet selectedAmulet = SingletonMonoBehaviour<GameManager>.Ins.amuletMaster.Amulets.Find(amu => amu.ID == amuID);
 
             //　フィルタがかかっていたら表示するかの判定
-            if (_savedata.ScreenData.ScreenAmuletSelected.SelectedFilter && _amuletSelectManager_In.SelectedCharaDatas.Count!=0 && _amuletSelectManager_In.eCHARAID != selectedAmulet.eCHARAID && selectedAmulet.eCHARAID != CHAR.ECHARAID.NONE)
+            if (_savedata.ScreenData.ScreenAmuletSelected.SelectedFilter && _amuletSelectManager_In.SelectedCharaDatas.Count!=0 && _amuletSelectManager_In.eCHARAID != selectedAmulet.eCHARAID && selectedAmulet.eCHARAID != CHAR.ECHARAID.CH_None)
             {
                 //　フィルタによる除外
                 Debug.Log("フィルタにより除外" + selectedAmulet.ID);
@@ -295,7 +295,7 @@ public class AmuletSelectManager : SingletonMonoBehaviour<AmuletSelectManager>
                 // Only the first selected character decides which charms can be equipped.
                 CHAR.ECHARAID setChara = _amuletSelectManager_In.SelectedCharaDatas[0].PlayerData.eCHARAID;
                 AMULET.Amulet icon = obj.GetComponent<AmuletIconManager>().AmuletIconView.AmuletData;
-                if (setChara == icon.eCHARAID || icon.eCHARAID == CHAR.ECHARAID.NONE)
+                if (setChara == icon.eCHARAID || icon.eCHARAID == CHAR.ECHARAID.CH_None)
                 {
                     obj.GetComponent<AmuletIconManager>().OpendView();
                     //アイコンのアイコンのビュー設定
@@ -455,7 +455,7 @@ public class AmuletSelectManager : SingletonMonoBehaviour<AmuletSelectManager>
         }
         // Stops a charm bound to another character from being equipped, even when the filter is
         // off.
-        if (amulet.eCHARAID != CHAR.ECHARAID.NONE && _amuletSelectManager_In.eCHARAID != amulet.eCHARAID)
+        if (amulet.eCHARAID != CHAR.ECHARAID.CH_None && _amuletSelectManager_In.eCHARAID != amulet.eCHARAID)
         {
             Debug.Log("対象外アミュレット");
             return;
@@ -470,7 +470,7 @@ public class AmuletSelectManager : SingletonMonoBehaviour<AmuletSelectManager>
         }
 
         //　既存の装着アミュレットの☆を消す
-        if (ad.eAMULETID != AMULET.EAMULETID.NONE)
+        if (ad.eAMULETID != AMULET.EAMULETID.AM_NONE)
         {
             foreach (var iconData in _amuletIcons)
             {
@@ -540,7 +540,7 @@ public class AmuletSelectManager : SingletonMonoBehaviour<AmuletSelectManager>
         AMULET.Amulet nullAmulet = SingletonMonoBehaviour<GameManager>.Ins.amuletMaster.Amulets.Find(am => am.ID == amuletData.eAMULETID);
 
         //　装着アミュレットのアイコンの☆を消す
-        if(amuletData.eAMULETID != AMULET.EAMULETID.NONE)
+        if(amuletData.eAMULETID != AMULET.EAMULETID.AM_NONE)
         {
             foreach (var iconData in _amuletIcons)
             {

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 using TMPro;
 using UnityEngine.Events;
 using Cysharp.Threading.Tasks;
-using FTD.Debug;
 
 /// <summary>
 /// Public methods meant to be called from animation events. Each FX object must have a

@@ -7,7 +7,6 @@ using UnityEngine.EventSystems;
 using TMPro;
 using UnityEngine.Events;
 using Cysharp.Threading.Tasks;
-using FTD.Debug;
 
 /// <summary>
 /// Plays each controller in turn, then fires each of its parameters as a trigger, waiting 1.5 s

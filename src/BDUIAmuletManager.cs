@@ -52,7 +52,7 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 			}
 		}
 		obj.GetComponent<AMURETICON.AmuletIconManager>().Init(amuletIconViewData);
-		obj.GetComponent<AMURETICON.AmuletIconManager>().EarnedView(isEarned: true);
+		obj.GetComponent<AMURETICON.AmuletIconManager>().EarnedView(effect: true);
 		// The long-press handler is removed so the icon only reacts to the description and pointer
 		// listeners added below.
 		Object.Destroy(obj.GetComponent<LongPressButtonManager>());
@@ -120,7 +120,7 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 	{
 		foreach (GameObject amuletIcon in _amuletIcons)
 		{
-			amuletIcon.GetComponent<CustomButton>().EnableIndividualOnSelect(isenable: true);
+			amuletIcon.GetComponent<CustomButton>().EnableIndividualOnSelect(enable: true);
 			amuletIcon.GetComponent<CustomButton>().RemoveAllAndAddListenerOnSelect(delegate
 			{
 				TouchAmulet(amuletIcon);
@@ -137,7 +137,7 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 		foreach (GameObject amuletIcon in _amuletIcons)
 		{
 			amuletIcon.GetComponent<CustomButton>().RemoveAllListenerOnSelect();
-			amuletIcon.GetComponent<CustomButton>().EnableIndividualOnSelect(isenable: false);
+			amuletIcon.GetComponent<CustomButton>().EnableIndividualOnSelect(enable: false);
 			num++;
 		}
 	}
@@ -159,7 +159,7 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 		{
 			SingletonMonoBehaviour<UtilityManager>.Ins.AwayPointerMain();
 			SingletonMonoBehaviour<UtilityManager>.Ins.AwayPointer();
-			SingletonMonoBehaviour<UtilityManager>.Ins.SetPointer(obj, 20f, 20f, hand_L: false, hand_F: false, hand_R: false, hand_B: true);
+			SingletonMonoBehaviour<UtilityManager>.Ins.SetPointer(obj, 20f, 20f, fromSelf: false, selectSE: false, selectVibe: false, selfparent: true);
 		}
 		AMULET.Amulet amuletData = obj.GetComponent<AMURETICON.AmuletIconManager>().AmuletIconView.AmuletData;
 		string @string = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, amuletData.ID.ToString());

@@ -76,7 +76,7 @@ public class BDUIBookMenuManager : MonoBehaviour
 		}
 		// Remembered before the rest screen takes focus so CloseBookMenuUI can restore it.
 		_prevSelectedObj = EventSystem.current.currentSelectedGameObject;
-		SingletonMonoBehaviour<UtilityManager>.Ins.DungeonScreenControl(on: false);
+		SingletonMonoBehaviour<UtilityManager>.Ins.DungeonScreenControl(false);
 		SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(AUDIO.ESE.BOOK_OPEN);
 		MenuStatusFlg = true;
 		SingletonMonoBehaviour<UtilityManager>.Ins.ResetTriggers(base.gameObject.GetComponent<Animator>());

@@ -11,6 +11,7 @@ using System;
 using Coffee.UIExtensions;
 using UnityEngine.EventSystems;
 using COMDATA;
+using CALBETEC;
 using System.Text.RegularExpressions;
 
 
@@ -1488,7 +1489,7 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
 
                         //50%の確率で前から抽選
 
-                        if (CALBETECRandom.Range(0f, 1f) > 0.5f)
+                        if (FTDRandom.Range(0f, 1f) > 0.5f)
                         {
                             foreach (var la in charastator.eABILITIEs)
                             {
@@ -1597,7 +1598,7 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
         }
 
 
-        if (CALBETECRandom.Range(0f, 1f) < 0.6f)
+        if (FTDRandom.Range(0f, 1f) < 0.6f)
         {
             return abilityafter.ID;
         }
@@ -1610,7 +1611,7 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
     /// <summary>
     /// 半角は現在値から半角切り捨て。MaxHPを越えそうな場合は誤差を吸収。
     /// </summary>
-    private int GetValue(ItemValue itemValue, int currentvalue, int MaxValue)
+    private int GetValue(MAGIC.ItemValue itemValue, int currentvalue, int MaxValue)
     {
         int sa = 0;
         if (itemValue.FIXED_VALUE_FLG)

@@ -1,17 +1,11 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UI;
-using DIR;
 using System;
-using Common.DescriptionBoard;
 using QUEST;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using WebAPI;
 using System.Data.SqlTypes;
-using UnityEngine.UI.Extensions;
-using Common.Attendance;
 using CALBETEC.UI;
 using LANTAN;
 
@@ -419,7 +413,7 @@ public class BDUIManager : SingletonMonoBehaviour<BDUIManager>
         }
 
         prm.EffectColor = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorTextDefult;
-        GameObject bOARD_TOPRIGHT = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.Utility.BOARD_TOPRIGHT;
+        Vector3 bOARD_TOPRIGHT = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.Utility.BOARD_TOPRIGHT;
 
         // 親が UIButtonの親であることを前提に、アイテムボードを表示
         SingletonMonoBehaviour<UtilityManager>.Ins.SetDescriptionBoard(prm, gameObject, bOARD_TOPRIGHT);

@@ -2,11 +2,9 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UnityEngine.EventSystems;
 using DG.Tweening;
-using OPTION;
 using SYS;
 using UnityEngine;
 using UnityEngine.Events;
-using SOUL.Extensions;
 
 public class BDUIRewardManager : SingletonMonoBehaviour<BDUIRewardManager>
 {

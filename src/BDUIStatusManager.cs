@@ -5,11 +5,9 @@ using DamageNumbersPro;
 using DG.Tweening;
 using SYS;
 using CUT;
-using EVENT;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using SOUL.Extensions;
 
 public class BDUIStatusManager : MonoBehaviour
 {	

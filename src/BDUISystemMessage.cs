@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using DamageNumbersPro;
 using TMPro;
 using UnityEngine;
-using SOUL.Extensions;
 
 public class BDUISystemMessage : SingletonMonoBehaviour<BDUISystemMessage>
 {

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-using SOUL.Common;
 
 public class BUIButtonMagicManager : MonoBehaviour
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
 using DG.Tweening.Plugins.Options;
-using JetBrains.Annotations;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -16,6 +15,7 @@ using MAGIC;
 using CALBETEC.UI;
 using AUDIO;
 using ABILITY;
+using COMDATA;
 
 public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
 {
@@ -625,7 +625,7 @@ public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
             DescriptionBoardViewData.Desc = "";
 
             string disptext = "";
-            if ((cmd.magic.eCHARAID != CHAR.ECHARAID.NONE && cmd.magic.eCHARAID != CHAR.ECHARAID.CH_Other) ||
+            if ((cmd.magic.eCHARAID != CHAR.ECHARAID.CH_None && cmd.magic.eCHARAID != CHAR.ECHARAID.CH_Other) ||
                 cmd.magic.ELEMENT != EELEMENT.NONE)
             {
                 if (cmd.magic.ELEMENT == EELEMENT.NONE &&
@@ -972,7 +972,7 @@ public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
         var magic = selectMagic.magic;
         foreach (var cmd in selectMagic.cmdFieldMagicDatas)
         {
-            if (cmd.Magic.COMMAND_SE_DEFAULT == ESE_DEFAULT.ESE_default_null)
+            if (cmd.Magic.COMMAND_SE_DEFAULT == AUDIO.ESE.NONE)
             {
                 AudioManager.Ins.PlaySE(cmd.Magic.COMMAND_SE);
             }
@@ -1030,7 +1030,7 @@ public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
         
         if (flag)
         {
-            if (magic.COMMAND_SE_DEFAULT == ESE_DEFAULT.ESE_default_null)
+            if (magic.COMMAND_SE_DEFAULT == AUDIO.ESE.NONE)
             {
                 AudioManager.Ins.PlaySE(magic.COMMAND_SE);
             }
@@ -1704,7 +1704,7 @@ public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
                 {
                     if (AddCommandFlg)
                     {
-                        if (magic.COMMAND_SE_DEFAULT == ESE_DEFAULT.ESE_default_null)
+                        if (magic.COMMAND_SE_DEFAULT == AUDIO.ESE.NONE)
                         {
                             AudioManager.Ins.PlaySE(magic.COMMAND_SE);
                         }

@@ -126,7 +126,7 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
     public void SetStatus(CHAR.CharaData charaData, List<COMDATA.SelectMagic> selectMagics)
     {
         // A character of type NONE leaves the panel untouched.
-        if (charaData.eCHARATYPE == CHAR.ECHARATYPE.NONE) return;
+        if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.NONE) return;
 
         // Old prediction panels are destroyed before new ones are built, so calling this again
         // does not stack icons.
@@ -158,7 +158,7 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
 
             _behaviorPredictionPanel_In.MagicIcon = SingletonMonoBehaviour<UtilityManager>.Ins.GetMagicIcon(magic);
 
-            if (magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DAMAGE)
+            if (magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
             {
                 CalcDamageData cd = new CalcDamageData();
                 cd.charaData = _charaData;
@@ -177,7 +177,7 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
             // The damaging special attacks take state C. The explicit magic IDs below override
             // this with state B, and only a special attack with no state yet falls back to state
             // A. The order of these three checks decides which one wins.
-            if (type == MAGIC.EMAGICTYPE.SPATTAK && magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DAMAGE)
+            if (type == MAGIC.EMAGICTYPE.SPATTAK && magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
             {
                 eBSTATE = EBSTATE.SP_STATE_C;
             }
@@ -355,7 +355,7 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
     /// </summary>
     public void UpdateBehaviorPrediction(CHAR.CharaData charaData, List<COMDATA.SelectMagic> selectMagics)
     {
-        if (charaData.eCHARATYPE == CHAR.ECHARATYPE.NONE) return;
+        if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.NONE) return;
 
         var bce = SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs.Find(b => b.GetComponent<BattleActionManager>().charaData.SEQ == charaData.SEQ);
         bce.GetComponent<BattleActionManager>().StopEnemyActionFX();
@@ -378,7 +378,7 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
             var behavior = new ICON.BehaviorPredictionPanel_in();
 
             behavior.MagicIcon = SingletonMonoBehaviour<UtilityManager>.Ins.GetMagicIcon(magic);
-            if (magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DAMAGE)
+            if (magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
             {
                 CalcDamageData cd = new CalcDamageData();
                 // This uses the stored _charaData, not the argument, for the power calculation.
@@ -391,7 +391,7 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
             behavior.RangeFlg = magic.RANGE;
             var type = behavior.eMAGICTYPE;
 
-            if (type == MAGIC.EMAGICTYPE.SPATTAK && magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DAMAGE)
+            if (type == MAGIC.EMAGICTYPE.SPATTAK && magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
             {
                 eBSTATE = EBSTATE.SP_STATE_C;
             }

@@ -7,7 +7,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using static COMDATA;
+using COMDATA;
 
 /// <summary>
 /// Combo display: counts hits and sums damage until InitCounter resets it, and shows chain, unison

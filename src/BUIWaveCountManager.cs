@@ -4,8 +4,7 @@ using DG.Tweening.Plugins.Options;
 using UnityEngine;
 using TMPro;
 
-using static COMDATA;
-using static COMDATA.STAGE_DATA;
+using COMDATA;
 
 /// <summary>
 /// Wave display: holds zeros and stays hidden until UpdateWavecounter is called.

@@ -6,10 +6,8 @@ using DG.Tweening;
 using COMDATA;
 using CUT;
 using ENEMY;
-using NUM = COMDATA.NUM;
 using Cysharp.Threading.Tasks;
 using AM;
-using COMMAND;
 using UnityEngine.Rendering;
 using VOLUME;
 

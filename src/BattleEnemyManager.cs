@@ -2,7 +2,6 @@ using UnityEngine;
 using DG.Tweening;
 using AM;
 using COMDATA;
-using FormulaBase;
 using UnityEngine.UI;
 
 public class BattleEnemyManager : MonoBehaviour

@@ -10,8 +10,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using MAGIC;
 using CHAR;
-using SRDebugger;
-using SRF;
 using Cysharp.Threading.Tasks;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Localization;
@@ -21,10 +19,6 @@ using ABILITY;
 using AM;
 using BU;
 using COMDATA;
-using Constants;
-using DMG_TXT;
-using EFFECT;
-using GimmickMoveEff;
 
 public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 {
@@ -212,7 +206,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     /// <summary>
     /// 全滅してリスタートする処理
     /// </summary>
-    private async void ReStart()
+    public async void ReStart()
     {
         Debug.Log("=> Call ReStart() 敵全滅");
 

@@ -1,30 +1,23 @@
-using COM;
 using AM;
 using System.Collections;
 using System.Collections.Generic;
 using CHAR;
 using System.Linq;
-using SAVE;
 using UniRx;
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 using EnhancedUI.EnhancedScroller;
 using DG.Tweening;
-using Febucci.UI;
-using SOUL.ScriptCustomAttributes;
 using AUDIO;
 using ENEMY;
 using CUT;
 using BU;
 using static BDUIManager;
-using static BUIEffectAura;
-using HeathenEngineering.SteamworksIntegration;
-using SUPPORT;
-using OPTION;
 using static CALBETEC.SelectableUtility;
 using static SYS.SystemPrm;
-using static COMDATA;
+using COMDATA;
+using DUN;
 using ABILITY;
 using static DG.Tweening.DOTweenModuleUI;
 
@@ -163,7 +156,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             if (UtilityManager.Ins.CheckLanternAbility())
             {
                 CINEMA.CinematicUiManager.Ins.SetChinematic(false);
-                BDUIManager.Ins.GetUIObject(BDUIManager.EUIOBJ.LANTERN).GetComponent<LANTAN.BDUILantanManager>().StartBossLantan();
+                BDUIManager.Ins.GetUIObject(EUIOBJ.LANTERN).GetComponent<LANTAN.BDUILantanManager>().StartBossLantan();
             }
         }
 
@@ -345,7 +338,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             // built.
             GameManager.Ins.AutoSave(true);
 
-            if (_battleManager_In.eCUTID != ECUT_ID.NONE)
+            if (_battleManager_In.eCUTID != CUT.ECUTID.NONE)
                 Battle_Tutorial_Awake();
             if (_battleManager_In.BattleWaveCountFlg)
             {
@@ -355,7 +348,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             {
                 StartCoroutine(SelectAction());
             }
-            if (_battleManager_In.eCUTID != ECUT_ID.NONE)
+            if (_battleManager_In.eCUTID != CUT.ECUTID.NONE)
             {
                 GameManager.Ins.OpenTutorialCutScreen(_battleManager_In.eCUTID);
                 TutorialAccessControl();
@@ -370,7 +363,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     {
         Debug.Log("==> Call ApplyTerrainEffect ");
         // No terrain set means no terrain buffs; any other ID must exist in the terrain master.
-        if (_battleManager_In.E_TERRAIN_ID == TE.ETERRAIN_ID.NONE)
+        if (_battleManager_In.E_TERRAIN_ID == TE.E_TERRAIN_ID.NONE)
             return;
         var terrain = GameManager.Ins.terrainEffectMaster.TEs.Find(te => te.ID == _battleManager_In.E_TERRAIN_ID);
         foreach (var bd in terrain.BUFFDEBUFFIDs)
@@ -394,7 +387,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             var interpolationRate = elapsedTime * _scrollSpeed / _scrollJourneyLength;  // 移動割合(0～1)
 
             _scrollObject.transform.position = Vector3.Lerp(_scrollstartMarker, _scrollendMarker, interpolationRate);
-            if (_eSCROLLDIRECTION == ESCROLLDIRECTION.ROLLX)
+            if (_eSCROLLDIRECTION == ESCROLLDIRECTION.HORIZON)
             {
                 _scrollBackPanel.GetComponent<ParallaxBackgroundManager>().StartScroll(_scrollObject.transform.localPosition);
 
@@ -636,7 +629,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         // Navigation is cleared on every enemy button, dead ones too, and only live enemies go
         // back into the list.
         TempBattleData.EnemyDatas.ForEach(e => gameObjects.Add(e.BCHARENEMY));
-        SetCleanNavigation(gameObjects.Select(GetObjButton));
+        CALBETEC.SelectableUtility.SetCleanNavigation(gameObjects.Select(GetObjButton));
         gameObjects.Clear();
         TempBattleData.EnemyDatas.ForEach(e =>
         {

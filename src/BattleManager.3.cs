@@ -4,23 +4,21 @@ using System.Globalization;
 using System.Linq;
 using AM;
 using ABILITY;
-using BOV;
 using BU;
 using COMDATA;
+using CUT;
 using CHAR;
 using Common;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using ENEMY;
 using CALBETEC;
-using GameSystem;
 using SYS;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Serialization;
 using UnityEngine.UI;
-using static ENEMY.UniqueActionManager;
 
 public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 {
@@ -272,186 +270,6 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
         StartCoroutine(TurnEndProgressNomal(game));
 
-    }
-    /// <summary>
-    /// 通常戦闘時のターン終了処理
-    /// </summary>
-    /// <param name="game"></param>
-    /// <returns></returns>
-    public IEnumerator TurnEndProgressNomal(GameObject game)
-    {
-        AbilityMessageWait = true;
-
-        Debug.Log("=> start TurnEndProgress()");
-        //死亡キャラも行動済みにして完全抹消
-        game.GetComponent<BattleActionManager>().charaData.actionData.ActionEndInit();
-
-        //既にターンが経過している場合は、一定時間待機して、経過している時間ジャンプして行動する
-        if ((System.DateTime.Parse("2999/1/1") - _saveData.tmpBattleData.LiveOrderSEQs[TempBattleData.TurnEndCharCount].StandByTime).TotalSeconds > 1.0)
-        {
-            yield return new WaitForSeconds(0.5f);
-        }
-
-        // A dead character still fires its TURN_END ability effects, then passes straight to the
-        // next actor without being rescheduled.
-        if (game.GetComponent<BattleActionManager>().charaData.DeathFlg)   //死亡キャラは何もしない
-        {
-            //AE_Gear
-            SingletonMonoBehaviour<AbilityEffectManager>.Ins.
-                AbilityEffect(game.GetComponent<BattleActionManager>(), EBATTLE_TIMING.TURN_END, game);
-
-            StartCoroutine(NextCharaAction(game.GetComponent<BattleActionManager>()));
-
-            yield break;
-        }
-
-        //解決済み行動順リストを更新
-        _saveData.tmpBattleData.ReSolveOrderSEQ.Add(_saveData.tmpBattleData.LiveOrderSEQs[0]);
-        _saveData.tmpBattleData.LiveOrderSEQs.RemoveAt(0);
-        _actionList.RemoveAt(0);
-
-        //生存メンバー更新
-        SolveListReflesh();
-
-        //CharaのOrderの終端を更新
-        game.transform.SetSiblingIndex(TempBattleData.TOTALSEQs.Count);
-
-        //当該Charaの次回行動までのインターバルを算出してListに追加
-        var totalActionLimit = (game.GetComponent<BattleActionManager>().charaData.Mobility -
-                                SingletonMonoBehaviour<UtilityManager>.Ins.
-                                CalcBuffDebuff(
-                                    game.GetComponent<BattleActionManager>().charaData,
-                                    EVALUTYPE_BUFFDEBUFF.MOB_BURST
-                                ) /
-                                SingletonMonoBehaviour<UtilityManager>.Ins.
-                                CalcBuffDebuff(
-                                    game.GetComponent<BattleActionManager>().charaData,
-                                    EVALUTYPE_BUFFDEBUFF.MOB
-                                )) * 60;
-
-        // Turning the time into text with the current culture and parsing it back drops the
-        // fraction of a second, so the next standby time falls on a whole second.
-        System.DateTime NextStand = System.DateTime.Parse(System.DateTime.Now.AddSeconds(totalActionLimit).ToString(CultureInfo.CurrentCulture));
-        _saveData.tmpBattleData.ReSolveOrderSEQ.Last().StandByTime = NextStand;
-
-
-        //BursrashTime終了時に次回行動予定時間を書き換えて補正
-        var nextSolveCh =
-            _saveData.tmpBattleData.ReSolveOrderSEQ
-                .Where(r => (EBURSRASHSTATUS.NONE == r.eBURSRASH))
-                .Where(r => (r.eCHARATYPE == ECHARATYPE.PLAYER))
-                .OrderBy(os => os.StandByTime)
-                .Select(r => r)
-                .Distinct()
-                .ToList();
-
-        if (0 != nextSolveCh.Count)
-        {
-            _saveData.tmpBattleData.BursRashTime = nextSolveCh[0].StandByTime;
-        }
-        else
-        {
-            _saveData.tmpBattleData.BursRashTime = NextStand;
-        }
-
-        Debug.Log("NextStand" + NextStand);
-
-        //ターン終了記録
-        game.GetComponent<BattleActionManager>().charaData.TurnEndFlg = true;
-
-        // Drops the front entry of TOTALSEQs. SkipTrun adds an empty entry so that a skipped turn
-        // also has an entry here to remove.
-        _saveData.tmpBattleData.TOTALSEQs.RemoveAt(0);
-        RefleshActionSEQ();
-
-        //バフデバフ等のターン終了処理
-        yield return StartCoroutine(game.GetComponent<BattleActionManager>().
-            BuffDebuffEffect(BU.EENDTYPE.TURNEND));
-
-        // Turn-end buff upkeep and TURN_END ability effects run only while at least one party
-        // member is alive.
-        if (0 < LivePartySEQs.Count)
-        {
-            UPDActionSEQ();
-
-            game.GetComponent<BattleActionManager>().
-                ProgressBuffDebuff(BU.EENDTYPE.TURNEND);
-
-            game.GetComponent<BattleActionManager>().
-                BCUIStatus.GetComponent<BDUIStatusManager>().ShowBUFFDEBUFF(false);
-
-            game.GetComponent<BattleActionManager>().
-                ProgressBuffDebuff(BU.EENDTYPE.TURNENDCLEAR);
-
-            game.GetComponent<BattleActionManager>().
-                ProgressBuffDebuff(BU.EENDTYPE.DELETESKILLBUFF);
-
-            //AE_Gear
-            SingletonMonoBehaviour<AbilityEffectManager>.Ins.
-                AbilityEffect(
-                    game.GetComponent<BattleActionManager>(),
-                    EBATTLE_TIMING.TURN_END,
-                    game
-                    );
-
-        }
-
-        SingletonMonoBehaviour<AbilityEffectManager>.Ins.BattleListout();
-
-
-        //戦況ギミック処理
-        BattleGimmickCheck(game.GetComponent<BattleActionManager>());
-
-        //生存メンバー更新
-        SolveListReflesh();
-
-        UPDLiveSEQ();
-
-        Aligment();
-
-        StartCoroutine(NextCharaAction(game.GetComponent<BattleActionManager>()));
-        SingletonMonoBehaviour<GameManager>.Ins.AutoSave();
-    }
-    /// <summary>
-    /// モード別の戦況ギミック処理
-    /// </summary>
-    /// <param name="bam"></param>
-    private async void BattleGimmickCheck(BattleActionManager bam)
-    {
-        switch (_systemVariableMaster.BattleMode)
-        {
-            case BATTLEMODE.MOBILITYPRIOR:
-                break;
-
-            case BATTLEMODE.BLOOD_BLOCK:
-                // A character with no matching event entry gets no gimmick.
-                var chara = _saveData.eventMaster.eventCharacters.Find(e => e.id == bam.charaData.PlayerData.EVENTID);
-                if (chara == null)
-                {
-                    break;
-                }
-
-                // The ability fires only when the event points are at least 400 and reputation is
-                // at its maximum. It waits until any stage direction has finished playing first.
-                if (400 <= chara.getPoint())
-                {
-                    if (chara.IsMaxReputation())
-                    {
-                        await UniTask.WaitWhile(() => SingletonMonoBehaviour<StageDirection>.Ins.IsPlaying());
-
-                        await bam.IndividualEffect(
-                                    ABILITY.EBATTLE_TIMING.IMMEDIATELY,
-                                    AbilityManager.Ins.AbilityByTEAMID(
-                                        _playerDatas[bam.charaData.SEQ].PlayerData.TEAMID,
-                                        _playerDatas[bam.charaData.SEQ].PlayerData.ABILITY
-                                    ),
-                                    this.gameObject,
-                                    false
-                                );
-                    }
-                }
-                break;
-        }
     }
 
     /// <summary>

@@ -9,30 +9,16 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using State;
-using UnityEngine.SocialPlatforms;
 using DG.Tweening;
 using System.Linq;
 using Common;
 using UnityEngine.UI;
-using JetBrains.Annotations;
-using Common.Scripts;
-using Common.SaveDataManager;
 using DUN;
-using FTD.DEFINE;
-using FTD.DEFINE.Message;
 using CALBETEC.UI;
-using MessageOverlayManager;
-using Sirenix.Serialization;
-using Sirenix.Utilities;
-using SOUL.Common;
 using SYS;
 using TUT;
-using UI.Windows.TutorialWindow;
 using QUEST;
 using UnityEngine.Serialization;
-using UnityEngine.UI.Extensions;
-using UtilityManager = Common.Scripts.UtilityManager;
 using Vector3 = UnityEngine.Vector3;
 
 public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
@@ -613,7 +599,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
       if (livePartySeq.SEQ == ActionSeq) continue;
       foreach (var magicSlot in BCHARs[livePartySeq.SEQ].GetComponent<BattleActionManager>().charaData.PlayerData
                  .currentLacryma.MagicList) {
-        if (magicSlot.EMAGICID == EMAGICID.none) continue;
+        if (magicSlot.EMAGICID == EMAGICID.NONE) continue;
         var magic = _magicMaster.MAGICs.Find(mg => mg.ID == magicSlot.EMAGICID).CloneMagic(magicSlot.ExMagic);
         if (magic.ASSISTFLG == false) continue;
 

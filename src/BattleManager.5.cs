@@ -9,21 +9,13 @@ using UnityEngine.Localization;
 using UnityEngine.UI;
 using AM;
 using System.Linq;
-using DDNV1;
 using ABILITY;
-using CALC = CommonCalculator;
 using ITEM;
-using ENCOUNT;
-using NETWORK;
 using STORY;
-using EasyTransition;
 using DG.Tweening;
-using LoadScreenManager;
 using UniRx;
 using Cysharp.Threading.Tasks;
 using UnityEngine.EventSystems;
-using SOUL;
-using SOD.Event;
 
 public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 {
@@ -86,8 +78,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
                                                                                                  EMESSAGETYPE.READY,
                                                                                                  0.01f,
                                                                                                  3.0f,
-                                                                                                 tar: tar,
-                                                                                                 ENEMYINFO: ENEMYINFO);
+                                                                                                 targetname: tar,
+                                                                                                 enemyDataGroup: ENEMYINFO);
 
         }
         else
@@ -100,7 +92,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             // Every message after the removed one moves up a slot to close the gap.
             for (int i = index; i < _actionMessages.Count; i++)
             {
-                _actionMessages[i].GetComponent<MessageManager>().SetMessagePos(MessageManager.EMESSAGEPOS.MSSGPOS_UP);
+                _actionMessages[i].GetComponent<MessageManager>().SetMessagePos(MessageManager.EMESSAGEPOS.MSSGPOS_UP, i);
             }
 
         }
@@ -168,7 +160,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         assistMessageCount++;
         for (int i = index + assistMessageCount; i < _actionMessages.Count; i++)
         {
-            _actionMessages[i].GetComponent<MessageManager>().SetMessagePos(MessageManager.EMESSAGEPOS.MSSGPOS_DOWN);
+            _actionMessages[i].GetComponent<MessageManager>().SetMessagePos(MessageManager.EMESSAGEPOS.MSSGPOS_DOWN, i);
         }
 
     }
@@ -777,7 +769,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     /// </summary>
     public string GetNextWaveText(int offset = 0)
     {
-        StringConv SC = new COMDATA.StringConv();
+        StringConv SC = new StringConv();
         SC.format = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_WAVE_COUNT);
         SC.VALUE = (this.TempBattleData.WaveCount + offset).ToString();
         return SingletonMonoBehaviour<UtilityManager>.Ins.StringFormattingConv(SC);

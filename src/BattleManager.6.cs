@@ -87,30 +87,6 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         yield return new WaitForSeconds(_battleManagerVariable.BGDelayTime);
     }
 
-    // 再起動時の処理
-    public async void ReStart()
-    {
-        DelCharacterChangePanel();
-
-        SwitchCharaStatus(true);
-
-        _systemVariableMaster.WAITCHARAID = CHAR.ECHARAID.NONE;
-
-        _battleManager_In.ReStartFlg = true;
-
-        // The temp battle data is replaced by a copy before the scene reloads, so the reloaded
-        // battle starts from a separate snapshot.
-        _saveData.tmpBattleData = _saveData.tmpBattleData.Copy();
-
-        // The Battle scene is fully unloaded before it is loaded again. Loading first would leave
-        // two instances of the scene.
-        await SceneManager.UnloadSceneAsync(SYS.ESCENEADDRESSABLE.Battle.ToString());
-
-        SceneManager.LoadSceneAsync(SYS.ESCENEADDRESSABLE.Battle.ToString());
-        Destroy(BattleCanvas);
-
-
-    }
 
 
 
@@ -303,7 +279,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             // A random win trigger is chosen when the character defines any; otherwise the default
             // "win" trigger is used.
             if (winTriggers != null && winTriggers.Count > 0)
-                    trig = winTriggers[CALBETECRandom.Range(0, winTriggers.Count)];
+                    trig = winTriggers[FTDRandom.Range(0, winTriggers.Count)];
 
             if (LastHit.GetComponent<BattleActionManager>().charaData.PlayerData.eCHARAID == CHAR.ECHARAID.CH_Lucy)
             {
@@ -847,7 +823,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             // 0..3, down to 0..0.
             for (int i = 0; i < TMPDeck; i++)
             {
-                int rnd = CALBETECRandom.Range(0, tmpalldeck.Count);
+                int rnd = FTDRandom.Range(0, tmpalldeck.Count);
 
                 decks.Add(tmpalldeck[rnd]);
                 tmpalldeck.RemoveAt(rnd); // ダブリ無しに詰める 残りカード数を配って減らす

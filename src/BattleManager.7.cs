@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using AM;
 using AUDIO;
-using BlueprintFlow;
-using BlueprintFlow.BlueprintCore;
-using BTL;
 using CAM;
 using CHAR;
 using COMDATA;
@@ -17,16 +14,13 @@ using CALBETEC.UI;
 using LANTAN;
 using MAGIC;
 using NAVI;
-using SAVE;
 using Steamworks;
 using SYS;
 using TMPro;
-using UI;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UtilityTools;
 
     public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     {
@@ -391,7 +385,7 @@ using UtilityTools;
                 tmpIn.NaviObjects.AddRange(Amus);
             }
             //灯火
-            if (UtilityManager.Ins.CheckLanternAbility() && _saveData.ELANTANABILITYID != ELANTAN_ABILITY_ID.NONE)
+            if (UtilityManager.Ins.CheckLanternAbility() && _saveData.ELANTANABILITYID != LANTAN.ELANTANABILITYID.NONE)
             {
                 tmpIn.NaviObjects.Add(BDUILantanManager.Ins.AbilityDiscriptionPanel());
             }
@@ -728,7 +722,7 @@ using UtilityTools;
             for (; tmpChangeChara < _saveData.tmpBattleData.LiveOrderSEQs.Count; tmpChangeChara++)
             {
                 //次ターンのキャラを取り出す（敵が来た時は切り上げる）
-                if (_saveData.tmpBattleData.LiveOrderSEQs[tmpChangeChara].eCHARATYPE != ECHARATYPE.CHARACTER) break;
+                if (_saveData.tmpBattleData.LiveOrderSEQs[tmpChangeChara].eCHARATYPE != ECHARATYPE.PLAYER) break;
                 BattleActionManager tmpBa = BCHARs[_saveData.tmpBattleData.LiveOrderSEQs[tmpChangeChara].Seq].GetComponent<BattleActionManager>();
                 if (!tmpBa.charaData.DeathFlg && !tmpBa.charaData.TurnSkipFlg)
                 {

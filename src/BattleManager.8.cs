@@ -10,7 +10,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 
 using UnityEngine.InputSystem;
-using UnityEngine.InputSystem.UI;
 
 using COMDATA;
 
@@ -18,18 +17,13 @@ using AM;
 using AUDIO;
 using LANTAN;
 using CINEMA;
-using TUTORIAL;
 using ABILITY;
 using ITEM;
-using SOUL;
 using GIMMICK;
-using RestManager;
-using OrganizationManager;
-using SaveDataManager;
+using static RestManager;
 using Cysharp.Threading.Tasks;
 using UniRx;
 using Localization = UnityEngine.Localization.Settings.LocalizationSettings;
-using ACTIONSTREAM;
 using ICON;
 using TE;
 using CUTFX;
@@ -58,7 +52,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         // first non-player entry. Enemies and anything after them are never reordered.
         for (; tmpCount < _saveData.tmpBattleData.LiveOrderSEQs.Count; tmpCount++)
         {
-            if (_saveData.tmpBattleData.LiveOrderSEQs[tmpCount].eCHARATYPE != COMDATA.ECHARA_TYPE.PLAYER)
+            if (_saveData.tmpBattleData.LiveOrderSEQs[tmpCount].eCHARATYPE != COMDATA.ECHARATYPE.PLAYER)
             {
                 break;
             }
@@ -167,7 +161,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     private void SetTerrainEffect()
     {
         Debug.Log("==> Call SetTerrainEffect");
-        if (this._battleManager_In.E_TERRAIN_ID != E_TERRAIN.NONE)
+        if (this._battleManager_In.E_TERRAIN_ID != TE.E_TERRAIN_ID.NONE)
         {
             TE.TerrainEffect terrainEffect = this.SINGLE_GameManager.terrainEffectMaster.TEs.Find(te => te.ID == this._battleManager_In.E_TERRAIN_ID);
 
@@ -441,7 +435,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         }
 
         // 背景出力
-        if (this._battleManager_In.OVERIDE_DUNGEONID == DUN.EDUNGEONID.NONE)
+        if (this._battleManager_In.OVERIDE_DUNGEONID == DUN.EDUNGEONID.NOTHING)
         {
             foreach (CUT.Behavior behavior in this._dungeon.BattleBGs)
             {
@@ -497,7 +491,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         );
 
         //selectActionへ
-        if (_saveData.tmpBattleData.LiveOrderSEQs[this.TempBattleData.TurnEndCharCount].eCHARATYPE == COMDATA.ECHARA_TYPE.PLAYER)
+        if (_saveData.tmpBattleData.LiveOrderSEQs[this.TempBattleData.TurnEndCharCount].eCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
         {
             // プレイヤーが先の場合はInit()で情報を入れる
             StartCoroutine(InitTarget());
@@ -552,7 +546,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         ResumeFaceColorSet();
 
 
-        BattleNaviGateEnemy();  // 送を選択する初期地点を設定
+        BattleNaviGateEnemy(false);  // 送を選択する初期地点を設定
 
         SetTerrainEffect();//ターンのエフェクト設定
 
@@ -696,7 +690,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
         // WaveCount is 1-based, so the wave group index is WaveCount - 1. For example, WaveCount 1
         // reads element 0.
-        BattleManager_In._EnemyGroupData enemyGroupData = this._battleManager_In.enemyGroup.eNEMYGROUPs[this.TempBattleData.WaveCount - 1];
+        EnemyGroup enemyGroupData = this._battleManager_In.enemyGroup.eNEMYGROUPs[this.TempBattleData.WaveCount - 1];
 
         foreach (EnemyDataGroup enemy in this.TempBattleData.EnemyDatas)
         {

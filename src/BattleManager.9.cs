@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using COMBAT;
-using SRDebugger;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -16,29 +14,15 @@ using CALBETEC.UI;
 using NAVI;
 using GIMMICK;
 using AM;
-using BUFF;
 using CHAR;
 using COMDATA;
 using CUT;
-using EFFECT;
 using ENEMY;
 using MAGIC;
 using QUEST;
 using TE;
 using TUT;
-using TUT_UTILITY;
-using UI;
-using WEAPON;
-using Manager_Speech;
-using CharaSpeech;
-using LCS;
-using DAMAGE_NUMBER;
-using ENTER_STATUS;
-using MST;
 
-using Misc.Battle;
-using FTD.SHADER;
-using TLF;
 
 /// <summary>
 /// バトル管理
@@ -168,12 +152,12 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
                 SingletonMonoBehaviour<UtilityManager>.Ins.GetString(
                     ESTRINGTABLE.INPUT,
                     ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_HELP.ToString()),
-                singleTap: false,
-                holdTap: false,
-                holdButtonView: "",
-                isRight: false,
-                isFallIcon: false,
-                isWarizonIcon: false,
+                replaceflg: false,
+                blockRaycast: false,
+                name: "",
+                hold: false,
+                show: false,
+                holdblink: false,
                 1f,
                 () => { OpenHelp(); });
         }
@@ -288,8 +272,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
         SingletonMonoBehaviour<ShortCutUIManager>.Ins.SetConsole(_bDUINavigate.GetComponent<BDUINavigateManager>().GetOpenNaviButtonObject(), ESHORTCUTLAYOUT.TOP_L,
             SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_DETAIL.ToString()), 
-            singleTap:false, holdTap:false, 
-            holdButtonView: "", isRight:false, isFallIcon:false, isWarizonIcon:false, 1f, () => { this.OpenBDUINavigate(null); });
+            replaceflg:false, blockRaycast:false, 
+            name: "", hold:false, show:false, holdblink:false, 1f, () => { this.OpenBDUINavigate(null); });
 
         _tutorialOpenNavigate = () => { this.Battale_Navi_End_A(action); };
     }
@@ -310,8 +294,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
         SingletonMonoBehaviour<ShortCutUIManager>.Ins.SetConsole(_bDUINavigate.GetComponent<BDUINavigateManager>().GetOpenNaviButtonObject(), ESHORTCUTLAYOUT.TOP_L,
             SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_DETAIL.ToString()), 
-            singleTap:false, holdTap:false, 
-            holdButtonView: "", isRight:false, isFallIcon:false, isWarizonIcon:false, 1f, () => { this.OpenBDUINavigate(null); });
+            replaceflg:false, blockRaycast:false, 
+            name: "", hold:false, show:false, holdblink:false, 1f, () => { this.OpenBDUINavigate(null); });
 
         _tutorialOpenNavigate = () => { this.Battale_Navi_End_B(action); };
     }
@@ -464,8 +448,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         SingletonMonoBehaviour<ShortCutUIManager>.Ins.ClearShortCut();
         SingletonMonoBehaviour<ShortCutUIManager>.Ins.SetConsole(_dummyButtonEnemySelect, ESHORTCUTLAYOUT.TOP_L,
             SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_SELECTENEMY.ToString()), 
-            singleTap:false, holdTap:false, 
-            holdButtonView: "", isRight:false, isFallIcon:false, isWarizonIcon:false, 1f, () => { SelectEnemyTarget(true);});
+            replaceflg:false, blockRaycast:false, 
+            name: "", hold:false, show:false, holdblink:false, 1f, () => { SelectEnemyTarget(true);});
         
         foreach (EnemyDataGroup enemy in TempBattleData.EnemyDatas)
         {

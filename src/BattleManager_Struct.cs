@@ -1,19 +1,14 @@
 using DUN;
-using DataHandling;
 using ENEMY;
 using UnityEngine;
 using UnityEngine.Localization.Settings;
-using SoulGames.Utilities;
 using CUT;
 using SYS;
 using UnityEngine.Events;
-using SRF;
 using ABILITY;
-using _2018_6;
 using AM;
 using COMDATA;
 using MAGIC;
-using SOULConstaData;
 using UnityEngine.UI;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using CopoCopo.TextMeshProAnimator.Runtime;
 using DG.Tweening;
 using System.Collections.Generic;
 using UnityEngine;

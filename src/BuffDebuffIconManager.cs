@@ -2,10 +2,8 @@ using UnityEngine;
 using DG.Tweening;
 using UnityEngine.EventSystems;
 using TMPro;
-using DescriptionBoard;
 using System;
 using UnityEngine.UI;
-using Convert2;
 using Cysharp.Threading.Tasks;
 using System.Linq;
 

@@ -6,8 +6,6 @@ using UnityEngine.Localization;
 using UnityEngine.Localization.Components;
 using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
-using UnityEngine.UIElements;
-using static STRUCT.PERFORMANCE;
 using UnityEngine.InputSystem;
 
 public class CamCtrl : MonoBehaviour

@@ -1,8 +1,7 @@
 using DG.Tweening;
 using UnityEngine;
 
-using static COMDATA;
-using static UTILITY;
+using COMDATA;
 using TMPro;
 
 

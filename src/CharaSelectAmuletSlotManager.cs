@@ -1,8 +1,8 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using static COMDATA;
-using static AMULET;
+using COMDATA;
+using AMULET;
 
 /// <summary>
 /// Charm slot: shows the plus marker when empty, otherwise the icon, description and the special

@@ -1,11 +1,8 @@
-using Common.SaveDataManager;
-using CopoCopo.TextMeshProAnimator;
 using CUT;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using CALBETEC;
 using CALBETEC.UI;
-using Sirenix.OdinInspector;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -17,7 +14,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UtilityQueue;
 
 #pragma warning disable CS0108
 public class CharaSelectManager : SingletonMonoBehaviour<CharaSelectManager>
@@ -272,7 +268,7 @@ public class CharaSelectManager : SingletonMonoBehaviour<CharaSelectManager>
 				if (GetShortCutIconManager(_DungeonStart_Shortcut).ProgressImage.GetComponent<Image>().fillAmount == 1)
 				{
 					//イメージを消す
-					_ = SingletonMonoBehaviour<Common.VibrationManager>.Ins.StopVibration();
+					SingletonMonoBehaviour<Common.VibrationManager>.Ins.StopVibration();
 					GetShortCutIconManager(_DungeonStart_Shortcut).ProgressImage.GetComponent<Image>().DOFade(0f, 0.2f).SetEase(Ease.OutCirc);
 
 				}

@@ -6,7 +6,6 @@ using COMDATA;
 using CUT;
 using LA;
 using SYS;
-using TEXLOC;
 using UnityEngine;
 using UnityEngine.UI;
 

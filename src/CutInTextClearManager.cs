@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using TEXLOC;
 using DG.Tweening;
 using TMPro;
 using COMDATA;

@@ -8,20 +8,14 @@ using UnityEngine.UI;
 using DG.Tweening;
 using CINEMA;
 using CALBETEC;
-using ALL;
-using GIMMICK.ROOM;
-using EVENT;
 using QUEST;
 using MAGIC;
 using MAGICSELECT;
 using DBOARD;
-using Common.SaveDataManager;
 using CALBETEC.UI;
 using ENEMY;
 using NAVI;
 using UnityEngine.EventSystems;
-using SkillGimmicksValue;
-using Sirenix.OdinInspector;
 using AMULET;
 using static CALBETEC.UI.ShortCutUIManager;
 using CHAR;
@@ -688,7 +682,7 @@ public partial class CutSceneManager : MonoBehaviour
             magicData.NewFlg = true;
             GameManager.Ins.GetSaveData().SetMagic(charaData.PlayerData.currentLacryma, magicData);
 
-            BDUIStatusPrefab uiObject = _screenBDUI.GetComponent<BDUIManager>().GetBDUIStatusPrefabs()[charaData.SEQ];
+            GameObject uiObject = _screenBDUI.GetComponent<BDUIManager>().GetBDUIStatusPrefabs()[charaData.SEQ];
 
             UtilityManager.Ins.SetDeckBonusStatus(charaData);
             EndEvent(game);

@@ -4,11 +4,8 @@ using COMDATA;
 using CUT;
 using Cysharp.Threading.Tasks;
 using DUNGEON;
-using EnhancedScroller.Indicator;
 using CALBETEC.UI;
-using Message;
 using UnityEngine;
-using UnityEngine.Networking.PlayerConnection;
 using UnityEngine.UI;
 
 public partial class CutSceneManager : MonoBehaviour

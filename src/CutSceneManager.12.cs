@@ -1,46 +1,21 @@
-using DefaultCore;
 using System.Collections.Generic;
-using SOUL.Scripts.Skit;
 using UnityEngine;
 using UnityEngine.UI;
 using CHAR;
 using COMDATA;
 using SYS;
-using TownUI;
 using AUDIO;
 using QUEST;
 using DS;
 using UnityEngine.Events;
-using TOWN;
 using MAGIC;
 using ENEMY;
 using UnityEngine.EventSystems;
-using DataTable;
-using SRF;
 using CUT;
-using EXTEN;
-using PERSISTANT;
-using Map;
 using UniRx;
 using Cysharp.Threading.Tasks;
-using VR;
-using HTTP;
-using COMMON;
-using UIRANKING;
-using SRF.Service.TweenVisitor;
-using BBG;
-using SAVE;
-using ACT;
-using DungeonManager;
-using SCROLLTOWN;
 using Slider = UnityEngine.UI.Slider;
-using HARVEST;
-using TALK;
 using TMPro;
-using RAID;
-using Player_Camera;
-using ZIN;
-using UserAccount = HTTP.UserAccount;
 
 public class MyEvent : UnityEvent<UnitEventOut> { }
 

@@ -9,7 +9,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DUN;
-using Sirenix.OdinInspector;
 using UniRx;
 using UnityEngine.Events;
 
@@ -114,9 +113,9 @@ public partial class CutSceneManager : MonoBehaviour
                         b.REWARD,
                         uevent,
                         b.REWARD.eRewardType,
-                        isItem: true,
-                        amulettype: amuletA,
-                        savedcharadata: savedc
+                        cutSceneFlg: true,
+                        ForceAMULETID: amuletA,
+                        charaData: savedc
                     );
                     // This returns rather than breaks, so the wait-button lock at the end is not
                     // applied. BehaviorWait holds the scene here, and the chest's close event
@@ -1607,7 +1606,7 @@ public partial class CutSceneManager : MonoBehaviour
                     {
                         if (o.eBHAVIORTYPE == CUT.EBHAVIORTYPE.INSTANTIATE_OBJECT)
                         {
-                            if (o.ID != (int)CUT.EOBJID.LASTBOSS_BEFORE) // 描いたお絵かき机のみ表示
+                            if (o.ID != (int)CUTOBJ.EOBJID.LASTBOSS_BEFORE) // 描いたお絵かき机のみ表示
                             {
                                 o.OBJ.SetActive(false);
                             }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using CUTOUT = CHAR.CharaMasterExtensions.Cutout;
-using UnityEngine.Playables;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -13,10 +11,7 @@ using AUDIO;
 using UniRx;
 using TMPro;
 using System.Linq;
-using Unity.Mathematics;
-using TMPro.Animator;
 using UnityEngine.InputSystem;
-using SOUL.Common.Input;
 using DG.Tweening;
 
 public partial class CutSceneManager : MonoBehaviour
@@ -100,7 +95,7 @@ public partial class CutSceneManager : MonoBehaviour
         // Buttons from an earlier choice are cleared before new ones are added.
         QaButtonClean();
 
-        if (b.TEXT_QATITLE != "")
+        if (b.TEXT_QATITLE != ESYSTEM_TEXT_LOCALIZATION_KEY.EMPTY)
         {
             _textQATitle.GetComponent<TextMeshProUGUI>().text = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, b.TEXT_QATITLE);
         }

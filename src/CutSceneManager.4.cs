@@ -1,7 +1,6 @@
 using ABILITY;
 using AMULET;
 using AUDIO;
-using BO;
 using CAM;
 using CHAR;
 using CUT;
@@ -9,35 +8,21 @@ using COMDATA;
 using DUNGEON;
 using DG.Tweening;
 using ENEMY;
-using EVENT;
-using CALBETEC.Comparer;
-using CALBETEC.Constants;
-using CALBETEC.Dependency;
-using CALBETEC.Extension;
-using CALBETEC.Mailbox;
-using CALBETEC.Saving;
 using CALBETEC.UI;
-using GIFT;
 using GUILD;
 using MAGIC;
-using MoreMountains.Feedbacks;
 using QUEST;
 using SYS;
 using TMPro;
 using UNIQUE;
 using UnityEngine;
 using UnityEngine.UI;
-using UI.CutScene;
 using UniRx;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UI.DTEffect;
 using Cysharp.Threading.Tasks;
-using CALBETEC.Cutscene;
-using UI.Panel;
-using Zenject;
 
 /// <summary>
 /// カットシーン用マネージャ
@@ -79,7 +64,7 @@ public partial class CutSceneManager : MonoBehaviour
         }
 
         int rndAbility = 0;
-        rndAbility = CALBETECRandom.Range(0, abilities.Count);
+        rndAbility = FTDRandom.Range(0, abilities.Count);
         // Needs at least one candidate, because indexing an empty list throws.
         Ability FinishAblity = abilities[rndAbility];
         // Slot 13 is cleared first so the character ends up with exactly one finishing entry
@@ -133,7 +118,7 @@ public partial class CutSceneManager : MonoBehaviour
 
         for (int j = 0; j < CardGet; j++)
         {
-            int rnd = CALBETECRandom.Range(0, matrixIds.Length);
+            int rnd = FTDRandom.Range(0, matrixIds.Length);
             // Every slot in matrixIds must already hold an entry on the character, or Find yields
             // nothing to read ID from.
             EABILITID abilityID = charaData.PlayerData.currentLacryma.AbilityMatrices
@@ -805,7 +790,7 @@ public partial class CutSceneManager : MonoBehaviour
                 obj = OBJLISTs.Find(ol => ol.OBJIDTYPE == CUT.EOBJIDTYPE.ENEMY && ol.ID == (int)id.ENEMYID).OBJ;
                 break;
             case CUT.EOBJIDTYPE.OBJECT:
-                obj = OBJLISTs.Find(ol => ol.OBJIDTYPE == CUT.EOBJIDTYPE.OBJECT && ol.ID == (int)id.OBJECTID).OBJ;
+                obj = OBJLISTs.Find(ol => ol.OBJIDTYPE == CUT.EOBJIDTYPE.OBJECT && ol.ID == (int)id.OBJID).OBJ;
                 break;
             case CUT.EOBJIDTYPE.FX:
                 obj = OBJLISTs.Find(ol => ol.OBJIDTYPE == CUT.EOBJIDTYPE.FX && ol.ID == (int)id.FXID).OBJ;
@@ -828,7 +813,7 @@ public partial class CutSceneManager : MonoBehaviour
             CutSceneActionManager actionPattern = talker.GetComponent<CAM.CutSceneActionManager>();
             CHAR.CharaData charaData = actionPattern.charaData;
 
-            if (charaData.eCHARATYPE == CHAR.ECHARATYPE.PLAYER)
+            if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
             {
                 name = charaData.PlayerData.eCHARAID.ToString();
             }

@@ -10,7 +10,6 @@ using COMDATA;
 using UnityEngine.Rendering;
 using System.Diagnostics;
 using UnityEngine;
-using GAMESYSTEM;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,9 +18,7 @@ using Debug = UnityEngine.Debug;
 using TUT;
 using CREDIT;
 using QUEST;
-using SOUL.Util;
 using UniRx;
-using UI;
 using CINEMA;
 using Object = UnityEngine.Object;
 
@@ -317,7 +314,7 @@ public partial class CutSceneManager : MonoBehaviour
             _gameManager.SetProcessing(behavior.VOLUMEPARMS);
             yield return new WaitForSeconds(behavior.VOLUME_DURATION);
         } else {
-            _battleCamera.SwitchVolume();
+            _battleCamera.SwitchVolume(true);
             GameManager.Ins.mainCameraObject.GetComponent<Volume>().profile = behavior.VOLUME_PROFILE;
             GameManager.Ins.SwithcDepth(false);
         }
@@ -407,7 +404,7 @@ public partial class CutSceneManager : MonoBehaviour
         yield break;
     }
     // ボタン表示と連動して操作可能にする
-    public      IEnumerator Wait_buttonEvent(bool flg, bool shortcutclear = true) {
+    public      IEnumerator Wait_buttonEvent(bool flg = true, bool shortcutclear = true) {
         BehaviorWait = true;
         yield return new WaitForSeconds(0.02f);
         _buttonEvent.SetActive(flg);

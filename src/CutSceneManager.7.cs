@@ -4,12 +4,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using UniRx;
 using CHAR;
-using RestManager;
+using static RestManager;
 using COMDATA;
 using CALBETEC.UI;
 using System.Linq;
 using DG.Tweening;
-using SoulGames.Utilities;
 using AUDIO;
 using UnityEngine.EventSystems;
 using TMPro;
@@ -22,7 +21,7 @@ public partial class CutSceneManager : MonoBehaviour
     #region LOGIC
     private void HealHPEnd(float healrate)
     {
-        DisplayBDUi(COMDATA.EUIOBJ.CHARASTATUS);
+        DisplayBDUi(EUIOBJ.CHARASTATUS);
 
         // Every member is revived before the heal, so dead members come back with the healed
         // amount.
@@ -308,7 +307,7 @@ public partial class CutSceneManager : MonoBehaviour
 
     private void LostMAXHPEnd(int lost)
     {
-        DisplayBDUi(COMDATA.EUIOBJ.CHARASTATUS);
+        DisplayBDUi(EUIOBJ.CHARASTATUS);
 
         // Maximum HP drops first so current HP can be clamped to the new cap below.
         _saveData.GetMainCharaData().Hp -= lost;
@@ -327,7 +326,7 @@ public partial class CutSceneManager : MonoBehaviour
     }
     private void LostMAXHP_GETMPEnd(int lostmaxhp,int getmaxmp)
     {
-        DisplayBDUi(COMDATA.EUIOBJ.CHARASTATUS);
+        DisplayBDUi(EUIOBJ.CHARASTATUS);
 
         _saveData.GetMainCharaData().Hp -= lostmaxhp;
 
@@ -357,7 +356,7 @@ public partial class CutSceneManager : MonoBehaviour
     {
         Debug.Log(string.Format("=> Call LostHPEnd Hp {0} lost {1}", _saveData.GetMainCharaData().currentHp, lost));
 
-        DisplayBDUi(COMDATA.EUIOBJ.CHARASTATUS);
+        DisplayBDUi(EUIOBJ.CHARASTATUS);
         _saveData.GetMainCharaData().currentHp -= lost;
 
         //立ち絵アニメーション見やすくする
@@ -375,7 +374,7 @@ public partial class CutSceneManager : MonoBehaviour
 
     private void LostHPperEnd(float late)
     {
-        DisplayBDUi(COMDATA.EUIOBJ.CHARASTATUS);
+        DisplayBDUi(EUIOBJ.CHARASTATUS);
         //死んでいないキャラのみダメージを与える
         foreach (var C in _saveData.charaDatas)
         {
@@ -410,7 +409,7 @@ public partial class CutSceneManager : MonoBehaviour
 
     private void LostLacrimaEnd(int lost)
     {
-        DisplayBDUi(COMDATA.EUIOBJ.LACRIMA);
+        DisplayBDUi(EUIOBJ.LACRIMA);
 
         //　Set　Lacrima EventTYPE
         LacrimaData ld = new LacrimaData();
@@ -419,7 +418,7 @@ public partial class CutSceneManager : MonoBehaviour
         ld.Number = -lost;
 
         //　new UI prefab object
-        _bDUILacrimaManager = BDUIManager.Ins.GetUIObject(COMDATA.EUIOBJ.LACRIMA).GetComponent<BDUILacrimaManager>();
+        _bDUILacrimaManager = BDUIManager.Ins.GetUIObject(EUIOBJ.LACRIMA).GetComponent<BDUILacrimaManager>();
 
         _bDUILacrimaManager.GetLacrima(ld, EFFECTTYPE.DECREMENT);
 
@@ -769,7 +768,7 @@ public partial class CutSceneManager : MonoBehaviour
         RestViewData restViewData = new RestViewData();
         restViewData.CharaDatas.Add(C);
         restViewData.EndEvent = _unityEvent;
-        restViewData.ViewMode = EVIEW_MODE.EDITMODE;
+        restViewData.ViewMode = RestManager.EVIEW_MODE.EDITMODE;
         restViewData.PARENTSCREEN = ESCREEN.CUT;
         _gameManager.OpenRestScreen(restViewData);
     }

@@ -11,16 +11,11 @@ using UnityEngine.Rendering.Universal;
 using TMPro;
 using UnityEngine.Events;
 using DG.Tweening;
-using FTD.Component;
-using DAMAGE;
-using BATTLE_DATA_COMMON;
-using BATTLE_CHARA_ACTION;
 using CALBETEC.UI;
 using AUDIO;
 using COMDATA;
 using CUT;
 using CHAR;
-using BTL;
 
 
 

@@ -8,19 +8,16 @@ using CHAR;
 using CUTFX;
 using CUTOBJ;
 using CUT;
-using EVENT;
 using ENEMY;
 using MAGIC;
 using SYS;
 using UnityEngine;
 using DG.Tweening;
-using StompyRobot.SRDebugger.Targets;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using Object = UnityEngine.Object;
 using ITEM;
 using AMULET;
-using FTD.Gallery;
 using CALBETEC.UI;
 using COMDATA;
 using CINEMA;
@@ -28,11 +25,9 @@ using DUN;
 using LA;
 using System.Security.Cryptography;
 using TMPro;
-using EUNITY.Text;
 using UnityEngine.SceneManagement;
 
 using CALBETEC;
-using SOUL;
 
 
 public partial class CutSceneManager : MonoBehaviour
@@ -643,7 +638,7 @@ public partial class CutSceneManager : MonoBehaviour
 
             // The parallax panel follows the scroll object's local position on the axis chosen for
             // this scroll.
-            if(_eSCROLLDIRECTION==ESCROLLDIRECTION.X_SCROLL)
+            if(_eSCROLLDIRECTION==ESCROLLDIRECTION.HORIZON)
             {
                 _scrollBackPanel.GetComponent<ParallaxBackgroundManager>().StartScroll(_scrollObject.transform.localPosition);
             }

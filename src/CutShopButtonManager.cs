@@ -1,17 +1,12 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TownUI;
-using DefaultCore;
 using CHAR;
 using MAGIC;
 using COMDATA;
-using DataTable;
 using DG.Tweening;
-using DungeonManager;
 using AUDIO;
 using QUEST;
 using TMPro;
-using UI;
 
 /// <summary>
 /// One shop slot; shows the price, sold-out mark and either an item icon or a magic card.

@@ -14,7 +14,7 @@ public class DSteps
 
     public EROOMTYPE ID;
 
-    public ECUTID CUTID = ECUTID.NON;
+    public ECUTID CUTID = ECUTID.NONE;
 
     public List<EnemyGroup> EnemyGroups;
 

@@ -1,6 +1,5 @@
 using System;
 using COMDATA;
-using DefaultCore;
 using MAGIC;
 using SYS;
 using System.Collections.Generic;
@@ -8,8 +7,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using DataTable;
-using VR;
 
 /// <summary>
 /// Debug button: in a dungeon it swaps the main character's cards, and in battle it restarts the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using COMDATA;
-using DefaultCore;
 using TMPro;
 using Coffee.UIExtensions;
 

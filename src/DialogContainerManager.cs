@@ -1,4 +1,3 @@
-using SOUL.Common.Singleton;
 using System;
 using TMPro;
 using UniRx;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SOUL.Common.Singleton;
 using UnityEngine;
 
 /// <summary>
@@ -85,13 +84,13 @@ public class DungeonCharaPieceManager : MonoBehaviour
     public void UpdatePice(CHAR.ECHARAID eCHARAID)
     {
         // Find returns null for an unknown ID, so the IMGPIECE access then throws.
-        _charaSprite.GetComponent<SpriteRenderer>().sprite = SOUL.Common.Singleton.SingletonMonoBehaviour<GameManager>.Ins.charaMaster.Charas.Find(c => c.ID == eCHARAID).IMGPIECE;
+        _charaSprite.GetComponent<SpriteRenderer>().sprite = SingletonMonoBehaviour<GameManager>.Ins.charaMaster.Charas.Find(c => c.ID == eCHARAID).IMGPIECE;
     }
 
     private void Initialized()
     {
         // オブジェクトは表示されないが位置を決めておく
-        _charaSprite.GetComponent<SpriteRenderer>().sprite = SOUL.Common.Singleton.SingletonMonoBehaviour<GameManager>.Ins.charaMaster.Charas.Find(c => c.ID == SOUL.Common.Singleton.SingletonMonoBehaviour<GameManager>.Ins.GetSaveData().GetMainCharaData().PlayerData.eCHARAID).IMGPIECE;
+        _charaSprite.GetComponent<SpriteRenderer>().sprite = SingletonMonoBehaviour<GameManager>.Ins.charaMaster.Charas.Find(c => c.ID == SingletonMonoBehaviour<GameManager>.Ins.GetSaveData().GetMainCharaData().PlayerData.eCHARAID).IMGPIECE;
         foreach (Transform child in gameObject.transform)
         {
             if(child.gameObject.GetComponent<SpriteRenderer>() != null)

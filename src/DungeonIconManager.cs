@@ -28,7 +28,7 @@ public class DungeonIconManager : MonoBehaviour
         else
         {
             // With no board image the icon is made fully transparent instead of being hidden.
-            _icon.color = SOUL.Common.Singleton.SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemAlphaZero;
+            _icon.color = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemAlphaZero;
         }
 
         if (iconManager_In.animatorController != null)

@@ -94,8 +94,8 @@ public class DungeonPanelManager : MonoBehaviour
             Animator.keepAnimatorControllerStateOnDisable = true;
             // Triggers from the previous controller are cleared and alpha is restored so the
             // reused panel starts clean.
-            SOUL.Common.Singleton.SingletonMonoBehaviour<UtilityManager>.Ins.ResetTriggers(Animator);
-            gameObject.GetComponent<SpriteRenderer>().color = SOUL.Common.Singleton.SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemAlphaDefult;
+            SingletonMonoBehaviour<UtilityManager>.Ins.ResetTriggers(Animator);
+            gameObject.GetComponent<SpriteRenderer>().color = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemAlphaDefult;
         }
     }
 
@@ -134,7 +134,7 @@ public class DungeonPanelManager : MonoBehaviour
             case EV.EROOMTYPE.TUTORIAL_LACRIMA:
             case EV.EROOMTYPE.ROOM_LACRIMA:
             case EV.EROOMTYPE.LEGEND_LACRIMA:
-                SOUL.Common.Singleton.SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(AUDIO.ESE.LACRIMA_GET,false);
+                SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(AUDIO.ESE.LACRIMA_GET,false);
                 break;
         }
 
@@ -218,7 +218,7 @@ public class DungeonPanelManager : MonoBehaviour
         {
             Animator Animator = gameObject.GetComponent<Animator>();
 
-            SOUL.Common.Singleton.SingletonMonoBehaviour<UtilityManager>.Ins.ResetTriggers(Animator);
+            SingletonMonoBehaviour<UtilityManager>.Ins.ResetTriggers(Animator);
             gameObject.GetComponent<Animator>().SetTrigger(readyname);
         }
 

@@ -16,7 +16,6 @@ using TE;
 using Cysharp.Threading.Tasks;
 using CUTFX;
 using CUTOBJ;
-using SDScreens;
 using Controller;
 using CALBETEC.UI;
 
@@ -300,7 +299,7 @@ public class DungeonRoomManager : MonoBehaviour
         }
         // Rooms with no terrain ID create nothing. Because the list is only added to here,
         // ClearTerrainEffect is what keeps effects from stacking when this runs again.
-        if (RoomData.e_TERRAIN_ID != e_TERRAIN_ID.None)
+        if (RoomData.e_TERRAIN_ID != TE.E_TERRAIN_ID.NONE)
         {
             TerrainEffect terrainEffect = SingletonMonoBehaviour<GameManager>.Ins.terrainEffectMaster.TEs.Find(te => te.ID == RoomData.e_TERRAIN_ID);
 
@@ -1339,7 +1338,7 @@ public class DungeonRoomManager : MonoBehaviour
                             Amulet condition_amulet = SingletonMonoBehaviour<GameManager>.Ins.amuletMaster.Amulets.Find(am => am.ID == it.ID);
                             // An amulet with a clear-cutscene condition is offered only after that
                             // cutscene has been cleared.
-                            if (condition_amulet.CON_CLEAR_CUTID != CUTSCENEID.NONE)
+                            if (condition_amulet.CON_CLEAR_CUTID != CUT.ECUTID.NONE)
                             {
                                 if (SingletonMonoBehaviour<UtilityManager>.Ins.IsCLEARCUT(condition_amulet.CON_CLEAR_CUTID))
                                 {

@@ -1,11 +1,7 @@
 using UnityEngine;
 using Cysharp.Threading.Tasks;
-using SOUL.Common.UI;
-using COMMON;
 using DUN;
-using GLOBAL;
 using ITEM;
-using PLAYER;
 
 /**
 * @file DungeonRoomManager_In.cs

@@ -1,14 +1,12 @@
 using System;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Common.Singleton;
 using Controller;
 using Cysharp.Threading.Tasks;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.InputSystem;
-using DOTUtil ;
 using UnityEngine.AddressableAssets;
 
 

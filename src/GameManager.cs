@@ -11,8 +11,6 @@ using System.Linq;
 using CUT;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using SOUL.Common.DataModel.Language;
-using BOARD;
 
 /// <summary>
 /// Central screen manager. CURRENT_SCREENs works as a stack of open screens, and its last entry

@@ -1,8 +1,6 @@
 using ITEM;
 using UnityEngine;
 using DUN ;
-using MAP ;
-using UTIL;
 using ABILITY;
 using MAGIC;
 

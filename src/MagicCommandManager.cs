@@ -3,22 +3,18 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using COMDATA;
-using ConfigData;
 using Cysharp.Threading.Tasks;
 using DamageNumbersPro;
 using DG.Tweening;
 using CALBETEC.UI;
-using KeyMaster;
 using LIB;
 using MAGIC;
-using PRIVILEGE;
 using SYS;
 using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using UnityEngine.Playables;
 using UnityEngine.UI;
 
 public class MagicCommandManager : MonoBehaviour

@@ -6,7 +6,6 @@ using UnityEngine.UI;
 using TMPro;
 using System.Linq;
 using COMDATA;
-using SOUL;
 
 using MAGIC;
 using CHAR;
@@ -427,7 +426,7 @@ public class MagicListManager : MonoBehaviour
         string tmp = "";
         // && binds tighter than ||. So this runs for spells with an element, or spells tied to a
         // real character (not NONE or Other).
-        if (vd.Magic.eCHARAID != ECHARAID.CH_NONE && vd.Magic.eCHARAID != ECHARAID.CH_Other || vd.Magic.ELEMENT != EELEMENT.NONE)
+        if (vd.Magic.eCHARAID != ECHARAID.CH_None && vd.Magic.eCHARAID != ECHARAID.CH_Other || vd.Magic.ELEMENT != EELEMENT.NONE)
         {
             // Shows the character-only text for plain physical attacks with no element. Otherwise,
             // if there is an element, the element description is shown instead.

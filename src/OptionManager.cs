@@ -1,14 +1,11 @@
 using System.Collections.Generic;
 using System.Linq;
 using COMDATA;
-using DuloGames.UI;
 using CALBETEC;
-using FTD.Script;
 using CALBETEC.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using UnityEngine.UI.Extensions;
 using EventTrigger = UnityEngine.EventSystems.EventTrigger;
 
 
@@ -316,8 +313,8 @@ public class OptionManager : MonoBehaviour
                             ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_OPTIONFINISH.ToString());
         SingletonMonoBehaviour<ShortCutUIManager>.Ins.SetConsole(
             _buttonCloseOption, ESHORTCUTLAYOUT.BOTTOM_R, returnCloseOptionText
-            , isDisabled: false, isPlayer: false, cost: "", isPlus: false, isUp: false, isTurnPoint: false, scale: 1f,
-            callback: null, key: false, button: false);
+            , replaceflg: false, blockRaycast: false, name: "", hold: false, show: false, holdblink: false, size: 1f,
+            bA: null, absBA: false, ForceFlameflg: false);
         
         if (_optionManager_In.TITLEOP==false)
         {
@@ -328,13 +325,13 @@ public class OptionManager : MonoBehaviour
             var returnTitleText = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT,
                 ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_TITLE.ToString());
             _returnShortCut = SingletonMonoBehaviour<ShortCutUIManager>.Ins.SetConsole(
-                obj, ESHORTCUTLAYOUT.BOTTOM_L, placeholderText: returnTitleText
-                , isDisabled: false, isPlayer: false, cost: "", isPlus: false, isUp: false, isTurnPoint: false,
-                scale: 1f,
-                callback: () =>
+                obj, ESHORTCUTLAYOUT.BOTTOM_L, shortcutname: returnTitleText
+                , replaceflg: false, blockRaycast: false, name: "", hold: false, show: false, holdblink: false,
+                size: 1f,
+                bA: () =>
                 {
                     ReturnTitleDialog();
-                }, key: false, button: false);
+                }, absBA: false, ForceFlameflg: false);
         }
         
         // Indicator callbacks are dropped on each rebuild. Only the SLIDER branch sets the
@@ -349,18 +346,18 @@ public class OptionManager : MonoBehaviour
                     var sliderPlusText = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT,
                         ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_SLIDERPLUS.ToString());
                     SingletonMonoBehaviour<ShortCutUIManager>.Ins.SetConsole(
-                        _sliderPlusButton, ESHORTCUTLAYOUT.BOTTOM_R, placeholderText: sliderPlusText
-                        , isDisabled: false, isPlayer: false, cost: "", isPlus: false, isUp: false, isTurnPoint: false,
-                        scale: 1f,
-                        callback: null, key: false, button: false);
+                        _sliderPlusButton, ESHORTCUTLAYOUT.BOTTOM_R, shortcutname: sliderPlusText
+                        , replaceflg: false, blockRaycast: false, name: "", hold: false, show: false, holdblink: false,
+                        size: 1f,
+                        bA: null, absBA: false, ForceFlameflg: false);
 
                     var sliderMinusText = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT,
                         ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SHORTCUT_SLIDERMINUS.ToString());
                     SingletonMonoBehaviour<ShortCutUIManager>.Ins.SetConsole(
-                        _sliderMinusButton, ESHORTCUTLAYOUT.BOTTOM_R, placeholderText: sliderMinusText
-                        , isDisabled: false, isPlayer: false, cost: "", isPlus: false, isUp: false, isTurnPoint: false,
-                        scale: 1f,
-                        callback: null, key: false, button: false);
+                        _sliderMinusButton, ESHORTCUTLAYOUT.BOTTOM_R, shortcutname: sliderMinusText
+                        , replaceflg: false, blockRaycast: false, name: "", hold: false, show: false, holdblink: false,
+                        size: 1f,
+                        bA: null, absBA: false, ForceFlameflg: false);
 
                     switch (eSLIDER)
                     {

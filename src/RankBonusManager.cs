@@ -313,7 +313,7 @@ public class RankBonusManager : SingletonMonoBehaviour<RankBonusManager>
         }
 
         // アイコンの左右繋ぎ込み
-        SetGridNavigationSideToSide(_rewardObjects.Select(GetButton), 13, SelectionWrapMode.Repeat);
+        CALBETEC.SelectableUtility.SetGridNavigationSideToSide(_rewardObjects.Select(GetButton), 13, SelectionWrapMode.Repeat);
 
         // This is set before Select() so the selection below uses the SELECT cancel sound rather
         // than a normal selection sound.

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using SOUL.Common;
 using CALBETEC.UI;
 using AUDIO;
 using AMULET;
@@ -12,7 +11,6 @@ using CUT;
 using DIFF;
 using DG.Tweening;
 using QUEST;
-using RestManager;
 using SYS;
 using TUT;
 using DUNRANK;

@@ -1,4 +1,3 @@
-using InGame;
 using UnityEngine;
 using UnityEngine.Events;
 

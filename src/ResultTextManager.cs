@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using TMPro;
-using UnityEngine.PlayerLoop;
 
 /// <summary>
 /// All tweens in Initialized start together and finish staggered: title 0.3s, value 0.5s, unit

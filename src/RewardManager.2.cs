@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AR;
 using AUDIO;
 using BU;
 using CHAR;
@@ -9,17 +8,8 @@ using COMDATA;
 using CUT;
 using DG.Tweening;
 using CALBETEC.UI;
-using InventoryUI.PopupUI;
-using InventoryUI.PopupUI.HpPotion;
-using InventoryUI.PopupUI.MpPotion;
-using LC;
 using MAGIC;
-using MEDAL;
-using OBJ;
-using PLAYER;
-using QST;
 using QUEST;
-using ROUTINE.MapEvent;
 using SYS;
 using UniRx;
 using UnityEngine;
@@ -27,9 +17,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using SBOOST;
 using TMPro;
-using VIT;
 
 /// <summary>
 /// One reward slot on screen: which kind of reward it is, its payload fields, and whether it has
@@ -204,7 +192,7 @@ public class RewardPanelManager : MonoBehaviour
 
             // NONE means the reward goes to the whole party, so one face per saved character is
             // added.
-            if (eCHARAID != ECHARAID.NONE)
+            if (eCHARAID != ECHARAID.CH_None)
             {
                 GameObject obj = Instantiate(_facePrefab, _faceCanvas.transform);
                 var chara = GameManager.Ins.charaMaster.Charas.Find(ch => ch.ID == eCHARAID);

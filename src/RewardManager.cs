@@ -14,14 +14,10 @@ using COMDATA;
 using QUEST;
 using AUDIO;
 using CHAR;
-using SYSTEM_VARIABLE;
-using ITEMSELECT;
-using RESULT;
 using ABILITY;
 using AMULET;
 using LA;
 using ITEM;
-using FpsSensitiveMotion;
 using UniRx;
 using System;
 using MAGIC;
@@ -844,7 +840,7 @@ public class RewardManager : SingletonMonoBehaviour<RewardManager>
                             string name = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(ESTRINGTABLE.INPUT, magic.ID.ToString());
                             string desc = SingletonMonoBehaviour<UtilityManager>.Ins.GetMagicDiscription(magic.ID, MagicSlotData, false, charaData);
                             string ele = "";
-                            if (magic.ELEMENT != EELEMENT.NONE_ELE)
+                            if (magic.ELEMENT != EELEMENT.NONE)
                             {
                                 ele = SingletonMonoBehaviour<UtilityManager>.Ins.ElementDiscription(magic);
                             }
@@ -2182,7 +2178,7 @@ public class RewardManager : SingletonMonoBehaviour<RewardManager>
                             string name = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(ESTRINGTABLE.INPUT, magic.ID.ToString());
                             string desc = SingletonMonoBehaviour<UtilityManager>.Ins.GetMagicDiscription(magic.ID, MagicSlotData, false, _charaData);
                             string ele = "";
-                            if (magic.ELEMENT != EELEMENT.NONE_ELE)
+                            if (magic.ELEMENT != EELEMENT.NONE)
                             {
                                 ele = SingletonMonoBehaviour<UtilityManager>.Ins.ElementDiscription(magic);
                             }

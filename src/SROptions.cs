@@ -1,5 +1,4 @@
 using UnityEngine;
-using SRDebugging;
 
 /// <summary>
 /// Carries the changed property's name as a string, not a typed member reference.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AR;
 using AUDIO;
 using BU;
 using CHAR;
@@ -9,8 +8,6 @@ using DUNRANK;
 using CALBETEC.UI;
 using GUILD;
 using GUILDBUTTAN;
-using INV;
-using LC;
 using MAGIC;
 using SYS;
 using UnityEngine;
@@ -39,7 +36,7 @@ public class SelectGuildManager : SingletonMonoBehaviour<SelectGuildManager>
     private SYS.SystemVariableMaster _systemVariableMaster;
     private DungeonRankTableMaster _dungeonRankTableMaster;
     private SYS.TextMassage _textMassage;
-    private COMDATA.SaveData _saveData;
+    private SaveData _saveData;
     private BU.BuffDebuffMaster _buffDebuffMaster;
     private MAGIC.MagicMaster _magicMaster;
     private CHAR.CharaData _charaData;

@@ -3,7 +3,6 @@ using CHAR;
 using UnityEngine;
 using UnityEngine.UI;
 
-using ELEMENT;
 
 /// <summary>
 /// Shows one portrait, always the CH_None entry's body image.

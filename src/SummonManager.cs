@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using COMDATA;
-using FilmSetting;
 using MAGIC;
 using UnityEngine;
 using UnityEngine.Serialization;

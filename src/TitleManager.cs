@@ -16,7 +16,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Events;
 using SAVELOAD;
-using SceneEffect;
 using CINEMA;
 using CUT;
 using SYS;

@@ -6,12 +6,9 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using COMDATA;
-using NKStorage;
 using UnityEngine.EventSystems;
 using UniRx;
 using EV;
-using EM;
-using FLOOR;
 using CALBETEC;
 using CALBETEC.UI;
 

@@ -3,7 +3,6 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using COMDATA;
-using NKStorage;
 using UnityEngine.EventSystems;
 using UniRx;
 using EV;

@@ -17,7 +17,6 @@ using CHAR;
 using QUEST;
 using UnityEngine.Events;
 using TUT;
-using SaveManager;
 public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager> {
 
     public string MakeBuffDebuffDesc(EBUFFDEBUFFID id,int currentGimmickValue =0,bool outturn = false,CharaData charaData = null, bool bdiconflg = false)

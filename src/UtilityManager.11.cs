@@ -6,15 +6,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
-using UI;
-using UI.ACTION_CERTIFICATE;
-using UI.BOOK;
-using UI.EQUIPMENT.COMBOLIST;
-using UI.PART;
 using UnityEngine;
 using UnityEngine.UI;
-using UTIL;
-using VertexEffects;
 
 public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>{
 	//ネームボードの位置を合わせるときのリスト

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using System.Linq;
 using MAGIC;
 using QUEST;
-using SOUL.Common;
 using SYS;
 using UnityEngine;
-using UnityEngine.UIElements;
 
 /// <summary>
 /// ユーティリティ運営
@@ -72,7 +70,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             {
                 if (magic.RARITY == eRarity)
                 {
-                    if (magic.eCHARAID != charaData.PlayerData.eCHARAID && magic.eCHARAID != CHAR.ECHARAID.NON)
+                    if (magic.eCHARAID != charaData.PlayerData.eCHARAID && magic.eCHARAID != CHAR.ECHARAID.CH_None)
                     {
                         Debug.Log("*-----キャラのでもないし、ノンでもないで除外されました"+magic.ID);
                         continue;
@@ -263,7 +261,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         {
             singulars.RemoveAll(sg => sg.eSINGULAR == ESINGULAR.EX_ACTION_MAGIC);
         }
-        if (magic.EXACTION != EXACTION.EXACTION_NON)
+        if (magic.EXACTION != MAGIC.EEXACTION.NONE)
         {
             singulars.RemoveAll(sg => sg.eSINGULAR == ESINGULAR.EX_ACTION_BLOCK);
             singulars.RemoveAll(sg => sg.eSINGULAR == ESINGULAR.EX_ACTION_MAGIC);
@@ -291,7 +289,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         // PowerAddition. Other main kinds skip this rule.
         switch (magic.MAIN_MAGICKIND)
         {
-            case EMAGICKIND.ATTACK:
+            case EMAGICKIND.DMG:
             case EMAGICKIND.HEAL:
             case EMAGICKIND.RECORVER:
             case EMAGICKIND.BUFF:
@@ -419,7 +417,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         }
 
         // CRITICAL is removed only when the spell has no main kind.
-        if (magic.MAIN_MAGICKIND == EMAGICKIND.NON)
+        if (magic.MAIN_MAGICKIND == EMAGICKIND.NONE)
         {
             singulars.RemoveAll(sg => sg.eSINGULAR == ESINGULAR.CRITICAL);
         }

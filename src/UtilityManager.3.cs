@@ -59,7 +59,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
 
         // A magic that already has an extra action cannot roll any of the three extra-action
         // traits.
-        if (magic.EXACTION != RESULT.EACTION_TYPE.NONE)
+        if (magic.EXACTION != MAGIC.EEXACTION.NONE)
         {
             searchSigulars.RemoveAll(sg => sg.eSINGULAR == MAGIC.ESINGULAR.EX_ACTION_BLOCK);
             searchSigulars.RemoveAll(sg => sg.eSINGULAR == MAGIC.ESINGULAR.EX_ACTION_MAGIC);
@@ -82,7 +82,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             searchSigulars.RemoveAll(sg => sg.eSINGULAR == MAGIC.ESINGULAR.LAST_HIT_BONUS);
         }
         //回復,攻撃,BLOCK以外のものはPOWERが出ない場合がある。
-        if (magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.HEAL && magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.ATTACK && magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.BLOCK && magic.specialMagic.cALCTYPE != MAGIC.ECALCTYPE.PowerAddition)
+        if (magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.HEAL && magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.DMG && magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.BLOCK && magic.specialMagic.cALCTYPE != MAGIC.ECALCTYPE.PowerAddition)
         {
             searchSigulars.RemoveAll(sg => sg.eSINGULAR == MAGIC.ESINGULAR.POWER);
         }
@@ -199,7 +199,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
 
 
         // CRITICAL can only roll on ATTACK magic.
-        if (magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.ATTACK)
+        if (magic.MAIN_MAGICKIND != MAGIC.EMAGICKIND.DMG)
         {
             searchSigulars.RemoveAll(sg => sg.eSINGULAR == MAGIC.ESINGULAR.CRITICAL);
         }
@@ -304,7 +304,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             Debug.Log("==> Call Singular POWER_CALC設定ずみ対象外");
             return;
         }
-        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.ATTACK)
+        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
         {
             Debug.Log("==> Call Singular FIRST_HIT_BOUNUS :" + BaseMagic.ID);
             magicSlotData.ExMagic.eSINGULAR = MAGIC.ESINGULAR.FIRST_HIT_BONUS;
@@ -321,7 +321,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             Debug.Log("==> Call Singular POWER_CALC設定ずみ対象外");
             return;
         }
-        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.ATTACK)
+        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
         {
             Debug.Log("==> Call Singular LAST_HIT_BOUNUS :" + BaseMagic.ID);
             magicSlotData.ExMagic.eSINGULAR = MAGIC.ESINGULAR.LAST_HIT_BONUS;
@@ -339,7 +339,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             return;
         }
         //種別が攻撃かBLOCK以外は種別割増を得られない
-        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.ATTACK|| BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.BLOCK)
+        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG|| BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.BLOCK)
         {
             Debug.Log("==> Call Singular GAIN MAGICID :" + BaseMagic.ID);
             magicSlotData.ExMagic.eSINGULAR = MAGIC.ESINGULAR.GAIN;
@@ -365,7 +365,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
     {
         int randomvalue = 0;
         //POWERが出る種別のみ
-        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.ATTACK || BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.BLOCK
+        if (BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG || BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.BLOCK
             || BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.HEAL || BaseMagic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DODGE)
         {
             Debug.Log("==> Call Singular GAIN MAGICID :" + BaseMagic.ID);

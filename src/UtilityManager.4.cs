@@ -5,16 +5,12 @@ using SYS;
 using CHAR;
 using MAGIC;
 using CUT;
-using COMBO;
 using AUDIO;
 using UniRx;
-using PLAYER;
-using BATTLE;
 using DECK;
 using COMDATA;
 using System;
 using DG.Tweening;
-using FX;
 using UnityEngine.Localization.Settings;
 using UnityEngine.Localization.Tables;
 using UnityEngine.Localization;
@@ -69,7 +65,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                 case EABILITYTYPE.ATTACK_NO_ELEMENT:
                     // This bonus needs all three conditions together: an attack with no element
                     // and no main kind.
-                    if (magicdata.ELEMENT == EMAGICELEMENT.NONE && magicdata.MAIN_MAGICKIND == EMAGICKIND.NONE && magicdata.TYPE == EMAGICTYPE.ATTACK)
+                    if (magicdata.ELEMENT == COMDATA.EELEMENT.NONE && magicdata.MAIN_MAGICKIND == EMAGICKIND.NONE && magicdata.TYPE == EMAGICTYPE.ATTACK)
                     {
                         Value += SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find((abm) => abm.ID == abi).VALUE;
                     }
@@ -746,6 +742,11 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         }
 
         return Value;
+    }
+
+    public string GetString(ESTRINGTABLE eSTRINGTABLE, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY Key)
+    {
+        return GetString(eSTRINGTABLE, Key.ToString());
     }
 
     public string GetString(ESTRINGTABLE eSTRINGTABLE, string Key)

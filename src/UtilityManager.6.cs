@@ -2,7 +2,6 @@ using AMULET;
 using CHAR;
 using COMDATA;
 using DECK;
-using SOUL.Common;
 using System.Linq;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
@@ -85,7 +84,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
 
         foreach (var aData in GameManager.Ins.GetSaveData().currentAmulet)
         {
-            var data = GameManager.Ins.amuletMaster.Amulets.Find(a => a.ID == aData.ID);
+            var data = GameManager.Ins.amuletMaster.Amulets.Find(a => a.ID == aData.eAMULETID);
             foreach (var av in data.AMULETVALUES)
             {
                 if (av.eAMULETYTYPE == EAMULETYTYPE.SKILL_COST)

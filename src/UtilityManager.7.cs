@@ -1,16 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CARD;
 using CHAR;
-using Cysharp.Text;
+using COMDATA;
 using Cysharp.Threading.Tasks;
-using Lofelt.NiceVibrations;
 using MAGIC;
-using MAP;
-using SaveData;
-using SOUL;
-using TECH;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.InputSystem;
@@ -727,7 +721,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         }
 
         //ガード表記について
-        if (magicdata.GUARDPARM != null && magicdata.GUARDPARM.GUARDID != EBU_GUARD.NONE)
+        if (magicdata.GUARDPARM != null && magicdata.GUARDPARM.GUARDID != MAGIC.EMAGICID.NONE)
         {
             if (textcontent != "")
             {

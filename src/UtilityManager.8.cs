@@ -1,6 +1,4 @@
-using DR;
 using MAGIC;
-using SR;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -24,7 +22,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         sconv.format = GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_ITEM_TYPE_.ToString() + item.ITEMVALUE.EITEM_CATEGORY.ToString());
         switch (item.ITEMVALUE.EITEM_CATEGORY)
         {
-            case ITEM.EITEM_CATEGORY.HP_HEAL:
+            case EITEM_CATEGORY.HP_HEAL:
                 //固定かどうかの
                 if (item.ITEMVALUE.FIXED_VALUE_FLG)
                 {
@@ -37,14 +35,14 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                     sconv.VALUE_F = (item.ITEMVALUE.VALUE * 100.0f).ToString() + "%";
                 }
                 break;
-            case ITEM.EITEM_CATEGORY.MP_HEAL:
+            case EITEM_CATEGORY.MP_HEAL:
                 sconv.VALUE = item.ITEMVALUE.VALUE.ToString();
                 break;
-            case ITEM.EITEM_CATEGORY.RESURRECTION:
+            case EITEM_CATEGORY.RESURRECTION:
                 // Revival always shows its value as a ratio, 0.5 giving "50%".
                 sconv.VALUE_F = (item.ITEMVALUE.VALUE * 100).ToString() + "%";
                 break;
-            case ITEM.EITEM_CATEGORY.BUFF_DEBUFF:
+            case EITEM_CATEGORY.BUFF_DEBUFF:
                 string work = "";
                 // Only the first sub kind of the item's magic is read. Any further entries never
                 // reach the description.
@@ -52,7 +50,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                 {
                     // A debuff-clear item borrows the ANTI category's text instead of building
                     // per-effect lines.
-                    sconv.format = GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_ITEM_TYPE_.ToString() + ITEM.EITEM_CATEGORY.ANTI.ToString());
+                    sconv.format = GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_ITEM_TYPE_.ToString() + EITEM_CATEGORY.ANTI.ToString());
                 }
                 else
                 {
@@ -127,9 +125,9 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                 }
 
                 break;
-            case ITEM.EITEM_CATEGORY.ANTI:
+            case EITEM_CATEGORY.ANTI:
                 break;
-            case ITEM.EITEM_CATEGORY.ESCAPE:
+            case EITEM_CATEGORY.ESCAPE:
                 break;
         }
 
@@ -632,7 +630,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         RETSTR += buffDebuff.VALUE.ToString();
         RETSTR += "%";
         // Only the BUFF category reads as "up". Every other category is shown as "down".
-        if (buffDebuff.CATEGORY == BU.EBUFFDEBUFFCATEGORY.BUFF)
+        if (buffDebuff.CATEGORY == BU.EBUFFCATEGORY.BUFF)
         {
             RETSTR += UtilityManager.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_UP);
             return;

@@ -114,7 +114,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             case ABILITY.EABILITYTYPE.MAGIC_ENHANCE:
                 {
                     // When no spell is set to enhance, this case returns an empty string.
-                    if (ability.ENHANCE_MAGICID != MAGIC.EMAGICID.None)
+                    if (ability.ENHANCE_MAGICID != MAGIC.EMAGICID.NONE)
                     {
                         MAGIC.Magic combo_magic_1 = SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find(m => m.ID == ability.ENHANCE_MAGICID);
                         // The format key also carries the main magic kind of the enhanced spell,
@@ -380,7 +380,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
 
         // A charm bound to a character starts with a character-only line; charms with None have no
         // such line.
-        if (amulet.eCHARAID != CHAR.ECHARAID.None)
+        if (amulet.eCHARAID != CHAR.ECHARAID.CH_None)
         {
             amuletConv.format = GetString(COMDATA.ESTRINGTABLE.INPUT, "" + COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_AMULET_CHARACTER_ONLY.ToString());
             amuletConv.CHARA_NAME = GetString_N(COMDATA.ESTRINGTABLE.INPUT, amulet.eCHARAID.ToString());

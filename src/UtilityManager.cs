@@ -2,9 +2,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Linq;
-using GAME;
 using SYS;
-using UnityEngine.AI;
 using DG.Tweening;
 using System.Collections.Generic;
 using System;
@@ -12,11 +10,7 @@ using DamageNumbersPro;
 using AUDIO;
 using System.Security.Cryptography;
 using UnityEngine.SceneManagement;
-using EnhancedScroller;
 using Steamworks;
-using Sirenix.OdinInspector;
-using UniRx.Async;
-using Law;
 using LA;
 using QUEST;
 using CUT;
@@ -25,8 +19,6 @@ using MAGIC;
 using AMULET;
 using CHAR;
 using ABILITY;
-using RESULT;
-using static ScreenSpotPresentation;
 
 /// <summary>
 /// ユーティリティクラス

@@ -51,7 +51,7 @@ namespace ABILITY
         public BurstSkillPrm BURST_SKILL_PRM;
 
         [Header("MUGEN専用汎用魔法に優先度の高いキャラを指定")]
-        public CHAR.ECHARAID mUGEN_PRIORITY_ECHARAID = CHAR.ECHARAID.NOTHING;
+        public CHAR.ECHARAID mUGEN_PRIORITY_ECHARAID = CHAR.ECHARAID.CH_None;
 
         /// <summary>
         /// Shallow copy: CONBOs, ABILITY_BUFF_DATAS, BURST_SKILL_PRM and the sprites stay shared

@@ -205,7 +205,7 @@ namespace ABILITY
                                 // Each buff with a fixed turn count raises the count before it is
                                 // applied, so the first such buff gets 1 and the next gets 2.
                                 // Other buffs reuse the current count.
-                                if(SingletonMonoBehaviour<GameManager>.Ins.buffDebuffMaster.BuffDebuffs.Find((BU.BuffDebuff b) => b.ID == buf.EBUFFDEBUFFID).ENDTYPE == BU.EBUFFDEBUFF_ENDTYPE.APPOINT_TURN)
+                                if(SingletonMonoBehaviour<GameManager>.Ins.buffDebuffMaster.BuffDebuffs.Find((BU.BuffDebuff b) => b.ID == buf.EBUFFDEBUFFID).ENDTYPE == BU.EENDTYPE.APPOINT_TURN)
                                 {
                                     num++;
                                 }

@@ -1,9 +1,7 @@
-using LINKMANAGER;
 using Coffee.UIExtensions;
 using DG.Tweening;
 using CALBETEC.UI;
 using TMPro;
-using UIParticle;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;

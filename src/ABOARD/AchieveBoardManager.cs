@@ -1,11 +1,8 @@
-using SOUL.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 using COMDATA;
-using CHAPA.LangChap;
 using TMPro;
 using DG.Tweening;
-using GAMEDATA;
 using SYS;
 using AUDIO;
 

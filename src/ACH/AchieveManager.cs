@@ -74,7 +74,7 @@ namespace ACH
             {
                 // An achievement is listed only when it has no view condition or its condition cut
                 // has been cleared.
-                if (achieve.eCUTID_VIEW_CONDITION == CUTIN.ECUTID.NONE
+                if (achieve.eCUTID_VIEW_CONDITION == CUT.ECUTID.NONE
                     || SingletonMonoBehaviour<UtilityManager>.Ins.IsCLEARCUT(achieve.eCUTID_VIEW_CONDITION))
                 {
                     // Character achievements get one row per playable character, so the row count

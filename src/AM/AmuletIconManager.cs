@@ -1,15 +1,11 @@
 using TMPro;
-using UIMask;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using DG.Tweening;
 using MAGIC;
-using COMBAT;
-using SOUL;
 using AM;
 using LIB;
-using SaveDataManager;
 using AMULET;
 using DamageNumbersPro;
 using AMURETICON;

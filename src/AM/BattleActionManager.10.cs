@@ -53,7 +53,7 @@ namespace AM
 
             BUFFDEBUFF Lucy = null;
             // ルーシーの特殊条件　星座ランダム
-            if (charaData.PlayerData.eCHARAID == CHAR.ECHARAID.CH_Lucy && exAction == MAGIC.EEXACTION.NONE && ActionCoSEQ.ASEQ[_actionControllCount - 1].magic.ELEMENT == MAGIC.EELEMENT.NONE && ActionCoSEQ.ASEQ[_actionControllCount - 1].magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.NONE)
+            if (charaData.PlayerData.eCHARAID == CHAR.ECHARAID.CH_Lucy && exAction == MAGIC.EEXACTION.NONE && ActionCoSEQ.ASEQ[_actionControllCount - 1].magic.ELEMENT == COMDATA.EELEMENT.NONE && ActionCoSEQ.ASEQ[_actionControllCount - 1].magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.NONE)
             {
                 foreach (var buff in charaData.BuffDEBuffs)
                 {

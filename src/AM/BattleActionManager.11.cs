@@ -6,14 +6,8 @@ using AUDIO;
 using BU;
 using CHAR;
 using COMDATA;
-using COMMON;
 using DG.Tweening;
-using DigitalRuby.ThunderAndLightning;
-using EFFECT;
 using MAGIC;
-using RandomExtensions;
-using SELECTMENU;
-using SRDebugger;
 using TMPro;
 using UniRx;
 using UnityEngine;
@@ -55,7 +49,7 @@ namespace AM
 			// _cosHit counts every hit, while _hitCounter only counts ATTACK hits. ChangeEX is
 			// keyed on the total hit count.
 			_cosHit++;
-			if (_currentMagic.MAIN_MAGICKIND == EMAGICKIND.ATTACK)
+			if (_currentMagic.MAIN_MAGICKIND == EMAGICKIND.DMG)
 			{
 				_hitCounter++;
 				if (_currentMagic.FXEXs.Count > 0)
@@ -207,7 +201,7 @@ namespace AM
 					}
 					DamageCount = 0;
 					float num = 0f;
-					GameObject[] bCHARs = SingletonMonoBehaviour<BattleManager>.Ins.BCHARs;
+					List<GameObject> bCHARs = SingletonMonoBehaviour<BattleManager>.Ins.BCHARs;
 					foreach (GameObject gameObject2 in bCHARs)
 					{
 						CharaData charaData = GetBattleActionManager(gameObject2).charaData;
@@ -265,7 +259,7 @@ namespace AM
 						_mainEffectRange.GetComponent<ParticleSystem>().Play();
 					}
 					float num2 = 0f;
-					GameObject[] bCHARENEMYs = SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs;
+					List<GameObject> bCHARENEMYs = SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs;
 					foreach (GameObject gameObject4 in bCHARENEMYs)
 					{
 						CharaData charaData2 = GetBattleActionManager(gameObject4).charaData;

@@ -23,7 +23,7 @@ namespace AM
             // one. Non-attack magic and magic that ignores guard return false straight away.
             _guardMagicSuccessFlg = false;
             _guardMagicGameObject = null;
-            if (_currentMagic.MAIN_MAGICKIND != EMAGICKIND.ATTACK)
+            if (_currentMagic.MAIN_MAGICKIND != EMAGICKIND.DMG)
             {
                 return _guardMagicSuccessFlg;
             }

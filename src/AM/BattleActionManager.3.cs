@@ -2,8 +2,6 @@ using DG.Tweening;
 using CALBETEC;
 using AUDIO;
 using BU;
-using DungeonSpecific;
-using NERG;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using ABILITYICON;
 using COMDATA;
 using DG.Tweening;
 using DamageNumbersPro;
-using FormulaEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -13,7 +12,6 @@ using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using UniRx;
 using TMPro;
-using Param_Text = SOUL.Common.Param_Text;
 
 namespace AM
 {
@@ -102,7 +100,7 @@ namespace AM
             _currentMagic = ActionCoSEQ.ASEQ[_actionControllCount].magic;
             _exORMag = 1;
             _ePREVCHARATYPE = ActionCoSEQ.ASEQ[_actionControllCount].currentTarget;
-            if (_ePREVCHARATYPE == ECHARATYPE.PARTY)
+            if (_ePREVCHARATYPE == ECHARATYPE.PLAYER)
             {
                 _prevSEQ = ActionCoSEQ.ASEQ[_actionControllCount].CTPartySEQ;
                 if (BattleManager.Ins.BCHARs[_prevSEQ].GetComponent<BattleActionManager>().charaData.DeathFlg == true)
@@ -143,7 +141,7 @@ namespace AM
 
             ActionFlg = false;
 
-            if (_ePREVCHARATYPE == ECHARATYPE.PARTY)
+            if (_ePREVCHARATYPE == ECHARATYPE.PLAYER)
             {
                 if (_currentMagic.OUT != true && charaData.SEQ != _prevSEQ)
                 {
@@ -157,7 +155,7 @@ namespace AM
                 C.GetComponent<BattleActionManager>().cY = C.GetComponent<RectTransform>().localPosition.y;
                 C.GetComponent<BattleActionManager>().ActionFlg = true;
             });
-            if (_ePREVCHARATYPE == ECHARATYPE.PARTY)
+            if (_ePREVCHARATYPE == ECHARATYPE.PLAYER)
             {
                 //にPOSので、Vector3のBCHARs内取得 [_prevSEQ] 
                 _nextTargetPOS = BattleManager.Ins.BCHARs[_prevSEQ].GetComponent<BattleActionManager>().charaData.Pos;
@@ -246,7 +244,7 @@ namespace AM
             BattleManager.Ins.UPDLiveSEQ();
             ActionFlg = false;
             ActionCoSEQ.ASEQ.Clear();
-            if (charaData.eCHARATYPE == ECHARATYPE.PARTY)
+            if (charaData.eCHARATYPE == ECHARATYPE.PLAYER)
             {
                 BattleManager.Ins.BCHARENEMYs.ForEach(delegate (GameObject C)
                 {
@@ -342,7 +340,7 @@ namespace AM
                         _mainEffect = Instantiate(ex.FX) as GameObject;
 
                         //SE変更
-                        if (ex.SE_DEFAULT == AUDIO.ESE.none)
+                        if (ex.SE_DEFAULT == AUDIO.ESE.NONE)
                         {
                             ExMagic.SE = ex.SE;
                             _actClip = ex.SE;
@@ -430,7 +428,7 @@ namespace AM
             //属性で色変更
             col = SingletonMonoBehaviour<UtilityManager>.Ins.GetBattleTextFontColor(tYPE);
 
-            if (eCHARATYPE == ECHARATYPE.PARTY)
+            if (eCHARATYPE == ECHARATYPE.PLAYER)
             {
                 // Party pops are raised 18 units per pending DamageCount. The count is then reset,
                 // so only this pop uses it.
@@ -492,7 +490,7 @@ namespace AM
             Vector3 placepos = new Vector3();
             //属性で色変更
             col = SingletonMonoBehaviour<UtilityManager>.Ins.GetBattleTextFontColor(tYPE);
-            if (eCHARATYPE == ECHARATYPE.PARTY)
+            if (eCHARATYPE == ECHARATYPE.PLAYER)
             {
                 // Both branches set target, which ShowNextMessage needs as the parent of the text.
                 target = BattleManager.Ins.BCHARs[SEQ];
@@ -642,17 +640,13 @@ namespace AM
         }
 
         #endregion
-        public class ShowAbiltyData
-        {
-            public EABILITID eABILITID; public BattleUIStatus bcuistatus;
-        }
 
         /// <summary>
         /// Returns the amount to add, clipped so that currentvalue plus the result never goes past
         /// MaxValue. With MaxValue 100 and currentvalue 90, a fixed VALUE of 30 yields 10. With
         /// MaxValue 200 and currentvalue 0, a rate VALUE of 0.25 yields 50.
         /// </summary>
-        int GetValue(ItemValue itemValue, int currentvalue, int MaxValue)
+        int GetValue(MAGIC.ItemValue itemValue, int currentvalue, int MaxValue)
         {
             int value = 0;
             if (itemValue.FIXED_VALUE_FLG)

@@ -1,26 +1,9 @@
 using UnityEngine;
 using System.Collections;
-using SER = SER.Serifu;
-using SYS = SYS.System;
-using GAM = GAM.GameManager;
-using BAT = BAT.BattleCommon;
-using CHAR = CHAR.Character;
-using BU = BU.BuffDebuff;
-using COMDATA = COMMONDATA.CommonData;
-using GACHA = GACHA.GachaMaster;
-using MS = Common.SaveDataManager.MasterDataStructure;
-using PDATA = Common.SaveDataManager.PlayerDataStructure;
-using UI = UI.BaseUI;
-using CHARAS = CHAR.CharacterStats;
-using CH = CH.UI;
-using MAGIC = MAGIC.Magic;
 using System.Collections.Generic;
 using DG.Tweening;
-using SOUL = SOUL.Common.Core.Address;
-using SOULL = SOUL.Common.Core.Localize;
 using Cysharp.Threading.Tasks;
 using DamageNumbersPro;
-using SRF;
 
 namespace AM
 {
@@ -192,7 +175,7 @@ namespace AM
             // their block state on death.
             BackFlg = true;
             charaData.blockPrm.Init();
-            if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.FRIEND)
+            if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
             {
                 charaData.DeathFlg = true;
                 ResetTriggers(GetComponent<Animator>());
@@ -284,7 +267,7 @@ namespace AM
         /// <summary>
         /// シェイク
         /// </summary>
-        public void ShakeCamera(float dur, float str, int vib)
+        public void ShakeCamera(float dur, float str, int vib = 10)
         {
             if (!SingletonMonoBehaviour<BattleManager>.Ins.ShakeFLG)
             {
@@ -313,7 +296,7 @@ namespace AM
             CHAR.CharaData targetCharaData;
             switch (TARGETCHARATYPE)
             {
-                case COMDATA.ECHARATYPE.FRIEND:
+                case COMDATA.ECHARATYPE.PLAYER:
                     targetCharaData = SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[SEQ].GetComponent<BattleActionManager>().charaData;
                     targetCharaObj = SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[SEQ];
                     break;
@@ -325,7 +308,7 @@ namespace AM
 
             CalcDamageData calcDamageData = new();
 
-            if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.FRIEND)
+            if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
             {
                 int exvalue = 0;
                 if (_magicSlotData != null)
@@ -394,7 +377,7 @@ namespace AM
                         MAXDAMAGE = MAXDAMAGE + criticalpower;
                     }
                 }
-                SingletonMonoBehaviour<GIMMICK.BattleGimmickManager>.Ins.GimmickCount(GIMMICK.ESPATTACK_CANCELE_TYPE.MAX_CARD_DAMAGE, MAXDAMAGE, targetCharaData, global::COMMONDATA.CommonData.EELEMENT.NONE);
+                SingletonMonoBehaviour<GIMMICK.BattleGimmickManager>.Ins.GimmickCount(GIMMICK.ESPATTACK_CANCELE_TYPE.MAX_CARD_DAMAGE, MAXDAMAGE, targetCharaData, COMDATA.EELEMENT.NONE);
 
             }
             else
@@ -465,7 +448,7 @@ namespace AM
                 ApplyInjury(targetCharaData, targetCharaObj, ret);
             }
 
-            if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.FRIEND)
+            if (charaData.eCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
             {
                 Debug.Log("ヘイト値更新: キャラ:" + charaData.PlayerData.eCHARAID + "ヘイト値:" + charaData.Hate);
             }

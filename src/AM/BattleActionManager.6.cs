@@ -8,22 +8,14 @@ using MAGIC;
 using DG.Tweening;
 using SYS;
 using BU;
-using USERDATA;
 using CHAR;
 using GIMMICK;
 using TMPro;
 using DG.Tweening.Core;
-using SUBTITLE;
 using UniRx;
 using static UnityEngine.Animator;
-using Pixelplacement;
-using ENVIRONMENT;
-using Linecode;
 using System.Runtime.CompilerServices;
-using ADV;
-using _7WDATA;
 using UnityEngine.Rendering.Universal;
-using SKILL;
 
 
 namespace AM
@@ -431,7 +423,7 @@ namespace AM
                                MAGIC.EMAGICKIND.NONE,
                                0,
                                0,
-                               popOffset: _currentMagic.TEXT_ONLY_POP_OFFSET
+                               PopOffset: _currentMagic.TEXT_ONLY_POP_OFFSET
                                )
                            );
                     }

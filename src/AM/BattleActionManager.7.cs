@@ -1,7 +1,6 @@
 using Cysharp.Threading.Tasks;
 using DamageNumbersPro;
 using DG.Tweening;
-using FX;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -150,7 +149,7 @@ namespace AM
                                 COMDATA.ESTRINGTABLE.INPUT,
                                 COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_BUFF_CLEAR);
                             StartCoroutine(PopOther(TARGETCHARATYPE, SEQ, sys_text, MAGIC.EMAGICKIND.NONE,
-                                delayCounter: .2f));
+                                wait: .2f));
                         }
 
                         break;
@@ -232,7 +231,7 @@ namespace AM
                                 COMDATA.ESTRINGTABLE.INPUT,
                                 COMDATA.ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_TEXTINDEX_MAGIC_SUB_KIND_ + subKindData.eMAGIC_SUB_KIND.ToString());
                             StartCoroutine(PopOther(TARGETCHARATYPE, SEQ, sys_text, MAGIC.EMAGICKIND.NONE,
-                                delayCounter: .2f, popTextAjustStandardX: 0));
+                                wait: .2f));
 
                             if (TargetcharaData.blockPrm.BlockValue != 0)
                             {

@@ -2,14 +2,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using MAGIC;
-using ANIM;
 using SYS;
 using CHAR;
 using COMDATA;
 using AUDIO;
 using BU;
-using UI;
-using Battle.Utility;
 using ACH;
 using DG.Tweening;
 
@@ -37,7 +34,7 @@ namespace AM
                 return false;
             }
 
-            if (_eFXTARGETCHARATYPE == ECHARATYPE.ALLY)
+            if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
             {
                 return false;
             }
@@ -75,7 +72,7 @@ namespace AM
             var isSpecialFade = false;
 
             //味方
-            if (charaData.eCHARATYPE == ECHARATYPE.ALLY)
+            if (charaData.eCHARATYPE == ECHARATYPE.PLAYER)
             {
                 //Ｓを表示
                 Event_DashFX(
@@ -301,7 +298,7 @@ namespace AM
             // target is on.
             if (effect_subs_pos[fxI] == EFXPOS.SELF_TO_TARGET)
             {
-                if (_eFXTARGETCHARATYPE == ECHARATYPE.ALLY)
+                if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
                 {
                     Target_goChild.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.transform, false);
                     Target_goChild.transform.position = new Vector3(gameObject.GetComponent<RectTransform>().position.x - 80, gameObject.GetComponent<RectTransform>().position.y + 20, 0);
@@ -321,7 +318,7 @@ namespace AM
                 // Starts 50 left of the caster for ally targets and 50 right for enemy targets.
                 var initePosX = 0f;
 
-                if (_eFXTARGETCHARATYPE == ECHARATYPE.ALLY)
+                if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
                 {
                     initePosX = -50;
                 }
@@ -359,7 +356,7 @@ namespace AM
             else if (effect_subs_pos[fxI] == EFXPOS.TARGET_WITH)
             {
                 // TARGET_WITH is attached to the target so it moves with it.
-                if (_eFXTARGETCHARATYPE == ECHARATYPE.ALLY)
+                if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
                 {
                     Target_goChild.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>(), false);
                 }
@@ -443,7 +440,7 @@ namespace AM
                     ef.transform.localPosition = new Vector3(GetComponent<Transform>().localPosition.x, GetComponent<Transform>().localPosition.y, 0);
                     break;
                 case EFXPOS.TARGET:
-                    if (_eFXTARGETCHARATYPE == ECHARATYPE.ALLY)
+                    if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
                     {
                         ef.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>(), false);
                     }
@@ -455,7 +452,7 @@ namespace AM
                     ef.transform.localPosition = new Vector3(0, 0, 0);
                     break;
                 case EFXPOS.TARGET_WITH:
-                    if (_eFXTARGETCHARATYPE == ECHARATYPE.ALLY)
+                    if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
                     {
                         ef.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>(), false);
                     }
@@ -480,7 +477,7 @@ namespace AM
                     break;
                 case EFXPOS.SELF_TO_TARGET:
                 case EFXPOS.SELF_TO_TARGET_HORMING:
-                    if (_eFXTARGETCHARATYPE == ECHARATYPE.ALLY)
+                    if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
                     {
                         selfttotargetPOS = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<RectTransform>().position.x, SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<RectTransform>().position.y, 0);
                     }
@@ -642,7 +639,7 @@ namespace AM
             }
 
             // A default GuardMagic.ID means no guard magic was recorded.
-            if (_guardMagicGameObject.GetComponent<BattleActionManager>().charaData.GuardMagic.ID == default(EMAGIC)) { return; }
+            if (_guardMagicGameObject.GetComponent<BattleActionManager>().charaData.GuardMagic.ID == default(MAGIC.EMAGICID)) { return; }
             var magic =
                 _magicMaster.MAGICs.Find(mg => mg.ID == _guardMagicGameObject.GetComponent<BattleActionManager>().charaData.GuardMagic.ID);
 

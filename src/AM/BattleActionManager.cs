@@ -11,14 +11,8 @@ using DG.Tweening;
 using DamageNumbersPro;
 using GIMMICK;
 using SYS;
-using ACHI;
-using BATTLE;
 using BU;
-using ELEMENTCHART;
 using ITEM;
-using UTILITY;
-using MAP;
-using STORYMONSTER;
 using LANTAN;
 
 namespace AM

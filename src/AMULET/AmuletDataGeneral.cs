@@ -236,6 +236,12 @@ namespace AMULET
         AM_MULTI_40,
         AM_MULTI_41,
         AM_MULTI_42,
+        AM_900,
+        AM_901,
+        AM_902,
+        AM_903,
+        AM_904,
+        AM_905,
 
     }
 
@@ -279,6 +285,9 @@ namespace AMULET
         SKILL_ADD = 324,
         SKILL_COST = 325,
         ITEM_ADD_RANDOM = 326,
+        ELEMENT_CHANGE,
+        MAGIC_GROW,
+        NO_ITEM_ADD,
     }
 
     /// <summary>
@@ -300,16 +309,5 @@ namespace AMULET
         DUNGEON_SHOP_EVENT = 6,
         DUNGEON_EVENT_SELECT = 7,
         DUNGEON_START_LANTAN = 8,
-    }
-
-    /// <summary>
-    /// No values are given, so NONE is 0 and this is the default value of the enum.
-    /// </summary>
-    public enum EVIEW_MODE
-    {
-        NONE,
-        EDITMODE,
-        VIEWMODE,
-        SELECTED_MODE,
     }
 }

@@ -7,12 +7,10 @@ using UnityEngine.UI;
 using QUEST;
 using ITEM;
 using MAGIC;
-using WorldMap;
 using TMPro;
 using DG.Tweening;
 using CHAR;
 using CUT;
-using CAMP;
 using AUDIO;
 
 namespace AMULET
@@ -261,7 +259,7 @@ namespace AMULET
                     {
                         // An amulet tied to a character applies only to that character.
                         // ECHARAID.NONE applies to everyone.
-                        if (_reference.eCHARAID != ECHARAID.NONE && _reference.eCHARAID != charaData.PlayerData.eCHARAID)
+                        if (_reference.eCHARAID != ECHARAID.CH_None && _reference.eCHARAID != charaData.PlayerData.eCHARAID)
                         {
                             continue;
                         }
@@ -979,7 +977,7 @@ namespace AMULET
                     if (_exMagElement.eELEMENT == _magic.ELEMENT)
                     {
                         //特殊属性じゃないからセーフ / 特殊属性だったので攻撃魔法だったら効果適用する
-                        if (_magic.ELEMENT != MAGIC.EELEMENT.NONE || _magic.TYPE == MAGIC.EMAGICTYPE.ATTACK)
+                        if (_magic.ELEMENT != COMDATA.EELEMENT.NONE || _magic.TYPE == MAGIC.EMAGICTYPE.ATTACK)
                         {
                             //魔法強化する
                             msd.Value += _exMagElement.Value;
@@ -1010,7 +1008,7 @@ namespace AMULET
                         if (_exMagElement.eELEMENT == _magic.ELEMENT)
                         {
                             //特殊属性じゃないからセーフ / 特殊属性だったので攻撃魔法だったら効果適用する
-                            if (_magic.ELEMENT != MAGIC.EELEMENT.NONE || _magic.TYPE == MAGIC.EMAGICTYPE.ATTACK)
+                            if (_magic.ELEMENT != COMDATA.EELEMENT.NONE || _magic.TYPE == MAGIC.EMAGICTYPE.ATTACK)
                             {
                                 //魔法強化する
                                 msd.Value += _exMagElement.Value;

@@ -1,4 +1,3 @@
-using ADV;
 using System;
 using System.Collections.Generic;
 using AMULET;
@@ -10,7 +9,6 @@ using EV;
 using ITEM;
 using MAGIC;
 using QUEST;
-using SaveData;
 using SHOP;
 using CUT;
 using System.IO;

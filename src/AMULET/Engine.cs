@@ -99,6 +99,7 @@ public enum ERESUME_TYPE
     BATTLE,
     BONFIER,//焚火ボタン選択
     CUT_BATTLE, //カットシーン内戦闘
+    NONE,
 }
 
 namespace AMULET
@@ -776,7 +777,39 @@ namespace ABILITY {
         SLOT_MODE = 214,
         TIMING_ACTION_MODE = 215,
         RUSH_MODE = 216,
-        HOLD_MODE = 217
+        HOLD_MODE = 217,
+        ADD_ITEM,
+        BS_ADD_TURN,
+        BS_MP_CALC_UP,
+        BURST_BUFF_1,
+        BURST_BUFF_2,
+        BURST_DAMAGE,
+        BURST_DRAIN,
+        BURST_HEAL,
+        BURST_SKILL,
+        BURST_SKILL_RASH,
+        BURST_SKILL_VALUE,
+        CARRIED_ITEM_CAPACITY,
+        CONDITION_HP,
+        CONDITION_MP,
+        DUNGEON_ARTIST,
+        DUNGEON_HERO,
+        ELIGIBLE_ELEMMENT_UP,
+        ELIGIBLE_ELEMMER_UP_ATTACK,
+        INDIVIDUAL_CONTENT,
+        INDIVIDUAL_COPMATIBILITY,
+        INDIVIDUAL_HPHEAL,
+        INDIVIDUAL_POTENTIAL,
+        INDIVIDUAL_SUCCESSOR,
+        MAGIC_ENHANCE_A,
+        MAGIC_ENHANCE_B,
+        MF_POINT,
+        ONE_MISSION,
+        SAVE_POINT_OPEN,
+        SHOP_BALANCER,
+        SUB_CONNETED,
+        SUB_CONNETED2,
+        TUTORIAL_TIME_SKIP,
     }
 
     //発動タイミング(戦闘関連)
@@ -799,6 +832,7 @@ public enum EROOMCONNECT
     E,
     W,
     S,
+    FORWARD,
 }
 
 public enum EVIEW_MODE

@@ -34,6 +34,12 @@ namespace AUDIO
         FLOOR_RESULT = 23,
         TEAM_RESULT = 24,
         TEAM_GATE_RESULT = 25,
+        BATTLE_GUIL,
+        BATTLE_GUIL_LITTLE,
+        EBGM_0,
+        TOWN_A,
+        TOWN_B,
+        TOWN_C,
     }
 
     /// <summary>
@@ -237,5 +243,8 @@ namespace AUDIO
         RESULT_SOLO = 1210,
         RESULT_MULTI = 1211,
         se_btl_Action_decision = 1212,
+        DEFAULT,
+        STATUSDOWN,
+        STATUSUP,
     }
 }

@@ -17,6 +17,7 @@ namespace BU
         TURNEND,
         //気ままに変化する場合
         NONE,
+        APPOINT_TURN,
     }
     //バフ・デバフの種類
     public enum EBUFFCATEGORY
@@ -256,6 +257,18 @@ namespace BU
         /// ExStarken専用バフ
         /// </summary>
         ExStar = 55,
+        ACT_ATK,
+        ACT_DEF,
+        ATKRATE,
+        BLOCK_DOWN,
+        DEFRATE,
+        DODGE_DOWN,
+        HP_DAMAGE,
+        HP_DAMAGE_PER,
+        HP_FISEVER,
+        MP_FISEVER,
+        SP_ATTACK_BLOCK_STIGMA,
+        SP_COUNTERATTACK_BLOCK_STIGMA,
     }
 
 
@@ -496,5 +509,13 @@ namespace BU
         BD_ExSajitarius = 8015,
         BD_ExAquarius = 8016,
         BD_ExCapricorn = 8017,
+        BWD_STUN_PROB,
+        BWD_STUN_PROB2,
+        BWD_STUN_PROB3,
+        BWD_STUN_PROB4,
+        FWD_STUN_PROB,
+        FWD_STUN_PROB2,
+        FWD_STUN_PROB3,
+        FWD_STUN_PROB4,
     }
 }

@@ -86,7 +86,7 @@ namespace CALBETEC
                 SingletonMonoBehaviour<UtilityManager>.Ins.AddEventListenerOnPointer(ins, (a) => SetButton(x, ins));
 
                 // 言語ごとのフォントに変更
-                Destroy(toggle.labelText.GetComponent<LocalizationEvent>());              //置き換え場所指定
+                Destroy(toggle.labelText.GetComponent<UnityEngine.Localization.Components.LocalizeStringEvent>());              //置き換え場所指定
 
                 // The loop awaits each font in turn, so the buttons get their fonts one after
                 // another.

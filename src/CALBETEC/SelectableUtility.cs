@@ -21,7 +21,7 @@ namespace CALBETEC
         /// Links each element to the ones offset steps to its left and right. Clamp makes the ends
         /// point at themselves, Repeat wraps around. An empty sequence does nothing.
         /// </summary>
-        public static void SetHorizontalNavigation(IEnumerable<Selectable> selectables, SelectionWrapMode wrapMode = SelectionWrapMode.Clamp, int offset = 1)
+        public static void SetHorizontalNavigation(this IEnumerable<Selectable> selectables, SelectionWrapMode wrapMode = SelectionWrapMode.Clamp, int offset = 1)
         {
             var len = selectables.Count();
             selectables.AsIndexed().ForEach(x =>
@@ -38,7 +38,7 @@ namespace CALBETEC
         /// The vertical form defaults to Repeat, so moving down from the last item reaches the
         /// first.
         /// </summary>
-        public static void SetVerticalNavigation(IEnumerable<Selectable> selectables, SelectionWrapMode wrapMode = SelectionWrapMode.Repeat, int offset = 1)
+        public static void SetVerticalNavigation(this IEnumerable<Selectable> selectables, SelectionWrapMode wrapMode = SelectionWrapMode.Repeat, int offset = 1)
         {
             var len = selectables.Count();
             selectables.AsIndexed().ForEach(x =>
@@ -56,7 +56,7 @@ namespace CALBETEC
         /// and fall back to the last item when the adjacent row is shorter. For example, 5 items in
         /// rows of 3 give rows of 3 and 2; moving down from index 2 lands on index 4.
         /// </summary>
-        public static void SetGridNavigationSideToSide(IEnumerable<Selectable> selectables, int verticalOffset, SelectionWrapMode wrapMode = SelectionWrapMode.Clamp)
+        public static void SetGridNavigationSideToSide(this IEnumerable<Selectable> selectables, int verticalOffset, SelectionWrapMode wrapMode = SelectionWrapMode.Clamp)
         {
             SetHorizontalNavigation(selectables, wrapMode);
             var chunk = selectables.Chunk(verticalOffset).ToArray();
@@ -87,7 +87,7 @@ namespace CALBETEC
         /// Explicit mode with all targets null blocks all directional movement between these
         /// elements.
         /// </summary>
-        public static void SetCleanNavigation(IEnumerable<Selectable> selectables)
+        public static void SetCleanNavigation(this IEnumerable<Selectable> selectables)
         {
             var len = selectables.Count();
             selectables.AsIndexed().ForEach(x =>

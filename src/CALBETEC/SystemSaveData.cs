@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Common.SaveDataManagement;
 using COMDATA;
-using Screen = UnityEngine.Device.Screen;
 using UniRx;
 
 namespace CALBETEC

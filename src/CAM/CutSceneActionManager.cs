@@ -688,7 +688,7 @@ namespace CAM
         /// </summary>
         public void Event_Born()
         {
-            if (_cutOjbectSE != AUDIO.ESE.None)
+            if (_cutOjbectSE != AUDIO.ESE.NONE)
             {
                 this.gameObject.AddComponent<AudioSource>();
                 this.gameObject.GetComponent<AudioSource>().clip = AudioManager.Ins.GetSE(_cutOjbectSE);

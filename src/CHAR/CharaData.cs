@@ -133,7 +133,7 @@ namespace CHAR
         /// 敵データ初期化
         /// </summary>
         /// <param name="enemy"></param>
-        public void InitEnemyStatus(ENEMY.Enemy enemy, COMDATA.EPOS epos, int seq, bool ELflg)
+        public void InitEnemyStatus(ENEMY.Enemy enemy, COMDATA.EPOS epos, int seq, bool ELflg = false)
         {
             SEQ = seq;
             eCHARATYPE = COMDATA.ECHARATYPE.ENEMY;
@@ -177,7 +177,7 @@ namespace CHAR
         /// プレーヤーデータ初期化
         /// </summary>
         /// <param name="playerData"></param>
-        public void InitPlayerStatus(PlayerData playerData, COMDATA.EPOS epos, int seq)
+        public void InitPlayerStatus(PlayerData playerData, COMDATA.EPOS epos, int seq = 0)
         {
             SEQ = seq;
             eCHARATYPE = COMDATA.ECHARATYPE.PLAYER;

@@ -76,5 +76,7 @@ namespace CHAR
         /// </summary>
         CH_PTSEQ_1 = 900,            // ポイントシーケンス用 
         CH_PTSEQ_2 = 901,            // ポイントシーケンス用 
+        CH_MAIN,
+        PC,
     }
 }

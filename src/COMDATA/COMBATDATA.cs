@@ -10,6 +10,8 @@ namespace COMDATA
         /// </summary>
         PLAYER = 0,
         ENEMY,
+        NONE,
+        FIELD,
     }
 
     /// <summary>
@@ -61,7 +63,8 @@ namespace COMDATA
         THENIGHT,
         STAR,
         OTHER,
-        MAGE
+        MAGE,
+        ALL,
     }
 
     /// <summary>

@@ -40,6 +40,7 @@ namespace COMDATA
         LV_OVER,
         LV_UNDER,
         S_CENTER,
+        NONE,
     }
     
     /// <summary>

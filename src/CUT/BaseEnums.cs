@@ -23,6 +23,9 @@ namespace CUT
         FX,
 
         NONE,
+        CHARA,
+        PLAYER_EARLY,
+        PLAYER_UNEMO,
     }
 
     /// <summary>

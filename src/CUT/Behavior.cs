@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using PROG;
 using UnityEngine;
-using GameArea;
 using CHAR;
 using UnityEngine.Rendering;
 using QUEST;

@@ -145,6 +145,17 @@ namespace CUT
         SELECT_DUNGEON_QA,
         LOST_HP_SOLO,
         AUTO_SAVE_MESSAGE,
+        ANTEN_MAGIC,
+        ANTEN_NORMAL,
+        ANTEN_SLASH,
+        ANTEN_STAB,
+        EVENT_BATTLE,
+        LOST_HP_MSL,
+        LOST_HP_PER,
+        LOST_MSL,
+        SCROLL_LEFT,
+        SCROLL_RIGHT,
+        TALKBUTTONQA,
     }
 
     [Serializable]
@@ -737,7 +748,8 @@ namespace CUT
         /// <summary>
         /// DUNGEON_SELECT_EX at 11009 is the highest cut ID.
         /// </summary>
-        DUNGEON_SELECT_EX = 11009
+        DUNGEON_SELECT_EX = 11009,
+        TUTORIAL,
     }
 
 

@@ -386,5 +386,6 @@ namespace CUTOBJ
       BG_STATUE,
       BG_TORCH_STAND,
       BG_SILENT_BONFIRE,
+      LASTBOSS_BEFORE,
     }
 }

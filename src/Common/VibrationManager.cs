@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using UnityEngine;
-using SOUL.Common.Utility;
 using UnityEngine.InputSystem;
 using Cysharp.Threading.Tasks;
 using Cysharp.Threading.Tasks.Triggers;

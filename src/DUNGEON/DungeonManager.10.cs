@@ -1,24 +1,16 @@
 using AUDIO;
-using BDUI.WALL;
 using COMDATA;
 using CUT;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using DIFF;
-using EnhancedScroller;
 using EV;
-using FANTASYTREAD.UI;
-using FIELD.UI;
 using CALBETEC.UI;
 using LANTAN;
-using LANTAN.UI;
-using STORY.UI;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using TD.BATTLE;
-using TD.UI;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
@@ -62,7 +54,7 @@ namespace DUNGEON
             _mainCameraObject.GetComponent<Volume>().enabled = true;
             GameManager.Ins.mainCameraObject.GetComponent<Volume>().profile = _systemVariableMaster.ScreenBattle.BattleProfile;
 
-            GameManager.Ins.SwithcDepth();
+            GameManager.Ins.SwithcDepth(false);
 
             BDUIManager.Ins.SetBDUIDungeonScreen(_quest.ID);
             // The counter gives each saved character its status canvas slot in list order, so the

@@ -4,40 +4,29 @@ using System.Collections.Generic;
 using System.ComponentModel.Design;
 using System.Linq;
 using System.Threading.Tasks;
-using ACTOR;
 using AMULET;
 using AUDIO;
 using CAM;
-using CAN;
 using CHAR;
-using COM;
-using COMMON;
 using Controller;
 using COMDATA;
-using COMMON.Constant;
 using CUT;
 using CINEMA;
 using CALBETEC;
 using CALBETEC.UI;
-using KeyInput;
 using Cysharp.Threading.Tasks;
 using DG.Tweening;
 using EV;
-using HAND;
 using LANTAN;
 using LA;
 using MAPDATA;
-using PARTYEVENT;
 using QUEST;
 using Object = UnityEngine.Object;
 using RANDOM = UnityEngine.Random;
-using ST;
 using SYS;
 using TUT;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.Events;
-using UnityEngine.InputSystem.XR;
 using UnityEngine.UI;
 
 namespace DUNGEON
@@ -80,10 +69,12 @@ namespace DUNGEON
                 case EDungeonCreateType.LoadingMap:
                 case EDungeonCreateType.LoadingMapSolo:
                 case EDungeonCreateType.LoadingMapFree:
+                {
                     // GetMAPID()で1回目章目の抽選を実行
                     var mapId = GetMAPID(CurrentQuestDetails.mAPIDs);
                     StartCoroutine(LoadingMapData(StartPos, tcs, _quest.eQUESTTYPE, mapId));
                     break;
+                }
                 case EDungeonCreateType.LoadingMapFreeNeeded:
                 {
                     // GetMAPID()で1回目章目の抽選を実行

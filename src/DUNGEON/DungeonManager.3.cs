@@ -1,13 +1,10 @@
-using CP;
 using Cysharp.Threading.Tasks;
-using Sirenix.OdinInspector;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using Random = Unity.Mathematics.Random;
 
 namespace DUNGEON
 {
@@ -435,14 +432,14 @@ namespace DUNGEON
                             {
                                 CHAR.ECHARAID charain = SingletonMonoBehaviour<GameManager>.Ins.cutSceneMaster.CSs.Find(cs => cs.ID == room.eCUTID).ONLY_CHARID;
                                 // ONLY_CHARID, when set, must be among charaDatas.
-                                if (charain != CHAR.ECHARAID.NONE && _saveData.charaDatas.FindIndex(cd => cd.PlayerData.eCHARAID == charain) == -1) OK = false;
+                                if (charain != CHAR.ECHARAID.CH_None && _saveData.charaDatas.FindIndex(cd => cd.PlayerData.eCHARAID == charain) == -1) OK = false;
                             }
                             //退出キャラ不在スルー
                             if (OK)
                             {
                                 CHAR.ECHARAID charaout = SingletonMonoBehaviour<GameManager>.Ins.cutSceneMaster.CSs.Find(cs => cs.ID == room.eCUTID).OUT_CHARID;
                                 // OUT_CHARID, when set, must be absent from charaDatas.
-                                if (charaout != CHAR.ECHARAID.NONE && _saveData.charaDatas.FindIndex(cd => cd.PlayerData.eCHARAID == charaout) != -1) OK = false;
+                                if (charaout != CHAR.ECHARAID.CH_None && _saveData.charaDatas.FindIndex(cd => cd.PlayerData.eCHARAID == charaout) != -1) OK = false;
 
                             }
                             if (OK)

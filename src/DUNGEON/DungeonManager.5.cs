@@ -1,5 +1,4 @@
 using BDUI;
-using com.cyborgAssets.inspectorButtonPro;
 using CUT;
 using CINEMA;
 using CHAR;
@@ -141,7 +140,7 @@ namespace DUNGEON
             }
 
             // 0から合計値までの乱数を生成
-            float random = CALBETECRandom.Range(0f, totalWeight);
+            float random = FTDRandom.Range(0f, totalWeight);
             float cumulativeWeight = 0f;
 
             // ランダムに選ばれる要素を求める
@@ -261,7 +260,7 @@ namespace DUNGEON
                 charaPt.RemoveAll(ch => ch.ID == CID);
 
             // ランダムの確認
-            int rnd = CALBETECRandom.Range(0, charaPt.Count - 1); ;
+            int rnd = FTDRandom.Range(0, charaPt.Count - 1); ;
             eAddID = charaPt[rnd].ID;
             this._saveData.tmpQuestData.MUGEN_CHARA_LISTs.Add(eAddID);
             Debug.Log("==> Call CheckPtA rnd " + eAddID.ToString() + "rnd :" + rnd.ToString());
@@ -575,11 +574,11 @@ namespace DUNGEON
         private DUN.EDUNGEONID GetEDUNGEONID(QUEST.QuestDetails questDetails)
         {
             DUN.EDUNGEONID retID = questDetails.GetEDUNGEONID();
-            if (retID == DUN.EDUNGEONID.NONE)
+            if (retID == DUN.EDUNGEONID.NOTHING)
             {
                 // When the details name no dungeon, one is picked at random from the dungeon
                 // master.
-                int rnd = CALBETECRandom.Range(0, SingletonMonoBehaviour<GameManager>.Ins.dungeonMaster.DGs.Count);
+                int rnd = FTDRandom.Range(0, SingletonMonoBehaviour<GameManager>.Ins.dungeonMaster.DGs.Count);
 
                 Debug.Log("GetRanDomPlayerPos Random.Range  rnd" + rnd.ToString());
 

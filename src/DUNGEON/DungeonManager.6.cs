@@ -8,7 +8,6 @@ using DUNRANK;
 using EV;
 using CALBETEC;
 using GIMMICK;
-using IVE;
 using NAVI;
 using UnityEngine;
 using UnityEngine.Events;
@@ -18,29 +17,16 @@ using System;
 using System.Text;
 using System.Linq;
 using System.Linq.Expressions;
-using B3.InputDevice;
 using UniRx;
 using CAM;
 using QUEST;
-using UnityEngine.Experimental.Rendering;
-using B3.UI;
 using System.Collections.Generic;
-using SOUL;
 using Cysharp.Threading.Tasks.Triggers;
 using Cysharp.Threading.Tasks.CompilerServices;
-using ISTAR;
 using System.ComponentModel.DataAnnotations;
-using AUD;
-using B3.UI.Common;
-using DungeonCharaPiece;
-using PLAYERSTATUS;
-using SINGLEMENU;
-using DAN;
 using CALBETEC.UI;
 using SHOP;
 using ITEM;
-using EN;
-using INSPECT;
 
 namespace DUNGEON
 {
@@ -191,7 +177,7 @@ namespace DUNGEON
                 if (ss.eADDRES == CUT.EADDRES.Dungeon)
                 {
                     //イベント発生条件
-                    if (ss.QUESTID == EQUESTID.NONE || _quest.ID == ss.QUESTID)
+                    if (ss.QUESTID == EQUESTID.QS_NONE || _quest.ID == ss.QUESTID)
                     {
                         //シーンをみていない
                         if (_saveData.archiverecord.eCLREARCUTIDs.FindIndex(ec => ec == ss.eCUTID) == -1)
@@ -213,7 +199,7 @@ namespace DUNGEON
                                                 fCON = false;
                                             }
                                             //シーンキャラの条件
-                                            if (condition.eCHARAID != CHAR.ECHARAID.NONE)
+                                            if (condition.eCHARAID != CHAR.ECHARAID.CH_None)
                                             {
                                                 // With a character set, the entry also fails once
                                                 // its own cut is marked cleared by UtilityManager,
@@ -241,7 +227,7 @@ namespace DUNGEON
                                             // With no character set, any clear of the quest
                                             // counts. Otherwise only a clear made with that
                                             // character counts.
-                                            if (condition.eCHARAID == ECHARAID.NONE)
+                                            if (condition.eCHARAID == ECHARAID.CH_None)
                                             {
                                                 if (_saveData.archiverecord.clearInfoDatas.Count(cq => cq.eQUESTID == condition.eQUEST) == 0)
                                                 {

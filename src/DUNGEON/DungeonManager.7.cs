@@ -4,14 +4,11 @@ using UnityEngine;
 using System;
 using System.Linq;
 using COMDATA;
-using TresureBox;
 using NAVI;
 using SYS;
-using Stair;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 using UniRx;
-using GimmickSpace;
 namespace DUNGEON
 {
     public partial class DungeonManager : SingletonMonoBehaviour<DungeonManager>
@@ -442,7 +439,7 @@ namespace DUNGEON
                 return;
             }
             //現在のフロアのデータを取得
-            QUEST.DungeonSelectPrm floorData = _quest.DUNGEONSELECTPRMs.Find(fd => fd.FLOOR_TYPE == _saveData.tmpQuestData.FLOOR_TYPE);
+            QUEST.DungeonSelectPrm floorData = _quest.DUNGEONSELECTPRMs.Find(fd => fd.CURRENT_FLOOR_TYPE == _saveData.tmpQuestData.FLOOR_TYPE);
             if (floorData == null)
             {
                 Debug.Log("ChangeRandomRoom FLOOR_TYPE null");
@@ -511,7 +508,7 @@ namespace DUNGEON
                 return;
             }
             //現在のフロアのデータを取得
-            QUEST.DungeonSelectPrm floorData = _quest.DUNGEONSELECTPRMs.Find(fd => fd.FLOOR_TYPE == _saveData.tmpQuestData.FLOOR_TYPE);
+            QUEST.DungeonSelectPrm floorData = _quest.DUNGEONSELECTPRMs.Find(fd => fd.CURRENT_FLOOR_TYPE == _saveData.tmpQuestData.FLOOR_TYPE);
             if (floorData == null)
             {
                 Debug.Log("SetTerrainEffectRoom null");
@@ -572,7 +569,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 5)
+                                if (FTDRandom.Range(0, 10) > 5)
                                 {
                                     Debug.Log("ランダムパネル：LACRIMA→ENEMY 抽選成功");
                                     rd.eROOMTYPE = EV.EROOMTYPE.ENEMY;
@@ -587,7 +584,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 1)
+                                if (FTDRandom.Range(0, 10) > 1)
                                 {
                                     Debug.Log("ランダムパネル：LACRIMA→EVENT 抽選成功");
                                     rd.eROOMTYPE = EV.EROOMTYPE.EVENT;
@@ -602,7 +599,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 5)
+                                if (FTDRandom.Range(0, 10) > 5)
                                 {
                                     Debug.Log("ランダムパネル：ENEMY→LACRIMA 抽選成功");
                                     rd.eROOMTYPE = EV.EROOMTYPE.LACRIMA;
@@ -617,7 +614,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 7)
+                                if (FTDRandom.Range(0, 10) > 7)
                                 {
                                     Debug.Log("ランダムパネル：ENEMY→ENEMY_ELITE 抽選成功");
                                     rd.eROOMTYPE = EV.EROOMTYPE.ENEMY_ELITE;
@@ -632,7 +629,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 5)
+                                if (FTDRandom.Range(0, 10) > 5)
                                 {
                                     Debug.Log("ランダムパネル：LACRIMA→ITEM_SELECT 抽選成功");
                                     rd.eROOMTYPE = EV.EROOMTYPE.ITEM_SELECT;
@@ -652,7 +649,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 5)
+                                if (FTDRandom.Range(0, 10) > 5)
                                 {
                                     rd.eROOMTYPE = EV.EROOMTYPE.ENEMY;
                                     break;
@@ -666,7 +663,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 5)
+                                if (FTDRandom.Range(0, 10) > 5)
                                 {
                                     rd.eROOMTYPE = EV.EROOMTYPE.LACRIMA_RED;
                                     break;
@@ -680,7 +677,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 7)
+                                if (FTDRandom.Range(0, 10) > 7)
                                 {
                                     rd.eROOMTYPE = EV.EROOMTYPE.ENEMY_ELITE;
                                     break;
@@ -694,7 +691,7 @@ namespace DUNGEON
                         {
                             if (rd.Id != new Vector2(0, 0))
                             {
-                                if (CALBETEC.FTDRandom.Range(0, 10) > 5)
+                                if (FTDRandom.Range(0, 10) > 5)
                                 {
                                     rd.eROOMTYPE = EV.EROOMTYPE.ITEM_SELECT;
                                     break;

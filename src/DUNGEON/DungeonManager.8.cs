@@ -4,11 +4,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using EV;
-using UTY;
-using UNITY_UI;
 using DG.Tweening;
 using Cysharp.Threading.Tasks;
-using EPOOutline;
 using QUEST;
 
 namespace DUNGEON
@@ -502,7 +499,7 @@ namespace DUNGEON
                             Nglist.AddRange(_ngRoomEvent);
                             //発生させない部屋
                             connectRoomData.eROOMTYPE = LotteryRoomTyoe(Nglist);
-                            connectRoomData.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.EROOMTYPE == connectRoomData.eROOMTYPE).ROOMLIFEMAX;
+                            connectRoomData.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.ID == connectRoomData.eROOMTYPE).ROOMLIFEMAX;
                             connectRoomData.LookedFlg = false;
                             // Marking the room as configured keeps floor generation from expanding
                             // it again.
@@ -574,7 +571,7 @@ namespace DUNGEON
                                     //発生させない部屋
                                     tmp.eROOMTYPE = LotteryRoomTyoe(Nglist);//その部屋の情報を保存
                                                                             //通常の場所
-                                    tmp.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.EROOMTYPE == tmp.eROOMTYPE).ROOMLIFEMAX;
+                                    tmp.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.ID == tmp.eROOMTYPE).ROOMLIFEMAX;
                                     tmp.LookedFlg = false;
                                     tmp.RoomPreConfiguredFlg = true;
                                     break;
@@ -754,7 +751,7 @@ namespace DUNGEON
                 // If no range matched the roll, rooMTYPE still holds the type of the last room
                 // typed.
                 currentRoomData.eROOMTYPE = rooMTYPE;//その部屋の情報を保存
-                currentRoomData.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.EROOMTYPE == currentRoomData.eROOMTYPE).ROOMLIFEMAX;
+                currentRoomData.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.ID == currentRoomData.eROOMTYPE).ROOMLIFEMAX;
                 currentRoomData.LookedFlg = false;
                 currentRoomData.RoomPreConfiguredFlg = true;
 
@@ -839,7 +836,7 @@ namespace DUNGEON
                     }
 
                     currentRoomData.eROOMTYPE = rooMTYPE;//その部屋の情報を保存
-                    currentRoomData.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.EROOMTYPE == currentRoomData.eROOMTYPE).ROOMLIFEMAX;
+                    currentRoomData.Roomlife = _roomEventMaster.EVENTs.Find(ev => ev.ID == currentRoomData.eROOMTYPE).ROOMLIFEMAX;
 
 
                     UpdateRoomData(currentRoomData, ref i);

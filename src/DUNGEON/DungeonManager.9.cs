@@ -16,7 +16,6 @@ using SYS;
 using MAPDATA;
 using BDUI;
 using CHAR;
-using CHARA;
 using NAVI;
 using CAM;
 using AUDIO;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using JetBrains.Annotations;
 using UnityEngine;
 using TMPro;
 using UnityEngine.UI;
@@ -13,7 +12,6 @@ using CUT;
 using COMDATA;
 using AUDIO;
 using CAM;
-using BATTLE;
 using CHAR;
 using DUN;
 using EV;
@@ -26,10 +24,8 @@ using SYS;
 using DIFF;
 using LA;
 using QUEST;
-using SAVEDATA;
 using DG.Tweening;
 using UnityEngine.InputSystem;
-using ScreenShot;
 using DUNRANK;
 
 namespace DUNGEON
@@ -135,10 +131,6 @@ namespace DUNGEON
         private bool _InputEnableFlg = false;
 
         private System.Action _tutorialEndEvent = null;
-
-        private List<RoomData> _DungeonRoomDatas;
-        //描画中のルーム状態
-        private List<RoomData> _ViewroomDatas;
 
         public void OnRoomTile(Vector2 Id, GameObject roomobject)
         {
@@ -413,7 +405,7 @@ namespace DUNGEON
                     cnt++;
                 }
 
-                _saveData.eRESUME_TYPE = SAVEDATA.ERESUME_TYPE.DUNGEON;
+                _saveData.eRESUME_TYPE = ERESUME_TYPE.DUNGEON;
                 _saveData.CleraDungeonDatas.Clear();
                 _saveData.tmpQuestData = new TempQuestData();
                 _saveData.tmpQuestData.Initialize();

@@ -82,8 +82,8 @@ namespace DUNRANK
                         Category = "";
                         // Category takes the title text through the chained assignment; format is
                         // then overwritten with the description template on the next line.
-                        Category = stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYSTEM, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_TITLE_ + itemRts.rANK_REWARD_TYPEl.ToString());
-                        stringConv.format= UtilityManager.Ins.GetString(ESTRINGTABLE.SYSTEM, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_+ itemRts.rANK_REWARD_TYPEl.ToString());
+                        Category = stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYS, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_TITLE_ + itemRts.rANK_REWARD_TYPEl.ToString());
+                        stringConv.format= UtilityManager.Ins.GetString(ESTRINGTABLE.SYS, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_+ itemRts.rANK_REWARD_TYPEl.ToString());
                         stringConv.VALUE = UtilityManager.Ins.GetString_N(ESTRINGTABLE.INPUT, Amulet.ID.ToString());
                         DESCRIPTIONS = UtilityManager.Ins.StringFormattingConv(stringConv);
                         // When the first amulet value has no magic change, continue skips the
@@ -95,8 +95,8 @@ namespace DUNRANK
                     case RANK_REWARD_TYPE.MAGIC:
                         var Magic = GameManager.Ins.magicMaster.MAGICs.Find(am => am.ID == itemRts.eMAGICID);
                         Category = "";
-                        Category = stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYSTEM, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_TITLE_ + itemRts.rANK_REWARD_TYPEl.ToString());
-                        stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYSTEM, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_ + itemRts.rANK_REWARD_TYPEl.ToString());
+                        Category = stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYS, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_TITLE_ + itemRts.rANK_REWARD_TYPEl.ToString());
+                        stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYS, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_ + itemRts.rANK_REWARD_TYPEl.ToString());
                         stringConv.VALUE = UtilityManager.Ins.GetString_N(ESTRINGTABLE.INPUT, Magic.ID.ToString());
                         DESCRIPTIONS = UtilityManager.Ins.StringFormattingConv(stringConv);
 
@@ -105,8 +105,8 @@ namespace DUNRANK
                         var Guid = GameManager.Ins.guildMaster.Guilds.Find(am => am.ID == itemRts.eGUILDID);
 
                         Category = "";
-                        Category = stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYSTEM, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_TITLE_ + itemRts.rANK_REWARD_TYPEl.ToString());
-                        stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYSTEM, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_ + itemRts.rANK_REWARD_TYPEl.ToString());
+                        Category = stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYS, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_TITLE_ + itemRts.rANK_REWARD_TYPEl.ToString());
+                        stringConv.format = UtilityManager.Ins.GetString(ESTRINGTABLE.SYS, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_ + itemRts.rANK_REWARD_TYPEl.ToString());
                         stringConv.VALUE = UtilityManager.Ins.GetString_N(ESTRINGTABLE.INPUT, Guid.ID.ToString());
                         DESCRIPTIONS = UtilityManager.Ins.StringFormattingConv(stringConv);
                         break;

@@ -245,6 +245,14 @@ namespace ENEMY
         /// The cut-scene enemies start at 1000, apart from every combat block.
         /// </summary>
         EN_CUT_01 = 1000,
+        ANELLE_2,
+        ENEMY_1146,
+        ENEMY_1147,
+        EN_EVENTBOSS_10,
+        EN_INVESTIGATOR_01,
+        LITELROWSA_3,
+        SRCH_CHARYBDIS,
+        SRCH_SCHYLLA,
     }
 
     public enum EENEMYTYPE
@@ -285,5 +293,11 @@ namespace ENEMY
         OBJ,
         LAV,
         XLL,
+        BGLT,
+        BOSSLAST,
+        FUSIONBOSS,
+        GLT,
+        MIDDLE,
+        SMALL,
     }
 }

@@ -282,7 +282,7 @@ namespace ENEMY
                         // Find returns null for an ID missing from _magicmaster, and the next line
                         // then throws. _magicmaster must also be assigned in the inspector.
                         var magic = _magicmaster.MAGICs.Find((md) => md.ID == m);
-                        if (magic.MAIN_MAGICKIND == MAINMAGICKIND.ATTACK)
+                        if (magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
                         {
                             // Each attack magic counts the enemy's ATK plus the sum of its
                             // MAGLISTs values, e.g. ATK 10 with MAGLISTs {5,5} adds 20.
@@ -290,7 +290,7 @@ namespace ENEMY
                             mag += magic.MAGLISTs.Sum();
                         }
 
-                        if (magic.eGIMICKID != GIMMICK.EGIMICKID.NONE)
+                        if (magic.eGIMICKID != GIMMICK.EGIMICKID.GIMMICK_NONE)
                         {
                             // When a magic has a gimmick whose NG_ACTION is an attack, that attack
                             // is added on as well and gflg is set.
@@ -300,7 +300,7 @@ namespace ENEMY
                                 var ng = _magicmaster.MAGICs.Find((md) => md.ID == gimmkic.NG_ACTION);
                                 if (ng != null)
                                 {
-                                    if (ng.MAIN_MAGICKIND == MAINMAGICKIND.ATTACK)
+                                    if (ng.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
                                     {
                                         gflg = true;
                                         mag += e.ATK;
@@ -368,13 +368,13 @@ namespace ENEMY
                         msg = msg + SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, m.ToString());
 
                         var magic = _magicmaster.MAGICs.Find((md) => md.ID == m);
-                        if (magic.MAIN_MAGICKIND == MAINMAGICKIND.ATTACK)
+                        if (magic.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
                         {
                             mag += e.ATK;
                             mag += magic.MAGLISTs.Sum();
                         }
 
-                        if (magic.eGIMICKID != GIMMICK.EGIMICKID.NONE)
+                        if (magic.eGIMICKID != GIMMICK.EGIMICKID.GIMMICK_NONE)
                         {
                             var gimmkic = _gimmickMaster.GIMICKS.Find((gm) => gm.ID == magic.eGIMICKID);
                             if (gimmkic != null)
@@ -382,7 +382,7 @@ namespace ENEMY
                                 var ng = _magicmaster.MAGICs.Find((md) => md.ID == gimmkic.NG_ACTION);
                                 if (ng != null)
                                 {
-                                    if (ng.MAIN_MAGICKIND == MAINMAGICKIND.ATTACK)
+                                    if (ng.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG)
                                     {
                                         gflg = true;
                                         mag += e.ATK;

@@ -70,6 +70,16 @@ namespace EV
         /// </summary>
         TUTORIAL_ENEMY = 5000,
         TUTORIAL_LACRIMA,
-        TUTORIAL_ITEM_SELECT
+        TUTORIAL_ITEM_SELECT,
+        BATTLE_BOSS2,
+        BATTLE_BOSS3_2,
+        BOSS_BATTLE,
+        LEGEND_LACRIMA,
+        ROOM_LACRIMA,
+        ROOM_NORMAL_BATTLE,
+        ROOM_NORMAL_BATTLE_NPC,
+        TREASOUR,
+        TUTORIAL_LACRIMA_END,
+        TUTORIAL_LACRIMA_START,
     }
 }

@@ -1,12 +1,9 @@
-using DamageNumbersPro.Demo;
 using DG.Tweening;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using CALBETEC;
-using STAGE;
 using SYS;
-using static STAGE.StageInforamtion;
 
 namespace GBOARD {
 	//実績解除アイコン

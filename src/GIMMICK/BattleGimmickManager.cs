@@ -132,7 +132,7 @@ namespace GIMMICK
             {
                 if (sbbuff.battleGimmick != null)
                 {
-                    if (sbbuff.battleGimmick.eGIMICKID != EGIMICKID.NON)
+                    if (sbbuff.battleGimmick.eGIMICKID != EGIMICKID.GIMMICK_NONE)
                     {
 
                         // The condition is met once the running count reaches the target. For
@@ -175,7 +175,7 @@ namespace GIMMICK
                     count++;
                     continue;
                 }
-                if (sbbuff.battleGimmick.eGIMICKID == EGIMICKID.NON)
+                if (sbbuff.battleGimmick.eGIMICKID == EGIMICKID.GIMMICK_NONE)
                 {
                     count++;
                     continue;
@@ -230,7 +230,7 @@ namespace GIMMICK
                         count++;
                         continue;
                     }
-                    if(sbbuff.battleGimmick.eGIMICKID == EGIMICKID.NON)
+                    if(sbbuff.battleGimmick.eGIMICKID == EGIMICKID.GIMMICK_NONE)
                     {
                         count++;
                         continue;
@@ -693,7 +693,7 @@ namespace GIMMICK
             Debug.Log("=> GimmickTurnCount() bUFFDEBUFF "  + bUFFDEBUFF + " battleGimmick " + bUFFDEBUFF.battleGimmick.eGIMICKID );
             // Runs only when the buff's turns have reached zero. It marks the gimmick as finished
             // and keeps it permanent so that CheckGimmick can resolve it.
-            if (bUFFDEBUFF.TURN == 0 && bUFFDEBUFF.battleGimmick.eGIMICKID != EGIMICKID.NON)
+            if (bUFFDEBUFF.TURN == 0 && bUFFDEBUFF.battleGimmick.eGIMICKID != EGIMICKID.GIMMICK_NONE)
             {
                 Debug.Log("=> GimmickTurnCount()  eGIMICKID " + bUFFDEBUFF.battleGimmick.eGIMICKID );
     

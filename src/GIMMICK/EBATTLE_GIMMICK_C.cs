@@ -13,5 +13,7 @@ namespace GIMMICK
 
         GIMMICK_OK,         // 正解数値計算
         GIMMICK_NG,         // 不正解数値計算
+        G_BARRIER,
+        G_BUFFDEBUFF,
     }
 }

@@ -1,4 +1,3 @@
-using SOUL;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;

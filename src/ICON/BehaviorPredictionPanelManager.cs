@@ -1,5 +1,4 @@
 using CHAR;
-using ENUM;
 using MAGIC;
 using UnityEngine;
 

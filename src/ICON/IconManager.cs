@@ -2,7 +2,6 @@ using ABILITY;
 using AMULET;
 using BU;
 using DG.Tweening;
-using ENUM;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using SOUL;
 
 namespace INFO
 {

@@ -1,8 +1,6 @@
 using System;
-using Sirenix.OdinInspector;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Playables;
 using UnityEngine.Rendering;
 using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
@@ -10,8 +8,6 @@ using Vector3 = UnityEngine.Vector3;
 using DG.Tweening;
 using UnityEngine.Events;
 using MAGIC;
-using MAGA.Command;
-using SaveData;
 using UnityEngine.Localization;
 using UnityEngine.Localization.Tables;
 using CALBETEC.UI;
@@ -43,7 +39,7 @@ namespace INFO {
 		private GameObject magicComand ;
 		
 		InfomationManager_In _infomationManager_In;
-		SaveData.SaveData _saveData;
+		SaveData _saveData;
 
 		private void Awake() {
 

@@ -5,6 +5,7 @@ using System.Text;
 using UnityEngine;
 using System.Collections.Generic;
 using COMDATA;
+using MAGIC;
 
 
 namespace ITEM

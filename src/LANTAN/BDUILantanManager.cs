@@ -1,6 +1,5 @@
 using DG.Tweening;
 using CALBETEC.UI;
-using SRDebugger;
 using System.Collections.Generic;
 using TMPro;
 using UniRx;

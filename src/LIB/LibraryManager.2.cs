@@ -1,5 +1,4 @@
 using DG.Tweening;
-using SOUL.Common;
 using UnityEngine;
 using UnityEngine.Events;
 using Cysharp.Threading.Tasks;

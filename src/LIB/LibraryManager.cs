@@ -7,6 +7,7 @@ using TMPro;
 
 using CALBETEC.UI;
 using CALBETEC.UI.Scroll;
+using Scroll = CALBETEC.UI.Scroll;
 using EnhancedUI;
 using MAGIC;
 using COMDATA;
@@ -340,7 +341,7 @@ namespace LIB
 
             // The count skips NONE slots in the record. AM_046 is taken off once more, however
             // many times it appears, so the found count covers only the other amulets.
-            libraryData.Count = saveData.archiverecord.EAMULETRECORD.Count(e => e != EAMULETID.NONE);
+            libraryData.Count = saveData.archiverecord.EAMULETRECORD.Count(e => e != EAMULETID.AM_NONE);
             if (saveData.archiverecord.EAMULETRECORD.Count(e => e == EAMULETID.AM_046) > 0)
             {
                 libraryData.Count--;
@@ -552,16 +553,16 @@ namespace LIB
             // Extra text is shown for spells tied to one character or carrying an element. A
             // non-element attack spell with no main kind gets the "character only" message.
             // Otherwise, an elemental spell gets its element description.
-            if ((vd.Magic.eCHARAID != ECHARAID.CH_None && vd.Magic.eCHARAID != ECHARAID.CH_Other) || vd.Magic.ELEMENT != EELEMENTKIND.NONE)
+            if ((vd.Magic.eCHARAID != ECHARAID.CH_None && vd.Magic.eCHARAID != ECHARAID.CH_Other) || vd.Magic.ELEMENT != COMDATA.EELEMENT.NONE)
             {
-                if (vd.Magic.ELEMENT == EELEMENTKIND.NONE && vd.Magic.TYPE == EMAGICTYPE.ATTACK && vd.Magic.MAIN_MAGICKIND == EMAGICKIND.NONE)
+                if (vd.Magic.ELEMENT == COMDATA.EELEMENT.NONE && vd.Magic.TYPE == EMAGICTYPE.ATTACK && vd.Magic.MAIN_MAGICKIND == EMAGICKIND.NONE)
                 {
                     StringConv stringConv = new StringConv();
                     stringConv.format = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_MAGIC_CHARACTER_ONLY_NONE.ToString());
                     stringConv.CHARA_NAME = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(ESTRINGTABLE.INPUT, vd.Magic.eCHARAID.ToString());
                     characterLimitedMessage = SingletonMonoBehaviour<UtilityManager>.Ins.StringFormattingConv(stringConv);
                 }
-                else if (vd.Magic.ELEMENT != EELEMENTKIND.NONE)
+                else if (vd.Magic.ELEMENT != COMDATA.EELEMENT.NONE)
                 {
                     characterLimitedMessage = SingletonMonoBehaviour<UtilityManager>.Ins.ElementDiscription(vd.Magic);
                 }

@@ -31,7 +31,7 @@ namespace LorsaVia
         private const string SubmitActionName = "*/{Submit}";
         private const string CancelActionName = "*/{Cancel}";
 
-        public override void Awake()
+        protected override void Awake()
         {
             base.Awake();
 

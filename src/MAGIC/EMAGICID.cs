@@ -1978,6 +1978,15 @@ namespace MAGIC
 		/// </summary>
 		[System.Runtime.Serialization.EnumMember(Value = ("20002"))]
 		MG_Item02,
+		EM_ALL_RYUIFK_001,
+		EM_ALL_RYUIFS_001,
+		EM_ALL_RYUPLK_001,
+		EM_SPMA_RYUCALK_001,
+		EM_SPMA_RYUCALK_002,
+		MG_NM_05,
+		MG_NM_07,
+		MG_NM_09,
+		MG_NM_10,
 		
 	}
 }

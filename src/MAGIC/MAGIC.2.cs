@@ -86,6 +86,9 @@ namespace MAGIC
         PowerDoubling = 2,    //攻撃力2倍ダウン
         MpCostSubtraction = 3,  //MP消費を抑えるもの
         FieldMagic = 4,  //戦場魔法
+        ATK,
+        OVER,
+        UNDER,
 
     }
     /// <summary>
@@ -210,7 +213,8 @@ namespace MAGIC
 
 
     public enum ECMD_FIELD_MAGIC_TYPE {
-        POWERUP
+        POWERUP,
+        CMF_ALL,
     }
 
 

@@ -35,6 +35,22 @@ namespace MAGIC
         TEXT_ONLY,           //バフとデバフのテキスト表示
         GIMMICK,            //特に使わない
         DMG_INJURY, //ダメージと呪い
+        ATTACK_MEGAING,
+        BLOW,
+        BUFF,
+        DEBUFF,
+        DODGE,
+        FIELD_EFFECT_FOR_ALL_CHARA,
+        FIELD_EFFECT_FOR_ENEMY,
+        FIELD_EFFECT_FOR_PLAYER,
+        HIT,
+        MP_RECORVER_FOR_ALL_CHARA,
+        MP_RECORVER_FOR_ENEMY,
+        MP_RECORVER_FOR_PLAYER,
+        PHYSICAL,
+        RECORVER,
+        SPECIAL,
+        SPECIAL_ATTACK,
     }
 
     [Serializable]
@@ -128,6 +144,7 @@ namespace MAGIC
         POWER_BY_ELEMENT_COUNT,
         POWER_BY_ELEMENT_COUNT_DECK,
         POWER_BY_CARD_COUNT_DECK,
+        DAMAGE,
     }
 
 
@@ -160,6 +177,11 @@ namespace MAGIC
         DRAIN,
         DEBUFF_CLEAR_POISON,
         ADD_CARDS_TO_DECK_TOP_RAND_ELEMENT,
+        ENEMY_BUFF,
+        ENEMY_BUFF_INDIVIDUAL,
+        ENEMY_DEBUFF,
+        TARGET_BUFF,
+        TARGET_DEBUFF,
     }
     //特殊条件
     public enum ESPCONDITIONTYPE
@@ -222,6 +244,9 @@ namespace MAGIC
         EX_ACTION_BLOCK,
         EX_ACTION_MAGIC,
         EX_ACTION_MAGE,
+        BLOOD_TURN,
+        BUFF_PROB,
+        RISK_TURN,
     }
 
 
@@ -327,7 +352,16 @@ namespace MAGIC
             NONE,
             SOLO,
             MULTI,
-            MUGEN
+            MUGEN,
+            FRIEND,
+            IRREGULAR,
+            MULTI_LOCAL_CLEAN,
+            MULTI_LOCAL_INFINITE,
+            SUB,
+            TALK,
+            TEAM,
+            TUTORIAL,
+            VERSUS,
         }
 
         // 報酬の種類
@@ -345,6 +379,7 @@ namespace MAGIC
             LANTAN,
             STATUS,
             SKILL,
+            ABILITY,
         }
 
         [Serializable]
@@ -368,6 +403,17 @@ namespace MAGIC
             LoadingMapFree,            // フリープレイ
             LoadingMapTeamNeeded,    // ソロプレイN
             LoadingMapFreeNeeded,    // フリープレイN
+            DIVE_TUTORIAL,
+            DUNGEON_TYPE_FIELD,
+            DUNGEON_TYPE_LOAD,
+            DUNGEON_TYPE_RAID,
+            DUNGEON_TYPE_STORYNORMAL,
+            DUNGEON_TYPE_STORYWORLDBOSS,
+            MUGEN_QUEST,
+            NONE,
+            QUEST_MAP_TYPE_1,
+            QUEST_MAP_TYPE_2,
+            QUEST_MAP_TYPE_3,
         }
 
         // 当たりの種類
@@ -387,6 +433,8 @@ namespace MAGIC
         {
             Hp,
             Mp,
+            AVOID,
+            CATCH_FALSE,
         }
     }// namespace QUEST
 
@@ -568,6 +616,7 @@ namespace MAGIC
             COMPLETE,
             LAST_ONE,
             WAVECOUT,
+            UNKNOWN,
         }
     }// namespace SYS
 

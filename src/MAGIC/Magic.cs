@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using SOUL;
 using Sirenix.OdinInspector;
 using UniRx;
 namespace MAGIC

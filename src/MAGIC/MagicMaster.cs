@@ -321,7 +321,7 @@ namespace MAGIC
 
                 switch (magic.MAIN_MAGICKIND)
                 {
-                    case EMAGICKIND.ATTACK:
+                    case EMAGICKIND.DMG:
                     case EMAGICKIND.ATTACK_MEGAING:
                     case EMAGICKIND.BLOCK:
                         csv += "," + data.Value.ToString() + "";
@@ -331,7 +331,7 @@ namespace MAGIC
                         break;
                 }
 
-                if(magic.MAIN_MAGICKIND == EMAGICKIND.ATTACK)
+                if(magic.MAIN_MAGICKIND == EMAGICKIND.DMG)
                     csv += "," + (magic.CRITICAL_PROB*100).ToString() + "%";
                 else
                     csv += ",";
@@ -568,7 +568,7 @@ namespace MAGIC
             MAGICs.ForEach(
                 s =>
                 {
-                    if (s.TYPE == MAGIC.EMAGICTYPE.ATTACK && s.MAIN_MAGICKIND == MAGIC.EMAGICKIND.ATTACK && s.RANGE)
+                    if (s.TYPE == MAGIC.EMAGICTYPE.ATTACK && s.MAIN_MAGICKIND == MAGIC.EMAGICKIND.DMG && s.RANGE)
                     {
                         switch (s.eCHARAID)
                         {

@@ -90,7 +90,7 @@ public class MagicSelectManager : SingletonMonoBehaviour<MAGICSELECT.MagicSelect
 	[SerializeField] GameObject _imageCost;
 	[SerializeField] GameObject _textCost;
 	[SerializeField] GameObject _textCostData;
-	MAGICSELECT.MagicListManager _magicListManager;
+	MagicListManager _magicListManager;
 	MAGICSELECT.MagicSelectManager_In _magicSelectManager_In;
 	SaveData _saveData;
 	GameObject _screenBDUI;

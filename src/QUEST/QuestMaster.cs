@@ -5,9 +5,6 @@ using ENEMY;
 using MAGIC;
 using AUDIO;
 using UnityEngine.Serialization;
-using PROG;
-using SKILL;
-using MONOLOGUE;
 
 namespace QUEST
 {
@@ -303,7 +300,7 @@ namespace QUEST
         [Header("フロアマスターの敵情報)")]
         public List<EnemyGroupData> FLOORMASTARs;
         [Header("層ごとの個別BGM(nullの場合クエスト全体のBGM)")]
-        public EBGM BGM = EBGM.NOTHING;
+        public EBGM BGM = EBGM.NONE;
         
         [Header("無限ダンジョン用の設定")]
         public MUGEN_QUEST_DETAIL mUGEN_QUEST_DETAIL;

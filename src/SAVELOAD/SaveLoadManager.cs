@@ -7,14 +7,12 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using DUNGEON;
-using UI;
 using UnityEngine.Events;
 using CALBETEC;
 using CALBETEC.UI;
 using DG.Tweening;
 using UniRx;
 using Common;
-using SOUL.Common;
 namespace SAVELOAD
 {
     public class SaveLoadManager : MonoBehaviour
@@ -80,7 +78,7 @@ namespace SAVELOAD
                 SingletonMonoBehaviour<UtilityManager>.Ins.AddEventListenerOnPointer(sl.obj, (PointerEventData _) => TouchEnter(GetSlotButton(sl.obj)));
             }
             // 縦方向に移動できるようにする
-            SelectableUtility.SetVerticalNavigation(_slots.Select(GetSlotButton), SelectableUtility.SelectionWrapMode.Repeat, earlySelect: true);
+            SelectableUtility.SetVerticalNavigation(_slots.Select(GetSlotButton), SelectableUtility.SelectionWrapMode.Repeat);
             SingletonMonoBehaviour<UtilityManager>.Ins.AwayPointer();
             SingletonMonoBehaviour<AudioManager>.Ins.SetCancelSE(AUDIO.ESE.SELECT);
             // Selecting the first slot fires its OnSelect, which sets the current slot and builds
@@ -116,7 +114,7 @@ namespace SAVELOAD
                     false,
                     false,
                     "",
-                    callback: () =>
+                    bA: () =>
                     {
                         onTouchReturn();
                     }
@@ -130,7 +128,7 @@ namespace SAVELOAD
                     false,
                     false,
                     "",
-                    callback: () =>
+                    bA: () =>
                     {
                         onTouchSlot();
                     }
@@ -222,7 +220,7 @@ namespace SAVELOAD
         {
             _textDeleteSelect.SetActive(false);
             _textSaveLoadTitle.GetComponent<TMPro.TextMeshProUGUI>().color = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorTextDefult;
-            SelectableUtility.SetVerticalNavigation(_slots.Select(GetSlotButton), wrapMode: SelectableUtility.SelectionWrapMode.Repeat, earlySelect: true);
+            SelectableUtility.SetVerticalNavigation(_slots.Select(GetSlotButton), wrapMode: SelectableUtility.SelectionWrapMode.Repeat);
             _deleteModeFlg = false;
         }
         private void onChangeDeleteMode()

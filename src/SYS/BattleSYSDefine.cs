@@ -113,6 +113,10 @@ namespace SYS
         public int PlayersortingOrder = 11;
 		[Header("マルチの雑魚のギミックターン")]
         public int  GimmickShortTurn = 2;
+		[Header("ターン経過演出の待機フラグ")]
+        public bool TurnEffectFuchiFlg;
+		[Header("再生中のターン経過演出")]
+        public List<string> onFxList = new List<string>();
         
 
 	}

@@ -4,15 +4,11 @@ using UnityEngine.InputSystem;
 using CUT;
 using COMDATA;
 using AUDIO;
-using VIEW.CUT;
-using VIEW.BATTLE;
-using DSR;
 using DG.Tweening;
 using CALBETEC.UI;
 using Controller;
 using SYS;
 using TMPro;
-using FTD.Tutorial;
 using RectTransform = UnityEngine.RectTransform;
 using DIFF;
 

@@ -3,14 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using CHAR;
-using STAT;
-using STATUS;
-using FIELD;
-using UTILITY;
-using BATTLE;
-using ACTIONSCRIPT;
 using CUT;
-using SaveData;
 using COMDATA;
 using AUDIO;
 

@@ -128,7 +128,7 @@ namespace TUT
             gameObject.GetComponent<CanvasGroup>().interactable = true;
             if (_menuPanels.Count > 0)
             {
-                if (_tutorialManager_in.STARTID == TUTORIALID.NONE)
+                if (_tutorialManager_in.STARTID == TUTORIALID.TR_NONE)
                 {
                     SingletonMonoBehaviour<AudioManager>.Ins.SetCancelSE(AUDIO.ESE.SELECT);
                     _menuPanels[0].GetComponent<Button>().Select();
@@ -153,7 +153,7 @@ namespace TUT
                     }
                 }
             }
-            if (_tutorialManager_in.STARTID == TUTORIALID.NONE)
+            if (_tutorialManager_in.STARTID == TUTORIALID.TR_NONE)
             {
                 // A value of 1 on a vertical scrollbar is the top, so the list opens scrolled to
                 // the first topic.

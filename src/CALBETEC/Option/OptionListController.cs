@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using UtilityPack;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine;
@@ -532,7 +531,7 @@ namespace CALBETEC.Option
         public void ReturnTitle()
         {
             // Reloads the active scene rather than loading a title scene by name.
-            SceneManager.LoadScene(SceneManager.GetActiveScene().name);
+            UnityEngine.SceneManagement.SceneManager.LoadScene(UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using System;
-using CALBETEC.Extensions;
 using UniRx;
 using UnityEngine;
 using UnityEngine.InputSystem;

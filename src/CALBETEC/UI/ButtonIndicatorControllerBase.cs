@@ -7,7 +7,6 @@ using UniRx.Triggers;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using UnityEngine.InputSystem.Switch;
-using UnityEngine.InputSystem.Utilities;
 using UnityEngine.UI;
 
 namespace CALBETEC.UI

@@ -1,5 +1,3 @@
-using CALBETEC.Common;
-using SOUL.Common;
 using TMPro;
 using UnityEngine;
 

@@ -1,10 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using CALBETEC.ABILITYICON;
-using CALBETEC.AMURETICON;
-using CALBETEC.ITEM;
-using CALBETEC.LIB;
+using ABILITYICON;
+using AMURETICON;
+using ITEM;
+using LIB;
 
 namespace CALBETEC.UI
 {

@@ -1,5 +1,4 @@
 using CALBETEC;
-using CALBETEC.Extension;
 using System;
 using System.Collections.Generic;
 using System.Linq;

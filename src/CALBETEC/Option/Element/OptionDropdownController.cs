@@ -1,14 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using SOUL.Common;
 using TMPro;
 using UniRx;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
-using CALBETEC.Common;
 
 namespace CALBETEC.Option.Element
 {

@@ -1,5 +1,4 @@
 using COMDATA;
-using CALBETEC.Common;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

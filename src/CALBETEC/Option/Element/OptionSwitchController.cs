@@ -4,7 +4,6 @@ using COMDATA;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
-using CALBETEC.Common;
 using System.Linq;
 
 using TMPro;

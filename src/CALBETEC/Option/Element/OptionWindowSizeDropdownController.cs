@@ -1,4 +1,3 @@
-using CALBETEC.Common;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

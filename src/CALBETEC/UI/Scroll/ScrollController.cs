@@ -2,8 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using EnhancedUI;
 using EnhancedUI.EnhancedScroller;
-using MagicCommand;
-using PlayerUI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,0 +1,87 @@
+// Stand-in for TextMesh Pro's TMP_Dropdown (not TextMesh Pro's code): holds its options and value; Show() adds the "Dropdown List" child and Hide() removes it.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+namespace TMPro
+{
+    public class TMP_Dropdown : Selectable
+    {
+        [System.Serializable]
+        public class OptionData
+        {
+            [SerializeField] private string m_Text;
+            [SerializeField] private Sprite m_Image;
+            public OptionData() { }
+            public OptionData(string text) { m_Text = text; }
+            public OptionData(Sprite image) { m_Image = image; }
+            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
+            public string text { get => m_Text; set => m_Text = value; }
+            public Sprite image { get => m_Image; set => m_Image = value; }
+        }
+
+        [System.Serializable] public class DropdownEvent : UnityEvent<int> { }
+
+        [SerializeField] private RectTransform m_Template;
+        [SerializeField] private TMP_Text m_CaptionText;
+        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] private int m_Value;
+        [SerializeField] private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        GameObject m_Dropdown;
+
+        public RectTransform template { get => m_Template; set => m_Template = value; }
+        public TMP_Text captionText { get => m_CaptionText; set => m_CaptionText = value; }
+        public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
+        public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
+        public int value { get => m_Value; set => SetValue(value, true); }
+        public bool IsExpanded => m_Dropdown != null;
+
+        public void SetValueWithoutNotify(int input) => SetValue(input, false);
+
+        void SetValue(int v, bool sendCallback)
+        {
+            if (m_Options.Count > 0) v = Mathf.Clamp(v, 0, m_Options.Count - 1);
+            if (m_Value == v) return;
+            m_Value = v;
+            RefreshShownValue();
+            if (sendCallback) m_OnValueChanged.Invoke(m_Value);
+        }
+
+        public void RefreshShownValue()
+        {
+            if (m_CaptionText != null)
+                m_CaptionText.text = m_Options.Count > 0 && m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
+        }
+
+        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
+        public void AddOptions(List<string> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
+        public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
+
+        /// <summary>Opens the list: a copy of the template (or a blank rect) named "Dropdown List" becomes a child.</summary>
+        public void Show()
+        {
+            if (!IsActive() || !IsInteractable() || m_Dropdown != null) return;
+            if (m_Template != null)
+            {
+                m_Dropdown = Instantiate(m_Template.gameObject, transform);
+                m_Dropdown.SetActive(true);
+            }
+            else
+            {
+                m_Dropdown = new GameObject();
+                m_Dropdown.AddComponent<RectTransform>();
+                m_Dropdown.transform.SetParent(transform, false);
+            }
+            m_Dropdown.name = "Dropdown List";
+        }
+
+        public void Hide()
+        {
+            if (m_Dropdown == null) return;
+            Destroy(m_Dropdown);
+            m_Dropdown = null;
+        }
+    }
+}

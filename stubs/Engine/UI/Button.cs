@@ -1,0 +1,76 @@
+// Stand-in for UnityEngine.UI's Button and Toggle (not Unity's code): a click or submit invokes onClick when active and interactable; Toggle fires onValueChanged when isOn changes.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [System.Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+
+        void Press()
+        {
+            if (!IsActive() || !IsInteractable()) return;
+            m_OnClick.Invoke();
+        }
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (eventData.button != PointerEventData.InputButton.Left) return;
+            Press();
+        }
+
+        public virtual void OnSubmit(BaseEventData eventData) => Press();
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
+
+        [SerializeField] private bool m_IsOn;
+        [SerializeField] private ToggleGroup m_Group;
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+
+        public ToggleGroup group
+        {
+            get => m_Group;
+            set { if (m_Group != null) m_Group.UnregisterToggle(this); m_Group = value; if (m_Group != null) m_Group.RegisterToggle(this); }
+        }
+
+        public bool isOn { get => m_IsOn; set => Set(value, true); }
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+
+        void Set(bool value, bool sendCallback)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && m_IsOn) m_Group.NotifyToggleOn(this, sendCallback);
+            if (sendCallback) onValueChanged.Invoke(m_IsOn);
+        }
+
+        void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
+        public virtual void OnPointerClick(PointerEventData eventData) { if (eventData.button == PointerEventData.InputButton.Left) InternalToggle(); }
+        public virtual void OnSubmit(BaseEventData eventData) => InternalToggle();
+    }
+
+    public class ToggleGroup : UIBehaviour
+    {
+        readonly System.Collections.Generic.List<Toggle> m_Toggles = new System.Collections.Generic.List<Toggle>();
+        public bool allowSwitchOff { get; set; }
+        internal void RegisterToggle(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
+        internal void UnregisterToggle(Toggle t) => m_Toggles.Remove(t);
+        internal void NotifyToggleOn(Toggle on, bool sendCallback)
+        {
+            foreach (var t in m_Toggles.ToArray())
+                if (t != on) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
+        }
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            foreach (var t in m_Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
+        }
+    }
+}
