@@ -187,7 +187,7 @@ public partial class CutSceneManager : MonoBehaviour
         }
 
         // 入力値を0から1の範囲に正規化する
-        float t = (float)(inputValue - 1) / (rangeMax - 1);
+        float t = (float)(inputValue - rangeMin) / (rangeMax - rangeMin);
         // Mathf.Lerp clamps t to 0..1. RoundToInt rounds halves to even, so 2.5 becomes 2.
         Debug.Log($"Interpolate Normalized t: {t}");
 

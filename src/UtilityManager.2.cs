@@ -64,8 +64,10 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         // Retries the whole filter pass one rarity lower each time nothing qualifies. The loop
         // stops at COMMON after that rarity has been scanned once, so the pool can stay empty and
         // the method returns null.
+        ERARITY scanned;
         do
         {
+            scanned = eRarity;
             foreach (var magic in _magicMaster.MAGICs)
             {
                 if (magic.RARITY == eRarity)
@@ -149,7 +151,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             }
 
         }
-        while (SELECTMAGICs.Count == 0 && eRarity != ERARITY.COMMON);
+        while (SELECTMAGICs.Count == 0 && scanned != ERARITY.COMMON);
 
         if (SELECTMAGICs.Count == 0)
         {

@@ -538,7 +538,7 @@ namespace ACH
             int archiveCount = 0;
 
             int level;
-            AcquiredAchieveRecod acquiredAchieveRecod = GameManager.Ins.GetSaveData().AcquiredAchieveRecods.Find(ac => ac.eACHIEVE == achieve.ID);
+            AcquiredAchieveRecod acquiredAchieveRecod = GameManager.Ins.GetSaveData().AcquiredAchieveRecods.Find(ac => ac.eACHIEVE == achieve.ID && (eCHARAID == CHAR.ECHARAID.CH_None || ac.ECHARAID == eCHARAID));
             if (acquiredAchieveRecod == null) level = 0; else level = acquiredAchieveRecod.ACHIVE_LEVEL;
 
             int maxLevelIndex = achieve.RankValue.Count - 1;

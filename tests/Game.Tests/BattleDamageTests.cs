@@ -51,6 +51,9 @@ public class BattleDamageTests
         gm.buffDebuffMaster.BuffDebuffs.Add(new BuffDebuff { ID = EBUFFDEBUFFID.BD_ATACK_S, vALUTYPE = EVALUTYPE_BUFFDEBUFF.ATK, CATEGORY = EBUFFCATEGORY.BUFF });
         gm.systemVariableMaster = ScriptableObject.CreateInstance<SYS.SystemVariableMaster>();
         gm.systemVariableMaster.SystemPrm = new SYS.SystemPrm();
+        gm.mainCameraObject = new GameObject("Main Camera"); // a critical hit flashes its post volume
+        gm.mainCameraObject.SetActive(false);
+        gm.mainCameraObject.AddComponent<VOLUME.PostVolumeManager>();
         var util = Singleton<UtilityManager>(root);
         Singleton<GIMMICK.BattleGimmickManager>(root);
         Singleton<AudioManager>(root);
@@ -85,10 +88,10 @@ public class BattleDamageTests
         MAGICKINDs = new List<MagicSubKindData>(), SUB_KIND_SELF_FX = new FxInfo(),
     };
 
-    static int Hit(BattleActionManager caster)
+    static int Hit(BattleActionManager caster, ECHARATYPE side = ECHARATYPE.ENEMY)
     {
         string wr = "", debuff = ""; var type = EDAMGETYPE.NOMAL;
-        return int.Parse(caster.CalcDamage(ECHARATYPE.ENEMY, 0, ref wr, ref debuff, ref type));
+        return int.Parse(caster.CalcDamage(side, 0, ref wr, ref debuff, ref type));
     }
 
     [Fact]
@@ -121,6 +124,19 @@ public class BattleDamageTests
         var (caster, target) = Battle(Chara(ECHARATYPE.ENEMY, 100), targetData, Attack(20));
         Assert.Equal(16, Hit(caster));
         Assert.Equal(0, target.blockPrm.BlockValue);
+    }
+
+    [Fact]
+    public void GuardMagicOnThePartyHalvesTheEnemysHit()
+    {
+        var targetData = Chara(ECHARATYPE.PLAYER, 500);
+        targetData.GuardMagic = new GuardMagic { ID = EMAGICID.MG_Item00, GuardCount = 1, eGUARDEFFECTRANGE = EGUARDEFFECTRANGE.MULUTGUARD };
+        var (caster, target) = Battle(Chara(ECHARATYPE.ENEMY, 100, atk: 4), targetData, Attack(20));
+        GameManager.Ins.magicMaster.MAGICs.Add(new Magic { ID = EMAGICID.MG_Item00 });
+        BattleManager.Ins.BCHARs = BattleManager.Ins.BCHARENEMYs; // the target stands in the party
+        Call(caster, "CheckGuardMagic"); // as the action's start does, before the hits
+        Assert.Equal(12, Hit(caster, ECHARATYPE.PLAYER));
+        Assert.Equal(488, target.currentHp);
     }
 
     [Fact]

@@ -104,4 +104,19 @@ public class RandomLanguageTests : IDisposable
         Wait(lm.InitCurrentLang());
         Assert.Equal(ELANG.THAI, lm.CurrentLang);
     }
+
+    [Fact]
+    public void OptionsAreSavedWithTheSystemDataAndLoadedAtTheNextStart()
+    {
+        var (sys, _) = Start();
+        var o = sys.optionData;
+        o.BgmVolume = 0.8f; o.TapVibration = true; o.eLANGUAGE = ELANGUAGE.EN; o.illust = OptionData.IllustType.Original; o.fps = 30;
+        sys.SaveSystemData();
+        Assert.True(File.Exists(Path.Combine(dir, "FTD.es3")));
+
+        (sys, _) = Start();
+        Assert.NotSame(o, sys.optionData);
+        Assert.Equal((0.8f, true, ELANGUAGE.EN, OptionData.IllustType.Original, 30),
+            (sys.optionData.BgmVolume, sys.optionData.TapVibration, sys.optionData.eLANGUAGE, sys.optionData.illust, sys.optionData.fps));
+    }
 }

@@ -73,12 +73,27 @@ public static class ES3
 /// <summary>Where a save goes. A relative path is under Application.persistentDataPath.</summary>
 public class ES3Settings
 {
-    /// <summary>The project's default settings (the path used when a call names no file).</summary>
-    public static ES3Settings defaultSettings = new ES3Settings("SaveFile.es3");
+    static ES3Settings defaults;
+    /// <summary>The project's default settings (the path used when a call names no file). Easy Save keeps them in a
+    /// defaults asset of the project; here they are read at first use from Data/ES3Defaults.json under Application.dataPath.</summary>
+    public static ES3Settings defaultSettings
+    {
+        get
+        {
+            if (defaults == null)
+            {
+                defaults = new ES3Settings("SaveFile.es3");
+                string file = Path.Combine(Application.dataPath, "Data", "ES3Defaults.json");
+                if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), defaults);
+            }
+            return defaults;
+        }
+        set { defaults = value; }
+    }
 
     public string path;
 
-    public ES3Settings() { path = defaultSettings != null ? defaultSettings.path : "SaveFile.es3"; }
+    public ES3Settings() { path = defaultSettings.path; }
 
     public ES3Settings(string path) { this.path = path; }
 

@@ -1,7 +1,9 @@
 // Stand-in for the Unity player's frame loop (not Unity's code): one clock, one frame at a time.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -32,6 +34,21 @@ namespace UnityEngine
         static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         static bool inStep;
 
+        /// <summary>As Unity's player does, the loop's thread gets a SynchronizationContext whose posts (continuations of
+        /// plain .NET awaits such as Task.Delay) run on the frame loop, each frame before TaskUpdate.</summary>
+        sealed class FrameContext : SynchronizationContext
+        {
+            internal readonly ConcurrentQueue<(SendOrPostCallback d, object state)> posted = new ConcurrentQueue<(SendOrPostCallback, object)>();
+            public override void Post(SendOrPostCallback d, object state) => posted.Enqueue((d, state));
+            internal void Run()
+            {
+                for (int n = posted.Count; n > 0 && posted.TryDequeue(out var w); n--)
+                    try { w.d(w.state); } catch (Exception e) { Debug.LogException(e); }
+            }
+        }
+        static readonly FrameContext context = new FrameContext();
+        static void Install() { if (SynchronizationContext.Current != context) SynchronizationContext.SetSynchronizationContext(context); }
+
         internal static void QueueStart(MonoBehaviour mb) => startQueue.Add(mb);
         internal static void QueueDestroy(Object o) => destroyQueue.Add(o);
         internal static void DelayedDestroy(Object o, float at) => delayedDestroys.Add((o, at));
@@ -39,6 +56,7 @@ namespace UnityEngine
         public static void Step()
         {
             inStep = true;
+            Install();
             try
             {
                 FrameCount++;
@@ -49,6 +67,7 @@ namespace UnityEngine
                 foreach (var co in Coroutines.ToArray()) co.Tick(false);
                 foreach (var mb in Behaviours()) if (Live(mb)) mb.CallMessage("LateUpdate");
                 TweenUpdate?.Invoke();
+                context.Run();
                 TaskUpdate?.Invoke();
                 RunInvokes();
                 foreach (var co in Coroutines.ToArray()) co.Tick(true);
@@ -135,6 +154,8 @@ namespace UnityEngine
             FrameCount = 0;
             QuitRequested = false;
             Time.ResetClock();
+            context.posted.Clear();
+            Install();
             SceneManagement.SceneManager.ResetScenes();
             Resetting?.Invoke();
         }
