@@ -873,7 +873,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             if (this.TempBattleData.EnemyDatas.Count(ed => ed.charaData.enemyData.eENEMYID == enemy.charaData.enemyData.eENEMYID) == 0) { continue; }
 
             // 工夫のカウントを行う
-            int count = this.TempBattleData.EnemyDatas.Count(ed => ed.charaData.enemyData.eENEMYID == enemy.charaData.enemyData.eENEMYID && enemy.PRIFIXED != "") + 1;
+            int count = this.TempBattleData.EnemyDatas.Count(ed => ed.charaData.enemyData.eENEMYID == enemy.charaData.enemyData.eENEMYID && ed.PRIFIXED != "") + 1;
 
             // 実際は繰り返しのための引き算
             int tmpRepeat47 = SubtractMultiple(count, 7);
