@@ -1,14 +1,128 @@
 // Stand-in for the Unity player (not Unity's code): boots the game and runs its frame loop on typed input.
 using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.InputSystem;
 
 namespace Player
 {
     public static class Program
     {
+        /// <summary>Frames run after each command so the game settles (tweens, waits, cut-ins).</summary>
+        public const int SettleFrames = 120;
+
         public static int Main(string[] args)
         {
-            Console.WriteLine("Player: the boot scene is not yet in the build.");
+            Boot.Start();
+            Run(SettleFrames);
+            string line;
+            while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
+            {
+                line = line.Trim();
+                if (line.Length == 0 || line.StartsWith("#")) continue;
+                if (line == "quit") break;
+                Command(line);
+            }
+            Console.WriteLine("> bye");
             return 0;
+        }
+
+        /// <summary>Runs one typed command, then the frames that let the game settle.</summary>
+        public static void Command(string line)
+        {
+            Console.WriteLine("> " + line);
+            var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (int.TryParse(words[0], out int n)) { Run(n); return; }
+            try
+            {
+                switch (words[0])
+                {
+                    case "wait": Run(words.Length > 1 ? int.Parse(words[1]) : SettleFrames); return;
+                    case "screens": Console.WriteLine("> screens: " + Screens()); return;
+                    case "action": Action(string.Join(" ", words.Skip(1))); break;
+                    case "click": Click(string.Join(" ", words.Skip(1))); break;
+                    case "submit": Submit(); break;
+                    default: Call(words[0], words.Skip(1).ToArray()); break;
+                }
+            }
+            // A failing handler is logged and the game goes on, as in the Unity player.
+            catch (Exception e) { Debug.LogException(e is TargetInvocationException t ? t.InnerException : e); }
+            Run(SettleFrames);
+        }
+
+        static string lastScreens = "";
+
+        /// <summary>Steps frames; prints the open screens whenever they change.</summary>
+        public static void Run(int frames)
+        {
+            for (int i = 0; i < frames && !EngineLoop.QuitRequested; i++)
+            {
+                // An exception is logged and the game goes on, as in the Unity player.
+                try { EngineLoop.Step(); } catch (Exception e) { Debug.LogException(e); }
+                var s = Screens();
+                if (s != lastScreens) Console.WriteLine("> screens: " + (lastScreens = s));
+            }
+        }
+
+        /// <summary>GameManager's stack of open screens.</summary>
+        public static string Screens()
+        {
+            var gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            return gm == null ? "(no GameManager)" : "[" + string.Join(", ", gm.CURRENT_SCREENs) + "]";
+        }
+
+        /// <summary>Performs the live input actions with that name, "map/name" or binding (no name: lists them).</summary>
+        static void Action(string key)
+        {
+            if (key == "") { Console.WriteLine("> actions: " + string.Join(", ", InputAction.All.Where(a => a.enabled))); return; }
+            int done = InputAction.Find(key).Count(a => a.Perform());
+            if (done == 0) Console.WriteLine("> no enabled action " + key);
+        }
+
+        /// <summary>Clicks the active Button on the GameObject of that name, as a pointer click would.</summary>
+        static void Click(string name)
+        {
+            var b = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>().FirstOrDefault(x => x.name == name);
+            if (b == null) { Console.WriteLine("> no active button " + name); return; }
+            b.onClick.Invoke();
+        }
+
+        /// <summary>The Submit key: the selected object's ISubmitHandler (a Button clicks).</summary>
+        static void Submit()
+        {
+            var es = UnityEngine.EventSystems.EventSystem.current;
+            var go = es?.currentSelectedGameObject;
+            Console.WriteLine("> selected: " + (go == null ? "nothing" : go.name));
+            if (go != null) UnityEngine.EventSystems.ExecuteEvents.Execute(go, new UnityEngine.EventSystems.BaseEventData(es), UnityEngine.EventSystems.ExecuteEvents.submitHandler);
+        }
+
+        /// <summary>"Class.Method args": calls the public method on the active component of that class, as a Button's OnClick would.</summary>
+        static void Call(string target, string[] args)
+        {
+            int dot = target.LastIndexOf('.');
+            if (dot < 0) { Console.WriteLine("> unknown command " + target); return; }
+            Type type = Boot.FindType(target.Substring(0, dot));
+            var comp = type == null ? null : UnityEngine.Object.FindObjectOfType(type) as MonoBehaviour;
+            if (comp == null) { Console.WriteLine("> no active " + target.Substring(0, dot)); return; }
+            var method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
+                .Where(m => m.Name == target.Substring(dot + 1) && m.GetParameters().Count(p => !p.IsOptional) <= args.Length && m.GetParameters().Length >= args.Length)
+                .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
+            if (method == null) { Console.WriteLine("> no method " + target + " taking " + args.Length + " argument(s)"); return; }
+            var ps = method.GetParameters();
+            var values = ps.Select((p, i) => i < args.Length ? Parse(args[i], p.ParameterType) : p.DefaultValue).ToArray();
+            var r = method.Invoke(comp, values);
+            if (r is IEnumerator e) comp.StartCoroutine(e);
+        }
+
+        static object Parse(string s, Type t)
+        {
+            if (t.IsEnum) return Enum.Parse(t, s, true);
+            if (t == typeof(string)) return s;
+            return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
     }
 }

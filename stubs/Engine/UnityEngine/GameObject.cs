@@ -175,6 +175,13 @@ namespace UnityEngine
             foreach (var ch in trans.children.ToArray()) if (ch.gameObject.activeSelf) ch.gameObject.Activate();
         }
 
+        /// <summary>Scene load (used by the Player): the objects become active together, then each gets Awake/OnEnable in turn, so a find in an Awake sees them all.</summary>
+        public static void ActivateTogether(IList<GameObject> objects)
+        {
+            foreach (var g in objects) g.activeSelfField = true;
+            foreach (var g in objects) g.Activate();
+        }
+
         internal void Deactivate()
         {
             foreach (var c in components.ToArray()) if (!c.destroyed) c.Deactivate();

@@ -1,0 +1,269 @@
+// Stand-in for the Unity player's scene loading (not Unity's code): builds the boot scene's objects and fills their serialized fields.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
+using UnityEngine.SceneManagement;
+
+namespace Player
+{
+    /// <summary>
+    /// Does what loading the boot scene does in Unity: the scene's objects with their components, each serialized
+    /// field set (screen prefabs, blank placeholders, masters from Data/), then Awake/OnEnable in one go.
+    /// </summary>
+    public static class Boot
+    {
+        static readonly Assembly game = typeof(GameManager).Assembly;
+
+        /// <summary>The boot scene: one root object per line, named as the game finds it, with its components.</summary>
+        static readonly (string name, Type[] components)[] scene =
+        {
+            ("EventSystem", new[] { typeof(UnityEngine.EventSystems.EventSystem), typeof(UnityEngine.InputSystem.PlayerInput) }),
+            ("EasySave", new[] { typeof(ES3AutoSaveMgr) }),
+            ("SteamManager", new[] { typeof(SteamManager) }),
+            ("SystemSaveDataManager", new[] { typeof(CALBETEC.SystemSaveDataManager) }),
+            ("LocalizationManager", new[] { typeof(LocalizationManager) }),
+            ("FontManager", new[] { typeof(CALBETEC.FontManager) }),
+            ("AudioManager", new[] { typeof(AudioManager) }),
+            ("OptionButton", new[] { typeof(OptionButtonManager) }),
+            ("ShortCutUIManager", new[] { typeof(CALBETEC.UI.ShortCutUIManager) }),
+            ("GameControllerIconsManager", new[] { typeof(GameControllerIconsManager) }),
+            ("CinematicUiManager", new[] { typeof(CINEMA.CinematicUiManager) }),
+            ("SteamAchievementManager", new[] { typeof(SteamAchivement.SteamAchievementManager) }),
+            ("TimerManager", new[] { typeof(TimerManager) }),
+            ("QuestEntryDataManager", new[] { typeof(QuestEntryDataManager) }),
+            ("SceneManager", new[] { typeof(Common.SceneManager) }),
+            ("VibrationManager", new[] { typeof(Common.VibrationManager) }),
+            ("DialogContainerManager", new[] { typeof(DialogContainerManager) }),
+            ("EventSystemCheckerManager", new[] { typeof(Common.EventSystemCheckerManager) }),
+            ("BattleCameraManager", new[] { typeof(BattleCameraManager) }),
+            ("InputInteractiveManager", new[] { typeof(LorsaVia.InputInteractiveManager) }),
+            ("GameManager", new[] { typeof(SaveData), typeof(UtilityManager), typeof(GameManager) }),
+        };
+
+        /// <summary>Scene fields that point at another scene object rather than a placeholder of their own.</summary>
+        static readonly Dictionary<string, string> sceneLinks = new Dictionary<string, string>
+        {
+            ["easySaveObject"] = "EasySave", ["_optionButton"] = "OptionButton", ["_mainEventSystem"] = "EventSystem",
+        };
+
+        /// <summary>Components a real object would carry besides the field's own type, by field name (FieldComponents.txt, from the game's GetComponent calls on it).</summary>
+        static readonly Dictionary<string, string[]> extras = ReadTable("FieldComponents.txt");
+
+        static Dictionary<string, string[]> ReadTable(string resource)
+        {
+            using var r = new StreamReader(typeof(Boot).Assembly.GetManifestResourceStream(resource));
+            return r.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && l[0] != '#')
+                .Select(l => l.Split(' ')).ToDictionary(w => w[0], w => w.Skip(1).ToArray());
+        }
+
+        /// <summary>Every blank GameObject placeholder gets these: the components the game asks most of any UI object.</summary>
+        static readonly Type[] common = { typeof(RectTransform), typeof(CanvasGroup), typeof(UnityEngine.UI.Image), typeof(TMPro.TextMeshProUGUI) };
+
+        const int MaxDepth = 4;
+        static GameObject prefabs;
+        static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
+        static bool subscribed;
+
+        /// <summary>Folder with Data/ (masters, settings, string tables).</summary>
+        public static string DataFolder => Path.Combine(Application.dataPath, "Data");
+
+        /// <summary>Sets the save folder and loads the boot scene; a later SceneManager.LoadScene loads it again.</summary>
+        public static void Start(string persistentDataPath = null)
+        {
+            Application.persistentDataPath = persistentDataPath
+                ?? Environment.GetEnvironmentVariable("GAME_PERSISTENT_DATA")
+                ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DungeonCardBattler");
+            if (!subscribed)
+            {
+                SceneManager.sceneLoaded += (s, m) => { if (m == LoadSceneMode.Single) LoadScene(); };
+                EngineLoop.Resetting += () => subscribed = false;
+                subscribed = true;
+            }
+            LoadScene();
+        }
+
+        static void LoadScene()
+        {
+            assets.RemoveAll(a => !a.Value);
+            prefabs = new GameObject("[Prefab assets]");
+            prefabs.SetActive(false);
+            var roots = new List<GameObject>();
+            foreach (var (name, types) in scene)
+            {
+                var go = new GameObject(name);
+                go.SetActive(false);
+                foreach (var t in common.Concat(types)) go.AddComponent(t);
+                roots.Add(go);
+            }
+            foreach (var go in roots)
+                foreach (var c in go.GetComponents<MonoBehaviour>()) Fill(c, 0, roots);
+            GameObject.ActivateTogether(roots);
+        }
+
+        /// <summary>Sets the serialized fields of a game component the way the scene or prefab would have them.</summary>
+        static void Fill(Component c, int depth, List<GameObject> roots)
+        {
+            foreach (var f in SerializedFields(c.GetType()))
+            {
+                object v = f.GetValue(c);
+                Type t = f.FieldType;
+                if (typeof(UnityEngine.Object).IsAssignableFrom(t))
+                {
+                    if ((UnityEngine.Object)v != null) continue;
+                    object p = Placeholder(f.Name, t, c, depth, roots);
+                    if (p != null) f.SetValue(c, p);
+                }
+                else if (v == null) f.SetValue(c, Blank(t, 0));
+            }
+        }
+
+        static object Placeholder(string field, Type t, Component owner, int depth, List<GameObject> roots)
+        {
+            if (t == typeof(UnityEngine.InputSystem.InputActionReference))
+            {
+                var action = new UnityEngine.InputSystem.InputAction(owner.name, UnityEngine.InputSystem.InputActionType.Button);
+                action.Enable();
+                return UnityEngine.InputSystem.InputActionReference.Create(action);
+            }
+            if (t == typeof(VolumeProfile)) return Profile();
+            if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t, field);
+            if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+            {
+                if (sceneLinks.TryGetValue(field, out var link))
+                {
+                    var r = roots.First(x => x.name == link);
+                    return t == typeof(GameObject) ? r : (object)r.GetComponent(t);
+                }
+                if (typeof(Component).IsAssignableFrom(t))
+                {
+                    // A scene singleton's own component (not the common UI ones every object carries).
+                    int i = Array.FindIndex(scene, s => s.components.Any(t.IsAssignableFrom));
+                    if (i >= 0) return roots[i].GetComponent(t);
+                }
+                if (depth >= MaxDepth || t.IsAbstract && t != typeof(Component)) return null;
+                bool prefab = field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                var go = new GameObject(field.TrimStart('_'));
+                go.SetActive(false);
+                go.transform.SetParent(prefab ? prefabs.transform : owner.transform, false);
+                foreach (var ct in common) if (go.GetComponent(ct) == null) go.AddComponent(ct);
+                Component own = t == typeof(GameObject) || t == typeof(Component) ? null : go.GetComponent(t) ?? go.AddComponent(t);
+                var screen = ScreenManager(field);
+                if (screen != null) { go.name = "Screen" + ScreenName(field); go.AddComponent(screen); }
+                if (extras.TryGetValue(field, out var more))
+                    foreach (var ct in more.Select(FindType).Where(x => x != null && !x.IsAbstract && go.GetComponent(x) == null)) go.AddComponent(ct);
+                // The game's buttons carry its CustomButton next to the Button (selection callbacks).
+                if (go.GetComponent<UnityEngine.UI.Button>() != null && go.GetComponent<CustomButton>() == null) go.AddComponent<CustomButton>();
+                foreach (var v in go.GetComponents<Volume>()) if (v.sharedProfile == null) v.sharedProfile = Profile();
+                foreach (var gc in go.GetComponents<MonoBehaviour>())
+                    if (gc.GetType().Assembly == game) Fill(gc, depth + 1, roots);
+                go.SetActive(true);
+                return t == typeof(GameObject) ? go : own ?? (object)go.transform;
+            }
+            if (t.IsAbstract) return null;
+            var o = (UnityEngine.Object)Activator.CreateInstance(t, true);
+            o.name = field.TrimStart('_');
+            return o;
+        }
+
+        /// <summary>A post-processing profile with the overrides the game looks up (PostVolumeManager).</summary>
+        static VolumeProfile Profile()
+        {
+            var p = ScriptableObject.CreateInstance<VolumeProfile>();
+            foreach (var t in new[] { typeof(Bloom), typeof(ChromaticAberration), typeof(DepthOfField), typeof(FilmGrain), typeof(LensDistortion), typeof(MotionBlur), typeof(PaniniProjection), typeof(Vignette) })
+                p.Add(t);
+            return p;
+        }
+
+        /// <summary>A ScriptableObject asset: one instance per data file (Data/&lt;Type&gt;.json, or &lt;field&gt;.json when the game holds several of a type).</summary>
+        static ScriptableObject Asset(Type t, string field)
+        {
+            string file = Path.Combine(DataFolder, field.TrimStart('_') + ".json");
+            if (!File.Exists(file)) file = Path.Combine(DataFolder, t.Name + ".json");
+            string key = File.Exists(file) ? file : t.FullName;
+            if (assets.TryGetValue(key, out var so) && so) return so;
+            if (t.IsAbstract) return null;
+            // An asset's fields are read before its Awake/OnEnable: fill a template, then Instantiate registers and wakes a copy.
+            var template = (ScriptableObject)Activator.CreateInstance(t, true);
+            Defaults(template, 0);
+            if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), template);
+            so = UnityEngine.Object.Instantiate(template);
+            so.name = Path.GetFileNameWithoutExtension(key);
+            return assets[key] = so;
+        }
+
+        /// <summary>As Unity's serializer leaves them: strings empty, lists and arrays empty, serializable classes new.</summary>
+        static void Defaults(object o, int depth)
+        {
+            foreach (var f in SerializedFields(o.GetType()))
+                if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.GetValue(o) == null)
+                    f.SetValue(o, Blank(f.FieldType, depth));
+        }
+
+        static object Blank(Type t, int depth)
+        {
+            if (t == typeof(string)) return "";
+            if (t.IsArray) return Array.CreateInstance(t.GetElementType(), 0);
+            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(t);
+            if (depth > 6 || t.IsAbstract || t.IsInterface || !t.IsDefined(typeof(SerializableAttribute), false) || typeof(IDictionary).IsAssignableFrom(t)) return null;
+            if (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) return null;
+            var o = Activator.CreateInstance(t, true);
+            Defaults(o, depth + 1);
+            return o;
+        }
+
+        static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (Type t = type; t != null && t.Assembly == game; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if ((f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
+                        && !typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.FieldType.IsGenericParameter)
+                        yield return f;
+        }
+
+        /// <summary>"_screenTitlePrefab" → "Title".</summary>
+        static string ScreenName(string field) =>
+            field.StartsWith("_screen", StringComparison.Ordinal) && field.EndsWith("Prefab", StringComparison.Ordinal) ? field.Substring(7, field.Length - 13) : null;
+
+        /// <summary>The manager component GameManager's Create&lt;Screen&gt; method asks of each screen prefab.</summary>
+        static readonly Dictionary<string, string> screenManagers = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+        {
+            ["Title"] = "TitleManager", ["SaveLoad"] = "SAVELOAD.SaveLoadManager", ["Option"] = "CALBETEC.OptionSceneController",
+            ["Guild"] = "GuildManager", ["QuestBoard"] = "QuestBoardManager", ["QuestOrder"] = "QuestOrderManager",
+            ["Dungeon"] = "DUNGEON.DungeonManager", ["Battle"] = "BattleManager", ["BDUI"] = "BDUIManager", ["Reward"] = "RewardManager",
+            ["SelectMagic"] = "MAGICSELECT.MagicSelectManager", ["Rest"] = "RestManager", ["CutScene"] = "CutSceneManager",
+            ["Result"] = "ResultManager", ["BookShelf"] = "BookShelfManager", ["CharaSelect"] = "CharaSelectManager",
+            ["AmuletSelect"] = "AmuletSelectManager", ["RankBonus"] = "RankBonusManager", ["SelectGuild"] = "SelectGuildManager",
+            ["CharaInfo"] = "CHARAINFO.CharaInfoManager", ["AmuletInfo"] = "AMULET.AmuletInfoManager", ["Achieve"] = "ACH.AchieveManager",
+            ["Tutorial"] = "TUT.TutorialManager", ["Infomation"] = "INFO.InfomationManager", ["library"] = "LIB.LibraryManager",
+            ["LanguageSelect"] = "CALBETEC.LanguageSelectManager",
+        };
+
+        static Type ScreenManager(string field)
+        {
+            var s = ScreenName(field);
+            return s != null && screenManagers.TryGetValue(s, out var n) ? FindType(n) : null;
+        }
+
+        /// <summary>A type of the game or the engine stand-ins by full or short name.</summary>
+        public static Type FindType(string name)
+        {
+            foreach (var asm in new[] { game, typeof(UnityEngine.Object).Assembly })
+            {
+                var t = asm.GetType(name) ?? asm.GetTypes().FirstOrDefault(x => x.Name == name || x.FullName == name);
+                if (t != null) return t;
+            }
+            return null;
+        }
+
+        static void RemoveAll<K, V>(this Dictionary<K, V> d, Func<KeyValuePair<K, V>, bool> which)
+        {
+            foreach (var kv in d.Where(which).ToList()) d.Remove(kv.Key);
+        }
+    }
+}
