@@ -62,7 +62,7 @@ public class SaveData : MonoBehaviour
     public List<QuestEntryData> questEntryDatas = new List<QuestEntryData>();
     public List<AmuletData> currentAmulet = new List<AmuletData>();
 
-    public ERESUME_TYPE eRESUME_TYPE = ERESUME_TYPE.NONE;
+    public ERESUME_TYPE eRESUME_TYPE = ERESUME_TYPE.GUILD;
     public OptionData optionData = new OptionData();
     public ScreenSaveData ScreenData = new ScreenSaveData();
     public List<TutorialState> tutorials = new List<TutorialState>();
@@ -117,7 +117,7 @@ public class SaveData : MonoBehaviour
         questEntryDatas = new List<QuestEntryData>();
         currentAmulet = new List<AmuletData>();
 
-        eRESUME_TYPE = ERESUME_TYPE.NONE;
+        eRESUME_TYPE = ERESUME_TYPE.GUILD;
         optionData = new OptionData();
         optionData.Init();
         ScreenData = new ScreenSaveData();

@@ -99,7 +99,6 @@ public enum ERESUME_TYPE
     BATTLE,
     BONFIER,//焚火ボタン選択
     CUT_BATTLE, //カットシーン内戦闘
-    NONE,
 }
 
 namespace AMULET

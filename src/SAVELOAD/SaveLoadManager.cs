@@ -492,10 +492,10 @@ namespace SAVELOAD
         public void LoadGameData(int slot)
         {
             _gameManager.Load(slot);
-            // Any resume type other than NONE means the save was made with progress to pick up.
+            // Any resume type other than GUILD (nothing to resume) means the save was made with progress to pick up.
             // The dialog offers resuming the dungeon on submit or going to the guild with the
             // special button. Cancel has no listener.
-            if (SingletonMonoBehaviour<GameManager>.Ins.GetSaveData().eRESUME_TYPE != ERESUME_TYPE.NONE)
+            if (SingletonMonoBehaviour<GameManager>.Ins.GetSaveData().eRESUME_TYPE != ERESUME_TYPE.GUILD)
             {
                 //コンソールを表示していて、キーボードでのナビゲート禁止する
                 SubWindowInitialize(true);

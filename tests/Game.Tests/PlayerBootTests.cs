@@ -1,14 +1,13 @@
 using System.IO;
-using System.Linq;
 using COMDATA;
 using UnityEngine;
 using Xunit;
 
 public class PlayerBootTests
 {
-    /// <summary>Boot scene → title → any key → language → Start → empty slot 1: a new game opens the guild's opening story cut.</summary>
+    /// <summary>Boot scene → title → any key → language → Start → empty slot 1: the opening story cut ends, the guild opens and autosaves slot 1.</summary>
     [Fact]
-    public void TypedInputRunsFromTitleToNewGame()
+    public void TypedInputRunsFromTitleToGuild()
     {
         EngineLoop.Reset();
         string dir = Path.Combine(Path.GetTempPath(), "PlayerBootTests");
@@ -19,11 +18,11 @@ public class PlayerBootTests
         Assert.Equal(new[] { ESCREEN.TITLE }, gm.CURRENT_SCREENs);
 
         foreach (var line in new[] { "action */<Button>", "submit", "submit" }) Player.Program.Command(line);
-        Assert.Contains(ESCREEN.SAVELOAD, gm.CURRENT_SCREENs);
-        Assert.True(File.Exists(Path.Combine(dir, "FTD.es3")));
+        Assert.Equal(new[] { ESCREEN.SAVELOAD }, gm.CURRENT_SCREENs);
+        Assert.False(File.Exists(Path.Combine(dir, "FTD1.es3")));
 
         Player.Program.Command("submit");
-        Player.Program.Command("wait 300");
-        Assert.Equal(new[] { ESCREEN.CUT }, GameManager.Ins.CURRENT_SCREENs);
+        Assert.Equal(new[] { ESCREEN.GUILD }, GameManager.Ins.CURRENT_SCREENs);
+        Assert.True(File.Exists(Path.Combine(dir, "FTD1.es3")));
     }
 }

@@ -42,7 +42,7 @@ public class SaveDataTests : IDisposable
         gm.Load(2);
         var save = gm.GetSaveData();
         Assert.Equal(2, save.SLOT);
-        Assert.Equal(ERESUME_TYPE.NONE, save.eRESUME_TYPE);
+        Assert.Equal(ERESUME_TYPE.GUILD, save.eRESUME_TYPE);
 
         var chara = new CHAR.Chara { ID = CHAR.ECHARAID.CH_Natsu, HP = 30, MAGIC_LIST = new List<MAGIC.EMAGICID> { (MAGIC.EMAGICID)1 },
             EAMULETIDs = new List<AMULET.EAMULETID>() };

@@ -141,7 +141,9 @@ namespace UnityEngine
                 return list;
             }
             if (p.ValueKind != JsonValueKind.Object || depth > 10) return existing;
-            object o = existing ?? Activator.CreateInstance(t, true);
+            // Like Unity's serializer, a class without a parameterless constructor is created without running one.
+            object o = existing ?? (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
             ReadInto(p, o, depth);
             return o;
         }

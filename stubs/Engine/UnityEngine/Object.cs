@@ -212,7 +212,8 @@ namespace UnityEngine
             if (engine && !t.IsDefined(typeof(SerializableAttribute), false)) return v;
             if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t))
             {
-                object n = Activator.CreateInstance(t, true);
+                object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
                 CopyFields(v, n, map, depth + 1);
                 return n;
             }
