@@ -42,6 +42,8 @@ namespace Player
             ("DialogContainerManager", new[] { typeof(DialogContainerManager) }),
             ("EventSystemCheckerManager", new[] { typeof(Common.EventSystemCheckerManager) }),
             ("BattleCameraManager", new[] { typeof(BattleCameraManager) }),
+            ("AmuletEffectManager", new[] { typeof(AMULET.AmuletEffectManager) }),
+            ("AbilityEffectManager", new[] { typeof(ABILITY.AbilityEffectManager) }),
             ("InputInteractiveManager", new[] { typeof(LorsaVia.InputInteractiveManager) }),
             ("GameManager", new[] { typeof(SaveData), typeof(UtilityManager), typeof(GameManager) }),
         };
@@ -132,7 +134,7 @@ namespace Player
                 return UnityEngine.InputSystem.InputActionReference.Create(action);
             }
             if (t == typeof(VolumeProfile)) return Profile();
-            if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t, field);
+            if (typeof(ScriptableObject).IsAssignableFrom(t)) return Asset(t, field, roots);
             if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
             {
                 if (sceneLinks.TryGetValue(field, out var link))
@@ -146,8 +148,12 @@ namespace Player
                     int i = Array.FindIndex(scene, s => s.components.Any(t.IsAssignableFrom));
                     if (i >= 0) return roots[i].GetComponent(t);
                 }
+                // Past the depth limit a field takes its owner's own component of that type, as a prefab's Button sits next to its controller.
+                if (depth >= MaxDepth && t != typeof(Component) && typeof(Component).IsAssignableFrom(t) && owner.GetComponent(t) is Component self) return self;
+                // "-": a field the prefab leaves empty, set by the game at run time (a shadow's BChara).
+                if (extras.TryGetValue(field, out var set) && set.Contains("-")) return null;
                 if (depth >= MaxDepth || t.IsAbstract && t != typeof(Component)) return null;
-                bool prefab = field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                bool prefab = owner == null || field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
                 var go = new GameObject(field.TrimStart('_'));
                 go.SetActive(false);
                 go.transform.SetParent(prefab ? prefabs.transform : owner.transform, false);
@@ -181,7 +187,7 @@ namespace Player
         }
 
         /// <summary>A ScriptableObject asset: one instance per data file (Data/&lt;Type&gt;.json, or &lt;field&gt;.json when the game holds several of a type).</summary>
-        static ScriptableObject Asset(Type t, string field)
+        static ScriptableObject Asset(Type t, string field, List<GameObject> roots)
         {
             string file = Path.Combine(DataFolder, field.TrimStart('_') + ".json");
             if (!File.Exists(file)) file = Path.Combine(DataFolder, t.Name + ".json");
@@ -192,9 +198,21 @@ namespace Player
             var template = (ScriptableObject)Activator.CreateInstance(t, true);
             Defaults(template, 0);
             if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), template);
+            AssetPrefabs(template, 0, roots);
             so = UnityEngine.Object.Instantiate(template);
             so.name = Path.GetFileNameWithoutExtension(key);
             return assets[key] = so;
+        }
+
+        /// <summary>The prefabs an asset's data classes point at (systemVariableMaster.generalPrefab.Star...): a blank prefab each.</summary>
+        static void AssetPrefabs(object o, int depth, List<GameObject> roots)
+        {
+            foreach (var f in SerializedFields(o.GetType()))
+            {
+                object v = f.GetValue(o);
+                if (f.FieldType == typeof(GameObject)) { if ((GameObject)v == null) f.SetValue(o, Placeholder(f.Name, f.FieldType, null, 1, roots)); }
+                else if (v != null && depth < 6 && f.FieldType.IsClass && !(v is IEnumerable) && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) AssetPrefabs(v, depth + 1, roots);
+            }
         }
 
         /// <summary>As Unity's serializer leaves them: strings empty, lists and arrays empty, serializable classes new.</summary>
@@ -241,7 +259,7 @@ namespace Player
             ["AmuletSelect"] = "AmuletSelectManager", ["RankBonus"] = "RankBonusManager", ["SelectGuild"] = "SelectGuildManager",
             ["CharaInfo"] = "CHARAINFO.CharaInfoManager", ["AmuletInfo"] = "AMULET.AmuletInfoManager", ["Achieve"] = "ACH.AchieveManager",
             ["Tutorial"] = "TUT.TutorialManager", ["Infomation"] = "INFO.InfomationManager", ["library"] = "LIB.LibraryManager",
-            ["LanguageSelect"] = "CALBETEC.LanguageSelectManager",
+            ["LanguageSelect"] = "CALBETEC.LanguageSelectManager", ["ClearData"] = "ClearDataManager",
         };
 
         static Type ScreenManager(string field)

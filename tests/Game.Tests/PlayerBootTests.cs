@@ -22,7 +22,8 @@ public class PlayerBootTests
         Assert.False(File.Exists(Path.Combine(dir, "FTD1.es3")));
 
         Player.Program.Command("submit");
-        Assert.Equal(new[] { ESCREEN.GUILD }, GameManager.Ins.CURRENT_SCREENs);
+        // The guild opens with the news of the first character over it.
+        Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.INFO }, GameManager.Ins.CURRENT_SCREENs);
         Assert.True(File.Exists(Path.Combine(dir, "FTD1.es3")));
     }
 }

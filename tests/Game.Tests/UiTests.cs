@@ -24,6 +24,7 @@ public class UiTests
     [Fact]
     public void OptionSliderButtonsStepTheValueWithinRangeAndReport()
     {
+        EngineLoop.Reset();
         var row = new GameObject();
         row.AddComponent<Animator>();
         var ctl = row.AddComponent<OptionSliderController>();
@@ -60,6 +61,7 @@ public class UiTests
     [Fact]
     public void SelectingAButtonRunsItsCustomButtonListenerUnlessSwitchedOff()
     {
+        EngineLoop.Reset();
         var es = new GameObject().AddComponent<EventSystem>();
         var go = new GameObject();
         var button = go.AddComponent<Button>();

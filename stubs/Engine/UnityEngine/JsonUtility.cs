@@ -98,7 +98,7 @@ namespace UnityEngine
             {
                 var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
                 w.WriteStartArray();
-                if (v != null) foreach (var e in (IEnumerable)v) WriteValue(w, e, et, depth + 1);
+                if (v != null) foreach (var e in (IEnumerable)v) WriteValue(w, e, et, depth);
                 w.WriteEndArray();
                 return;
             }
@@ -134,7 +134,7 @@ namespace UnityEngine
             {
                 if (p.ValueKind != JsonValueKind.Array) return existing;
                 var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = p.EnumerateArray().Select(x => ReadValue(x, et, et.IsValueType ? Activator.CreateInstance(et) : null, depth + 1)).ToList();
+                var items = p.EnumerateArray().Select(x => ReadValue(x, et, et.IsValueType ? Activator.CreateInstance(et) : null, depth)).ToList();
                 if (t.IsArray) { var a = Array.CreateInstance(et, items.Count); for (int i = 0; i < items.Count; i++) a.SetValue(items[i], i); return a; }
                 var list = (IList)Activator.CreateInstance(t);
                 foreach (var i in items) list.Add(i);

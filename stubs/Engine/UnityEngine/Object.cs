@@ -193,13 +193,13 @@ namespace UnityEngine
             if (v is Array a)
             {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);
-                for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, engine, depth + 1), i);
+                for (int i = 0; i < a.Length; i++) na.SetValue(CopyValue(a.GetValue(i), map, engine, depth), i);
                 return na;
             }
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var src = (IList)v; var nl = (IList)Activator.CreateInstance(t);
-                foreach (var e in src) nl.Add(CopyValue(e, map, engine, depth + 1));
+                foreach (var e in src) nl.Add(CopyValue(e, map, engine, depth));
                 return nl;
             }
             if (t.IsValueType && t.Assembly == engineAssembly) return v;

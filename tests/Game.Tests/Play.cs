@@ -1,0 +1,58 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>Drives the game through the Player as typed input does (shared by the job tests; append only).</summary>
+public static class Play
+{
+    /// <summary>Boots the scene in a fresh save folder and starts a new game in slot 1: the guild is open. Returns the save folder.</summary>
+    public static string ToGuild(string name)
+    {
+        EngineLoop.Reset();
+        string dir = Path.Combine(Path.GetTempPath(), name);
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        Player.Boot.Start(dir);
+        Player.Program.Run(Player.Program.SettleFrames);
+        foreach (var line in new[] { "action */<Button>", "submit", "submit", "submit" }) Do(line);
+        return dir;
+    }
+
+    /// <summary>One typed command, then the frames that let the game settle.</summary>
+    public static void Do(string line) => Player.Program.Command(line);
+
+    /// <summary>The bottom-right shortcut's click (the screen's back/close), as a pointer click on it would.</summary>
+    public static void ShortcutBack()
+    {
+        Object.FindObjectsOfType<UnityEngine.UI.Button>().Last(b => b.name == "shortCutPrefab(Clone)" && b.transform.parent.name == "bottomPanel_R").onClick.Invoke();
+        Player.Program.Run(Player.Program.SettleFrames);
+    }
+
+    /// <summary>New game → guild (unlock news closed) → solo → first quest → first character: the amulet view of character select, its first help page closed.</summary>
+    public static string ToCharaSelect(string name)
+    {
+        string dir = ToGuild(name);
+        for (int i = 0; i < 5 && GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.INFO); i++) Do("action ButtonClose_I");
+        foreach (var line in new[] { "submit", "submit", "submit" }) Do(line);
+        if (GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.TUTORIAL)) ShortcutBack();
+        return dir;
+    }
+
+    /// <summary>Holds the input actions of that name pressed for some frames (a hold button), then lets go and settles.</summary>
+    public static void Hold(string action, int frames)
+    {
+        var acts = UnityEngine.InputSystem.InputAction.Find(action).ToList();
+        acts.ForEach(a => a.Press());
+        Player.Program.Run(frames);
+        acts.ForEach(a => a.Release());
+        Player.Program.Run(Player.Program.SettleFrames);
+    }
+
+    /// <summary>ToCharaSelect, then the held dungeon-start button: the dungeon screen with its HUD is open (its first help page closed).</summary>
+    public static string ToDungeon(string name)
+    {
+        string dir = ToCharaSelect(name);
+        Hold("buttonDungeonStart_C", 90);
+        if (GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.TUTORIAL)) ShortcutBack();
+        return dir;
+    }
+}
