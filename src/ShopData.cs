@@ -3,9 +3,9 @@ using System.Collections.Generic;
 
 /// <summary>
 /// A shop room's stock, drawn once by DungeonRoomManager.ShopLottery and kept in the room's
-/// RoomData so a return visit shows the same goods.
+/// RoomData so a return visit shows the same goods. Not [Serializable]: Unity's serializer would
+/// make a map master's rooms carry an empty stock instead of null, and the draw would never run.
 /// </summary>
-[Serializable]
 public class ShopData
 {
 	public List<ItemShopData> ITEMIDs = new List<ItemShopData>();

@@ -736,8 +736,8 @@ namespace AM
             //Ｔ行動 MAGICKINDをＳＥＬＦで適用 仲間対象id記入
             if (canassistflg)
             {
-                // MAGICKINDs may be null or empty; then nothing extra is applied.
-                if (_currentMagic.MAGICKINDs != null)
+                // No magic yet (an enemy's first step), or MAGICKINDs null or empty: nothing extra is applied.
+                if (_currentMagic?.MAGICKINDs != null)
                 {
                     if (_currentMagic.MAGICKINDs.Count > 0)
                     {

@@ -95,11 +95,15 @@ namespace Player
             assets.RemoveAll(a => !a.Value);
             prefabs = new GameObject("[Prefab assets]");
             prefabs.SetActive(false);
+            // The managers sit under one scene object, not at the root: SingletonMonoBehaviour's DontDestroyOnLoad then has no
+            // effect (as its comment says), so reloading the scene (return to title) rebuilds them all with the screens GameManager holds.
+            var managers = new GameObject("Managers");
             var roots = new List<GameObject>();
             foreach (var (name, types) in scene)
             {
                 var go = new GameObject(name);
                 go.SetActive(false);
+                go.transform.SetParent(managers.transform, false);
                 foreach (var t in common.Concat(types)) go.AddComponent(t);
                 roots.Add(go);
             }
@@ -121,15 +125,35 @@ namespace Player
                     object p = Placeholder(f.Name, t, c, depth, roots);
                     if (p != null) f.SetValue(c, p);
                 }
+                // "*": a list of tables the prefab holds one of per value of the entry's enum key (a library tab each).
+                else if (extras.TryGetValue(f.Name, out var each) && each.Contains("*")) f.SetValue(c, Tables(t, c, depth, roots));
                 else if (v == null) f.SetValue(c, Blank(t, 0));
             }
+        }
+
+        /// <summary>One serializable entry per non-zero value of the entry's first enum field, its object fields filled as the owner's placeholders.</summary>
+        static IList Tables(Type t, Component owner, int depth, List<GameObject> roots)
+        {
+            var list = (IList)Activator.CreateInstance(t);
+            Type et = t.GetGenericArguments()[0];
+            var key = SerializedFields(et).First(f => f.FieldType.IsEnum);
+            foreach (var value in Enum.GetValues(key.FieldType).Cast<object>().Where(x => Convert.ToInt64(x) != 0))
+            {
+                var o = Activator.CreateInstance(et, true);
+                Defaults(o, 0);
+                key.SetValue(o, value);
+                foreach (var f in SerializedFields(et).Where(f => typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
+                    f.SetValue(o, Placeholder(f.Name, f.FieldType, owner, depth, roots));
+                list.Add(o);
+            }
+            return list;
         }
 
         static object Placeholder(string field, Type t, Component owner, int depth, List<GameObject> roots)
         {
             if (t == typeof(UnityEngine.InputSystem.InputActionReference))
             {
-                var action = new UnityEngine.InputSystem.InputAction(owner.name, UnityEngine.InputSystem.InputActionType.Button);
+                var action = new UnityEngine.InputSystem.InputAction(owner != null ? owner.name : field, UnityEngine.InputSystem.InputActionType.Button);
                 action.Enable();
                 return UnityEngine.InputSystem.InputActionReference.Create(action);
             }
@@ -148,26 +172,32 @@ namespace Player
                     int i = Array.FindIndex(scene, s => s.components.Any(t.IsAssignableFrom));
                     if (i >= 0) return roots[i].GetComponent(t);
                 }
+                // A line "Owner.field" is that owner's own prefab where two classes' fields share a name (BattleManager.BcharPrefab).
+                string key = owner != null && extras.ContainsKey(owner.GetType().Name + "." + field) ? owner.GetType().Name + "." + field : field;
+                // "-": a field the prefab leaves empty, set by the game at run time (a shadow's BChara).
+                if (extras.TryGetValue(key, out var set) && set.Contains("-")) return null;
+                // "=": the owner's own component of that type (a shortcut's indicator sits on the shortcut and clicks its Button).
+                if (set != null && set.Contains("=")) return owner.GetComponent(t);
                 // Past the depth limit a field takes its owner's own component of that type, as a prefab's Button sits next to its controller.
                 if (depth >= MaxDepth && t != typeof(Component) && typeof(Component).IsAssignableFrom(t) && owner.GetComponent(t) is Component self) return self;
-                // "-": a field the prefab leaves empty, set by the game at run time (a shadow's BChara).
-                if (extras.TryGetValue(field, out var set) && set.Contains("-")) return null;
-                if (depth >= MaxDepth || t.IsAbstract && t != typeof(Component)) return null;
+                // An abstract field type is held by the prefab's concrete class named in its line (a DamageNumber prefab is a DamageNumberGUI).
+                Type concrete = !t.IsAbstract ? t : extras.TryGetValue(key, out var sub) ? sub.Select(FindType).FirstOrDefault(x => x != null && !x.IsAbstract && t.IsAssignableFrom(x)) : null;
+                if (depth >= MaxDepth || concrete == null && t != typeof(Component)) return null;
                 bool prefab = owner == null || field.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
                 var go = new GameObject(field.TrimStart('_'));
                 go.SetActive(false);
                 go.transform.SetParent(prefab ? prefabs.transform : owner.transform, false);
                 foreach (var ct in common) if (go.GetComponent(ct) == null) go.AddComponent(ct);
-                Component own = t == typeof(GameObject) || t == typeof(Component) ? null : go.GetComponent(t) ?? go.AddComponent(t);
+                Component own = t == typeof(GameObject) || t == typeof(Component) ? null : go.GetComponent(t) ?? go.AddComponent(concrete);
                 var screen = ScreenManager(field);
                 if (screen != null) { go.name = "Screen" + ScreenName(field); go.AddComponent(screen); }
-                if (extras.TryGetValue(field, out var more))
+                if (extras.TryGetValue(key, out var more))
                     foreach (var ct in more.Select(FindType).Where(x => x != null && !x.IsAbstract && go.GetComponent(x) == null)) go.AddComponent(ct);
                 // The game's buttons carry its CustomButton next to the Button (selection callbacks).
                 if (go.GetComponent<UnityEngine.UI.Button>() != null && go.GetComponent<CustomButton>() == null) go.AddComponent<CustomButton>();
                 foreach (var v in go.GetComponents<Volume>()) if (v.sharedProfile == null) v.sharedProfile = Profile();
                 foreach (var gc in go.GetComponents<MonoBehaviour>())
-                    if (gc.GetType().Assembly == game) Fill(gc, depth + 1, roots);
+                    if (gc.GetType().Assembly == game) { EditorReset(gc); Fill(gc, depth + 1, roots); }
                 go.SetActive(true);
                 return t == typeof(GameObject) ? go : own ?? (object)go.transform;
             }
@@ -175,6 +205,16 @@ namespace Player
             var o = (UnityEngine.Object)Activator.CreateInstance(t, true);
             o.name = field.TrimStart('_');
             return o;
+        }
+
+        /// <summary>Adding a component in the editor runs its Reset(): the defaults a prefab keeps unless rewired (a ButtonIndicatorController's _button is its own Button).</summary>
+        static void EditorReset(Component c)
+        {
+            for (Type t = c.GetType(); t != null && t.Assembly == game; t = t.BaseType)
+            {
+                var m = t.GetMethod("Reset", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+                if (m != null) { m.Invoke(c, null); return; }
+            }
         }
 
         /// <summary>A post-processing profile with the overrides the game looks up (PostVolumeManager).</summary>
@@ -197,21 +237,26 @@ namespace Player
             // An asset's fields are read before its Awake/OnEnable: fill a template, then Instantiate registers and wakes a copy.
             var template = (ScriptableObject)Activator.CreateInstance(t, true);
             Defaults(template, 0);
-            if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), template);
+            if (File.Exists(file)) { JsonUtility.FromJsonOverwrite(File.ReadAllText(file), template); Defaults(template, 0); }
             AssetPrefabs(template, 0, roots);
             so = UnityEngine.Object.Instantiate(template);
             so.name = Path.GetFileNameWithoutExtension(key);
             return assets[key] = so;
         }
 
-        /// <summary>The prefabs an asset's data classes point at (systemVariableMaster.generalPrefab.Star...): a blank prefab each.</summary>
-        static void AssetPrefabs(object o, int depth, List<GameObject> roots)
+        /// <summary>The prefabs and input actions an asset's data classes point at (systemVariableMaster.generalPrefab.Star..., ScreenBattle.BUICommandPrefab.IAR_TOP): a blank prefab, or an action named after the field, each.</summary>
+        static void AssetPrefabs(object o, int depth, List<GameObject> roots, bool entry = false)
         {
             foreach (var f in SerializedFields(o.GetType()))
             {
                 object v = f.GetValue(o);
-                if (f.FieldType == typeof(GameObject)) { if ((GameObject)v == null) f.SetValue(o, Placeholder(f.Name, f.FieldType, null, 1, roots)); }
-                else if (v != null && depth < 6 && f.FieldType.IsClass && !(v is IEnumerable) && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) AssetPrefabs(v, depth + 1, roots);
+                if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UnityEngine.InputSystem.InputActionReference)) { string name = entry ? o.GetType().Name + "." + f.Name : f.Name; if ((UnityEngine.Object)v == null && (!entry || extras.ContainsKey(name))) f.SetValue(o, Placeholder(name, f.FieldType, null, 1, roots)); }
+                // A blank clip named after its entry's id (AudioMaster's TITLE, GUILD...): AudioManager sets it on its AudioSource and plays.
+                else if (f.FieldType == typeof(AudioClip)) { if ((AudioClip)v == null) f.SetValue(o, new AudioClip { name = SerializedFields(o.GetType()).Select(x => x.GetValue(o)).FirstOrDefault(x => x is Enum || x is string)?.ToString() ?? f.Name }); }
+                else if (v != null && depth < 6 && f.FieldType.IsClass && !(v is IEnumerable) && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) AssetPrefabs(v, depth + 1, roots, entry);
+                // The entries of a master's lists get the prefabs FieldComponents.txt names by "Class.field" (Magic.FX); others stay as the data leaves them.
+                else if (v is IList list && depth < 6)
+                    foreach (var e in list) { if (e != null && e.GetType().Assembly == game && e.GetType().IsClass) AssetPrefabs(e, depth + 1, roots, true); }
             }
         }
 
@@ -219,8 +264,15 @@ namespace Player
         static void Defaults(object o, int depth)
         {
             foreach (var f in SerializedFields(o.GetType()))
-                if (!typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && f.GetValue(o) == null)
-                    f.SetValue(o, Blank(f.FieldType, depth));
+            {
+                if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)) continue;
+                object v = f.GetValue(o);
+                if (v == null) f.SetValue(o, Blank(f.FieldType, depth));
+                // Data read from a file: the entries of its lists get the same (an asset's magic entry has its specialMagic).
+                else if (depth <= 6 && v is IList list)
+                    foreach (var e in list) { if (e != null && e.GetType().Assembly == game && e.GetType().IsClass) Defaults(e, depth + 1); }
+                else if (depth <= 6 && v.GetType().Assembly == game && v.GetType().IsClass && v.GetType().IsDefined(typeof(SerializableAttribute), false)) Defaults(v, depth + 1);
+            }
         }
 
         static object Blank(Type t, int depth)

@@ -44,6 +44,7 @@ namespace Player
                     case "wait": Run(words.Length > 1 ? int.Parse(words[1]) : SettleFrames); return;
                     case "screens": Console.WriteLine("> screens: " + Screens()); return;
                     case "action": Action(string.Join(" ", words.Skip(1))); break;
+                    case "hold": Hold(words[1], words.Length > 2 ? int.Parse(words[2]) : SettleFrames); break;
                     case "click": Click(string.Join(" ", words.Skip(1))); break;
                     case "submit": Submit(); break;
                     default: Call(words[0], words.Skip(1).ToArray()); break;
@@ -81,6 +82,15 @@ namespace Player
             if (key == "") { Console.WriteLine("> actions: " + string.Join(", ", InputAction.All.Where(a => a.enabled))); return; }
             int done = InputAction.Find(key).Count(a => a.Perform());
             if (done == 0) Console.WriteLine("> no enabled action " + key);
+        }
+
+        /// <summary>Holds the input actions of that name pressed for some frames (a hold button), then lets go.</summary>
+        static void Hold(string key, int frames)
+        {
+            var acts = InputAction.Find(key).Where(a => a.Press()).ToList();
+            if (acts.Count == 0) { Console.WriteLine("> no enabled action " + key); return; }
+            Run(frames);
+            acts.ForEach(a => a.Release());
         }
 
         /// <summary>Clicks the active Button on the GameObject of that name, as a pointer click would.</summary>

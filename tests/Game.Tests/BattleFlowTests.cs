@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.Linq;
 using COMDATA;
 using UnityEngine;
@@ -6,27 +5,92 @@ using Xunit;
 
 public class BattleFlowTests
 {
-    /// <summary>Guild → party entered as CharaSelectManager.DungeonEntry enters it → QS_Q000's dungeon → the ENEMY room's button: the battle opens over the dungeon with the quest's enemy group.</summary>
+    static GameManager Gm => GameManager.Ins;
+
+    /// <summary>Dungeon of QS_Q000 → the ENEMY room north of the start: the battle opens.</summary>
+    static void ToBattle(string name)
+    {
+        Play.ToDungeon(name);
+        Object.FindObjectsOfType<DungeonRoomManager>().First(r => r.RoomData?.eROOMTYPE == EV.EROOMTYPE.ENEMY).GetButton().onClick.Invoke();
+        Player.Program.Run(600);
+    }
+
+    /// <summary>Player turns: the TOP and LEFT cards (short presses of their keys), the action button; the attack clips' hit and end events
+    /// (no clips here) as the animator would send them; the enemies' turn runs by itself. Until the battle closes.</summary>
+    static void WinBattle()
+    {
+        for (int turn = 0; turn < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE); turn++)
+        {
+            Play.Hold("IAR_TOP", 10);
+            Play.Hold("IAR_LEFT", 10);
+            Play.Do("click uiActionButton");
+            for (int i = 0; i < 4; i++)
+                foreach (var b in Object.FindObjectsOfType<AM.BattleActionManager>().Where(b => b.ActionFlg && b.charaData.eCHARATYPE == ECHARATYPE.PLAYER).ToList())
+                {
+                    b.Event_Effect();
+                    Player.Program.Run(30);
+                    b.Event_NextAction();
+                    Player.Program.Run(120);
+                }
+            Player.Program.Run(300);
+        }
+    }
+
     [Fact]
     public void EnemyRoomOpensTheBattle()
     {
-        Play.ToGuild("BattleFlowTests");
-        var gm = GameManager.Ins;
-        for (int i = 0; i < 3 && gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
-        var save = gm.GetSaveData();
-        save.charaDatas = new List<CHAR.CharaData> { save.PlayableCharacters[0] };
-        UtilityManager.Ins.CharaInit(save.charaDatas);
-        gm.OpenBDUIScreen();
-        gm.OpenDungeonScreen(new DUNGEON.DungeonManager_In { eQUESTID = QUEST.EQUESTID.QS_Q000, eDEFFID = DIFF.EDEFFID.DF_S_Default, startfloor = 1 });
-        Player.Program.Run(600);
-        Assert.Contains(ESCREEN.DUGEON, gm.CURRENT_SCREENs);
-
-        var room = Object.FindObjectsOfType<DungeonRoomManager>().First(r => r.RoomData != null && r.RoomData.eROOMTYPE == EV.EROOMTYPE.ENEMY);
-        room.GetButton().onClick.Invoke();
-        Player.Program.Run(600);
-        Assert.Equal(ESCREEN.BATTLE, gm.CURRENT_SCREENs.Last());
+        ToBattle("BattleFlowTests");
+        var save = Gm.GetSaveData();
+        Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
         Assert.Equal(ERESUME_TYPE.BATTLE, save.eRESUME_TYPE);
         Assert.Equal(new[] { ENEMY.EENEMYID.EN_ID000, ENEMY.EENEMYID.EN_GOBLIN },
             save.tmpBattleData.battleManager_In.enemyGroup.eNEMYGROUPs[0].eNEMYDATAs.Select(e => e.eNEMYID));
+    }
+
+    /// <summary>Cards played until both enemies die: Win closes the battle and the dungeon's WinEvent opens the reward over the dungeon.</summary>
+    [Fact]
+    public void BattleWonOpensTheRewardOverTheDungeon()
+    {
+        ToBattle("BattleWon");
+        WinBattle();
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);
+        Assert.Null(Object.FindObjectOfType<BattleManager>());
+    }
+
+    /// <summary>The reward's take-all button puts the jewels and the magic card (the deck has room) in the save; the dungeon goes on.</summary>
+    [Fact]
+    public void RewardTakenLandsInTheSave()
+    {
+        ToBattle("RewardTaken");
+        WinBattle();
+        var save = Gm.GetSaveData();
+        var deck = save.charaDatas[0].PlayerData.currentLacryma.MagicList;
+        int jewel = save.JEWEL, cards = deck.Count;
+        Play.Do("action ButtonAllGet");
+        Assert.True(save.JEWEL > jewel);
+        Assert.Equal(cards + 1, deck.Count);
+        Assert.DoesNotContain(ESCREEN.REWARD, Gm.CURRENT_SCREENs);
+        Assert.Equal(ESCREEN.DUGEON, Gm.CURRENT_SCREENs[0]);
+    }
+
+    /// <summary>A magic reward with a full deck (20) opens the magic select screen in ADD mode; its change button and the dialog's OK
+    /// swap the selected card for the reward's MG_Block_1.</summary>
+    [Fact]
+    public void MagicRewardWithAFullDeckSwapsACardOnTheSelectScreen()
+    {
+        ToBattle("MagicSelect");
+        WinBattle();
+        var pd = Gm.GetSaveData().charaDatas[0].PlayerData;
+        var deck = pd.currentLacryma.MagicList;
+        while (deck.Count < 20) deck.Add(new MAGIC.MagicSlotData { EMAGICID = MAGIC.EMAGICID.MG_Punch_1, UID = pd.GetMagicUid() });
+        int blocks = deck.Count(m => m.EMAGICID == MAGIC.EMAGICID.MG_Block_1);
+        Play.Do("click rewardPabelPrefab2");
+        Assert.Equal(ESCREEN.SELECTMAGIC, Gm.CURRENT_SCREENs.Last());
+        Play.Do("MagicSelectManager.TouchChange");
+        Play.Do("action button_OK");
+        Player.Program.Run(300);
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);
+        Assert.Equal(20, deck.Count);
+        Assert.Equal(blocks + 1, deck.Count(m => m.EMAGICID == MAGIC.EMAGICID.MG_Block_1));
     }
 }

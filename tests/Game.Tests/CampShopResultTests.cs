@@ -44,4 +44,94 @@ public class CampShopResultTests
         Back();
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
     }
+
+    static void Room(EV.EROOMTYPE t)
+    {
+        Object.FindObjectsOfType<DungeonRoomManager>().Single(r => r.RoomData.eROOMTYPE == t).GetButton().onClick.Invoke();
+        Player.Program.Run(Player.Program.SettleFrames * 2);
+        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Back();
+    }
+
+    /// <summary>The west REST room's bonfire cut opens the rest screen in edit mode: the free centre skill is taken, then a next one costs
+    /// life lacrima — refused while short, bought (lacrima down, status up) once paid for.</summary>
+    [Fact]
+    public void RestRoomSkillGrowthIsPaidWithLacrima()
+    {
+        Play.ToDungeon("CampRest");
+        UtilityManager.Ins.AddTutorial(new System.Collections.Generic.List<TUT.TUTORIALID> { TUT.TUTORIALID.TR_DUNGEON_007 }); // its guided help seen
+        Room(EV.EROOMTYPE.REST);
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.REST }, Gm.CURRENT_SCREENs);
+        var chara = Save.charaDatas[0];
+        var life = Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE);
+        ABILITYICON.AbilityIconManager Icon(int matrix) => Object.FindObjectsOfType<ABILITYICON.AbilityIconManager>().Single(i => i.AbiViewData.MatrixID == matrix);
+        void Commit(int matrix) { Icon(matrix).GetComponent<Button>().Select(); Play.Do("AbilityMatrixManager.TouchCommitAll"); }
+        int Stats() => chara.Hp + chara.Atk + chara.Def;
+        int before = Stats();
+        var skill = Icon(18).AbiViewData.AbilityData; // next to the centre: a level-1 HP/attack/defence skill costing 1
+        Commit(18); // no life lacrima yet
+        Assert.Equal(ABILITYICON.EABILITYICONSTATUS.OPEND, Icon(18).AbiViewData.Status);
+        Assert.Equal((0, before), (life.Number, Stats()));
+        life.Number = 3;
+        Commit(18);
+        Assert.Equal(ABILITYICON.EABILITYICONSTATUS.EARNED, Icon(18).AbiViewData.Status);
+        Assert.Equal((3 - skill.COST, before + skill.VALUE), (life.Number, Stats()));
+        Assert.Equal(skill.ID, chara.PlayerData.currentLacryma.AbilityIds.Last());
+        Play.Do("RestManager.CloseScreen"); // the cut goes on to its end
+        Assert.DoesNotContain(ESCREEN.REST, Gm.CURRENT_SCREENs);
+        Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
+    }
+
+
+    /// <summary>The south SHOP room's cut shows the stock ShopLottery drew from the quest's shop table; buying the selected goods
+    /// takes its price in life lacrima and puts it in the bag — refused while short; back closes the shop.</summary>
+    [Fact]
+    public void ShopRoomSellsForLacrimaOnlyWhenAffordable()
+    {
+        Play.ToDungeon("CampShop");
+        Room(EV.EROOMTYPE.SHOP);
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
+        var sales = Object.FindObjectsOfType<CutShopButtonManager>().Where(b => b.CurrentSaleData != null).Select(b => b.CurrentSaleData).ToList();
+        Assert.Equal(6, sales.Count);
+        Assert.All(sales, s => Assert.Equal((ESHOPLIST.ITEM, (int)ITEM.EITEMID.IT_RecoverymedicineS, 10), (s.TYPE, s.ID, s.BUYC)));
+        Play.Do("CutSceneManager.onTouchBuy"); // the first goods are selected; no lacrima yet
+        Assert.Empty(Save.itemDatas);
+        Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number = 15;
+        Play.Do("CutSceneManager.onTouchBuy");
+        Assert.Equal(ITEM.EITEMID.IT_RecoverymedicineS, Save.itemDatas.Single().eITEMID);
+        Assert.Equal(5, Save.GetLacrimaNum());
+        Play.Do("CutSceneManager.onTouchBuy"); // sold out
+        Assert.Single(Save.itemDatas);
+        Play.Do("click buttonShopClose");
+        Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
+    }
+
+    /// <summary>The last lantern spent (on the treasure room) ends the floor: the floor-master cut, then the result screen. After its
+    /// rest stop the run's points (floor master 50 + one step) are summed and, reaching rank 1's cost (100), the rank goes up and the
+    /// rest carries over; next opens the memory shelf, where the first book stores the build.</summary>
+    [Fact]
+    public void DungeonEndSumsPointsRanksUpAndSavesTheBuildToABook()
+    {
+        Play.ToDungeon("CampResult");
+        UtilityManager.Ins.AddTutorial(new System.Collections.Generic.List<TUT.TUTORIALID> { TUT.TUTORIALID.TR_DUNGEON_007 });
+        Save.RankPoint = 90;
+        Save.currentDungeon.CurrentLantan = 1;
+        Room(EV.EROOMTYPE.ITEM);
+        Play.Do("submit"); // takes the treasure; the floor ends
+        Player.Program.Run(600);
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
+        Back(); // next: the dialog offering the rest stop
+        Play.Do("submit");
+        Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
+        Play.Do("RestManager.CloseScreen");
+        Player.Program.Run(900);
+        Assert.Equal((2, 141, 51), (Save.Rank, Save.RankPoint, Save.tmpQuestData.ResultPoint));
+        Back(); // next: the memory shelf
+        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Back();
+        Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
+        var natsu = Save.PlayableCharacters.Single().PlayerData;
+        Assert.Empty(natsu.memoryLacrymas);
+        Play.Do("submit"); // the first (empty) book: saved at once
+        Assert.Equal(0, natsu.memoryLacrymas.Single().slotNo);
+        Assert.Equal(Save.charaDatas[0].PlayerData.currentLacryma.AbilityIds, natsu.memoryLacrymas[0].AbilityIds);
+    }
 }

@@ -22,6 +22,13 @@ public class GuildScreensTests
         Player.Program.Run(Player.Program.SettleFrames);
     }
 
+    /// <summary>A click on the named button of the open screen of that manager.</summary>
+    static void Press<T>(string button) where T : Component
+    {
+        Object.FindObjectOfType<T>().GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == button).onClick.Invoke();
+        Player.Program.Run(Player.Program.SettleFrames);
+    }
+
     [Fact]
     public void GuildOpensQueuedInfomationUntilTheQueueIsEmpty()
     {
@@ -82,5 +89,78 @@ public class GuildScreensTests
         int records = Gm.GetSaveData().ClearQuestDatas.Count;
         Assert.True(records > 0);
         Assert.Equal(records, Object.FindObjectsOfType<ClearSummaryManager>().Length);
+    }
+
+    /// <summary>The unlocked character button lists the playable characters as the guild cut's own character objects; back returns to the guild.</summary>
+    [Fact]
+    public void CharaInfoSelectsTheGuildCutsCharacterAndClosesToGuild()
+    {
+        Play.ToGuild("GuildScreensChara");
+        DrainInfo();
+        Play.Do("click character");
+        Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.CHARAINFO }, Gm.CURRENT_SCREENs);
+        var natsu = Gm.GetCutScreen().GetComponent<CutSceneManager>().GetObj(CHAR.ECHARAID.CH_Natsu);
+        Assert.Same(natsu, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+        Press<CHARAINFO.CharaInfoManager>("buttonBack");
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+    }
+
+    [Fact]
+    public void AmuletInfoShowsOneIconPerAcquiredAmulet()
+    {
+        Play.ToGuild("GuildScreensAmulet");
+        DrainInfo();
+        Play.Do("click amulet");
+        Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.AMULETINFO }, Gm.CURRENT_SCREENs);
+        var icons = Object.FindObjectsOfType<AMURETICON.AmuletIconManager>().Where(i => i.transform.parent?.name == "amluletScrollContent").ToList();
+        Assert.Equal(Gm.GetSaveData().AcquiredAmulets, icons.Select(i => i.AmuletIconView.AmuletData.ID));
+        Play.Do("action buttonBack"); // the back key (its indicator's input action)
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+    }
+
+    /// <summary>The library opens on its magic tab (found/total, one row of cells per ReturnCount entries) and the tab buttons wrap.</summary>
+    [Fact]
+    public void LibraryCountsEachTabAndWrapsTabs()
+    {
+        Play.ToGuild("GuildScreensLibrary");
+        DrainInfo();
+        Play.Do("click buttonLibrary");
+        Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.LIBRARY }, Gm.CURRENT_SCREENs);
+        var total = Object.FindObjectsOfType<TMPro.TextMeshProUGUI>().First(t => t.name == "textTotal");
+        var magics = Gm.magicMaster.MAGICs.Count(m => !m.LIBRARY_HIDDEN_FLG);
+        Assert.Equal(Gm.GetSaveData().archiverecord.EMAGICRECORD.Count + "/" + magics, total.text);
+        Assert.Equal((magics + 9) / 10, Object.FindObjectsOfType<CALBETEC.UI.CellView>().Count(c => c.transform.parent?.parent?.name == "ScroollView"));
+
+        Press<LIB.LibraryManager>("button_Left");
+        Assert.Equal(Gm.GetSaveData().archiverecord.ITEMRECORD.Count + "/" + Gm.itemMaster.Items.Count(i => !i.LIBRARY_HIDDEN_FLG), total.text);
+        Press<LIB.LibraryManager>("button_Cancel");
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+    }
+
+    /// <summary>Story trigger: with QS_Q000 cleared by Natsu the guild plays its story cut: a talk line, then a two-answer Q&amp;A;
+    /// the second answer inserts its own sub-cut (its line is spoken from the left), and the cut's end reopens the guild.</summary>
+    [Fact]
+    public void GuildStoryCutTalksThenBranchesOnTheChosenAnswer()
+    {
+        Play.ToGuild("GuildScreensStory");
+        DrainInfo();
+        Gm.GetSaveData().archiverecord.clearInfoDatas.Add(new ACH.ClearInfoData { eQUESTID = QUEST.EQUESTID.QS_Q000, eCHARAID = CHAR.ECHARAID.CH_Natsu });
+        Gm.CloseGuildScreen(); Gm.OpenGuildScrean(); Play.Do("wait");
+        Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
+        GameObject Face(string side) => CINEMA.CinematicUiManager.Ins.GetComponentsInChildren<Transform>(true).First(t => t.name == "face" + side).gameObject;
+        Assert.True(Face("Right").activeSelf);
+
+        Play.Do("click buttonEvent"); // next line: the Q&A
+        var answers = Object.FindObjectsOfType<CutButtonManager>().OrderBy(b => b.transform.GetSiblingIndex()).ToList();
+        Assert.Equal(2, answers.Count);
+        answers[1].GetComponent<UnityEngine.UI.Button>().Select();
+        Play.Do("submit");
+        Assert.Empty(Object.FindObjectsOfType<CutButtonManager>());
+        Assert.True(Face("Left").activeSelf);
+
+        Play.Do("click buttonEvent");
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+        Assert.Contains(CUT.ECUTID.CHAPTER_2, Gm.GetSaveData().archiverecord.eCLREARCUTIDs);
+        Assert.Contains(SSEQ.ESTORYID.S100, Gm.GetSaveData().archiverecord.STORYIDs);
     }
 }

@@ -26,4 +26,17 @@ public class PlayerBootTests
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.INFO }, GameManager.Ins.CURRENT_SCREENs);
         Assert.True(File.Exists(Path.Combine(dir, "FTD1.es3")));
     }
+
+    /// <summary>Typed keys only: the news and the help page close by their back shortcuts' keys, the held start key enters the dungeon, submit enters the selected room.</summary>
+    [Fact]
+    public void TypedKeysRunFromTheGuildIntoTheDungeonAndARoom()
+    {
+        Play.ToGuild("PlayerBootKeys");
+        foreach (var line in new[] { "action ButtonClose", "action ButtonClose", "action ButtonClose", "submit", "submit", "submit" }) Player.Program.Command(line);
+        Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.CHARASELECT, ESCREEN.TUTORIAL }, GameManager.Ins.CURRENT_SCREENs);
+        foreach (var line in new[] { "action buttonClose", "hold buttonDungeonStart_C 90", "action buttonClose" }) Player.Program.Command(line);
+        Assert.Equal(new[] { ESCREEN.DUGEON }, GameManager.Ins.CURRENT_SCREENs);
+        Player.Program.Command("submit");
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, GameManager.Ins.CURRENT_SCREENs);
+    }
 }

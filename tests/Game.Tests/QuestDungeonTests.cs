@@ -37,7 +37,7 @@ public class QuestDungeonTests
         Assert.Equal(QUEST.EQUESTID.QS_Q000, Save.currentDungeon.qUESTID);
         Assert.Equal(Vector2.zero, Save.currentDungeon.CurrentPos);
         Assert.Equal(10, Save.currentDungeon.CurrentLantan);
-        Assert.Equal(4, Object.FindObjectsOfType<DungeonRoomManager>().Length);
+        Assert.Equal(Gm.mapDataMaster.MapDatas.Single().roomDatas.Count, Object.FindObjectsOfType<DungeonRoomManager>().Length);
     }
 
     /// <summary>The amulet slot opens the list; committing the cancel icon empties the slot, committing the charm puts it back.</summary>
@@ -96,5 +96,23 @@ public class QuestDungeonTests
         Play.ToDungeon("QuestDungeonEnemy");
         ClickRoom(EROOMTYPE.ENEMY);
         Assert.Contains(ESCREEN.BATTLE, Gm.CURRENT_SCREENs);
+    }
+
+    /// <summary>The bag button opens the bag on the chest's medicine; submit picks it, submit on the character's status uses it: HP rises by its value and the item leaves the bag.</summary>
+    [Fact]
+    public void BagMedicineUsedOnTheCharacterHealsAndLeavesTheBag()
+    {
+        Play.ToDungeon("QuestDungeonBag");
+        ClickRoom(EROOMTYPE.ITEM);
+        Play.Do("submit");
+        CloseHelp();
+        var chara = Save.charaDatas.Single();
+        chara.currentHp = chara.Hp - 30;
+        Play.Do("BDUIManager.OnBDUIItemBag");
+        Assert.NotNull(Object.FindObjectOfType<BDUIItemManager>().GetComponentInChildren<ITEM.ItemObjManager>());
+        Play.Do("submit");
+        Play.Do("submit");
+        Assert.Equal(chara.Hp - 10, chara.currentHp);
+        Assert.Empty(Save.itemDatas);
     }
 }

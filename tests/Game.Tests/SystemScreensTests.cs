@@ -111,4 +111,31 @@ public class SystemScreensTests
         Assert.False(File.Exists(Path.Combine(dir, "FTD1.es3")));
         Assert.True(Object.FindObjectsOfType<SAVELOAD.SaveLoadSlotManager>().All(s => s.GetNewGameFlg()));
     }
+
+    /// <summary>Options from the guild → return to title, confirmed: the scene reloads to a working title whose Start and slot 1 load the save into the guild.</summary>
+    [Fact]
+    public void ReturnToTitleFromTheOptionsGivesATitleThatLoadsTheSave()
+    {
+        Play.ToGuild("SystemScreensReturnTitle");
+        Gm.GetSaveData().JEWEL = 55; Gm.AutoSave(false);
+        Do("OptionButtonManager.OnOpenOption", "action buttonReturnTitle", "submit");
+        Assert.Equal(new[] { ESCREEN.TITLE }, Gm.CURRENT_SCREENs);
+        Do("action */<Button>", "submit", "submit");
+        Assert.Contains(ESCREEN.GUILD, Gm.CURRENT_SCREENs);
+        Assert.Equal(55, Gm.GetSaveData().JEWEL);
+    }
+
+    /// <summary>Each screen plays the BGM AudioMaster's ScreenBGMs give it: TITLE on the title, GUILD once the guild opens.</summary>
+    [Fact]
+    public void OpeningAScreenSwitchesTheBgmAsTheAudioMasterSays()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "SystemScreensBgm");
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
+        AudioSource Bgm() => GameObject.Find("audioBGMObject").GetComponent<AudioSource>();
+        Assert.Equal("TITLE", Bgm().clip.name);
+        Do("action */<Button>", "submit", "submit", "submit");
+        Assert.Contains(ESCREEN.GUILD, Gm.CURRENT_SCREENs);
+        Assert.Equal("GUILD", Bgm().clip.name);
+    }
 }

@@ -17,11 +17,8 @@ namespace UnityEngine.AddressableAssets
         internal interface IOperation
         {
             bool IsDone { get; }
-            object ResultObject { get; }
             AsyncOperationStatus Status { get; }
             Exception OperationException { get; }
-            Task<object> TaskObject { get; }
-            event Action<object> CompletedObject;
         }
 
         public static AsyncOperationHandle<TObject> LoadAssetAsync<TObject>(object key)
@@ -55,7 +52,6 @@ namespace UnityEngine.AddressableAssets
             if (obj is Object uo) Object.Destroy(uo);
         }
 
-        public static void Release<TObject>(AsyncOperationHandle<TObject> handle) => Release(handle.Result);
 
         /// <summary>A blank asset of the type: a ScriptableObject instance, a new GameObject, or a new object of the type.</summary>
         internal static TObject CreateBlank<TObject>(object key)
@@ -80,10 +76,6 @@ namespace UnityEngine.AddressableAssets
             public AsyncOperationStatus Status { get; private set; } = AsyncOperationStatus.None;
             public Exception OperationException { get; private set; }
             public Action<AsyncOperationHandle<TObject>> Completed;
-            public Task<TObject> Task => tcs.Task;
-            public object ResultObject => Result;
-            public Task<object> TaskObject => tcs.Task.ContinueWith(t => (object)t.Result, TaskContinuationOptions.ExecuteSynchronously);
-            public event Action<object> CompletedObject { add => Completed += h => value(h); remove { } }
 
             public void Finish()
             {

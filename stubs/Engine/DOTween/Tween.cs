@@ -7,12 +7,12 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum LoopType { Restart, Yoyo, Incremental }
-    public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
-    public enum ScrambleMode { None, All, Uppercase, Lowercase, Numerals, Custom }
-    public enum PathType { Linear, CatmullRom, CubicBezier }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
-    public enum LinkBehaviour { PauseOnDisable, PauseOnDisablePlayOnEnable, PauseOnDisableRestartOnEnable, PlayOnEnable, RestartOnEnable, KillOnDisable, KillOnDestroy, CompleteOnDisable, CompleteAndKillOnDisable, RewindOnDisable, RewindAndKillOnDisable }
+    public enum LoopType { Restart, Yoyo }
+    public enum RotateMode { Fast, FastBeyond360 }
+    public enum ScrambleMode { None }
+    public enum PathType { Linear, CatmullRom }
+    public enum PathMode { Ignore, Full3D }
+    public enum LinkBehaviour { PauseOnDisable, PauseOnDisablePlayOnEnable, PauseOnDisableRestartOnEnable, PlayOnEnable, RestartOnEnable, KillOnDisable, KillOnDestroy, CompleteOnDisable, CompleteAndKillOnDisable }
 
     /// <summary>A timed animation. Time runs only while it is active, playing and not nested in a Sequence.</summary>
     public abstract class Tween
@@ -187,26 +187,8 @@ namespace DG.Tweening
 
         public Sequence Append(Tween t) { float at = duration; lastAppendAt = at; Place(t, at); return this; }
         public Sequence Join(Tween t) { Place(t, lastAppendAt); return this; }
-        public Sequence Insert(float atPosition, Tween t) { Place(t, atPosition); return this; }
-        public Sequence Prepend(Tween t)
-        {
-            if (t == null) return this;
-            float len = t.delay + (t.loops < 0 ? t.duration : t.FullDuration);
-            foreach (Item i in items) i.at += len;
-            duration += len;
-            lastAppendAt = 0f;
-            Place(t, 0f);
-            return this;
-        }
         public Sequence AppendInterval(float interval) { lastAppendAt = duration; duration += interval; return this; }
-        public Sequence PrependInterval(float interval) { foreach (Item i in items) i.at += interval; duration += interval; return this; }
         public Sequence AppendCallback(TweenCallback callback) { items.Add(new Item { at = duration, callback = callback }); return this; }
-        public Sequence InsertCallback(float atPosition, TweenCallback callback)
-        {
-            items.Add(new Item { at = atPosition, callback = callback });
-            if (atPosition > duration) duration = atPosition;
-            return this;
-        }
 
         internal override void ApplyLoop(float loopTime, int loopIndex)
         {
@@ -263,7 +245,6 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) => tweens.Remove(t);
 
-        internal static List<Tween> All => tweens;
 
         static void Update()
         {
@@ -343,10 +324,10 @@ namespace DG.Tweening.Core
 namespace DG.Tweening.Plugins.Options
 {
     public struct NoOptions { }
-    public struct VectorOptions { public bool snapping; }
-    public struct FloatOptions { public bool snapping; }
-    public struct ColorOptions { public bool alphaOnly; }
+    public struct VectorOptions {  }
+    public struct FloatOptions {  }
+    public struct ColorOptions {  }
     public struct StringOptions { public bool richTextEnabled; public ScrambleMode scrambleMode; }
-    public struct QuaternionOptions { public RotateMode rotateMode; }
+    public struct QuaternionOptions {  }
     public struct PathOptions { public PathMode mode; }
 }

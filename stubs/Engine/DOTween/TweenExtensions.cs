@@ -82,6 +82,5 @@ namespace DG.Tweening
             return t;
         }
 
-        public static bool IsPlaying(this Tween t) => t != null && t.active && t.isPlaying;
     }
 }

@@ -10,7 +10,6 @@ namespace DamageNumbersPro
         public bool permanent;
         public float lifetime = 2f;
         public bool enableNumber = true;
-        public float number = 1f;
         public bool enableLeftText;
         public string leftText = "";
         [SerializeField] private Color m_Color = new Color(1f, 1f, 1f, 1f);
@@ -19,16 +18,11 @@ namespace DamageNumbersPro
         float m_Age;
         bool m_Spawned;
 
-        public Color color => m_Color;
-        public TMP_FontAsset fontAsset => m_Font;
-        /// <summary>The text the number shows: the left text, then the number.</summary>
-        public string text => (enableLeftText ? leftText : "") + (enableNumber ? number.ToString(System.Globalization.CultureInfo.InvariantCulture) : "");
 
         public void SetColor(Color newColor) => m_Color = newColor;
         public void SetFontMaterial(TMP_FontAsset font) => m_Font = font;
         public void SetDestroyEvent(UnityAction callback) => m_DestroyEvent = callback;
 
-        public DamageNumber Spawn() => Spawn(transform.position);
 
         public DamageNumber Spawn(Vector3 newPosition)
         {
@@ -41,13 +35,6 @@ namespace DamageNumbersPro
             return dn;
         }
 
-        public DamageNumber Spawn(Vector3 newPosition, float newNumber)
-        {
-            var dn = Spawn(newPosition);
-            dn.enableNumber = true;
-            dn.number = newNumber;
-            return dn;
-        }
 
         public DamageNumber Spawn(Vector3 newPosition, string newLeftText)
         {
@@ -58,12 +45,6 @@ namespace DamageNumbersPro
             return dn;
         }
 
-        public DamageNumber Spawn(Vector3 newPosition, float newNumber, Color newColor)
-        {
-            var dn = Spawn(newPosition, newNumber);
-            dn.SetColor(newColor);
-            return dn;
-        }
 
         public DamageNumber Spawn(Vector3 newPosition, string newLeftText, Color newColor)
         {
@@ -88,8 +69,6 @@ namespace DamageNumbersPro
             Destroy(gameObject);
         }
     }
-
-    public class DamageNumberMesh : DamageNumber { }
 
     public class DamageNumberGUI : DamageNumber { }
 }

@@ -23,27 +23,9 @@ namespace EnhancedUI
 
         public void Clear() { Count = 0; }
         public T First() => Count > 0 ? data[0] : default;
-        public T Last() => Count > 0 ? data[Count - 1] : default;
 
-        public void RemoveAt(int index)
-        {
-            if (index < 0 || index >= Count) return;
-            Count--;
-            Array.Copy(data, index + 1, data, index, Count - index);
-            data[Count] = default;
-        }
 
-        public void Remove(T item)
-        {
-            for (int i = 0; i < Count; i++)
-                if (EqualityComparer<T>.Default.Equals(data[i], item)) { RemoveAt(i); return; }
-        }
 
-        public bool Contains(T item)
-        {
-            for (int i = 0; i < Count; i++) if (EqualityComparer<T>.Default.Equals(data[i], item)) return true;
-            return false;
-        }
     }
 }
 
@@ -62,7 +44,6 @@ namespace EnhancedUI.EnhancedScroller
         [NonSerialized] public int cellIndex;
         [NonSerialized] public int dataIndex;
         [NonSerialized] public bool active;
-        public virtual void RefreshCellView() { }
     }
 
     public class EnhancedScroller : MonoBehaviour
@@ -72,7 +53,6 @@ namespace EnhancedUI.EnhancedScroller
         RectTransform m_Container;
 
         public IEnhancedScrollerDelegate Delegate { get; set; }
-        public int NumberOfCells => Delegate != null ? Delegate.GetNumberOfCells(this) : 0;
         public RectTransform Container => GetContainer();
 
         RectTransform GetContainer()
@@ -138,10 +118,6 @@ namespace EnhancedUI.EnhancedScroller
             }
         }
 
-        public void RefreshActiveCellViews()
-        {
-            foreach (var c in m_Active) if (c != null) c.RefreshCellView();
-        }
 
         public EnhancedScrollerCellView GetCellViewAtDataIndex(int dataIndex)
         {
@@ -149,12 +125,5 @@ namespace EnhancedUI.EnhancedScroller
             return null;
         }
 
-        public void ClearAll()
-        {
-            foreach (var c in m_Active) if (c != null) Destroy(c.gameObject);
-            foreach (var c in m_Recycled) if (c != null) Destroy(c.gameObject);
-            m_Active.Clear();
-            m_Recycled.Clear();
-        }
     }
 }

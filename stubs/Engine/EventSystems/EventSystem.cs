@@ -19,8 +19,6 @@ namespace UnityEngine.EventSystems
             set { int i = systems.IndexOf(value); if (i > 0) { systems.RemoveAt(i); systems.Insert(0, value); } }
         }
 
-        public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
         public bool alreadySelecting { get; private set; }
         public GameObject currentSelectedGameObject => selected;
 
@@ -41,6 +39,5 @@ namespace UnityEngine.EventSystems
             alreadySelecting = false;
         }
 
-        public bool IsPointerOverGameObject() => false;
     }
 }

@@ -91,7 +91,6 @@ namespace UnityEngine.InputSystem
     {
         static Gamepad s_Current;
         public static Gamepad current { get { InputSystem.Init(); return s_Current; } internal set => s_Current = value; }
-        public static IReadOnlyList<Gamepad> all => InputSystem.devices.OfType<Gamepad>().ToList();
         public ButtonControl buttonSouth { get; }
         public ButtonControl buttonEast { get; }
         public ButtonControl buttonWest { get; }
@@ -111,8 +110,6 @@ namespace UnityEngine.InputSystem
             selectButton = Control<ButtonControl>("select");
         }
         public void SetMotorSpeeds(float lowFrequency, float highFrequency) { lowFrequencyMotorSpeed = lowFrequency; highFrequencyMotorSpeed = highFrequency; }
-        public void ResetHaptics() => SetMotorSpeeds(0f, 0f);
-        public void MakeCurrent() => s_Current = this;
     }
 
     namespace Switch
@@ -139,14 +136,7 @@ namespace UnityEngine.InputSystem
         }
 
         internal static void Init() { }
-        public static IReadOnlyList<InputDevice> devices => m_Devices;
 
-        public static TDevice AddDevice<TDevice>(string name = null) where TDevice : InputDevice, new()
-        {
-            var d = new TDevice();
-            if (name != null) d.name = name;
-            return AddDevice(d);
-        }
 
         static TDevice AddDevice<TDevice>(TDevice d) where TDevice : InputDevice
         {
@@ -158,14 +148,6 @@ namespace UnityEngine.InputSystem
             return d;
         }
 
-        public static void RemoveDevice(InputDevice device)
-        {
-            if (!m_Devices.Remove(device)) return;
-            device.added = false;
-            if (Keyboard.current == device) Keyboard.current = m_Devices.OfType<Keyboard>().LastOrDefault();
-            if (Mouse.current == device) Mouse.current = m_Devices.OfType<Mouse>().LastOrDefault();
-            if (Gamepad.current == device) Gamepad.current = m_Devices.OfType<Gamepad>().LastOrDefault();
-        }
 
         /// <summary>True if the first layout is the second or is built on it (e.g. "DualShock4GamepadHID" on "Gamepad").</summary>
         public static bool IsFirstLayoutBasedOnSecond(string firstLayoutName, string secondLayoutName)

@@ -42,7 +42,6 @@ namespace UnityEngine.InputSystem
         public string name { get; }
         public InputActionType type { get; }
         public string interactions { get; }
-        public Guid id { get; } = Guid.NewGuid();
         public InputActionMap actionMap { get; internal set; }
         public IReadOnlyList<InputBinding> bindings => m_Bindings;
         public bool enabled { get; private set; }
@@ -71,7 +70,6 @@ namespace UnityEngine.InputSystem
         public bool triggered => m_TriggerFrame != int.MinValue && EngineLoop.FrameCount <= m_TriggerFrame + 1;
         public bool IsPressed() => m_Pressed;
         public TValue ReadValue<TValue>() where TValue : struct => m_Value is TValue v ? v : default;
-        public object ReadValueAsObject() => m_Value;
 
         // ---- Driving the action (the Player's typed commands and tests) ----
 
@@ -152,14 +150,6 @@ namespace UnityEngine.InputSystem
             internal CallbackContext(InputAction action, InputActionPhase phase) { m_Action = action; m_Phase = phase; }
 
             public InputAction action => m_Action;
-            public InputActionPhase phase => m_Phase;
-            public bool started => m_Phase == InputActionPhase.Started;
-            public bool performed => m_Phase == InputActionPhase.Performed;
-            public bool canceled => m_Phase == InputActionPhase.Canceled;
-            public InputControl control => m_Action?.activeControl;
-            public TValue ReadValue<TValue>() where TValue : struct => m_Action != null ? m_Action.ReadValue<TValue>() : default;
-            public bool ReadValueAsButton() => m_Action != null && m_Action.m_Pressed;
-            public object ReadValueAsObject() => m_Action?.m_Value;
         }
     }
 
@@ -178,9 +168,5 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        public static void RemoveAllBindingOverrides(this InputAction action)
-        {
-            for (int i = 0; i < action.bindings.Count; i++) { var b = action.bindings[i]; b.overridePath = null; action.SetBinding(i, b); }
-        }
     }
 }

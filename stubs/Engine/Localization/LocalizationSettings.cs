@@ -14,11 +14,6 @@ namespace UnityEngine.Localization
         [SerializeField] private string m_Code;
         public LocaleIdentifier(string code) { m_Code = code ?? ""; }
         public string Code => m_Code ?? "";
-        public System.Globalization.CultureInfo CultureInfo
-        {
-            get { try { return System.Globalization.CultureInfo.GetCultureInfo(Code); } catch (System.Globalization.CultureNotFoundException) { return null; } }
-        }
-        public static implicit operator LocaleIdentifier(string code) => new LocaleIdentifier(code);
         public static bool operator ==(LocaleIdentifier a, LocaleIdentifier b) => string.Equals(a.Code, b.Code, StringComparison.OrdinalIgnoreCase);
         public static bool operator !=(LocaleIdentifier a, LocaleIdentifier b) => !(a == b);
         public override bool Equals(object obj) => obj is LocaleIdentifier o && this == o;
@@ -30,7 +25,6 @@ namespace UnityEngine.Localization
     {
         [SerializeField] private LocaleIdentifier m_Identifier;
         public LocaleIdentifier Identifier { get => m_Identifier; set => m_Identifier = value; }
-        public string LocaleName { get => name; set => name = value; }
         public static Locale CreateLocale(string code)
         {
             var l = CreateInstance<Locale>();
@@ -61,8 +55,6 @@ namespace UnityEngine.Localization.Settings
                 return m_Locales;
             }
         }
-        public Locale GetLocale(LocaleIdentifier id) => Locales.FirstOrDefault(l => l.Identifier == id);
-        public Locale GetLocale(string code) => GetLocale(new LocaleIdentifier(code));
     }
 
     public class LocalizationSettings : ScriptableObject
@@ -169,7 +161,6 @@ namespace UnityEngine.Localization.Tables
         readonly Dictionary<string, StringTableEntry> m_Entries = new Dictionary<string, StringTableEntry>();
         public string TableCollectionName { get; set; }
         public LocaleIdentifier LocaleIdentifier { get; set; }
-        public IReadOnlyDictionary<string, StringTableEntry> Values => m_Entries;
         public StringTableEntry GetEntry(string key) => key != null && m_Entries.TryGetValue(key, out var e) ? e : null;
         public StringTableEntry AddEntry(string key, string localized)
         {

@@ -9,7 +9,6 @@ namespace UnityEngine.Localization
     public class LocalizedString
     {
         public LocalizedString() { }
-        public LocalizedString(string tableReference, string entryReference) { TableReference = tableReference; TableEntryReference = entryReference; }
         public string TableReference { get; set; }
         public string TableEntryReference { get; set; }
         public bool IsEmpty => string.IsNullOrEmpty(TableReference) || string.IsNullOrEmpty(TableEntryReference);
@@ -26,8 +25,6 @@ namespace UnityEngine.Localization.Components
         [SerializeField] private LocalizedString m_StringReference = new LocalizedString();
         [SerializeField] private UnityEventString m_UpdateString = new UnityEventString();
 
-        public LocalizedString StringReference { get => m_StringReference; set { m_StringReference = value; if (isActiveAndEnabled) RefreshString(); } }
-        public UnityEventString OnUpdateString { get => m_UpdateString; set => m_UpdateString = value; }
 
         public void RefreshString()
         {

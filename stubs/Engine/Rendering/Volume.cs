@@ -16,16 +16,12 @@ namespace UnityEngine.Rendering
         public VolumeParameter() { }
         protected VolumeParameter(T value, bool overrideState) { m_Value = value; this.overrideState = overrideState; }
         public virtual T value { get => m_Value; set => m_Value = value; }
-        public static implicit operator T(VolumeParameter<T> prop) => prop.m_Value;
         public override string ToString() => value + " (" + overrideState + ")";
     }
 
-    public class BoolParameter : VolumeParameter<bool> { public BoolParameter(bool value, bool overrideState = false) : base(value, overrideState) { } }
-    public class IntParameter : VolumeParameter<int> { public IntParameter(int value, bool overrideState = false) : base(value, overrideState) { } }
+    public class IntParameter : VolumeParameter<int> {  }
     public class FloatParameter : VolumeParameter<float> { public FloatParameter(float value, bool overrideState = false) : base(value, overrideState) { } }
     public class ColorParameter : VolumeParameter<Color> { public ColorParameter(Color value, bool overrideState = false) : base(value, overrideState) { } }
-    public class Vector2Parameter : VolumeParameter<Vector2> { public Vector2Parameter(Vector2 value, bool overrideState = false) : base(value, overrideState) { } }
-    public class TextureParameter : VolumeParameter<Texture> { public TextureParameter(Texture value, bool overrideState = false) : base(value, overrideState) { } }
 
     public class MinFloatParameter : FloatParameter
     {
@@ -46,7 +42,6 @@ namespace UnityEngine.Rendering
     {
         public int min;
         public int max;
-        public ClampedIntParameter(int value, int min, int max, bool overrideState = false) : base(value, overrideState) { this.min = min; this.max = max; }
         public override int value { get => m_Value; set => m_Value = Mathf.Clamp(value, min, max); }
     }
 
@@ -74,7 +69,6 @@ namespace UnityEngine.Rendering
     {
         public List<VolumeComponent> components = new List<VolumeComponent>();
 
-        public T Add<T>(bool overrides = false) where T : VolumeComponent => (T)Add(typeof(T), overrides);
 
         public VolumeComponent Add(Type type, bool overrides = false)
         {
@@ -86,7 +80,6 @@ namespace UnityEngine.Rendering
             return c;
         }
 
-        public bool Has<T>() where T : VolumeComponent => Has(typeof(T));
         public bool Has(Type type) => components.Exists(c => c != null && c.GetType() == type);
 
         public bool TryGet<T>(out T component) where T : VolumeComponent
@@ -97,18 +90,13 @@ namespace UnityEngine.Rendering
             return false;
         }
 
-        public void Remove<T>() where T : VolumeComponent => components.RemoveAll(c => c is T);
     }
 
     public class Volume : MonoBehaviour
     {
-        public bool isGlobal = true;
-        public float weight = 1f;
-        public float priority;
         public VolumeProfile sharedProfile;
         VolumeProfile m_InternalProfile;
 
-        public bool HasInstantiatedProfile() => m_InternalProfile != null;
 
         /// <summary>Reading it makes a private copy of the shared profile, as Unity does; setting it replaces the copy.</summary>
         public VolumeProfile profile

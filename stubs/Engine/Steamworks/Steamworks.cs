@@ -8,7 +8,6 @@ namespace Steamworks
     [Serializable]
     public struct AppId_t : IEquatable<AppId_t>
     {
-        public static readonly AppId_t Invalid = new AppId_t(0);
         public uint m_AppId;
         public AppId_t(uint value) { m_AppId = value; }
         public bool Equals(AppId_t other) => m_AppId == other.m_AppId;

@@ -12,13 +12,9 @@ namespace TMPro
         public class OptionData
         {
             [SerializeField] private string m_Text;
-            [SerializeField] private Sprite m_Image;
             public OptionData() { }
             public OptionData(string text) { m_Text = text; }
-            public OptionData(Sprite image) { m_Image = image; }
-            public OptionData(string text, Sprite image) { m_Text = text; m_Image = image; }
             public string text { get => m_Text; set => m_Text = value; }
-            public Sprite image { get => m_Image; set => m_Image = value; }
         }
 
         [System.Serializable] public class DropdownEvent : UnityEvent<int> { }
@@ -31,11 +27,9 @@ namespace TMPro
         GameObject m_Dropdown;
 
         public RectTransform template { get => m_Template; set => m_Template = value; }
-        public TMP_Text captionText { get => m_CaptionText; set => m_CaptionText = value; }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public int value { get => m_Value; set => SetValue(value, true); }
-        public bool IsExpanded => m_Dropdown != null;
 
         public void SetValueWithoutNotify(int input) => SetValue(input, false);
 
@@ -54,9 +48,7 @@ namespace TMPro
                 m_CaptionText.text = m_Options.Count > 0 && m_Value >= 0 && m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
         }
 
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); RefreshShownValue(); }
         public void AddOptions(List<string> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> options) { foreach (var s in options) m_Options.Add(new OptionData(s)); RefreshShownValue(); }
         public void ClearOptions() { m_Options.Clear(); m_Value = 0; RefreshShownValue(); }
 
         /// <summary>Opens the list: a copy of the template (or a blank rect) named "Dropdown List" becomes a child.</summary>
@@ -77,11 +69,5 @@ namespace TMPro
             m_Dropdown.name = "Dropdown List";
         }
 
-        public void Hide()
-        {
-            if (m_Dropdown == null) return;
-            Destroy(m_Dropdown);
-            m_Dropdown = null;
-        }
     }
 }

@@ -8,10 +8,7 @@ namespace TMPro
     {
         TopLeft = 257, Top = 258, TopRight = 260, TopJustified = 264,
         Left = 513, Center = 514, Right = 516, Justified = 520,
-        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028, BottomJustified = 1032,
-        BaselineLeft = 2049, Baseline = 2050, BaselineRight = 2052,
-        MidlineLeft = 4097, Midline = 4098, MidlineRight = 4100,
-        CaplineLeft = 8193, Capline = 8194, CaplineRight = 8196
+        BottomLeft = 1025, Bottom = 1026, BottomRight = 1028
     }
 
     public abstract class TMP_Asset : ScriptableObject { }
@@ -30,7 +27,6 @@ namespace TMPro
         public float fontSize { get; set; } = 36f;
         public float fontSizeMin { get; set; } = 18f;
         public float fontSizeMax { get; set; } = 72f;
-        public bool enableAutoSizing { get; set; }
         public float alpha
         {
             get => color.a;
@@ -40,5 +36,4 @@ namespace TMPro
 
     public class TextMeshProUGUI : TMP_Text { }
 
-    public class TextMeshPro : TMP_Text { }
 }

@@ -32,14 +32,8 @@ namespace UnityEngine.UI
 
         [SerializeField] private bool m_IsOn;
         [SerializeField] private ToggleGroup m_Group;
-        public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
-        public ToggleGroup group
-        {
-            get => m_Group;
-            set { if (m_Group != null) m_Group.UnregisterToggle(this); m_Group = value; if (m_Group != null) m_Group.RegisterToggle(this); }
-        }
 
         public bool isOn { get => m_IsOn; set => Set(value, true); }
         public void SetIsOnWithoutNotify(bool value) => Set(value, false);
@@ -60,17 +54,10 @@ namespace UnityEngine.UI
     public class ToggleGroup : UIBehaviour
     {
         readonly System.Collections.Generic.List<Toggle> m_Toggles = new System.Collections.Generic.List<Toggle>();
-        public bool allowSwitchOff { get; set; }
-        internal void RegisterToggle(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
-        internal void UnregisterToggle(Toggle t) => m_Toggles.Remove(t);
         internal void NotifyToggleOn(Toggle on, bool sendCallback)
         {
             foreach (var t in m_Toggles.ToArray())
                 if (t != on) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
-        }
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            foreach (var t in m_Toggles.ToArray()) { if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false); }
         }
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine's Canvas, CanvasGroup and CanvasRenderer (not Unity's code): plain holders of what the game sets; nothing is drawn.
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1 }
 
     public class Canvas : Behaviour
     {

@@ -10,7 +10,6 @@ namespace UnityEngine.UI
         public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
 
         public Mode mode;
-        public bool wrapAround;
         public Selectable selectOnUp;
         public Selectable selectOnDown;
         public Selectable selectOnLeft;
@@ -23,12 +22,9 @@ namespace UnityEngine.UI
     {
         [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
 
         public Navigation navigation { get => m_Navigation; set => m_Navigation = value; }
         public bool interactable { get => m_Interactable; set => m_Interactable = value; }
-        public Graphic targetGraphic { get => m_TargetGraphic; set => m_TargetGraphic = value; }
-        public Image image { get => m_TargetGraphic as Image; set => m_TargetGraphic = value; }
 
         /// <summary>Interactable unless a CanvasGroup above says otherwise (one with ignoreParentGroups stops the walk).</summary>
         public virtual bool IsInteractable()
@@ -55,9 +51,5 @@ namespace UnityEngine.UI
         public virtual void OnSelect(BaseEventData eventData) { }
         public virtual void OnDeselect(BaseEventData eventData) { }
 
-        public Selectable FindSelectableOnUp() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnUp : null;
-        public Selectable FindSelectableOnDown() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnDown : null;
-        public Selectable FindSelectableOnLeft() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnLeft : null;
-        public Selectable FindSelectableOnRight() => m_Navigation.mode == Navigation.Mode.Explicit ? m_Navigation.selectOnRight : null;
     }
 }

@@ -5,15 +5,6 @@ namespace Coffee.UIExtensions
 {
     public class ParameterTexture
     {
-        public ParameterTexture(int channels, int instanceLimit, string propertyName)
-        {
-            this.channels = channels;
-            this.instanceLimit = instanceLimit;
-            this.propertyName = propertyName;
-        }
-        public int channels { get; }
-        public int instanceLimit { get; }
-        public string propertyName { get; }
     }
 
     public class UIShiny : MonoBehaviour
@@ -29,7 +20,6 @@ namespace Coffee.UIExtensions
         public float duration { get => m_Duration; set => m_Duration = Mathf.Max(value, 0.1f); }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public float loopDelay { get => m_LoopDelay; set => m_LoopDelay = Mathf.Max(value, 0f); }
-        public bool isPlaying => m_Play;
 
         public void Play(bool reset = true)
         {
@@ -56,8 +46,5 @@ namespace Coffee.UIExtensions
 
     public class UIGradient : MonoBehaviour
     {
-        public Color color1 { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public Color color2 { get; set; } = new Color(1f, 1f, 1f, 1f);
-        public float rotation { get; set; }
     }
 }

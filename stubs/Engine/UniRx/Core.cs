@@ -17,7 +17,7 @@ namespace UniRx
         public override string ToString() => "()";
     }
 
-    public enum FrameCountType { Update, FixedUpdate, EndOfFrame }
+    public enum FrameCountType { Update, FixedUpdate }
 
     public interface ISubject<TSource, TResult> : IObserver<TSource>, IObservable<TResult> { }
     public interface ISubject<T> : ISubject<T, T>, IObserver<T>, IObservable<T> { }
@@ -25,7 +25,6 @@ namespace UniRx
     public sealed class Subject<T> : ISubject<T>, IDisposable
     {
         readonly RxSubjects.Subject<T> inner = new RxSubjects.Subject<T>();
-        public bool HasObservers => inner.HasObservers;
         public void OnNext(T value) => inner.OnNext(value);
         public void OnError(Exception error) => inner.OnError(error);
         public void OnCompleted() => inner.OnCompleted();
@@ -66,11 +65,6 @@ namespace UniRx
             }
         }
 
-        public void SetValueAndForceNotify(T value)
-        {
-            this.value = value;
-            changes.OnNext(value);
-        }
 
         public IDisposable Subscribe(IObserver<T> observer)
         {
@@ -87,8 +81,8 @@ namespace UniRx
 
     [Serializable] public class BoolReactiveProperty : ReactiveProperty<bool> { public BoolReactiveProperty() { } public BoolReactiveProperty(bool initialValue) : base(initialValue) { } }
     [Serializable] public class IntReactiveProperty : ReactiveProperty<int> { public IntReactiveProperty() { } public IntReactiveProperty(int initialValue) : base(initialValue) { } }
-    [Serializable] public class FloatReactiveProperty : ReactiveProperty<float> { public FloatReactiveProperty() { } public FloatReactiveProperty(float initialValue) : base(initialValue) { } }
-    [Serializable] public class StringReactiveProperty : ReactiveProperty<string> { public StringReactiveProperty() { } public StringReactiveProperty(string initialValue) : base(initialValue) { } }
+    [Serializable] public class FloatReactiveProperty : ReactiveProperty<float> { public FloatReactiveProperty() { }  }
+    [Serializable] public class StringReactiveProperty : ReactiveProperty<string> { public StringReactiveProperty() { }  }
 
     /// <summary>Disposes everything added to it, now or (if already disposed) at once on Add.</summary>
     public sealed class CompositeDisposable : ICollection<IDisposable>, IDisposable
@@ -96,7 +90,6 @@ namespace UniRx
         readonly RxDisposables.CompositeDisposable inner = new RxDisposables.CompositeDisposable();
         public int Count => inner.Count;
         public bool IsReadOnly => false;
-        public bool IsDisposed => inner.IsDisposed;
         public void Add(IDisposable item) => inner.Add(item);
         public bool Remove(IDisposable item) => inner.Remove(item);
         public void Clear() => inner.Clear();
@@ -110,7 +103,6 @@ namespace UniRx
     public sealed class SingleAssignmentDisposable : IDisposable
     {
         readonly RxDisposables.SingleAssignmentDisposable inner = new RxDisposables.SingleAssignmentDisposable();
-        public bool IsDisposed => inner.IsDisposed;
         public IDisposable Disposable { get => inner.Disposable; set => inner.Disposable = value; }
         public void Dispose() => inner.Dispose();
     }

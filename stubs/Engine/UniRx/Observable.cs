@@ -52,11 +52,7 @@ namespace UniRx
         public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext)
             => source.Subscribe(new ActionObserver<T>(onNext, null, null));
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action onCompleted)
-            => source.Subscribe(new ActionObserver<T>(onNext, null, onCompleted));
 
-        public static IDisposable Subscribe<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError)
-            => source.Subscribe(new ActionObserver<T>(onNext, onError, null));
 
         sealed class ActionObserver<T> : IObserver<T>
         {

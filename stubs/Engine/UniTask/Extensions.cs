@@ -20,19 +20,6 @@ namespace Cysharp.Threading.Tasks
         }
     }
 
-    public static class UnityAsyncExtensions
-    {
-        /// <summary>Awaits a scene load/unload until its isDone.</summary>
-        public static UniTask.Awaiter GetAwaiter(this AsyncOperation asyncOperation) => ToUniTask(asyncOperation).GetAwaiter();
-
-        public static UniTask ToUniTask(this AsyncOperation asyncOperation)
-        {
-            if (asyncOperation == null || asyncOperation.isDone) return UniTask.CompletedTask;
-            var p = new Promise();
-            asyncOperation.completed += _ => p.TrySetResultCore();
-            return new UniTask(p);
-        }
-    }
 
     public static class AddressablesAsyncExtensions
     {

@@ -10,7 +10,6 @@ namespace Cysharp.Threading.Tasks.Triggers
     {
         readonly CancellationTokenSource cancellationTokenSource = new CancellationTokenSource();
 
-        public CancellationToken CancellationToken => cancellationTokenSource.Token;
 
         void OnDestroy() => cancellationTokenSource.Cancel();
     }
@@ -18,15 +17,4 @@ namespace Cysharp.Threading.Tasks.Triggers
 
 namespace Cysharp.Threading.Tasks
 {
-    public static class AsyncTriggerExtensions
-    {
-        /// <summary>A token cancelled when the component's GameObject is destroyed (already cancelled if it is).</summary>
-        public static CancellationToken GetCancellationTokenOnDestroy(this Component component)
-        {
-            if (component == null) return new CancellationToken(true);
-            var trigger = component.GetComponent<AsyncDestroyTrigger>();
-            if (trigger == null) trigger = component.gameObject.AddComponent<AsyncDestroyTrigger>();
-            return trigger.CancellationToken;
-        }
-    }
 }

@@ -9,7 +9,7 @@ using UnityEngine;
 
 namespace Cysharp.Threading.Tasks
 {
-    public enum PlayerLoopTiming { Initialization, EarlyUpdate, FixedUpdate, PreUpdate, Update, PreLateUpdate, PostLateUpdate, TimeUpdate }
+    public enum PlayerLoopTiming { Initialization, EarlyUpdate, FixedUpdate, PreUpdate, Update }
 
     public enum UniTaskStatus { Pending, Succeeded, Faulted, Canceled }
 
@@ -216,13 +216,10 @@ namespace Cysharp.Threading.Tasks
         readonly T result;
 
         internal UniTask(Promise<T> source) { this.source = source; result = default; }
-        public UniTask(T result) { source = null; this.result = result; }
 
-        public UniTaskStatus Status => source == null ? UniTaskStatus.Succeeded : source.status;
 
         public Awaiter GetAwaiter() => new Awaiter(this);
 
-        public static implicit operator UniTask(UniTask<T> task) => new UniTask(task.source);
 
         public readonly struct Awaiter : ICriticalNotifyCompletion
         {
@@ -244,7 +241,6 @@ namespace Cysharp.Threading.Tasks
     [AsyncMethodBuilder(typeof(AsyncUniTaskVoidMethodBuilder))]
     public readonly struct UniTaskVoid
     {
-        public void Forget() { }
     }
 
     public readonly struct YieldAwaitable
@@ -271,7 +267,5 @@ namespace Cysharp.Threading.Tasks
         readonly Promise promise = new Promise();
         public UniTask Task => new UniTask(promise);
         public bool TrySetResult() => promise.TrySetResultCore();
-        public bool TrySetException(Exception exception) => promise.TrySetException(exception);
-        public bool TrySetCanceled(CancellationToken cancellationToken = default) => promise.TrySetCanceled(cancellationToken);
     }
 }

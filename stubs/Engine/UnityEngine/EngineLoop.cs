@@ -122,12 +122,8 @@ namespace UnityEngine
             }
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat) =>
-            invokes.Add(new InvokeEntry { owner = owner, method = method, at = Time.time + delay, repeat = repeat });
         internal static void CancelInvokes(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
 
         static void EndOfFrame()
         {

@@ -16,11 +16,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false, false) { Activate(); }
-        public GameObject(string name, params Type[] components) : this(name, components != null && components.Contains(typeof(RectTransform)), false)
-        {
-            foreach (var t in components) if (t != typeof(Transform) && t != typeof(RectTransform)) AddComponentRaw(t);
-            Activate();
-        }
         internal GameObject(string name, bool rect, bool raw)
         {
             this.name = name;
@@ -36,10 +31,7 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => activeSelfField;
         public bool activeInHierarchy => !destroyed && activeSelfField && (trans.parent == null || trans.parent.gameObject.activeInHierarchy);
-        public bool isStatic { get; set; }
-        public SceneManagement.Scene scene => new SceneManagement.Scene(trans.root.gameObject.sceneName);
 
-        public bool CompareTag(string tag) => this.tag == tag;
 
         internal void Attach(Component c)
         {
@@ -92,15 +84,11 @@ namespace UnityEngine
             foreach (var c in components) if (!c.destroyed && type.IsInstanceOfType(c)) return c;
             return null;
         }
-        public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
         public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
-        public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
-        public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             if (!includeInactive && !activeInHierarchy) return null;
@@ -118,14 +106,6 @@ namespace UnityEngine
         {
             var list = new List<T>();
             CollectChildren<T>(typeof(T), includeInactive, list.Add);
-            return list.ToArray();
-        }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); CollectChildren<T>(typeof(T), includeInactive, result.Add); }
-        public void GetComponentsInChildren<T>(List<T> result) => GetComponentsInChildren(false, result);
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-        {
-            var list = new List<Component>();
-            CollectChildren<Component>(type, includeInactive, list.Add);
             return list.ToArray();
         }
         void CollectChildren<T>(Type type, bool includeInactive, Action<T> add)
@@ -223,13 +203,6 @@ namespace UnityEngine
         }
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.Objects.FirstOrDefault(g => !g.destroyed && g.activeInHierarchy && g.tag == tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.Objects.Where(g => !g.destroyed && g.activeInHierarchy && g.tag == tag).ToArray();
 
-        public void SendMessage(string methodName) => SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value)
-        {
-            foreach (var c in components.ToArray()) if (c is MonoBehaviour mb && !mb.destroyed) mb.CallMessage(methodName, value);
-        }
-        public void BroadcastMessage(string methodName) { SendMessage(methodName); foreach (var ch in trans.children.ToArray()) ch.gameObject.BroadcastMessage(methodName); }
     }
 }

@@ -16,25 +16,7 @@ namespace UnityEngine
     {
         static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
-        public static string ToJson(object obj) => ToJson(obj, false);
-        public static string ToJson(object obj, bool prettyPrint)
-        {
-            if (obj == null) return "";
-            using var ms = new MemoryStream();
-            using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint, Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping }))
-                WriteObject(w, obj, 0);
-            return Encoding.UTF8.GetString(ms.ToArray());
-        }
 
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
-        public static object FromJson(string json, Type type)
-        {
-            if (string.IsNullOrEmpty(json)) return null;
-            if (typeof(Object).IsAssignableFrom(type)) throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
-            object o = Activator.CreateInstance(type, true);
-            FromJsonOverwrite(json, o);
-            return o;
-        }
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
         {
             if (string.IsNullOrEmpty(json)) return;
@@ -73,38 +55,7 @@ namespace UnityEngine
         }
         static bool IsList(Type t) => t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
 
-        static void WriteObject(Utf8JsonWriter w, object obj, int depth)
-        {
-            w.WriteStartObject();
-            foreach (var f in Fields(obj.GetType()))
-            {
-                w.WritePropertyName(f.Name);
-                WriteValue(w, f.GetValue(obj), f.FieldType, depth + 1);
-            }
-            w.WriteEndObject();
-        }
 
-        static void WriteValue(Utf8JsonWriter w, object v, Type t, int depth)
-        {
-            if (t == typeof(string)) { w.WriteStringValue((string)v ?? ""); return; }
-            if (t == typeof(bool)) { w.WriteBooleanValue((bool)v); return; }
-            if (t.IsEnum) { w.WriteNumberValue(Convert.ToInt64(v)); return; }
-            if (t == typeof(float)) { float f = (float)v; if (float.IsFinite(f)) w.WriteNumberValue(f); else w.WriteStringValue(f.ToString(CultureInfo.InvariantCulture)); return; }
-            if (t == typeof(double)) { w.WriteNumberValue((double)v); return; }
-            if (t == typeof(char)) { w.WriteNumberValue((char)v); return; }
-            if (t.IsPrimitive) { if (t == typeof(ulong)) w.WriteNumberValue((ulong)v); else w.WriteNumberValue(Convert.ToInt64(v)); return; }
-            if (typeof(Object).IsAssignableFrom(t)) { w.WriteStartObject(); w.WriteNumber("instanceID", v is Object o && o ? o.GetInstanceID() : 0); w.WriteEndObject(); return; }
-            if (t.IsArray || IsList(t))
-            {
-                var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                w.WriteStartArray();
-                if (v != null) foreach (var e in (IEnumerable)v) WriteValue(w, e, et, depth);
-                w.WriteEndArray();
-                return;
-            }
-            if (depth > 10) { w.WriteStartObject(); w.WriteEndObject(); return; }
-            WriteObject(w, v ?? Activator.CreateInstance(t, true), depth);
-        }
 
         static void ReadInto(JsonElement e, object target, int depth)
         {
@@ -154,7 +105,6 @@ namespace UnityEngine
     {
         static readonly Dictionary<(string, Type), Object> loaded = new Dictionary<(string, Type), Object>();
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static Object Load(string path, Type systemTypeInstance)
         {
             if (loaded.TryGetValue((path, systemTypeInstance), out var o) && o) return o;
@@ -165,8 +115,5 @@ namespace UnityEngine
             loaded[(path, systemTypeInstance)] = o;
             return o;
         }
-        public static T[] LoadAll<T>(string path) where T : Object => Array.Empty<T>();
-        public static void UnloadAsset(Object assetToUnload) { }
-        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
     }
 }

@@ -6,19 +6,13 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         readonly string sceneName;
         internal Scene(string name) { sceneName = name; }
         public string name => sceneName;
-        public string path => "Assets/Scenes/" + sceneName + ".unity";
-        public bool isLoaded => sceneName != null && SceneManager.loaded.Contains(sceneName);
-        public bool IsValid() => sceneName != null;
-        public int buildIndex => SceneManager.loaded.IndexOf(sceneName);
-        public int rootCount => GetRootGameObjects().Length;
-        public GameObject[] GetRootGameObjects() { var n = sceneName; return EngineLoop.Objects.Where(g => !g.destroyed && g.transform.parent == null && g.sceneName == n && !g.dontDestroyOnLoad).ToArray(); }
         public static bool operator ==(Scene a, Scene b) => a.sceneName == b.sceneName;
         public static bool operator !=(Scene a, Scene b) => a.sceneName != b.sceneName;
         public override bool Equals(object o) => o is Scene s && s == this;
@@ -36,34 +30,11 @@ namespace UnityEngine.SceneManagement
         public static event UnityAction<Scene> sceneUnloaded;
         public static event UnityAction<Scene, Scene> activeSceneChanged;
 
-        public static int sceneCount => loaded.Count;
         public static Scene GetActiveScene() => new Scene(activeSceneName);
-        public static Scene GetSceneByName(string name) => loaded.Contains(name) ? new Scene(name) : default;
-        public static Scene GetSceneAt(int index) => new Scene(loaded[index]);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = GetActiveScene(); activeSceneName = scene.name; activeSceneChanged?.Invoke(old, scene); return true;
-        }
 
         /// <summary>Takes effect at the end of the current frame, as in Unity.</summary>
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => pending.Add((sceneName, true, mode, new AsyncOperation()));
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(loaded.ElementAtOrDefault(sceneBuildIndex) ?? activeSceneName);
-        public static AsyncOperation LoadSceneAsync(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            var op = new AsyncOperation();
-            pending.Add((sceneName, true, mode, op));
-            return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation();
-            pending.Add((sceneName, false, LoadSceneMode.Additive, op));
-            return op;
-        }
-        public static AsyncOperation UnloadSceneAsync(Scene scene) => UnloadSceneAsync(scene.name);
 
         internal static void ProcessPending()
         {
