@@ -1,0 +1,76 @@
+using System.Linq;
+using COMDATA;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Credits cut, memory-book load and the battle's loss path, played through the Player.</summary>
+public class MoreJobsTests
+{
+    static GameManager Gm => GameManager.Ins;
+    static SaveData Save => Gm.GetSaveData();
+
+    static void DrainInfo()
+    {
+        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+    }
+
+    /// <summary>Ending story (chapter 2 seen, every character has a book): the guild plays cut ENDING: the credit blocks roll
+    /// over the sub canvas, then the end credits rise inside the comic frame; the cut ends back at the guild.</summary>
+    [Fact]
+    public void EndingCutRollsCreditsThenEndCreditsAndReturnsToGuild()
+    {
+        Play.ToGuild("MoreCredits");
+        DrainInfo();
+        Save.archiverecord.eCLREARCUTIDs.Add(CUT.ECUTID.CHAPTER_2);
+        Save.PlayableCharacters.Single().PlayerData.memoryLacrymas.Add(new MemoryLacryma());
+        Gm.CloseGuildScreen(); Gm.OpenGuildScrean(); Player.Program.Run(20);
+        Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
+        var credits = Object.FindObjectsOfType<CREDIT.CreditUIManager>();
+        Assert.Single(credits);
+        Assert.Same(Gm._canvasSub.transform, credits[0].transform.parent);
+        Player.Program.Run(60); // the second block follows after CREDIT_DURATION (1 s)
+        Assert.Equal(2, Object.FindObjectsOfType<CREDIT.CreditUIManager>().Length);
+
+        Player.Program.Run(80); // WAIT 2 s: the comic frame, then the first end credit line
+        var frame = Object.FindObjectOfType<ComicFrameManager>();
+        var ends = Object.FindObjectsOfType<CREDIT.EndCreditUIManager>();
+        Assert.Single(ends);
+        Assert.Same(frame.transform, ends[0].transform.parent);
+        float y = ends[0].transform.localPosition.y;
+        Player.Program.Run(60);
+        Assert.True(ends[0].transform.localPosition.y > y); // rising toward 600
+        Assert.Equal(2, Object.FindObjectsOfType<CREDIT.EndCreditUIManager>().Length);
+
+        Player.Program.Run(600);
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+        Assert.Contains(CUT.ECUTID.ENDING, Save.archiverecord.eCLREARCUTIDs);
+    }
+
+    /// <summary>Party HP to 0 in the first battle: the enemies' turn kills Natsu, BattleManager.Lose closes the battle with LOSE and
+    /// the dungeon's LoseEvent (FinishDungeon(false)) opens the failed result; its close goes back to the guild.</summary>
+    [Fact]
+    public void BattleLostOpensTheFailedResultThenTheGuild()
+    {
+        Play.ToDungeon("MoreLose");
+        Object.FindObjectsOfType<DungeonRoomManager>().First(r => r.RoomData?.eROOMTYPE == EV.EROOMTYPE.ENEMY).GetButton().onClick.Invoke();
+        Player.Program.Run(600);
+        Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
+        var natsu = Object.FindObjectsOfType<AM.BattleActionManager>().Single(b => b.charaData?.eCHARATYPE == ECHARATYPE.PLAYER);
+        natsu.charaData.currentHp = 1;
+        for (int turn = 0; turn < 3 && Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE); turn++)
+        {
+            Play.Hold("IAR_TOP", 10);
+            Play.Do("click uiActionButton");
+            if (natsu.ActionFlg) { natsu.Event_Effect(); Player.Program.Run(30); natsu.Event_NextAction(); }
+            Player.Program.Run(600);
+        }
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
+        Assert.Null(Object.FindObjectOfType<BattleManager>());
+        Assert.Equal(ERESUME_TYPE.DUNGEON, Save.eRESUME_TYPE);
+        var fail = Gm.systemVariableMaster.SystemColor.SystemFailurResultText;
+        Assert.Contains(Object.FindObjectOfType<ResultManager>().GetComponentsInChildren<TMPro.TextMeshProUGUI>(true), t => t.color == fail);
+        for (int i = 0; i < 4 && Gm.CURRENT_SCREENs.Contains(ESCREEN.RESULT); i++) Play.ShortcutBack();
+        Player.Program.Run(300);
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+    }
+}
