@@ -12,7 +12,6 @@ public class Entity_ABILITY_NAME : ScriptableObject
     [System.Serializable]
     public class Sheet
     {
-        public string name = string.Empty;
         public List<Param> list = new List<Param>();
     }
 

@@ -1,11 +1,9 @@
 namespace Common.SaveDataManagement
 {
     /// <summary>
-    /// Save data that is told before it is written and after it is read.
+    /// Marks a class as save data kept by the save data management.
     /// </summary>
     public interface ISaveData
     {
-        void OnAfterDeserialize();
-        void OnBeforeSerialize();
     }
 }
