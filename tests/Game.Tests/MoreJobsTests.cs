@@ -74,3 +74,40 @@ public class MoreJobsTests
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
     }
 }
+
+/// <summary>Memory books, the load half, played through the Player.</summary>
+public class MemoryBookLoadTests
+{
+    static GameManager Gm => GameManager.Ins;
+
+    /// <summary>A book saved as the shelf's MemorySave does (the current build copied into slot 0), the build then changed;
+    /// with the multi unlock cut seen: guild → multi → the multi quest → Natsu opens the shelf in LOAD mode; choosing the
+    /// book (LoadSelect → ReturnBookShelf) makes it Natsu's build and enters Natsu in the party.</summary>
+    [Fact]
+    public void LoadModeShelfRestoresTheChosenBook()
+    {
+        Play.ToGuild("MoreBookLoad");
+        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        var save = Gm.GetSaveData();
+        var pd = save.PlayableCharacters.Single().PlayerData;
+        var book = new MemoryLacryma { slotNo = 0, UID = pd.GetMemoryLacrymaUid() };
+        book.MagicList.AddRange(pd.currentLacryma.MagicList);
+        book.AbilityIds.AddRange(pd.currentLacryma.AbilityIds);
+        pd.memoryLacrymas.Add(book);
+        pd.currentLacryma.MagicList.RemoveAt(0);
+
+        save.archiverecord.eCLREARCUTIDs.Add(CUT.ECUTID.CHAPTER_1_NATSU_01);
+        Gm.CloseGuildScreen(); Gm.OpenGuildScrean(); Player.Program.Run(20);
+        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.Do("click buttonMulti");
+        Object.FindObjectsOfType<DungeonIconManager>().Single(d => d.transform.localPosition.y == -100).GetComponent<UnityEngine.UI.Button>().Select();
+        Play.Do("submit"); // the multi quest: character view
+        Play.Do("submit"); // Natsu: the shelf in LOAD mode (its help page over it)
+        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
+        Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
+        Play.Do("submit");
+        Assert.DoesNotContain(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs);
+        Assert.Same(book, pd.currentLacryma);
+        Assert.Contains(Object.FindObjectOfType<CharaSelectManager>()._selectedCharaDatas, c => c.PlayerData.currentLacryma == book);
+    }
+}
