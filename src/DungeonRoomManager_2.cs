@@ -26,40 +26,18 @@ public class DungeonRoomManager_2 : MonoBehaviour
         _roomData = roomData;
         Dungeon dungeon = SingletonMonoBehaviour<GameManager>.Ins.dungeonMaster.DGs.Find(dg => dg.ID == eDUNGEONID);
 
-        bool n = false;
-        bool e = false;
-        bool w = false;
-        bool s = false;
-        _roomData.connectRooms.ForEach(cr =>
-        {
-            switch (cr.eROOMCONNECT)
-            {
-                case EROOMCONNECT.N:
-                    n = true;
-                    break;
-                case EROOMCONNECT.E:
-                    e = true;
-                    break;
-                case EROOMCONNECT.W:
-                    w = true;
-                    break;
-                case EROOMCONNECT.S:
-                    s = true;
-                    break;
-            }
-        });
-
-        SetWall(_roomWall_N, n, dungeon.IMGROOM.ROOMWALL_N);
-        SetWall(_roomWall_E, e, dungeon.IMGROOM.ROOMWALL_E);
-        SetWall(_roomWall_W, w, dungeon.IMGROOM.ROOMWALL_W);
-        SetWall(_roomWall_S, s, dungeon.IMGROOM.ROOMWALL_S);
+        SetWall(_roomWall_N, EROOMCONNECT.N, dungeon.IMGROOM.ROOMWALL_N);
+        SetWall(_roomWall_E, EROOMCONNECT.E, dungeon.IMGROOM.ROOMWALL_E);
+        SetWall(_roomWall_W, EROOMCONNECT.W, dungeon.IMGROOM.ROOMWALL_W);
+        SetWall(_roomWall_S, EROOMCONNECT.S, dungeon.IMGROOM.ROOMWALL_S);
 
         _textRoomType.GetComponent<TextMeshProUGUI>().text = _roomData.eROOMTYPE.ToString();
     }
 
-    void SetWall(GameObject wall, bool connect, Sprite sprite)
+    /// <summary>The wall piece of a side shows when the room has an exit that way.</summary>
+    void SetWall(GameObject wall, EROOMCONNECT side, Sprite sprite)
     {
-        wall.SetActive(connect);
+        wall.SetActive(_roomData.connectRooms.Exists(cr => cr.eROOMCONNECT == side));
         wall.GetComponent<SpriteRenderer>().sprite = sprite;
     }
 

@@ -320,15 +320,18 @@ namespace Player
             return s != null && screenManagers.TryGetValue(s, out var n) ? FindType(n) : null;
         }
 
+        static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
         /// <summary>A type of the game or the engine stand-ins by full or short name.</summary>
         public static Type FindType(string name)
         {
+            if (types.TryGetValue(name, out var found)) return found;
             foreach (var asm in new[] { game, typeof(UnityEngine.Object).Assembly })
             {
                 var t = asm.GetType(name) ?? asm.GetTypes().FirstOrDefault(x => x.Name == name || x.FullName == name);
-                if (t != null) return t;
+                if (t != null) return types[name] = t;
             }
-            return null;
+            return types[name] = null;
         }
 
         static void RemoveAll<K, V>(this Dictionary<K, V> d, Func<KeyValuePair<K, V>, bool> which)

@@ -69,10 +69,12 @@ namespace Player
             }
         }
 
-        /// <summary>GameManager's stack of open screens.</summary>
+        static GameManager gm;
+
+        /// <summary>GameManager's stack of open screens (looked up again only once the one held is destroyed).</summary>
         public static string Screens()
         {
-            var gm = UnityEngine.Object.FindObjectOfType<GameManager>();
+            if (gm == null) gm = UnityEngine.Object.FindObjectOfType<GameManager>();
             return gm == null ? "(no GameManager)" : "[" + string.Join(", ", gm.CURRENT_SCREENs) + "]";
         }
 

@@ -38,14 +38,7 @@ public static class Play
     }
 
     /// <summary>Holds the input actions of that name pressed for some frames (a hold button), then lets go and settles.</summary>
-    public static void Hold(string action, int frames)
-    {
-        var acts = UnityEngine.InputSystem.InputAction.Find(action).ToList();
-        acts.ForEach(a => a.Press());
-        Player.Program.Run(frames);
-        acts.ForEach(a => a.Release());
-        Player.Program.Run(Player.Program.SettleFrames);
-    }
+    public static void Hold(string action, int frames) => Do($"hold {action} {frames}");
 
     /// <summary>ToCharaSelect, then the held dungeon-start button: the dungeon screen with its HUD is open (its first help page closed).</summary>
     public static string ToDungeon(string name)

@@ -10,13 +10,24 @@ namespace Cysharp.Threading.Tasks.CompilerServices
     {
         internal TStateMachine stateMachine;
         internal readonly Action moveNext;
-        internal StateMachineBox() { moveNext = () => stateMachine.MoveNext(); }
+        StateMachineBox() { moveNext = () => stateMachine.MoveNext(); }
+
+        /// <summary>The builder's continuation: on the first await the box is made and its MoveNext kept in the builder's field.</summary>
+        internal static Action Continuation(ref Action moveNext, ref TStateMachine stateMachine)
+        {
+            if (moveNext == null)
+            {
+                var b = new StateMachineBox<TStateMachine>();
+                moveNext = b.moveNext;
+                b.stateMachine = stateMachine;   // copied after the builder holds the continuation, so the copy shares it
+            }
+            return moveNext;
+        }
     }
 
     public struct AsyncUniTaskMethodBuilder
     {
         Promise promise;
-        object box;
         Action moveNext;
 
         public static AsyncUniTaskMethodBuilder Create() => new AsyncUniTaskMethodBuilder { promise = new Promise() };
@@ -33,29 +44,16 @@ namespace Cysharp.Threading.Tasks.CompilerServices
 
         public void AwaitOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
             where TAwaiter : INotifyCompletion where TStateMachine : IAsyncStateMachine
-            => awaiter.OnCompleted(Continuation(ref stateMachine));
+            => awaiter.OnCompleted(StateMachineBox<TStateMachine>.Continuation(ref moveNext, ref stateMachine));
 
         public void AwaitUnsafeOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
             where TAwaiter : ICriticalNotifyCompletion where TStateMachine : IAsyncStateMachine
-            => awaiter.UnsafeOnCompleted(Continuation(ref stateMachine));
-
-        Action Continuation<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine
-        {
-            if (moveNext == null)
-            {
-                var b = new StateMachineBox<TStateMachine>();
-                box = b;
-                moveNext = b.moveNext;
-                b.stateMachine = stateMachine;   // copied after this builder holds the box, so the copy shares it
-            }
-            return moveNext;
-        }
+            => awaiter.UnsafeOnCompleted(StateMachineBox<TStateMachine>.Continuation(ref moveNext, ref stateMachine));
     }
 
     public struct AsyncUniTaskMethodBuilder<T>
     {
         Promise<T> promise;
-        object box;
         Action moveNext;
 
         public static AsyncUniTaskMethodBuilder<T> Create() => new AsyncUniTaskMethodBuilder<T> { promise = new Promise<T>() };
@@ -72,29 +70,16 @@ namespace Cysharp.Threading.Tasks.CompilerServices
 
         public void AwaitOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
             where TAwaiter : INotifyCompletion where TStateMachine : IAsyncStateMachine
-            => awaiter.OnCompleted(Continuation(ref stateMachine));
+            => awaiter.OnCompleted(StateMachineBox<TStateMachine>.Continuation(ref moveNext, ref stateMachine));
 
         public void AwaitUnsafeOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
             where TAwaiter : ICriticalNotifyCompletion where TStateMachine : IAsyncStateMachine
-            => awaiter.UnsafeOnCompleted(Continuation(ref stateMachine));
-
-        Action Continuation<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine
-        {
-            if (moveNext == null)
-            {
-                var b = new StateMachineBox<TStateMachine>();
-                box = b;
-                moveNext = b.moveNext;
-                b.stateMachine = stateMachine;
-            }
-            return moveNext;
-        }
+            => awaiter.UnsafeOnCompleted(StateMachineBox<TStateMachine>.Continuation(ref moveNext, ref stateMachine));
     }
 
     /// <summary>Builder of UniTaskVoid methods: nothing awaits them, so a failure is logged.</summary>
     public struct AsyncUniTaskVoidMethodBuilder
     {
-        object box;
         Action moveNext;
 
         public static AsyncUniTaskVoidMethodBuilder Create() => default;
@@ -114,22 +99,10 @@ namespace Cysharp.Threading.Tasks.CompilerServices
 
         public void AwaitOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
             where TAwaiter : INotifyCompletion where TStateMachine : IAsyncStateMachine
-            => awaiter.OnCompleted(Continuation(ref stateMachine));
+            => awaiter.OnCompleted(StateMachineBox<TStateMachine>.Continuation(ref moveNext, ref stateMachine));
 
         public void AwaitUnsafeOnCompleted<TAwaiter, TStateMachine>(ref TAwaiter awaiter, ref TStateMachine stateMachine)
             where TAwaiter : ICriticalNotifyCompletion where TStateMachine : IAsyncStateMachine
-            => awaiter.UnsafeOnCompleted(Continuation(ref stateMachine));
-
-        Action Continuation<TStateMachine>(ref TStateMachine stateMachine) where TStateMachine : IAsyncStateMachine
-        {
-            if (moveNext == null)
-            {
-                var b = new StateMachineBox<TStateMachine>();
-                box = b;
-                moveNext = b.moveNext;
-                b.stateMachine = stateMachine;
-            }
-            return moveNext;
-        }
+            => awaiter.UnsafeOnCompleted(StateMachineBox<TStateMachine>.Continuation(ref moveNext, ref stateMachine));
     }
 }

@@ -14,6 +14,11 @@ namespace UnityEngine
     /// <summary>Unity's rules: public or [SerializeField] instance fields of serializable types; enums as numbers; Object references as instanceID.</summary>
     public static class JsonUtility
     {
+        /// <summary>Creates an object as Unity's serializer does: with its parameterless constructor, or, for a class without one, without running any.</summary>
+        internal static object NewSerialized(Type t) =>
+            t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+
         static readonly Assembly engineAssembly = typeof(Object).Assembly;
 
 
@@ -92,9 +97,7 @@ namespace UnityEngine
                 return list;
             }
             if (p.ValueKind != JsonValueKind.Object || depth > 10) return existing;
-            // Like Unity's serializer, a class without a parameterless constructor is created without running one.
-            object o = existing ?? (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t));
+            object o = existing ?? NewSerialized(t);
             ReadInto(p, o, depth);
             return o;
         }

@@ -200,8 +200,7 @@ namespace UnityEngine
             if (engine && !t.IsDefined(typeof(SerializableAttribute), false)) return v;
             if (t.IsDefined(typeof(SerializableAttribute), false) && !typeof(IDictionary).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t))
             {
-                object n = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-                    ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+                object n = JsonUtility.NewSerialized(t);
                 CopyFields(v, n, map, depth + 1);
                 return n;
             }
