@@ -712,8 +712,7 @@ public class RestManager : SingletonMonoBehaviour<RestManager> {
     }
     void ShowBDUICharaStatsuRest() {
         if (_screenBDUI != null && _bDUiCharaStatus != null) {
-            foreach (Transform item in
-                _bDUiCharaStatus.GetComponentInChildren<Transform>()) {
+            foreach (Transform item in _bDUiCharaStatus.transform) {
 
                 // Every child is turned back on. Run this before leaving the screen or switching
                 // members so no member's panel stays hidden.

@@ -129,6 +129,11 @@ namespace Player
                 else if (extras.TryGetValue(f.Name, out var each) && each.Contains("*")) f.SetValue(c, Tables(t, c, depth, roots));
                 else if (v == null) f.SetValue(c, Blank(t, 0));
             }
+            // "@field": the object sits inside another field's object of the same owner (a cut's talk button inside its UI group).
+            foreach (var f in SerializedFields(c.GetType()))
+                if (extras.TryGetValue(f.Name, out var at) && at.FirstOrDefault(a => a[0] == '@') is string up && f.GetValue(c) is GameObject child
+                    && SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == up.Substring(1))?.GetValue(c) is GameObject parent)
+                    child.transform.SetParent(parent.transform, false);
         }
 
         /// <summary>One serializable entry per non-zero value of the entry's first enum field, its object fields filled as the owner's placeholders.</summary>
