@@ -44,9 +44,10 @@ namespace Player
                     case "wait": Run(words.Length > 1 ? int.Parse(words[1]) : SettleFrames); return;
                     case "screens": Console.WriteLine("> screens: " + Screens()); return;
                     case "action": Action(string.Join(" ", words.Skip(1))); break;
-                    case "hold": Hold(words[1], words.Length > 2 ? int.Parse(words[2]) : SettleFrames); break;
-                    case "click": Click(string.Join(" ", words.Skip(1))); break;
+                    case "hold": Hold(words[1], words.Length > 2 ? int.Parse(words[2]) : SettleFrames, words.Length > 3 ? Parse(words[3], typeof(Vector2)) : null); break;
+                    case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
                     case "submit": Submit(); break;
+                    case "move": Move(words[1]); break;
                     default: Call(words[0], words.Skip(1).ToArray()); break;
                 }
             }
@@ -86,21 +87,34 @@ namespace Player
             if (done == 0) Console.WriteLine("> no enabled action " + key);
         }
 
-        /// <summary>Holds the input actions of that name pressed for some frames (a hold button), then lets go.</summary>
-        static void Hold(string key, int frames)
+        /// <summary>Holds the input actions of that name pressed (at that value: a stick's vector) for some frames (a hold button), then lets go.</summary>
+        static void Hold(string key, int frames, object value)
         {
-            var acts = InputAction.Find(key).Where(a => a.Press()).ToList();
+            var acts = InputAction.Find(key).Where(a => a.Press(value)).ToList();
             if (acts.Count == 0) { Console.WriteLine("> no enabled action " + key); return; }
             Run(frames);
             acts.ForEach(a => a.Release());
         }
 
-        /// <summary>Clicks the active Button on the GameObject of that name, as a pointer click would.</summary>
-        static void Click(string name)
+        /// <summary>Clicks the n-th (from 1) active GameObject of that name with a pointer click (a Button's onClick, an EventTrigger's PointerClick).</summary>
+        static void Click(string name, int n)
         {
-            var b = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.Button>().FirstOrDefault(x => x.name == name);
-            if (b == null) { Console.WriteLine("> no active button " + name); return; }
-            b.onClick.Invoke();
+            var go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(x => x.name == name).Skip(n - 1).FirstOrDefault();
+            if (go == null) { Console.WriteLine("> no active object " + name + (n > 1 ? " #" + n : "")); return; }
+            var es = UnityEngine.EventSystems.EventSystem.current;
+            var click = new UnityEngine.EventSystems.PointerEventData(es) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+            if (!UnityEngine.EventSystems.ExecuteEvents.Execute(go, click, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler)) Console.WriteLine("> " + name + " takes no click");
+        }
+
+        /// <summary>An arrow key / d-pad push: a move event to the selected object's IMoveHandler (a Selectable selects along its navigation).</summary>
+        static void Move(string dir)
+        {
+            var es = UnityEngine.EventSystems.EventSystem.current;
+            var go = es?.currentSelectedGameObject;
+            var move = new UnityEngine.EventSystems.AxisEventData(es) { moveDir = Enum.Parse<UnityEngine.EventSystems.MoveDirection>(dir, true) };
+            UnityEngine.EventSystems.ExecuteEvents.Execute(go, move, UnityEngine.EventSystems.ExecuteEvents.moveHandler);
+            go = es?.currentSelectedGameObject;
+            Console.WriteLine("> selected: " + (go == null ? "nothing" : go.name));
         }
 
         /// <summary>The Submit key: the selected object's ISubmitHandler (a Button clicks).</summary>
@@ -134,6 +148,7 @@ namespace Player
         {
             if (t.IsEnum) return Enum.Parse(t, s, true);
             if (t == typeof(string)) return s;
+            if (t == typeof(Vector2)) { var xy = s.Split(','); return new Vector2(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture)); }
             return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
         }
     }

@@ -15,7 +15,13 @@ namespace UnityEngine.EventSystems
         public BaseEventData(EventSystem eventSystem) { m_EventSystem = eventSystem; }
     }
 
+    public enum MoveDirection { Left = 0, Up = 1, Right = 2, Down = 3, None = 4 }
 
+    public class AxisEventData : BaseEventData
+    {
+        public AxisEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public MoveDirection moveDir { get; set; }
+    }
 
     public class PointerEventData : BaseEventData
     {

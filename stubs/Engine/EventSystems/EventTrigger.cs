@@ -47,5 +47,6 @@ namespace UnityEngine.EventSystems
         public virtual void OnSelect(BaseEventData eventData) => Execute(EventTriggerType.Select, eventData);
         public virtual void OnDeselect(BaseEventData eventData) => Execute(EventTriggerType.Deselect, eventData);
         public virtual void OnSubmit(BaseEventData eventData) => Execute(EventTriggerType.Submit, eventData);
+        public virtual void OnMove(AxisEventData eventData) => Execute(EventTriggerType.Move, eventData);
     }
 }
