@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -63,6 +64,17 @@ namespace Player
             return r.ReadToEnd().Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && l[0] != '#')
                 .Select(l => l.Split(' ')).ToDictionary(w => w[0], w => w.Skip(1).ToArray());
         }
+
+        /// <summary>An animator controller of the clips a table lists: name, length, then "time:function" events.</summary>
+        static RuntimeAnimatorController Clips(string resource) => new RuntimeAnimatorController
+        {
+            name = resource,
+            animationClips = ReadTable(resource).Select(l => new AnimationClip
+            {
+                name = l.Key, length = float.Parse(l.Value[0], CultureInfo.InvariantCulture),
+                events = l.Value.Skip(1).Select(e => e.Split(':')).Select(e => new AnimationEvent { time = float.Parse(e[0], CultureInfo.InvariantCulture), functionName = e[1] }).ToArray(),
+            }).ToArray(),
+        };
 
         /// <summary>Every blank GameObject placeholder gets these: the components the game asks most of any UI object.</summary>
         static readonly Type[] common = { typeof(RectTransform), typeof(CanvasGroup), typeof(UnityEngine.UI.Image), typeof(TMPro.TextMeshProUGUI) };
@@ -253,6 +265,8 @@ namespace Player
                 if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UnityEngine.InputSystem.InputActionReference)) { string name = entry ? o.GetType().Name + "." + f.Name : f.Name; if ((UnityEngine.Object)v == null && (!entry || extras.ContainsKey(name))) f.SetValue(o, Placeholder(name, f.FieldType, null, 1, roots)); }
                 // A blank clip named after its entry's id (AudioMaster's TITLE, GUILD...): AudioManager sets it on its AudioSource and plays.
                 else if (f.FieldType == typeof(AudioClip)) { if ((AudioClip)v == null) f.SetValue(o, new AudioClip { name = SerializedFields(o.GetType()).Select(x => x.GetValue(o)).FirstOrDefault(x => x is Enum || x is string)?.ToString() ?? f.Name }); }
+                // A character's animator controller (BattleManager sets it on the battle character): BattleClips.txt's clips stand in for the absent ones.
+                else if (f.FieldType == typeof(RuntimeAnimatorController) && o.GetType().Name + "." + f.Name == "Chara.ANIMATOR_CONTROLLER") { if ((RuntimeAnimatorController)v == null) f.SetValue(o, Clips("BattleClips.txt")); }
                 else if (v != null && depth < 6 && f.FieldType.IsClass && !(v is IEnumerable) && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) AssetPrefabs(v, depth + 1, roots, entry);
                 // The entries of a master's lists get the prefabs FieldComponents.txt names by "Class.field" (Magic.FX); others stay as the data leaves them.
                 else if (v is IList list && depth < 6)

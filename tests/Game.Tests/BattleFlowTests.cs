@@ -15,8 +15,8 @@ public class BattleFlowTests
         Player.Program.Run(600);
     }
 
-    /// <summary>Player turns: the TOP and LEFT cards (short presses of their keys), the action button; the attack clips' hit and end events
-    /// (no clips here) as the animator would send them; the enemies' turn runs by itself. Until the battle closes.</summary>
+    /// <summary>Player turns: the TOP and LEFT cards (short presses of their keys), the action button; the character's clips send their
+    /// hit and end events and the enemies' turn runs by itself. Until the battle closes.</summary>
     static void WinBattle()
     {
         for (int turn = 0; turn < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE); turn++)
@@ -24,15 +24,7 @@ public class BattleFlowTests
             Play.Hold("IAR_TOP", 10);
             Play.Hold("IAR_LEFT", 10);
             Play.Do("click uiActionButton");
-            for (int i = 0; i < 4; i++)
-                foreach (var b in Object.FindObjectsOfType<AM.BattleActionManager>().Where(b => b.ActionFlg && b.charaData.eCHARATYPE == ECHARATYPE.PLAYER).ToList())
-                {
-                    b.Event_Effect();
-                    Player.Program.Run(30);
-                    b.Event_NextAction();
-                    Player.Program.Run(120);
-                }
-            Player.Program.Run(300);
+            Player.Program.Run(600);
         }
     }
 

@@ -61,7 +61,6 @@ public class MoreJobsTests
         {
             Play.Hold("IAR_TOP", 10);
             Play.Do("click uiActionButton");
-            if (natsu.ActionFlg) { natsu.Event_Effect(); Player.Program.Run(30); natsu.Event_NextAction(); }
             Player.Program.Run(600);
         }
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);

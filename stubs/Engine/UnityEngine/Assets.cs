@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's asset types (not Unity's code): ScriptableObject and blank holders for sprites, textures, materials, clips, fonts.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -74,7 +75,17 @@ namespace UnityEngine
 
     public sealed class AnimationClip : Motion
     {
+        AnimationEvent[] sorted = Array.Empty<AnimationEvent>();
         public float length { get; set; }
+        /// <summary>The clip's events, kept in time order.</summary>
+        public AnimationEvent[] events { get => sorted; set => sorted = value.OrderBy(e => e.time).ToArray(); }
+    }
+
+    /// <summary>A call the clip makes at its time: the function, by name, on the components of the animator's GameObject.</summary>
+    public sealed class AnimationEvent
+    {
+        public float time { get; set; }
+        public string functionName { get; set; }
     }
 
     public class RuntimeAnimatorController : Object

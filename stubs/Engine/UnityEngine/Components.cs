@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's rendering, particle, animation, audio, camera and light components (not Unity's code): plain holders that keep what is set and report it back; nothing is drawn or played.
+// Stand-in for UnityEngine's rendering, particle, animation, audio, camera and light components (not Unity's code): plain holders that keep what is set and report it back; nothing is drawn or played, but an animator sends its clips' events.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,7 +127,9 @@ namespace UnityEngine
         public float length => len;
     }
 
-    /// <summary>Keeps the parameters set on it (a trigger stays set until ResetTrigger), the state played and its clip's length.</summary>
+    /// <summary>Keeps the parameters set on it (a trigger stays set until ResetTrigger or until it starts a clip), the state played and its clip's length.
+    /// While enabled, a trigger naming one of its controller's clips starts that clip at the next animation update (each frame, or Update),
+    /// and the clip's events are sent to its GameObject's components as its time passes them.</summary>
     public class Animator : Behaviour
     {
         readonly Dictionary<string, AnimatorControllerParameter> param = new Dictionary<string, AnimatorControllerParameter>();
@@ -136,6 +138,11 @@ namespace UnityEngine
         public readonly List<string> triggersSet = new List<string>();
         string state = "";
         float stateStart;
+        static readonly List<Animator> live = new List<Animator>();
+        string pending;
+        AnimationClip clip;
+        float clipTime;
+        int nextEvent;
 
         public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public float speed { get; set; } = 1f;
@@ -150,15 +157,63 @@ namespace UnityEngine
             values[name] = value;
         }
 
-        public void SetTrigger(string name) { Set(name, AnimatorControllerParameterType.Trigger, true); triggersSet.Add(name); }
-        public void ResetTrigger(string name) { if (param.ContainsKey(name)) values[name] = false; }
+        AnimationClip Clip(string name) => runtimeAnimatorController?.animationClips?.FirstOrDefault(c => c != null && c.name == name);
+
+        public void SetTrigger(string name)
+        {
+            Set(name, AnimatorControllerParameterType.Trigger, true); triggersSet.Add(name);
+            if (isActiveAndEnabled && Clip(name) != null) { pending = name; if (!live.Contains(this)) live.Add(this); }
+        }
+        public void ResetTrigger(string name) { if (param.ContainsKey(name)) values[name] = false; if (pending == name) pending = null; }
         public void SetBool(string name, bool value) => Set(name, AnimatorControllerParameterType.Bool, value);
 
-        public void Update(float deltaTime) { }
+        /// <summary>The animation update of every animator with a clip to start or playing (the frame loop's, after the coroutines).</summary>
+        internal static void UpdateAll()
+        {
+            foreach (var a in live.ToArray())
+            {
+                if (a && a.isActiveAndEnabled) a.Update(Time.deltaTime);
+                if (!a || !a.isActiveAndEnabled || a.pending == null && a.clip == null) live.Remove(a);
+            }
+        }
+
+        public void Update(float deltaTime)
+        {
+            if (pending != null)
+            {
+                clip = Clip(pending);
+                values[pending] = false;
+                state = pending; pending = null;
+                stateStart = Time.time; clipTime = 0f; nextEvent = 0;
+            }
+            if (clip == null) return;
+            var playing = clip;
+            clipTime += deltaTime * speed;
+            var events = playing.events;
+            while (clip == playing && nextEvent < events.Length && events[nextEvent].time <= clipTime && isActiveAndEnabled) Send(events[nextEvent++].functionName);
+            if (clip == playing && clipTime >= playing.length && nextEvent >= events.Length) clip = null;
+        }
+
+        /// <summary>An animation event: the function is called on every component of the GameObject that has it.</summary>
+        void Send(string function)
+        {
+            bool received = false;
+            foreach (var c in go.components.ToArray())
+                if (c is MonoBehaviour mb && !mb.destroyed) received |= mb.CallMessage(function);
+            if (!received) Debug.LogError("'" + name + "' AnimationEvent '" + function + "' has no receiver!");
+        }
+
+        /// <summary>Disabling resets the controller's state (the clip and the triggers) unless told to keep it.</summary>
+        internal override void Deactivate()
+        {
+            if (keepAnimatorControllerStateOnDisable) return;
+            clip = null; pending = null; state = "";
+            foreach (var p in param.Values) if (p.type == AnimatorControllerParameterType.Trigger) values[p.name] = false;
+        }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
-            var clip = runtimeAnimatorController?.animationClips?.FirstOrDefault(c => c != null && c.name == state);
+            var clip = Clip(state);
             return new AnimatorStateInfo { hash = StringToHash(state), len = clip != null ? clip.length : 0f, time = (Time.time - stateStart) * speed };
         }
     }

@@ -7,7 +7,7 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    /// <summary>Drives frames: pending Start, Update, coroutines, LateUpdate, tweens, tasks, Invoke, end-of-frame destroys.</summary>
+    /// <summary>Drives frames: pending Start, Update, coroutines, animators, LateUpdate, tweens, tasks, Invoke, end-of-frame destroys.</summary>
     public static class EngineLoop
     {
         /// <summary>DOTween's stand-in ticks its tweens here, once a frame after LateUpdate.</summary>
@@ -65,6 +65,7 @@ namespace UnityEngine
                 foreach (var mb in Behaviours()) if (Live(mb)) mb.CallMessage("Update");
                 RunStarts();
                 foreach (var co in Coroutines.ToArray()) co.Tick(false);
+                Animator.UpdateAll();
                 foreach (var mb in Behaviours()) if (Live(mb)) mb.CallMessage("LateUpdate");
                 TweenUpdate?.Invoke();
                 context.Run();
