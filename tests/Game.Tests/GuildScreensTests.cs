@@ -137,14 +137,14 @@ public class GuildScreensTests
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
     }
 
-    /// <summary>Story trigger: with QS_Q000 cleared by Natsu the guild plays its story cut: a talk line, then a two-answer Q&amp;A;
-    /// the second answer inserts its own sub-cut (its line is spoken from the left), and the cut's end reopens the guild.</summary>
+    /// <summary>Story trigger: with the tutorial's end seen the guild plays its story cut: a talk line, then a two-answer Q&amp;A;
+    /// the second answer inserts its own sub-cut (its line is spoken from the left), and the cut's end reopens the guild (the ending plays first).</summary>
     [Fact]
     public void GuildStoryCutTalksThenBranchesOnTheChosenAnswer()
     {
         Play.ToGuild("GuildScreensStory");
         DrainInfo();
-        Gm.GetSaveData().archiverecord.clearInfoDatas.Add(new ACH.ClearInfoData { eQUESTID = QUEST.EQUESTID.QS_Q000, eCHARAID = CHAR.ECHARAID.CH_Natsu });
+        Gm.GetSaveData().archiverecord.eCLREARCUTIDs.Add(CUT.ECUTID.TUTORIAL_END_02);
         Gm.CloseGuildScreen(); Gm.OpenGuildScrean(); Play.Do("wait");
         Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         GameObject Face(string side) => CINEMA.CinematicUiManager.Ins.GetComponentsInChildren<Transform>(true).First(t => t.name == "face" + side).gameObject;
@@ -159,6 +159,7 @@ public class GuildScreensTests
         Assert.True(Face("Left").activeSelf);
 
         Play.Do("click buttonEvent");
+        Play.Do("wait 600");
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
         Assert.Contains(CUT.ECUTID.CHAPTER_2, Gm.GetSaveData().archiverecord.eCLREARCUTIDs);
         Assert.Contains(SSEQ.ESTORYID.S100, Gm.GetSaveData().archiverecord.STORYIDs);
