@@ -11,7 +11,7 @@ public class BattleFlowTests
     static void ToBattle(string name)
     {
         Play.ToDungeon(name);
-        Object.FindObjectsOfType<DungeonRoomManager>().First(r => r.RoomData?.eROOMTYPE == EV.EROOMTYPE.ENEMY).GetButton().onClick.Invoke();
+        Play.Do("submit");
         Player.Program.Run(600);
     }
 

@@ -52,7 +52,7 @@ public class MoreJobsTests
     public void BattleLostOpensTheFailedResultThenTheGuild()
     {
         Play.ToDungeon("MoreLose");
-        Object.FindObjectsOfType<DungeonRoomManager>().First(r => r.RoomData?.eROOMTYPE == EV.EROOMTYPE.ENEMY).GetButton().onClick.Invoke();
+        Play.Do("submit");
         Player.Program.Run(600);
         Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
         var natsu = Object.FindObjectsOfType<AM.BattleActionManager>().Single(b => b.charaData?.eCHARATYPE == ECHARATYPE.PLAYER);
