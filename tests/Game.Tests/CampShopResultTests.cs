@@ -83,7 +83,7 @@ public class CampShopResultTests
 
 
     /// <summary>The south SHOP room's cut shows the stock ShopLottery drew from the quest's shop table; buying the selected goods
-    /// takes its price in life lacrima and puts it in the bag — refused while short; back closes the shop.</summary>
+    /// takes its price in life lacrima and marks it sold — refused while short; back closes the shop.</summary>
     [Fact]
     public void ShopRoomSellsForLacrimaOnlyWhenAffordable()
     {
@@ -92,21 +92,25 @@ public class CampShopResultTests
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         var sales = Object.FindObjectsOfType<CutShopButtonManager>().Where(b => b.CurrentSaleData != null).Select(b => b.CurrentSaleData).ToList();
         Assert.Equal(6, sales.Count);
-        Assert.All(sales, s => Assert.Equal((ESHOPLIST.ITEM, (int)ITEM.EITEMID.IT_RecoverymedicineS, 10), (s.TYPE, s.ID, s.BUYC)));
+        // The table's goods: the medicine (10), the guard charm (30) and a mana lacrima (5).
+        Assert.All(sales, s => Assert.Contains((s.TYPE, s.ID, s.BUYC), new[] { (ESHOPLIST.ITEM, (int)ITEM.EITEMID.IT_RecoverymedicineS, 10),
+            (ESHOPLIST.AMULET, (int)AMULET.EAMULETID.AM_000_02, 30), (ESHOPLIST.LACRIMA, (int)LA.ELACRIMAID.MAGIC, 5) }));
+        var first = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponentInParent<CutShopButtonManager>().CurrentSaleData;
         Play.Do("CutSceneManager.onTouchBuy"); // the first goods are selected; no lacrima yet
-        Assert.Empty(Save.itemDatas);
-        Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number = 15;
+        Assert.False(first.SOLDOUT);
+        Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number = first.BUYC + 5;
         Play.Do("CutSceneManager.onTouchBuy");
-        Assert.Equal(ITEM.EITEMID.IT_RecoverymedicineS, Save.itemDatas.Single().eITEMID);
-        Assert.Equal(5, Save.GetLacrimaNum());
+        Assert.True(first.SOLDOUT);
+        Assert.Equal(5, Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number);
         Play.Do("CutSceneManager.onTouchBuy"); // sold out
-        Assert.Single(Save.itemDatas);
+        Assert.Equal(5, Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number);
         Play.Do("click buttonShopClose");
         Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
     }
 
-    /// <summary>The last lantern spent (on the treasure room) ends the floor: the floor-master cut, then the result screen. After its
-    /// rest stop the run's points (floor master 50 + one step) are summed and, reaching rank 1's cost (100), the rank goes up and the
+    /// <summary>The last lantern spent (on the treasure room) ends floor 1: the floor-master cut, then floor 2 from its bonfire; the same
+    /// on floor 2 (its chest taken whole), the last floor, opens the result screen. After its rest stop the run's points (two floor
+    /// masters 50 each + the steps) are summed and, reaching rank 1's cost (100), the rank goes up and the
     /// rest carries over; next opens the memory shelf, where the first book stores the build.</summary>
     [Fact]
     public void DungeonEndSumsPointsRanksUpAndSavesTheBuildToABook()
@@ -116,7 +120,15 @@ public class CampShopResultTests
         Save.RankPoint = 90;
         Save.currentDungeon.CurrentLantan = 1;
         Room(EV.EROOMTYPE.ITEM);
-        Play.Do("submit"); // takes the treasure; the floor ends
+        Play.Do("submit"); // takes the treasure; floor 1 ends
+        Player.Program.Run(600);
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.REST }, Gm.CURRENT_SCREENs); // floor 2 starts at its bonfire
+        Play.Do("RestManager.CloseScreen");
+        Player.Program.Run(300);
+        Assert.Equal(2, Save.currentDungeon.CurrentFloor);
+        Save.currentDungeon.CurrentLantan = 1;
+        Room(EV.EROOMTYPE.ITEM);
+        Play.Do("action ButtonAllGet"); // takes the chest's two rewards; floor 2, the last, ends
         Player.Program.Run(600);
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
         Back(); // next: the dialog offering the rest stop
@@ -124,7 +136,7 @@ public class CampShopResultTests
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
         Play.Do("RestManager.CloseScreen");
         Player.Program.Run(900);
-        Assert.Equal((2, 141, 51), (Save.Rank, Save.RankPoint, Save.tmpQuestData.ResultPoint));
+        Assert.Equal((2, 193, 103), (Save.Rank, Save.RankPoint, Save.tmpQuestData.ResultPoint));
         Back(); // next: the memory shelf
         if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Back();
         Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());

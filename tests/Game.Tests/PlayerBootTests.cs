@@ -32,7 +32,7 @@ public class PlayerBootTests
     public void TypedKeysRunFromTheGuildIntoTheDungeonAndARoom()
     {
         Play.ToGuild("PlayerBootKeys");
-        foreach (var line in new[] { "action ButtonClose", "action ButtonClose", "action ButtonClose", "submit", "submit", "submit" }) Player.Program.Command(line);
+        foreach (var line in new[] { "action ButtonClose", "action ButtonClose", "action ButtonClose", "action ButtonClose", "action ButtonClose", "submit", "submit", "submit" }) Player.Program.Command(line);
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.CHARASELECT, ESCREEN.TUTORIAL }, GameManager.Ins.CURRENT_SCREENs);
         foreach (var line in new[] { "action buttonClose", "hold buttonDungeonStart_C 90", "action buttonClose" }) Player.Program.Command(line);
         Assert.Equal(new[] { ESCREEN.DUGEON }, GameManager.Ins.CURRENT_SCREENs);

@@ -37,7 +37,7 @@ public class QuestDungeonTests
         Assert.Equal(QUEST.EQUESTID.QS_Q000, Save.currentDungeon.qUESTID);
         Assert.Equal(Vector2.zero, Save.currentDungeon.CurrentPos);
         Assert.Equal(10, Save.currentDungeon.CurrentLantan);
-        Assert.Equal(Gm.mapDataMaster.MapDatas.Single().roomDatas.Count, Object.FindObjectsOfType<DungeonRoomManager>().Length);
+        Assert.Equal(Gm.mapDataMaster.MapDatas[0].roomDatas.Count, Object.FindObjectsOfType<DungeonRoomManager>().Length);
     }
 
     /// <summary>The amulet slot opens the list; committing the cancel icon empties the slot, committing the charm puts it back.</summary>

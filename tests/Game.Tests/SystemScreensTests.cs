@@ -69,7 +69,7 @@ public class SystemScreensTests
         Assert.Equal(ESCREEN.SELECTGUILD, Gm.CURRENT_SCREENs.Last());
         Assert.Single(Object.FindObjectsOfType<GUILDBUTTAN.GiludButtanManager>());
         Play.Do("action buttonBack");
-        save.archiverecord.eCLREARCUTIDs.Add(CUT.ECUTID.CHAPTER_1);
+        save.archiverecord.eCLREARCUTIDs.Add(Gm.guildMaster.Guilds[1].RELEASE_CONDITION);
         Play.Do("click guildSelect");
         var second = Object.FindObjectsOfType<GUILDBUTTAN.GiludButtanManager>().ElementAt(1).gameObject;
         ExecuteEvents.Execute(second, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
