@@ -83,7 +83,7 @@ public class CampShopResultTests
 
 
     /// <summary>The south SHOP room's cut shows the stock ShopLottery drew from the quest's shop table; buying the selected goods
-    /// takes its price in life lacrima and marks it sold — refused while short; back closes the shop.</summary>
+    /// takes its price in life lacrima and puts it in the bag — refused while short; back closes the shop.</summary>
     [Fact]
     public void ShopRoomSellsForLacrimaOnlyWhenAffordable()
     {
@@ -92,18 +92,15 @@ public class CampShopResultTests
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         var sales = Object.FindObjectsOfType<CutShopButtonManager>().Where(b => b.CurrentSaleData != null).Select(b => b.CurrentSaleData).ToList();
         Assert.Equal(6, sales.Count);
-        // The table's goods: the medicine (10), the guard charm (30) and a mana lacrima (5).
-        Assert.All(sales, s => Assert.Contains((s.TYPE, s.ID, s.BUYC), new[] { (ESHOPLIST.ITEM, (int)ITEM.EITEMID.IT_RecoverymedicineS, 10),
-            (ESHOPLIST.AMULET, (int)AMULET.EAMULETID.AM_000_02, 30), (ESHOPLIST.LACRIMA, (int)LA.ELACRIMAID.MAGIC, 5) }));
-        var first = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.GetComponentInParent<CutShopButtonManager>().CurrentSaleData;
+        Assert.All(sales, s => Assert.Equal((ESHOPLIST.ITEM, (int)ITEM.EITEMID.IT_EscapeWand, 5), (s.TYPE, s.ID, s.BUYC)));
         Play.Do("CutSceneManager.onTouchBuy"); // the first goods are selected; no lacrima yet
-        Assert.False(first.SOLDOUT);
-        Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number = first.BUYC + 5;
+        Assert.Empty(Save.itemDatas);
+        Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number = 15;
         Play.Do("CutSceneManager.onTouchBuy");
-        Assert.True(first.SOLDOUT);
-        Assert.Equal(5, Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number);
+        Assert.Equal(ITEM.EITEMID.IT_EscapeWand, Save.itemDatas.Single().eITEMID);
+        Assert.Equal(10, Save.GetLacrimaNum());
         Play.Do("CutSceneManager.onTouchBuy"); // sold out
-        Assert.Equal(5, Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number);
+        Assert.Single(Save.itemDatas);
         Play.Do("click buttonShopClose");
         Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
     }
