@@ -103,6 +103,7 @@ namespace Player
             if (go == null) { Console.WriteLine("> no active object " + name + (n > 1 ? " #" + n : "")); return; }
             var es = UnityEngine.EventSystems.EventSystem.current;
             var click = new UnityEngine.EventSystems.PointerEventData(es) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+            if (go.GetComponent<UnityEngine.UI.Selectable>() is UnityEngine.UI.Selectable s && !s.IsInteractable()) Console.WriteLine("> " + name + " is not interactable");
             if (!UnityEngine.EventSystems.ExecuteEvents.Execute(go, click, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler)) Console.WriteLine("> " + name + " takes no click");
         }
 

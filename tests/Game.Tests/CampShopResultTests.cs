@@ -101,7 +101,7 @@ public class CampShopResultTests
         Assert.Equal(5, Save.GetLacrimaNum());
         Play.Do("CutSceneManager.onTouchBuy"); // sold out
         Assert.Single(Save.itemDatas);
-        Play.Do("click buttonShopClose");
+        Play.Do("action buttonShopClose");
         Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
     }
 
