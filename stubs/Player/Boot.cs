@@ -153,7 +153,9 @@ namespace Player
         {
             if (t == typeof(UnityEngine.InputSystem.InputActionReference))
             {
-                var action = new UnityEngine.InputSystem.InputAction(owner != null ? owner.name : field, UnityEngine.InputSystem.InputActionType.Button);
+                // The dungeon's stick is a Value action (read as a Vector2), named after its field; the others are buttons named after their object.
+                bool stick = field == "CombinedInputAction";
+                var action = new UnityEngine.InputSystem.InputAction(stick ? field : owner != null ? owner.name : field, stick ? UnityEngine.InputSystem.InputActionType.Value : UnityEngine.InputSystem.InputActionType.Button);
                 action.Enable();
                 return UnityEngine.InputSystem.InputActionReference.Create(action);
             }
