@@ -43,6 +43,7 @@ namespace Player
                 {
                     case "wait": Run(words.Length > 1 ? int.Parse(words[1]) : SettleFrames); return;
                     case "screens": Console.WriteLine("> screens: " + Screens()); return;
+                    case "texts": Texts(); return;
                     case "action": Action(string.Join(" ", words.Skip(1))); break;
                     case "hold": Hold(words[1], words.Length > 2 ? int.Parse(words[2]) : SettleFrames, words.Length > 3 ? Parse(words[3], typeof(Vector2)) : null); break;
                     case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
@@ -77,6 +78,25 @@ namespace Player
         {
             if (gm == null) gm = UnityEngine.Object.FindObjectOfType<GameManager>();
             return gm == null ? "(no GameManager)" : "[" + string.Join(", ", gm.CURRENT_SCREENs) + "]";
+        }
+
+        /// <summary>Prints the texts one would read on the screen (object name: text): active, enabled, not empty, not under an invisible CanvasGroup.</summary>
+        static void Texts()
+        {
+            var texts = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.MaskableGraphic>()
+                .Select(g => (g, text: g is TMPro.TMP_Text t ? t.text : g is UnityEngine.UI.Text u ? u.text : null))
+                .Where(x => x.g.enabled && !string.IsNullOrWhiteSpace(x.text) && Visible(x.g.transform));
+            foreach (var (g, text) in texts) Console.WriteLine("> " + g.name + ": " + text.Replace("\n", " / "));
+        }
+
+        static bool Visible(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                var cg = t.GetComponent<CanvasGroup>();
+                if (cg != null && cg.enabled && cg.alpha <= 0) return false;
+            }
+            return true;
         }
 
         /// <summary>Performs the live input actions with that name, "map/name" or binding (no name: lists them).</summary>

@@ -164,7 +164,8 @@ namespace UnityEngine
     }
 
     // ---- Audio ----
-    /// <summary>Keeps its clip, volume, loop and pitch; Play marks it playing for the clip's length (or until Stop when looping).</summary>
+    /// <summary>Keeps its clip, volume, loop and pitch; Play marks it playing for the clip's length (or until Stop when looping).
+    /// Each clip that starts playing is logged ("[audio] object: clip"), as hearing it would tell.</summary>
     public sealed class AudioSource : Behaviour
     {
         bool playing; float playStart;
@@ -175,12 +176,13 @@ namespace UnityEngine
         public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
         public bool playOnAwake { get; set; } = true;
-        public void Play() { playing = true; playStart = Time.time; }
+        public void Play() { playing = true; playStart = Time.time; Heard(clip); }
         internal override void Activate() { if (playOnAwake && clip != null && enabled) Play(); }
         internal override void Deactivate() => playing = false;
         public void Stop() => playing = false;
-        public void PlayOneShot(AudioClip clip) => oneShots.Add(clip);
-        public void PlayOneShot(AudioClip clip, float volumeScale) => oneShots.Add(clip);
+        public void PlayOneShot(AudioClip clip) { oneShots.Add(clip); Heard(clip); }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { oneShots.Add(clip); Heard(clip); }
+        void Heard(AudioClip c) { if (c != null) Debug.Log("[audio] " + name + ": " + c.name); }
     }
 
 
