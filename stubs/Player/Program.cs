@@ -46,7 +46,9 @@ namespace Player
                     case "texts": Texts(); return;
                     case "action": Action(string.Join(" ", words.Skip(1))); break;
                     case "hold": Hold(words[1], words.Length > 2 ? int.Parse(words[2]) : SettleFrames, words.Length > 3 ? Parse(words[3], typeof(Vector2)) : null); break;
-                    case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
+                    case "click":
+                        bool nth = words.Length > 2 && int.TryParse(words[^1], out n);
+                        Click(string.Join(" ", words.Skip(1).SkipLast(nth ? 1 : 0)), nth ? n : 1); break;
                     case "submit": Submit(); break;
                     case "move": Move(words[1]); break;
                     default: Call(words[0], words.Skip(1).ToArray()); break;
