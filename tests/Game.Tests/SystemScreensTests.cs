@@ -65,11 +65,12 @@ public class SystemScreensTests
         var save = Gm.GetSaveData();
         save.archiverecord.eCLREARCUTIDs.Add(Gm.systemVariableMaster.ScreenGuild.GUILD_SELECT);
         Gm.CloseGuildScreen(); Gm.OpenGuildScrean(); Play.Do("wait");
+        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I"); // the news over the guild
         Play.Do("click guildSelect");
         Assert.Equal(ESCREEN.SELECTGUILD, Gm.CURRENT_SCREENs.Last());
         Assert.Single(Object.FindObjectsOfType<GUILDBUTTAN.GiludButtanManager>());
         Play.Do("action buttonBack");
-        save.archiverecord.eCLREARCUTIDs.Add(CUT.ECUTID.CHAPTER_1);
+        save.archiverecord.eCLREARCUTIDs.Add(Gm.guildMaster.Guilds[1].RELEASE_CONDITION);
         Play.Do("click guildSelect");
         var second = Object.FindObjectsOfType<GUILDBUTTAN.GiludButtanManager>().ElementAt(1).gameObject;
         ExecuteEvents.Execute(second, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
