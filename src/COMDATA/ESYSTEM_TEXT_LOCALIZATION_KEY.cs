@@ -365,5 +365,9 @@ namespace COMDATA
 		system_gamble_noah_gamble_1_1,
 		system_gamble_noah_nothing_1_1,
 		system_gamble_resume_1_1,
+		SYSTEM_OPTION_ON,
+		SYSTEM_OPTION_OFF,
+		SYSTEM_OPTION_FULLSCREEN,
+		SYSTEM_OPTION_WINDOW,
 	}
 }

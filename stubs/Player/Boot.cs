@@ -127,9 +127,28 @@ namespace Player
                 }
                 // "*": a list of tables the prefab holds one of per value of the entry's enum key (a library tab each).
                 else if (extras.TryGetValue(f.Name, out var each) && each.Contains("*")) f.SetValue(c, Tables(t, c, depth, roots));
+                // A count: the prefab's row of that many child objects (a library cell's slots, the clear-data panels); in a
+                // library table's cell only the row whose element type names the table's key (rowCellViews_Abi: Ability).
+                else if (extras.TryGetValue(f.Name, out var row) && row.Length > 0 && int.TryParse(row[0], out int n)) f.SetValue(c, Row(f.Name, t, table == null || Element(t).Name.Contains(table) ? n : 0, c, depth, roots));
                 else if (v == null) f.SetValue(c, Blank(t, 0));
             }
         }
+
+        static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+
+        /// <summary>An array or list of n placeholders of the field's element type.</summary>
+        static object Row(string field, Type t, int n, Component owner, int depth, List<GameObject> roots)
+        {
+            var list = (IList)Activator.CreateInstance(t.IsArray ? typeof(List<>).MakeGenericType(Element(t)) : t);
+            for (int i = 0; i < n; i++) list.Add(Placeholder(field, Element(t), owner, depth, roots));
+            if (!t.IsArray) return list;
+            var a = Array.CreateInstance(Element(t), n);
+            list.CopyTo(a, 0);
+            return a;
+        }
+
+        /// <summary>The key of the library table whose placeholders are being made (null outside one).</summary>
+        static string table;
 
         /// <summary>One serializable entry per non-zero value of the entry's first enum field, its object fields filled as the owner's placeholders.</summary>
         static IList Tables(Type t, Component owner, int depth, List<GameObject> roots)
@@ -142,8 +161,10 @@ namespace Player
                 var o = Activator.CreateInstance(et, true);
                 Defaults(o, 0);
                 key.SetValue(o, value);
+                table = value.ToString();
                 foreach (var f in SerializedFields(et).Where(f => typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
                     f.SetValue(o, Placeholder(f.Name, f.FieldType, owner, depth, roots));
+                table = null;
                 list.Add(o);
             }
             return list;
@@ -196,8 +217,11 @@ namespace Player
                 // The game's buttons carry its CustomButton next to the Button (selection callbacks).
                 if (go.GetComponent<UnityEngine.UI.Button>() != null && go.GetComponent<CustomButton>() == null) go.AddComponent<CustomButton>();
                 foreach (var v in go.GetComponents<Volume>()) if (v.sharedProfile == null) v.sharedProfile = Profile();
+                // A prefab's scroll view holds its content object (the rows go under it).
+                foreach (var sr in go.GetComponents<UnityEngine.UI.ScrollRect>())
+                    if (sr.content == null) { sr.content = new GameObject("Content").AddComponent<RectTransform>(); sr.content.SetParent(go.transform, false); }
                 foreach (var gc in go.GetComponents<MonoBehaviour>())
-                    if (gc.GetType().Assembly == game) { EditorReset(gc); Fill(gc, depth + 1, roots); }
+                    if (gc.GetType().Assembly == game) { EditorReset(gc); PrefabValues(gc); Fill(gc, depth + 1, roots); }
                 go.SetActive(true);
                 return t == typeof(GameObject) ? go : own ?? (object)go.transform;
             }
@@ -205,6 +229,13 @@ namespace Player
             var o = (UnityEngine.Object)Activator.CreateInstance(t, true);
             o.name = field.TrimStart('_');
             return o;
+        }
+
+        /// <summary>The values a prefab gives a component's serialized fields (Data/&lt;Class&gt;.json: the option screen's switch choices).</summary>
+        static void PrefabValues(Component c)
+        {
+            string file = Path.Combine(DataFolder, c.GetType().Name + ".json");
+            if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), c);
         }
 
         /// <summary>Adding a component in the editor runs its Reset(): the defaults a prefab keeps unless rewired (a ButtonIndicatorController's _button is its own Button).</summary>
@@ -253,6 +284,8 @@ namespace Player
                 if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UnityEngine.InputSystem.InputActionReference)) { string name = entry ? o.GetType().Name + "." + f.Name : f.Name; if ((UnityEngine.Object)v == null && (!entry || extras.ContainsKey(name))) f.SetValue(o, Placeholder(name, f.FieldType, null, 1, roots)); }
                 // A blank clip named after its entry's id (AudioMaster's TITLE, GUILD...): AudioManager sets it on its AudioSource and plays.
                 else if (f.FieldType == typeof(AudioClip)) { if ((AudioClip)v == null) f.SetValue(o, new AudioClip { name = SerializedFields(o.GetType()).Select(x => x.GetValue(o)).FirstOrDefault(x => x is Enum || x is string)?.ToString() ?? f.Name }); }
+                // A blank sprite for an entry's icon (AmuletMaster's ICON): CharaSelectAmuletSlotManager.SetAmulet shows a slot only with one.
+                else if (f.FieldType == typeof(Sprite)) { if ((Sprite)v == null) f.SetValue(o, new Sprite { name = f.Name }); }
                 else if (v != null && depth < 6 && f.FieldType.IsClass && !(v is IEnumerable) && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) AssetPrefabs(v, depth + 1, roots, entry);
                 // The entries of a master's lists get the prefabs FieldComponents.txt names by "Class.field" (Magic.FX); others stay as the data leaves them.
                 else if (v is IList list && depth < 6)

@@ -80,7 +80,7 @@ namespace CALBETEC.Option
             _elements = new OptionElementControllerBase[]
                 {
                     _BGMSoundSliderSlider, _SESoundSliderSlider, _vibrationSwitch, _battleCameraSwitch,
-                    _windowSizeSwitch, _displayDropdown, _fpsSwitch, _languageButton
+                    _windowSizeSwitch, _displayDropdown, _vsyncSwitch, _fpsSwitch, _languageButton
                 }.Where(x => x.gameObject.activeSelf)
                 .OrderBy(x => x.transform.GetSiblingIndex())
                 .ToArray();

@@ -1,4 +1,4 @@
-// Stand-in for TextMesh Pro's TMP_Dropdown (not TextMesh Pro's code): holds its options and value; Show() adds the "Dropdown List" child and Hide() removes it.
+// Stand-in for TextMesh Pro's TMP_Dropdown (not TextMesh Pro's code): holds its options and value; Show() adds the "Dropdown List" child with a button an option, choosing one sets the value and removes the list.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
@@ -67,6 +67,29 @@ namespace TMPro
                 m_Dropdown.transform.SetParent(transform, false);
             }
             m_Dropdown.name = "Dropdown List";
+            // One item an option, as the list's toggles; choosing one sets the value and closes the list.
+            var items = new List<Button>();
+            for (int i = 0; i < m_Options.Count; i++)
+            {
+                int index = i;
+                var item = new GameObject($"Item {i}: {m_Options[i].text}");
+                item.AddComponent<RectTransform>();
+                item.transform.SetParent(m_Dropdown.transform, false);
+                var button = item.AddComponent<Button>();
+                button.onClick.AddListener(() => { value = index; Hide(); });
+                items.Add(button);
+            }
+            for (int i = 0; i < items.Count; i++)
+                items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Count ? items[i + 1] : null };
+            if (m_Value >= 0 && m_Value < items.Count) items[m_Value].Select();
+        }
+
+        /// <summary>Closes the list and gives the selection back to the dropdown.</summary>
+        void Hide()
+        {
+            Destroy(m_Dropdown);
+            m_Dropdown = null;
+            Select();
         }
 
     }

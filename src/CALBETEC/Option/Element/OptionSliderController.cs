@@ -35,10 +35,10 @@ namespace CALBETEC.Option.Element
         public void Setup(SetupData data)
         {
             _slider.onValueChanged.RemoveAllListeners();
-            // The value is set before maxValue, so an init value above the previous maximum is
+            // maxValue is set before the value, so an init value above the previous maximum is not
             // clamped by the slider.
-            _slider.value = data.initValue;
             _slider.maxValue =  data.maxValue;
+            _slider.value = data.initValue;
 
             _slider.OnValueChangedAsObservable()
                 .Subscribe(x =>
