@@ -93,8 +93,13 @@ namespace Player
         static void LoadScene()
         {
             assets.RemoveAll(a => !a.Value);
-            prefabs = new GameObject("[Prefab assets]");
-            prefabs.SetActive(false);
+            // The placeholder prefabs are assets: they outlive a scene load, as the masters that point at them do.
+            if (!prefabs)
+            {
+                prefabs = new GameObject("[Prefab assets]");
+                prefabs.SetActive(false);
+                UnityEngine.Object.DontDestroyOnLoad(prefabs);
+            }
             // The managers sit under one scene object, not at the root: SingletonMonoBehaviour's DontDestroyOnLoad then has no
             // effect (as its comment says), so reloading the scene (return to title) rebuilds them all with the screens GameManager holds.
             var managers = new GameObject("Managers");
