@@ -21,7 +21,7 @@ namespace EnhancedUI
             data[Count++] = item;
         }
 
-        public void Clear() { Count = 0; }
+        public void Clear() { if (data != null) Array.Clear(data, 0, data.Length); Count = 0; }
         public T First() => Count > 0 ? data[0] : default;
 
 

@@ -1,0 +1,116 @@
+using System.IO;
+using System.Linq;
+using COMDATA;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs that rest on what the boot scene's placeholders hold: library rows, clear-data panels, the dungeon HUD's pan and book
+/// buttons, the option screen's rows, and the prefabs the masters point at after a return to title.</summary>
+public class ScreenPlaceholderTests
+{
+    static GameManager Gm => GameManager.Ins;
+    static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
+
+    static void ToGuildNewsRead(string name)
+    {
+        Play.ToGuild(name);
+        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+    }
+
+    /// <summary>The library's magic tab lists every magic in its cells, and the first entry, selected on opening, has its description shown.</summary>
+    [Fact]
+    public void LibraryListsTheMagicsAndDescribesTheSelectedOne()
+    {
+        ToGuildNewsRead("PlaceholderLibrary");
+        Do("click buttonLibrary");
+        var listed = Object.FindObjectsOfType<MagicCommandManager>().Where(m => m.GetComponentInParent<CALBETEC.UI.CellView>() != null && m.CurrentMagic != null).ToList();
+        Assert.Equal(Gm.magicMaster.MAGICs.Where(m => !m.LIBRARY_HIDDEN_FLG).Select(m => m.ID), listed.Select(m => m.CurrentMagic.ID));
+        var selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
+        Assert.Same(listed[0].gameObject, selected);
+        Assert.NotNull(Object.FindObjectOfType<DBOARD.DescriptionBoardManager>());
+    }
+
+    /// <summary>Clear-data record 1 (one member) fills the first of the three member panels and hides the other two.</summary>
+    [Fact]
+    public void ClearDataRecordOneFillsOnePanelAndHidesTheRest()
+    {
+        ToGuildNewsRead("PlaceholderClearData");
+        Do("GuildManager.TouchGuildNaviClearData", "ClearDataManager.CreateClearData 1");
+        var panels = Object.FindObjectOfType<ClearDataManager>().GetComponentsInChildren<ClearCharaDataManager>(true);
+        Assert.Equal(new[] { true, false, false }, panels.Select(p => p.gameObject.activeSelf));
+    }
+
+    /// <summary>Camera pan from the dungeon HUD, ended with its end button, gives the dungeon back: the selected room can be entered.</summary>
+    [Fact]
+    public void PanEndGivesTheDungeonBack()
+    {
+        Play.ToDungeon("PlaceholderPan");
+        Do("action buttonPanStart", "click buttonPanEnd", "submit");
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
+    }
+
+    /// <summary>The HUD's book button opens the rest screen over the dungeon.</summary>
+    [Fact]
+    public void HudBookButtonOpensTheRestScreen()
+    {
+        Play.ToDungeon("PlaceholderBook");
+        Do("click bDUIMenu");
+        Assert.Contains(ESCREEN.REST, Gm.CURRENT_SCREENs);
+    }
+
+    /// <summary>Option rows walked with the up/down keys and changed with the right key: vibration, window, resolution (from its list),
+    /// vsync and fps change; closing saves them to the system file, and the open list no longer holds the screen.</summary>
+    [Fact]
+    public void OptionRowsChangeAndCloseSavesThem()
+    {
+        ToGuildNewsRead("PlaceholderOptionRows");
+        Do("OptionButtonManager.OnOpenOption", "action downButton", "action downButton", "action rightButton");
+        Do("action downButton", "action downButton", "action rightButton");
+        Assert.False(Screen.fullScreen);
+        Do("action downButton", "submit", "click Item 0: 1280 x 720");
+        Assert.Equal(1280, Screen.width);
+        Do("action downButton", "action rightButton", "action downButton", "action rightButton", "action closeButton");
+        Assert.DoesNotContain(ESCREEN.OPTION, Gm.CURRENT_SCREENs);
+        var saved = Gm.SystemDataLoad().optionData;
+        Assert.Equal((false, false, 30), (saved.vibration, saved.vsync, saved.fps));
+    }
+
+    /// <summary>One step right on the BGM slider shows 51 and saves 0.51.</summary>
+    [Fact]
+    public void BgmSliderSavesTheValueItShows()
+    {
+        ToGuildNewsRead("PlaceholderBgm");
+        Do("OptionButtonManager.OnOpenOption", "click rightButton");
+        Assert.Equal("51", GameObject.Find("BGMSoundSliderSlider").GetComponentsInChildren<TMPro.TextMeshProUGUI>().First(t => t.name == "sliderValueText").text);
+        Do("action closeButton");
+        Assert.Equal(0.51f, Gm.SystemDataLoad().optionData.BgmVolume);
+    }
+
+    /// <summary>Return to title, cancelled: the options stay open and their rows still change.</summary>
+    [Fact]
+    public void CancelledReturnToTitleLeavesTheOptionsUsable()
+    {
+        ToGuildNewsRead("PlaceholderReturnCancel");
+        Do("OptionButtonManager.OnOpenOption", "action buttonReturnTitle", "action button_Cancel");
+        Assert.Equal(ESCREEN.OPTION, Gm.CURRENT_SCREENs.Last());
+        Do("action downButton", "action downButton", "action rightButton", "action closeButton");
+        Assert.False(Gm.SystemDataLoad().optionData.vibration);
+    }
+
+    /// <summary>After a return to title and loading the slot, a dungeon starts again and retiring from its options saves the guild.</summary>
+    [Fact]
+    public void DungeonAfterReturnToTitleStartsAndRetires()
+    {
+        string dir = Play.ToGuild("PlaceholderReturnDungeon");
+        Do("OptionButtonManager.OnOpenOption", "action buttonReturnTitle", "submit");
+        Do("action */<Button>", "submit", "submit");
+        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose");
+        Do("submit", "submit", "submit", "action buttonClose");
+        Play.Hold("buttonDungeonStart_C", 90);
+        Assert.Equal(ESCREEN.DUGEON, Gm.CURRENT_SCREENs[0]);
+        Assert.Contains("\"DungeonFlg\": true", File.ReadAllText(Path.Combine(dir, "FTD1.es3")));
+        Do("action buttonClose", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+        Assert.Contains("\"DungeonFlg\": false", File.ReadAllText(Path.Combine(dir, "FTD1.es3")));
+    }
+}
