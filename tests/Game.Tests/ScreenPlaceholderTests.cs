@@ -17,6 +17,24 @@ public class ScreenPlaceholderTests
         for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
     }
 
+    static string SavedAmulets(string dir) => System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(dir, "FTD1.es3")), "\"currentAmulet\": \\[[^\\]]*\\]").Value;
+
+    /// <summary>Amulet select opens on the character's equipped amulet: the none icon to its left removes it (the dungeon starts
+    /// with none); after a retire, select opens on none and the amulet to its right equips it (the dungeon starts with it).</summary>
+    [Fact]
+    public void AmuletRemovedThenEquippedLandsInTheDungeonsSave()
+    {
+        string dir = Play.ToCharaSelect("PlaceholderAmulet");
+        Do("submit", "move left", "submit");
+        Play.Hold("buttonDungeonStart_C", 90);
+        Assert.Equal("\"currentAmulet\": []", SavedAmulets(dir));
+        Do("action buttonClose", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
+        Do("submit", "submit", "submit", "submit", "move right", "submit");
+        Play.Hold("buttonDungeonStart_C", 90);
+        Assert.Equal(new[] { AMULET.EAMULETID.AM_000_01 }, Gm.GetSaveData().currentAmulet.Select(a => a.eAMULETID));
+        Assert.Contains("\"eAMULETID\": 1", SavedAmulets(dir));
+    }
+
     /// <summary>The library's magic tab lists every magic in its cells, and the first entry, selected on opening, has its description shown.</summary>
     [Fact]
     public void LibraryListsTheMagicsAndDescribesTheSelectedOne()
@@ -40,12 +58,12 @@ public class ScreenPlaceholderTests
         Assert.Equal(new[] { true, false, false }, panels.Select(p => p.gameObject.activeSelf));
     }
 
-    /// <summary>Camera pan from the dungeon HUD, ended with its end button, gives the dungeon back: the selected room can be entered.</summary>
+    /// <summary>Camera pan from the dungeon HUD, ended with its end key (the back shortcut), gives the dungeon back: the selected room can be entered.</summary>
     [Fact]
     public void PanEndGivesTheDungeonBack()
     {
         Play.ToDungeon("PlaceholderPan");
-        Do("action buttonPanStart", "click buttonPanEnd", "submit");
+        Do("action buttonPanStart", "action buttonPanEnd", "submit");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
     }
 
@@ -67,7 +85,7 @@ public class ScreenPlaceholderTests
         Do("OptionButtonManager.OnOpenOption", "action downButton", "action downButton", "action rightButton");
         Do("action downButton", "action downButton", "action rightButton");
         Assert.False(Screen.fullScreen);
-        Do("action downButton", "submit", "click Item 0: 1280 x 720");
+        Do("action downButton", "submit", "move up", "move up", "submit");
         Assert.Equal(1280, Screen.width);
         Do("action downButton", "action rightButton", "action downButton", "action rightButton", "action closeButton");
         Assert.DoesNotContain(ESCREEN.OPTION, Gm.CURRENT_SCREENs);
