@@ -72,6 +72,10 @@ namespace Player
         static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
         static bool subscribed;
 
+        /// <summary>Start options: a beta build's scene (GameManager.SwitchBeta set), and a tool's scene (the boot scene plus a root object carrying the component of that name).</summary>
+        public static bool Beta;
+        public static string SceneName;
+
         /// <summary>Folder with Data/ (masters, settings, string tables).</summary>
         public static string DataFolder => Path.Combine(Application.dataPath, "Data");
 
@@ -84,7 +88,7 @@ namespace Player
             if (!subscribed)
             {
                 SceneManager.sceneLoaded += (s, m) => { if (m == LoadSceneMode.Single) LoadScene(); };
-                EngineLoop.Resetting += () => subscribed = false;
+                EngineLoop.Resetting += () => { subscribed = false; Beta = false; SceneName = null; };
                 subscribed = true;
             }
             LoadScene();
@@ -99,7 +103,7 @@ namespace Player
             // effect (as its comment says), so reloading the scene (return to title) rebuilds them all with the screens GameManager holds.
             var managers = new GameObject("Managers");
             var roots = new List<GameObject>();
-            foreach (var (name, types) in scene)
+            foreach (var (name, types) in SceneName == null ? scene : scene.Append((SceneName, new[] { FindType(SceneName) })))
             {
                 var go = new GameObject(name);
                 go.SetActive(false);
@@ -109,6 +113,7 @@ namespace Player
             }
             foreach (var go in roots)
                 foreach (var c in go.GetComponents<MonoBehaviour>()) Fill(c, 0, roots);
+            roots.Find(r => r.name == "GameManager").GetComponent<GameManager>().SwitchBeta = Beta;
             GameObject.ActivateTogether(roots);
         }
 

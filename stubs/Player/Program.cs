@@ -17,6 +17,7 @@ namespace Player
 
         public static int Main(string[] args)
         {
+            Options(args);
             Boot.Start();
             Run(SettleFrames);
             string line;
@@ -29,6 +30,14 @@ namespace Player
             }
             Console.WriteLine("> bye");
             return 0;
+        }
+
+        /// <summary>Start options: "--beta" boots as a beta build's scene would (its debug menu); "--scene NAME" builds a tool's scene (CreateDungeon).</summary>
+        public static void Options(string[] args)
+        {
+            Boot.Beta = args.Contains("--beta");
+            int i = Array.IndexOf(args, "--scene");
+            Boot.SceneName = i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
         }
 
         /// <summary>Runs one typed command, then the frames that let the game settle.</summary>
