@@ -16,9 +16,13 @@ namespace MAPDATA
         public EROOMTYPE BeforeType;
         public EROOMTYPE AfterType;
 
+        /// <summary>
+        /// Writes the master back to the data file it is loaded from (Data/&lt;name&gt;.json in the
+        /// application's data folder), so a layout saved by the map editor loads again.
+        /// </summary>
         public void Save()
         {
-
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Application.dataPath, "Data", name + ".json"), JsonUtility.ToJson(this, true));
         }
         /// <summary>
         /// Retypes rooms only in maps whose ID equals ChangeID, and only rooms currently of

@@ -30,6 +30,37 @@ namespace UnityEngine
             ReadInto(doc.RootElement, objectToOverwrite, 0);
         }
 
+        /// <summary>The object's serialized fields as JSON: enums as numbers, Object references as instanceID, a null string, list or class written empty.</summary>
+        public static string ToJson(object obj, bool prettyPrint)
+        {
+            using var ms = new MemoryStream();
+            using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint })) WriteValue(w, obj, obj.GetType(), 0);
+            return Encoding.UTF8.GetString(ms.ToArray());
+        }
+
+        static void WriteValue(Utf8JsonWriter w, object v, Type t, int depth)
+        {
+            if (t == typeof(string)) w.WriteStringValue((string)v ?? "");
+            else if (t == typeof(bool)) w.WriteBooleanValue((bool)v);
+            else if (t == typeof(float)) w.WriteNumberValue((float)v);
+            else if (t == typeof(double)) w.WriteNumberValue((double)v);
+            else if (t.IsEnum || t.IsPrimitive) w.WriteNumberValue(Convert.ToInt64(v));
+            else if (typeof(Object).IsAssignableFrom(t)) { w.WriteStartObject(); w.WriteNumber("instanceID", (Object)v ? System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(v) : 0); w.WriteEndObject(); }
+            else if (t.IsArray || IsList(t))
+            {
+                var et = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+                w.WriteStartArray();
+                foreach (var e in (IEnumerable)v ?? Array.Empty<object>()) WriteValue(w, e, et, depth);
+                w.WriteEndArray();
+            }
+            else
+            {
+                w.WriteStartObject();
+                if (depth <= 10) { v ??= NewSerialized(t); foreach (var f in Fields(v.GetType())) { w.WritePropertyName(f.Name); WriteValue(w, f.GetValue(v), f.FieldType, depth + 1); } }
+                w.WriteEndObject();
+            }
+        }
+
         internal static IEnumerable<FieldInfo> Fields(Type type)
         {
             var chain = new List<Type>();
