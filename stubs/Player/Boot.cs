@@ -88,7 +88,7 @@ namespace Player
             if (!subscribed)
             {
                 SceneManager.sceneLoaded += (s, m) => { if (m == LoadSceneMode.Single) LoadScene(); };
-                EngineLoop.Resetting += () => { subscribed = false; Beta = false; SceneName = null; };
+                EngineLoop.Resetting += () => subscribed = false;
                 subscribed = true;
             }
             LoadScene();

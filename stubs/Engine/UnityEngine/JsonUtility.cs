@@ -34,7 +34,7 @@ namespace UnityEngine
         public static string ToJson(object obj, bool prettyPrint)
         {
             using var ms = new MemoryStream();
-            using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint })) WriteValue(w, obj, obj.GetType(), 0);
+            using (var w = new Utf8JsonWriter(ms, new JsonWriterOptions { Indented = prettyPrint })) WriteFields(w, obj, 0);
             return Encoding.UTF8.GetString(ms.ToArray());
         }
 
@@ -53,12 +53,14 @@ namespace UnityEngine
                 foreach (var e in (IEnumerable)v ?? Array.Empty<object>()) WriteValue(w, e, et, depth);
                 w.WriteEndArray();
             }
-            else
-            {
-                w.WriteStartObject();
-                if (depth <= 10) { v ??= NewSerialized(t); foreach (var f in Fields(v.GetType())) { w.WritePropertyName(f.Name); WriteValue(w, f.GetValue(v), f.FieldType, depth + 1); } }
-                w.WriteEndObject();
-            }
+            else WriteFields(w, v ?? NewSerialized(t), depth);
+        }
+
+        static void WriteFields(Utf8JsonWriter w, object o, int depth)
+        {
+            w.WriteStartObject();
+            if (depth <= 10) foreach (var f in Fields(o.GetType())) { w.WritePropertyName(f.Name); WriteValue(w, f.GetValue(o), f.FieldType, depth + 1); }
+            w.WriteEndObject();
         }
 
         internal static IEnumerable<FieldInfo> Fields(Type type)

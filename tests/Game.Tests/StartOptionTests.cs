@@ -1,0 +1,56 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The Player's start options: a beta build's debug menu (--beta) and the map editor's scene (--scene CreateDungeon).</summary>
+public class StartOptionTests
+{
+    static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
+
+    /// <summary>--beta: the option screen's debug button opens the debug menu; its jewel and item buttons fill the bag, and the next autosave keeps them.</summary>
+    [Fact]
+    public void BetaDebugMenuMaxesTheJewelsInTheSave()
+    {
+        Player.Program.Options(new[] { "--beta" });
+        try
+        {
+            string dir = Play.ToDungeon("StartOptionBeta");
+            Do("OptionButtonManager.OnOpenOption", "click debugEnableButton", "DbugOptopnScreenManager.MaxJwel", "click buttonItemGet", "action buttonClose", "submit");
+            string save = File.ReadAllText(Path.Combine(dir, "FTD1.es3"));
+            Assert.Contains("\"JEWEL\": 99999", save);
+            Assert.Contains(GameManager.Ins.GetSaveData().itemDatas, i => i.eITEMID == ITEM.EITEMID.IT_RecoverymedicineS);
+        }
+        finally { Player.Program.Options(new string[0]); }
+    }
+
+    /// <summary>--scene CreateDungeon: a room given a north exit and saved is on the grid again after Load in the next run (the data folder is a copy).</summary>
+    [Fact]
+    public void MapEditorLayoutSavedIsLoadedInTheNextRun()
+    {
+        string dataPath = Application.dataPath, copy = Path.Combine(Path.GetTempPath(), "StartOptionMapData");
+        if (Directory.Exists(copy)) Directory.Delete(copy, true);
+        foreach (var f in Directory.GetFiles(Player.Boot.DataFolder, "*", SearchOption.AllDirectories))
+        {
+            string to = Path.Combine(copy, "Data", Path.GetRelativePath(Player.Boot.DataFolder, f));
+            Directory.CreateDirectory(Path.GetDirectoryName(to));
+            File.Copy(f, to);
+        }
+        Application.dataPath = copy;
+        Player.Program.Options(new[] { "--scene", "CreateDungeon" });
+        try
+        {
+            foreach (var lines in new[] { new[] { "click RoomPrefab(Clone) 1", "click Button_Connect_N", "click buttonSave" }, new[] { "click buttonLoad" } })
+            {
+                EngineLoop.Reset();
+                Player.Boot.Start(Path.Combine(copy, "save"));
+                Player.Program.Run(Player.Program.SettleFrames);
+                Do(lines);
+            }
+            var room = Object.FindObjectsOfType<DungeonRoomManager_2>().First().transform;
+            Assert.True(room.Find("roomWall_N").gameObject.activeSelf);
+            Assert.False(room.Find("roomWall_E").gameObject.activeSelf);
+        }
+        finally { Application.dataPath = dataPath; Player.Program.Options(new string[0]); }
+    }
+}
