@@ -69,6 +69,7 @@ namespace Player
 
         const int MaxDepth = 4;
         static GameObject prefabs;
+        static UnityEngine.InputSystem.InputActionMap controls;
         static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
         static bool subscribed;
 
@@ -97,6 +98,7 @@ namespace Player
         static void LoadScene()
         {
             assets.RemoveAll(a => !a.Value);
+            controls = UnityEngine.InputSystem.InputActionSetupExtensions.AddActionMap(ScriptableObject.CreateInstance<UnityEngine.InputSystem.InputActionAsset>(), "Player");
             prefabs = new GameObject("[Prefab assets]");
             prefabs.SetActive(false);
             // The managers sit under one scene object, not at the root: SingletonMonoBehaviour's DontDestroyOnLoad then has no
@@ -156,9 +158,13 @@ namespace Player
 
         static object Placeholder(string field, Type t, Component owner, int depth, List<GameObject> roots)
         {
+            // The scene's controls: the asset the icon manager reads, holding the actions the references point at.
+            if (t == typeof(UnityEngine.InputSystem.InputActionAsset)) return controls.asset;
             if (t == typeof(UnityEngine.InputSystem.InputActionReference))
             {
-                var action = new UnityEngine.InputSystem.InputAction(owner != null ? owner.name : field, UnityEngine.InputSystem.InputActionType.Button);
+                // Its gamepad binding (the real one is not known: named after the action) is reached once a typed key names the gamepad.
+                string name = owner != null ? owner.name : field;
+                var action = UnityEngine.InputSystem.InputActionSetupExtensions.AddAction(controls, name, UnityEngine.InputSystem.InputActionType.Button, "<Gamepad>/" + name, groups: "Gamepad");
                 action.Enable();
                 return UnityEngine.InputSystem.InputActionReference.Create(action);
             }

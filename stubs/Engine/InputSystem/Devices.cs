@@ -1,4 +1,4 @@
-// Stand-in for the Input System's controls, devices and InputSystem statics (not Unity's code): a keyboard and a mouse are present, gamepads only when added; layouts know their base layouts.
+// Stand-in for the Input System's controls, devices and InputSystem statics (not Unity's code): a keyboard and a mouse are present, a gamepad once a typed key names one; layouts know their base layouts.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -109,7 +109,13 @@ namespace UnityEngine.InputSystem
             startButton = Control<ButtonControl>("start", "Menu");
             selectButton = Control<ButtonControl>("select");
         }
-        public void SetMotorSpeeds(float lowFrequency, float highFrequency) { lowFrequencyMotorSpeed = lowFrequency; highFrequencyMotorSpeed = highFrequency; }
+        /// <summary>Sets the rumble motors; prints the speeds when they change (nothing rumbles here).</summary>
+        public void SetMotorSpeeds(float lowFrequency, float highFrequency)
+        {
+            if (lowFrequency != lowFrequencyMotorSpeed || highFrequency != highFrequencyMotorSpeed)
+                Console.WriteLine(FormattableString.Invariant($"> gamepad motors: {lowFrequency}, {highFrequency}"));
+            lowFrequencyMotorSpeed = lowFrequency; highFrequencyMotorSpeed = highFrequency;
+        }
     }
 
     namespace Switch
@@ -133,9 +139,17 @@ namespace UnityEngine.InputSystem
         {
             AddDevice(new Keyboard());
             AddDevice(new Mouse());
+            // A new run (a test) starts with no gamepad plugged in.
+            EngineLoop.Resetting += () => { m_Devices.RemoveAll(d => d is Gamepad); Gamepad.current = null; };
         }
 
         internal static void Init() { }
+
+        /// <summary>A typed key naming a gamepad control ("&lt;Gamepad&gt;/deleteButton") is input from a gamepad: one is plugged in on first use and is the current gamepad.</summary>
+        internal static void Use(string path)
+        {
+            if (path.StartsWith("<Gamepad>/", StringComparison.OrdinalIgnoreCase) && Gamepad.current == null) AddDevice(new Gamepad());
+        }
 
 
         static TDevice AddDevice<TDevice>(TDevice d) where TDevice : InputDevice

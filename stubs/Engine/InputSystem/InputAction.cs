@@ -134,11 +134,14 @@ namespace UnityEngine.InputSystem
             }
         }
 
-        /// <summary>Live actions whose name, "map/name" or a binding path equals the key (ignoring case).</summary>
+        /// <summary>Live actions whose name, "map/name" or a binding path equals the key (ignoring case); a gamepad binding's key plugs the gamepad in first.</summary>
         public static IEnumerable<InputAction> Find(string key)
-            => All.Where(a => string.Equals(a.name, key, StringComparison.OrdinalIgnoreCase)
+        {
+            InputSystem.Use(key);
+            return All.Where(a => string.Equals(a.name, key, StringComparison.OrdinalIgnoreCase)
                 || (a.actionMap != null && string.Equals(a.actionMap.name + "/" + a.name, key, StringComparison.OrdinalIgnoreCase))
                 || a.m_Bindings.Any(b => string.Equals(b.effectivePath, key, StringComparison.OrdinalIgnoreCase)));
+        }
 
         public override string ToString() => actionMap != null ? actionMap.name + "/" + name : name;
 

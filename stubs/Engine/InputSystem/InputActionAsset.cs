@@ -9,7 +9,9 @@ namespace UnityEngine.InputSystem
     public sealed class InputActionMap : IEnumerable<InputAction>
     {
         internal readonly List<InputAction> m_Actions = new List<InputAction>();
+        public InputActionMap(string name = null) { this.name = name; }
         public string name { get; }
+        public InputActionAsset asset { get; internal set; }
         public IReadOnlyList<InputAction> actions => m_Actions;
         public void Enable() { foreach (var a in m_Actions) a.Enable(); }
         public void Disable() { foreach (var a in m_Actions) a.Disable(); }
@@ -19,7 +21,7 @@ namespace UnityEngine.InputSystem
 
     public class InputActionAsset : ScriptableObject, IEnumerable<InputAction>
     {
-        readonly List<InputActionMap> m_ActionMaps = new List<InputActionMap>();
+        internal readonly List<InputActionMap> m_ActionMaps = new List<InputActionMap>();
         public IReadOnlyList<InputActionMap> actionMaps => m_ActionMaps;
 
 
@@ -35,6 +37,25 @@ namespace UnityEngine.InputSystem
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
+
+    /// <summary>Building an asset's maps and actions from code (the Player builds the scene's controls so).</summary>
+    public static class InputActionSetupExtensions
+    {
+        public static InputActionMap AddActionMap(this InputActionAsset asset, string name)
+        {
+            var map = new InputActionMap(name) { asset = asset };
+            asset.m_ActionMaps.Add(map);
+            return map;
+        }
+
+        public static InputAction AddAction(this InputActionMap map, string name, InputActionType type = default, string binding = null, string interactions = null, string processors = null, string groups = null)
+        {
+            var action = new InputAction(name, type) { actionMap = map };
+            if (binding != null) action.AddBinding(binding, interactions, groups);
+            map.m_Actions.Add(action);
+            return action;
+        }
+    }
 
     public class InputActionReference : ScriptableObject
     {
