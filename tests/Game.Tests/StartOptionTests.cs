@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The Player's start options: a beta build's debug menu (--beta) and the map editor's scene (--scene CreateDungeon).</summary>
+/// <summary>The Player's start options, a beta build's debug menu (--beta) and the map editor's scene (--scene CreateDungeon); and input from a gamepad.</summary>
 public class StartOptionTests
 {
     static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
@@ -52,5 +52,19 @@ public class StartOptionTests
             Assert.False(room.Find("roomWall_E").gameObject.activeSelf);
         }
         finally { Application.dataPath = dataPath; Player.Program.Options(new string[0]); }
+    }
+
+    /// <summary>On a gamepad, the held delete on a saved slot rumbles the pad while its gauge fills, then stops it.</summary>
+    [Fact]
+    public void HeldDeleteOnAGamepadRumblesThenStops()
+    {
+        string dir = Play.ToGuild("StartOptionGamepad");
+        EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
+        var log = new StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Do("action */<Button>", "submit", "hold <Gamepad>/deleteButton 90"); }
+        finally { System.Console.SetOut(stdout); }
+        Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", log.ToString());
     }
 }
