@@ -174,9 +174,11 @@ namespace Player
             if (t == typeof(UnityEngine.InputSystem.InputActionAsset)) return controls.asset;
             if (t == typeof(UnityEngine.InputSystem.InputActionReference))
             {
+                // The dungeon's stick is a Value action (read as a Vector2), named after its field; the others are buttons named after their object.
                 // Its gamepad binding (the real one is not known: named after the action) is reached once a typed key names the gamepad.
-                string name = owner != null ? owner.name : field;
-                var action = UnityEngine.InputSystem.InputActionSetupExtensions.AddAction(controls, name, UnityEngine.InputSystem.InputActionType.Button, "<Gamepad>/" + name, groups: "Gamepad");
+                bool stick = field == "CombinedInputAction";
+                string name = stick ? field : owner != null ? owner.name : field;
+                var action = UnityEngine.InputSystem.InputActionSetupExtensions.AddAction(controls, name, stick ? UnityEngine.InputSystem.InputActionType.Value : UnityEngine.InputSystem.InputActionType.Button, "<Gamepad>/" + name, groups: "Gamepad");
                 action.Enable();
                 return UnityEngine.InputSystem.InputActionReference.Create(action);
             }

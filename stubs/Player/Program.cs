@@ -52,9 +52,12 @@ namespace Player
                 {
                     case "wait": Run(words.Length > 1 ? int.Parse(words[1]) : SettleFrames); return;
                     case "screens": Console.WriteLine("> screens: " + Screens()); return;
+                    case "texts": Texts(); return;
                     case "action": Action(string.Join(" ", words.Skip(1))); break;
                     case "hold": Hold(words[1], words.Length > 2 ? int.Parse(words[2]) : SettleFrames, words.Length > 3 ? Parse(words[3], typeof(Vector2)) : null); break;
-                    case "click": Click(words[1], words.Length > 2 ? int.Parse(words[2]) : 1); break;
+                    case "click":
+                        bool nth = words.Length > 2 && int.TryParse(words[^1], out n);
+                        Click(string.Join(" ", words.Skip(1).SkipLast(nth ? 1 : 0)), nth ? n : 1); break;
                     case "submit": Submit(); break;
                     case "move": Move(words[1]); break;
                     default: Call(words[0], words.Skip(1).ToArray()); break;
@@ -88,6 +91,25 @@ namespace Player
             return gm == null ? "(no GameManager)" : "[" + string.Join(", ", gm.CURRENT_SCREENs) + "]";
         }
 
+        /// <summary>Prints the texts one would read on the screen (object name: text): active, enabled, not empty, not under an invisible CanvasGroup.</summary>
+        static void Texts()
+        {
+            var texts = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.MaskableGraphic>()
+                .Select(g => (g, text: g is TMPro.TMP_Text t ? t.text : g is UnityEngine.UI.Text u ? u.text : null))
+                .Where(x => x.g.enabled && !string.IsNullOrWhiteSpace(x.text) && Visible(x.g.transform));
+            foreach (var (g, text) in texts) Console.WriteLine("> " + g.name + ": " + text.Replace("\n", " / "));
+        }
+
+        static bool Visible(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                var cg = t.GetComponent<CanvasGroup>();
+                if (cg != null && cg.enabled && cg.alpha <= 0) return false;
+            }
+            return true;
+        }
+
         /// <summary>Performs the live input actions with that name, "map/name" or binding (no name: lists them).</summary>
         static void Action(string key)
         {
@@ -112,6 +134,7 @@ namespace Player
             if (go == null) { Console.WriteLine("> no active object " + name + (n > 1 ? " #" + n : "")); return; }
             var es = UnityEngine.EventSystems.EventSystem.current;
             var click = new UnityEngine.EventSystems.PointerEventData(es) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+            if (go.GetComponent<UnityEngine.UI.Selectable>() is UnityEngine.UI.Selectable s && !s.IsInteractable()) Console.WriteLine("> " + name + " is not interactable");
             if (!UnityEngine.EventSystems.ExecuteEvents.Execute(go, click, UnityEngine.EventSystems.ExecuteEvents.pointerClickHandler)) Console.WriteLine("> " + name + " takes no click");
         }
 

@@ -101,12 +101,13 @@ public class CampShopResultTests
         Assert.Equal(10, Save.GetLacrimaNum());
         Play.Do("CutSceneManager.onTouchBuy"); // sold out
         Assert.Single(Save.itemDatas);
-        Play.Do("click buttonShopClose");
+        Play.Do("action buttonShopClose");
         Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
     }
 
-    /// <summary>The last lantern spent (on the treasure room) ends the floor: the floor-master cut, then the result screen. After its
-    /// rest stop the run's points (floor master 50 + one step) are summed and, reaching rank 1's cost (100), the rank goes up and the
+    /// <summary>The last lantern spent (on the treasure room) ends floor 1: the floor-master cut, then floor 2 from its bonfire; the same
+    /// on floor 2 (its chest taken whole), the last floor, opens the result screen. After its rest stop the run's points (two floor
+    /// masters 50 each + the steps) are summed and, reaching rank 1's cost (100), the rank goes up and the
     /// rest carries over; next opens the memory shelf, where the first book stores the build.</summary>
     [Fact]
     public void DungeonEndSumsPointsRanksUpAndSavesTheBuildToABook()
@@ -116,7 +117,15 @@ public class CampShopResultTests
         Save.RankPoint = 90;
         Save.currentDungeon.CurrentLantan = 1;
         Room(EV.EROOMTYPE.ITEM);
-        Play.Do("submit"); // takes the treasure; the floor ends
+        Play.Do("submit"); // takes the treasure; floor 1 ends
+        Player.Program.Run(600);
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.REST }, Gm.CURRENT_SCREENs); // floor 2 starts at its bonfire
+        Play.Do("RestManager.CloseScreen");
+        Player.Program.Run(300);
+        Assert.Equal(2, Save.currentDungeon.CurrentFloor);
+        Save.currentDungeon.CurrentLantan = 1;
+        Room(EV.EROOMTYPE.ITEM);
+        Play.Do("action ButtonAllGet"); // takes the chest's two rewards; floor 2, the last, ends
         Player.Program.Run(600);
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
         Back(); // next: the dialog offering the rest stop
@@ -124,7 +133,7 @@ public class CampShopResultTests
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
         Play.Do("RestManager.CloseScreen");
         Player.Program.Run(900);
-        Assert.Equal((2, 141, 51), (Save.Rank, Save.RankPoint, Save.tmpQuestData.ResultPoint));
+        Assert.Equal((2, 193, 103), (Save.Rank, Save.RankPoint, Save.tmpQuestData.ResultPoint));
         Back(); // next: the memory shelf
         if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Back();
         Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
