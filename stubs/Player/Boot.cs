@@ -81,8 +81,13 @@ namespace Player
 
         const int MaxDepth = 4;
         static GameObject prefabs;
+        static UnityEngine.InputSystem.InputActionMap controls;
         static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
         static bool subscribed;
+
+        /// <summary>Start options: a beta build's scene (GameManager.SwitchBeta set), and a tool's scene (the boot scene plus a root object carrying the component of that name).</summary>
+        public static bool Beta;
+        public static string SceneName;
 
         /// <summary>Folder with Data/ (masters, settings, string tables).</summary>
         public static string DataFolder => Path.Combine(Application.dataPath, "Data");
@@ -105,13 +110,19 @@ namespace Player
         static void LoadScene()
         {
             assets.RemoveAll(a => !a.Value);
-            prefabs = new GameObject("[Prefab assets]");
-            prefabs.SetActive(false);
+            controls = UnityEngine.InputSystem.InputActionSetupExtensions.AddActionMap(ScriptableObject.CreateInstance<UnityEngine.InputSystem.InputActionAsset>(), "Player");
+            // The placeholder prefabs are assets: they outlive a scene load, as the masters that point at them do.
+            if (!prefabs)
+            {
+                prefabs = new GameObject("[Prefab assets]");
+                prefabs.SetActive(false);
+                UnityEngine.Object.DontDestroyOnLoad(prefabs);
+            }
             // The managers sit under one scene object, not at the root: SingletonMonoBehaviour's DontDestroyOnLoad then has no
             // effect (as its comment says), so reloading the scene (return to title) rebuilds them all with the screens GameManager holds.
             var managers = new GameObject("Managers");
             var roots = new List<GameObject>();
-            foreach (var (name, types) in scene)
+            foreach (var (name, types) in SceneName == null ? scene : scene.Append((SceneName, new[] { FindType(SceneName) })))
             {
                 var go = new GameObject(name);
                 go.SetActive(false);
@@ -121,6 +132,7 @@ namespace Player
             }
             foreach (var go in roots)
                 foreach (var c in go.GetComponents<MonoBehaviour>()) Fill(c, 0, roots);
+            roots.Find(r => r.name == "GameManager").GetComponent<GameManager>().SwitchBeta = Beta;
             GameObject.ActivateTogether(roots);
         }
 
@@ -139,6 +151,9 @@ namespace Player
                 }
                 // "*": a list of tables the prefab holds one of per value of the entry's enum key (a library tab each).
                 else if (extras.TryGetValue(f.Name, out var each) && each.Contains("*")) f.SetValue(c, Tables(t, c, depth, roots));
+                // A count: the prefab's row of that many child objects (a library cell's slots, the clear-data panels); in a
+                // library table's cell only the row whose element type names the table's key (rowCellViews_Abi: Ability).
+                else if (extras.TryGetValue(f.Name, out var row) && row.Length > 0 && int.TryParse(row[0], out int n)) f.SetValue(c, Row(f.Name, t, table == null || Element(t).Name.Contains(table) ? n : 0, c, depth, roots));
                 else if (v == null) f.SetValue(c, Blank(t, 0));
             }
             // "@field": the object sits inside another field's object of the same owner (a cut's talk button inside its UI group).
@@ -147,6 +162,22 @@ namespace Player
                     && SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == up.Substring(1))?.GetValue(c) is GameObject parent)
                     child.transform.SetParent(parent.transform, false);
         }
+
+        static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
+
+        /// <summary>An array or list of n placeholders of the field's element type.</summary>
+        static object Row(string field, Type t, int n, Component owner, int depth, List<GameObject> roots)
+        {
+            var list = (IList)Activator.CreateInstance(t.IsArray ? typeof(List<>).MakeGenericType(Element(t)) : t);
+            for (int i = 0; i < n; i++) list.Add(Placeholder(field, Element(t), owner, depth, roots));
+            if (!t.IsArray) return list;
+            var a = Array.CreateInstance(Element(t), n);
+            list.CopyTo(a, 0);
+            return a;
+        }
+
+        /// <summary>The key of the library table whose placeholders are being made (null outside one).</summary>
+        static string table;
 
         /// <summary>One serializable entry per non-zero value of the entry's first enum field, its object fields filled as the owner's placeholders.</summary>
         static IList Tables(Type t, Component owner, int depth, List<GameObject> roots)
@@ -159,8 +190,10 @@ namespace Player
                 var o = Activator.CreateInstance(et, true);
                 Defaults(o, 0);
                 key.SetValue(o, value);
+                table = value.ToString();
                 foreach (var f in SerializedFields(et).Where(f => typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
                     f.SetValue(o, Placeholder(f.Name, f.FieldType, owner, depth, roots));
+                table = null;
                 list.Add(o);
             }
             return list;
@@ -168,11 +201,15 @@ namespace Player
 
         static object Placeholder(string field, Type t, Component owner, int depth, List<GameObject> roots)
         {
+            // The scene's controls: the asset the icon manager reads, holding the actions the references point at.
+            if (t == typeof(UnityEngine.InputSystem.InputActionAsset)) return controls.asset;
             if (t == typeof(UnityEngine.InputSystem.InputActionReference))
             {
                 // The dungeon's stick is a Value action (read as a Vector2), named after its field; the others are buttons named after their object.
+                // Its gamepad binding (the real one is not known: named after the action) is reached once a typed key names the gamepad.
                 bool stick = field == "CombinedInputAction";
-                var action = new UnityEngine.InputSystem.InputAction(stick ? field : owner != null ? owner.name : field, stick ? UnityEngine.InputSystem.InputActionType.Value : UnityEngine.InputSystem.InputActionType.Button);
+                string name = stick ? field : owner != null ? owner.name : field;
+                var action = UnityEngine.InputSystem.InputActionSetupExtensions.AddAction(controls, name, stick ? UnityEngine.InputSystem.InputActionType.Value : UnityEngine.InputSystem.InputActionType.Button, "<Gamepad>/" + name, groups: "Gamepad");
                 action.Enable();
                 return UnityEngine.InputSystem.InputActionReference.Create(action);
             }
@@ -215,8 +252,11 @@ namespace Player
                 // The game's buttons carry its CustomButton next to the Button (selection callbacks).
                 if (go.GetComponent<UnityEngine.UI.Button>() != null && go.GetComponent<CustomButton>() == null) go.AddComponent<CustomButton>();
                 foreach (var v in go.GetComponents<Volume>()) if (v.sharedProfile == null) v.sharedProfile = Profile();
+                // A prefab's scroll view holds its content object (the rows go under it).
+                foreach (var sr in go.GetComponents<UnityEngine.UI.ScrollRect>())
+                    if (sr.content == null) { sr.content = new GameObject("Content").AddComponent<RectTransform>(); sr.content.SetParent(go.transform, false); }
                 foreach (var gc in go.GetComponents<MonoBehaviour>())
-                    if (gc.GetType().Assembly == game) { EditorReset(gc); Fill(gc, depth + 1, roots); }
+                    if (gc.GetType().Assembly == game) { EditorReset(gc); PrefabValues(gc); Fill(gc, depth + 1, roots); }
                 go.SetActive(true);
                 return t == typeof(GameObject) ? go : own ?? (object)go.transform;
             }
@@ -224,6 +264,13 @@ namespace Player
             var o = (UnityEngine.Object)Activator.CreateInstance(t, true);
             o.name = field.TrimStart('_');
             return o;
+        }
+
+        /// <summary>The values a prefab gives a component's serialized fields (Data/&lt;Class&gt;.json: the option screen's switch choices).</summary>
+        static void PrefabValues(Component c)
+        {
+            string file = Path.Combine(DataFolder, c.GetType().Name + ".json");
+            if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), c);
         }
 
         /// <summary>Adding a component in the editor runs its Reset(): the defaults a prefab keeps unless rewired (a ButtonIndicatorController's _button is its own Button).</summary>
@@ -272,6 +319,8 @@ namespace Player
                 if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UnityEngine.InputSystem.InputActionReference)) { string name = entry ? o.GetType().Name + "." + f.Name : f.Name; if ((UnityEngine.Object)v == null && (!entry || extras.ContainsKey(name))) f.SetValue(o, Placeholder(name, f.FieldType, null, 1, roots)); }
                 // A blank clip named after its entry's id (AudioMaster's TITLE, GUILD...): AudioManager sets it on its AudioSource and plays.
                 else if (f.FieldType == typeof(AudioClip)) { if ((AudioClip)v == null) f.SetValue(o, new AudioClip { name = SerializedFields(o.GetType()).Select(x => x.GetValue(o)).FirstOrDefault(x => x is Enum || x is string)?.ToString() ?? f.Name }); }
+                // A blank sprite for an entry's icon (AmuletMaster's ICON): CharaSelectAmuletSlotManager.SetAmulet shows a slot only with one.
+                else if (f.FieldType == typeof(Sprite)) { if ((Sprite)v == null) f.SetValue(o, new Sprite { name = f.Name }); }
                 // A character's animator controller (BattleManager sets it on the battle character): BattleClips.txt's clips stand in for the absent ones.
                 else if (f.FieldType == typeof(RuntimeAnimatorController) && o.GetType().Name + "." + f.Name == "Chara.ANIMATOR_CONTROLLER") { if ((RuntimeAnimatorController)v == null) f.SetValue(o, Clips("BattleClips.txt")); }
                 else if (v != null && depth < 6 && f.FieldType.IsClass && !(v is IEnumerable) && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) AssetPrefabs(v, depth + 1, roots, entry);
