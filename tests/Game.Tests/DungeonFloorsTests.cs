@@ -1,0 +1,94 @@
+using System.Linq;
+using COMDATA;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The first quest's floors by typed lines: the floor's end west of the event room, floor 2 from its bonfire, the result,
+/// the memory book saved and loaded, and the guild switch the floor master cut releases.</summary>
+public class DungeonFloorsTests
+{
+    static GameManager Gm => GameManager.Ins;
+    static SaveData Save => Gm.GetSaveData();
+
+    static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
+
+    static void CloseHelp()
+    {
+        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
+    }
+
+    static void DrainInfo()
+    {
+        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+    }
+
+    /// <summary>West: the rest room, the event room, then the floor's end: its floor-master cut (CHAPTER_1_1_FM) ends floor 1.</summary>
+    static void ToFloorEnd()
+    {
+        Do("move left", "submit");
+        CloseHelp();
+        Play.Do("RestManager.CloseScreen");
+        CloseHelp();
+        Do("move left", "submit", "move left", "submit", "wait 600");
+    }
+
+    /// <summary>Floor 1 ends in its floor-end room and floor 2 starts at its bonfire (one lantern); east its chest, all taken,
+    /// spends the last lantern: the result. Next, the rest stop, next: the run's points raise the rank; the first book on the
+    /// shelf stores the build. The story cuts that follow end at the guild; multi, its quest and Natsu open the shelf in load
+    /// mode, where that book is chosen.</summary>
+    [Fact]
+    public void FloorTwoThroughTheBonfireToTheResultAndTheMemoryBook()
+    {
+        Play.ToDungeon("FloorsResult");
+        ToFloorEnd();
+        Assert.Contains(CUT.ECUTID.CHAPTER_1_1_FM, Save.archiverecord.eCLREARCUTIDs);
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.REST }, Gm.CURRENT_SCREENs); // floor 2's bonfire
+        Do("RestManager.CloseScreen", "wait 300");
+        Assert.Equal((2, 1), (Save.currentDungeon.CurrentFloor, Save.currentDungeon.CurrentLantan));
+        Do("move right", "submit");
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);
+        int items = Save.itemDatas.Count, lacrima = Save.GetLacrimaNum();
+        Do("action ButtonAllGet", "wait 600"); // both rewards; the last floor ends
+        Assert.Equal((items + 1, true), (Save.itemDatas.Count, Save.GetLacrimaNum() > lacrima));
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
+        Do("action Button_Cancel", "submit"); // next: the rest stop offered
+        Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
+        Do("RestManager.CloseScreen", "wait 900");
+        Assert.True(Save.tmpQuestData.ResultPoint > 0);
+        Assert.Equal(2, Save.Rank);
+        Play.Do("action button_OK"); // next: the memory shelf
+        CloseHelp();
+        Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
+        var natsu = Save.PlayableCharacters.Single().PlayerData;
+        Play.Do("submit"); // the first book stores the build
+        var book = natsu.memoryLacrymas.Single();
+        Assert.Equal(natsu.currentLacryma.AbilityIds, book.AbilityIds);
+
+        Do("click buttonEvent", "submit", "click buttonEvent", "wait 600"); // story cuts (a line, an answer), then the credits
+        DrainInfo();
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+        Do("click buttonMulti", "submit"); // the multi quest
+        CloseHelp();
+        Play.Do("submit"); // Natsu: the shelf in load mode
+        CloseHelp();
+        Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
+        Play.Do("submit");
+        Assert.DoesNotContain(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs);
+        Assert.Same(book, natsu.currentLacryma);
+    }
+
+    /// <summary>The floor-master cut seen in the floor-end room releases the second guild: after a retire, the guild switch
+    /// lists it and choosing it changes the save's guild.</summary>
+    [Fact]
+    public void FloorMasterCutReleasesTheSecondGuild()
+    {
+        string dir = Play.ToDungeon("FloorsGuild");
+        ToFloorEnd();
+        Do("RestManager.CloseScreen", "wait 300", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
+        DrainInfo();
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+        Do("click guildSelect", "click guildButtonPrefab(Clone) 2", "wait");
+        Assert.Equal(GUILD.EGUILDID.GL_CRIMESORCIERE, Save.EGUILDADDR);
+        Assert.Contains("\"EGUILDADDR\": 1", System.IO.File.ReadAllText(System.IO.Path.Combine(dir, "FTD1.es3")));
+    }
+}
