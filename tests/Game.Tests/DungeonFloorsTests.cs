@@ -67,7 +67,7 @@ public class DungeonFloorsTests
         Do("click buttonEvent", "submit", "click buttonEvent", "wait 600"); // story cuts (a line, an answer), then the credits
         DrainInfo();
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
-        Do("click buttonMulti", "submit"); // the multi quest
+        Do("click buttonMulti", "move down", "move down", "submit"); // the multi quest, below the two solo ones
         CloseHelp();
         Play.Do("submit"); // Natsu: the shelf in load mode
         CloseHelp();
