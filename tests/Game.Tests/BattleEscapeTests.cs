@@ -10,32 +10,34 @@ public class BattleEscapeTests
     static GameManager Gm => GameManager.Ins;
     static SaveData Save => Gm.GetSaveData();
 
-    /// <summary>A pointer click on a room tile, the frames of the move and its event, then the help page it may open closed.</summary>
-    static void Enter(EROOMTYPE t)
+    static void CloseHelp()
     {
-        Object.FindObjectsOfType<DungeonRoomManager>().Single(r => r.RoomData.eROOMTYPE == t).GetButton().onClick.Invoke();
-        Player.Program.Run(Player.Program.SettleFrames * 2);
-        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("click buttonClose");
+        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
     }
 
-    /// <summary>Lacrima from the lacrima room (the chest on the way left shut) buys the escape wand in the shop; in the north room's
-    /// battle the bag's wand, confirmed, runs BattleManager.EscapeBattle: the battle closes back to the dungeon and the wand is spent.</summary>
+    /// <summary>A help page left open closed, the room tile that way selected by the arrow key and entered by submit, then the help page it may open closed.</summary>
+    static void Enter(string dir)
+    {
+        CloseHelp();
+        Play.Do("move " + dir);
+        Play.Do("submit");
+        CloseHelp();
+    }
+
+    /// <summary>East of the start: the chest left shut, the lacrima room, then the shop beyond it buys the escape wand; in the
+    /// next room's battle the bag's wand, confirmed, runs BattleManager.EscapeBattle: the battle closes back to the dungeon and the wand is spent.</summary>
     [Fact]
     public void EscapeWandUsedInBattleReturnsToTheDungeon()
     {
         Play.ToDungeon("BattleEscape");
-        Enter(EROOMTYPE.ITEM);
+        Enter("right");
         Play.Do("action ButtonClose");
-        Enter(EROOMTYPE.LACRIMA);
-        Enter(EROOMTYPE.ITEM);
-        Play.Do("action ButtonClose");
-        Enter(EROOMTYPE.START);
-        Enter(EROOMTYPE.SHOP);
+        Enter("right");
+        Enter("right");
         Play.Do("CutSceneManager.onTouchBuy");
-        Play.Do("click buttonShopClose");
+        Play.Do("action buttonShopClose");
         Assert.Equal(ITEM.EITEMID.IT_EscapeWand, Save.itemDatas.Single().eITEMID);
-        Enter(EROOMTYPE.START);
-        Play.Do("submit");
+        Enter("right");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
 
         Play.Do("BDUIManager.OnBDUIItemBag");

@@ -88,7 +88,8 @@ public class CampShopResultTests
     public void ShopRoomSellsForLacrimaOnlyWhenAffordable()
     {
         Play.ToDungeon("CampShop");
-        Room(EV.EROOMTYPE.SHOP);
+        Play.Do("move down"); // the shop south of the start
+        Play.Do("submit");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         var sales = Object.FindObjectsOfType<CutShopButtonManager>().Where(b => b.CurrentSaleData != null).Select(b => b.CurrentSaleData).ToList();
         Assert.Equal(6, sales.Count);

@@ -94,7 +94,7 @@ public class QuestDungeonTests
     public void EnemyRoomOpensTheBattleScreen()
     {
         Play.ToDungeon("QuestDungeonEnemy");
-        ClickRoom(EROOMTYPE.ENEMY);
+        Play.Do("submit"); // the selected room north of the start
         Assert.Contains(ESCREEN.BATTLE, Gm.CURRENT_SCREENs);
     }
 

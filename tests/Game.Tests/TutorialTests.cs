@@ -20,11 +20,12 @@ public class TutorialTests
         for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
         Play.Do("click buttonTutorial");
         Play.Do("submit");
+        Play.Do("wait 120"); // the floor's rooms drawn one by one
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         Assert.True(UtilityManager.Ins.IsTutorial());
         Assert.Same(Room(EROOMTYPE.ITEM).GetButton().gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
 
-        Room(EROOMTYPE.SHOP).GetButton().onClick.Invoke();
+        Object.FindObjectsOfType<DungeonRoomManager>().Single(r => r.RoomData.Id == new Vector2(-60, -30)).GetButton().onClick.Invoke(); // the south shop
         Player.Program.Run(Player.Program.SettleFrames);
         Assert.Equal(Vector2.zero, Save.currentDungeon.CurrentPos);
         Assert.DoesNotContain(CUT.ECUTID.TUTORIAL_00, Save.archiverecord.eCLREARCUTIDs);
