@@ -81,8 +81,13 @@ namespace Player
 
         const int MaxDepth = 4;
         static GameObject prefabs;
+        static UnityEngine.InputSystem.InputActionMap controls;
         static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
         static bool subscribed;
+
+        /// <summary>Start options: a beta build's scene (GameManager.SwitchBeta set), and a tool's scene (the boot scene plus a root object carrying the component of that name).</summary>
+        public static bool Beta;
+        public static string SceneName;
 
         /// <summary>Folder with Data/ (masters, settings, string tables).</summary>
         public static string DataFolder => Path.Combine(Application.dataPath, "Data");
@@ -105,6 +110,7 @@ namespace Player
         static void LoadScene()
         {
             assets.RemoveAll(a => !a.Value);
+            controls = UnityEngine.InputSystem.InputActionSetupExtensions.AddActionMap(ScriptableObject.CreateInstance<UnityEngine.InputSystem.InputActionAsset>(), "Player");
             // The placeholder prefabs are assets: they outlive a scene load, as the masters that point at them do.
             if (!prefabs)
             {
@@ -116,7 +122,7 @@ namespace Player
             // effect (as its comment says), so reloading the scene (return to title) rebuilds them all with the screens GameManager holds.
             var managers = new GameObject("Managers");
             var roots = new List<GameObject>();
-            foreach (var (name, types) in scene)
+            foreach (var (name, types) in SceneName == null ? scene : scene.Append((SceneName, new[] { FindType(SceneName) })))
             {
                 var go = new GameObject(name);
                 go.SetActive(false);
@@ -126,6 +132,7 @@ namespace Player
             }
             foreach (var go in roots)
                 foreach (var c in go.GetComponents<MonoBehaviour>()) Fill(c, 0, roots);
+            roots.Find(r => r.name == "GameManager").GetComponent<GameManager>().SwitchBeta = Beta;
             GameObject.ActivateTogether(roots);
         }
 
@@ -189,11 +196,15 @@ namespace Player
 
         static object Placeholder(string field, Type t, Component owner, int depth, List<GameObject> roots)
         {
+            // The scene's controls: the asset the icon manager reads, holding the actions the references point at.
+            if (t == typeof(UnityEngine.InputSystem.InputActionAsset)) return controls.asset;
             if (t == typeof(UnityEngine.InputSystem.InputActionReference))
             {
                 // The dungeon's stick is a Value action (read as a Vector2), named after its field; the others are buttons named after their object.
+                // Its gamepad binding (the real one is not known: named after the action) is reached once a typed key names the gamepad.
                 bool stick = field == "CombinedInputAction";
-                var action = new UnityEngine.InputSystem.InputAction(stick ? field : owner != null ? owner.name : field, stick ? UnityEngine.InputSystem.InputActionType.Value : UnityEngine.InputSystem.InputActionType.Button);
+                string name = stick ? field : owner != null ? owner.name : field;
+                var action = UnityEngine.InputSystem.InputActionSetupExtensions.AddAction(controls, name, stick ? UnityEngine.InputSystem.InputActionType.Value : UnityEngine.InputSystem.InputActionType.Button, "<Gamepad>/" + name, groups: "Gamepad");
                 action.Enable();
                 return UnityEngine.InputSystem.InputActionReference.Create(action);
             }
