@@ -77,6 +77,27 @@ public class DungeonFloorsTests
         Assert.Same(book, natsu.currentLacryma);
     }
 
+    /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: of its escape wands (5 each) the
+    /// selected one and the next are bought; the third is refused, the lacrima spent.</summary>
+    [Fact]
+    public void ShopBeyondTheLacrimaRoomSellsWhatTheLacrimaPays()
+    {
+        Play.ToDungeon("FloorsShop");
+        Do("move right", "submit", "action ButtonClose");
+        CloseHelp();
+        Do("move right", "submit");
+        CloseHelp();
+        Assert.Equal(10, Save.GetLacrimaNum());
+        Do("move right", "submit");
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
+        Do("CutSceneManager.onTouchBuy", "move right", "CutSceneManager.onTouchBuy");
+        Assert.Equal((2, 0), (Save.itemDatas.Count(i => i.eITEMID == ITEM.EITEMID.IT_EscapeWand), Save.GetLacrimaNum()));
+        Do("move right", "CutSceneManager.onTouchBuy"); // 5 more than is left
+        Assert.Equal(2, Save.itemDatas.Count);
+        Play.Do("action buttonShopClose");
+        Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
+    }
+
     /// <summary>The floor-master cut seen in the floor-end room releases the second guild: after a retire, the guild switch
     /// lists it and choosing it changes the save's guild.</summary>
     [Fact]
