@@ -22,14 +22,18 @@ namespace Steamworks
         internal static bool running;
         internal static AppId_t appId;
         internal static readonly Dictionary<string, bool> achievements = new Dictionary<string, bool>();
+        /// <summary>Achievements unlocked since the last StoreStats: the ones the overlay announces when they are stored.</summary>
+        internal static readonly List<string> unstored = new List<string>();
 
-        /// <summary>Starts the local client; the app id comes from steam_appid.txt beside the program if present (0 otherwise).</summary>
+        /// <summary>Starts the local client with no achievements yet; the app id comes from steam_appid.txt beside the program if present (0 otherwise).</summary>
         internal static bool Init()
         {
             uint id = 0;
             string file = Path.Combine(AppContext.BaseDirectory, "steam_appid.txt");
             if (File.Exists(file)) uint.TryParse(File.ReadAllText(file).Trim(), out id);
             appId = new AppId_t(id);
+            achievements.Clear();
+            unstored.Clear();
             running = true;
             return true;
         }
@@ -57,6 +61,7 @@ namespace Steamworks
         public static bool SetAchievement(string pchName)
         {
             SteamClientState.TestIfAvailable();
+            if (!SteamClientState.achievements.TryGetValue(pchName, out bool had) || !had) SteamClientState.unstored.Add(pchName);
             SteamClientState.achievements[pchName] = true;
             return true;
         }
@@ -68,10 +73,12 @@ namespace Steamworks
             return true;
         }
 
-        /// <summary>Nothing to send: the stats stay in this run's memory.</summary>
+        /// <summary>Nothing to send: the stats stay in this run's memory. Prints each newly unlocked achievement, as the overlay shows it.</summary>
         public static bool StoreStats()
         {
             SteamClientState.TestIfAvailable();
+            foreach (string key in SteamClientState.unstored) UnityEngine.Debug.Log("[Steam] Achievement unlocked: " + key);
+            SteamClientState.unstored.Clear();
             return true;
         }
     }
