@@ -76,8 +76,9 @@ public class CampShopResultTests
         Assert.Equal(ABILITYICON.EABILITYICONSTATUS.EARNED, Icon(18).AbiViewData.Status);
         Assert.Equal((3 - skill.COST, before + skill.VALUE), (life.Number, Stats()));
         Assert.Equal(skill.ID, chara.PlayerData.currentLacryma.AbilityIds.Last());
-        Play.Do("RestManager.CloseScreen"); // the cut goes on to its end
+        Play.Do("RestManager.CloseScreen"); // the cut goes on to its bonfire menu
         Assert.DoesNotContain(ESCREEN.REST, Gm.CURRENT_SCREENs);
+        Back(); // the menu's back ends the cut
         Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
     }
 

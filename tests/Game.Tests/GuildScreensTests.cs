@@ -67,7 +67,7 @@ public class GuildScreensTests
         Play.Do("click achivement");
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.TUTORIAL, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
         Assert.True(UtilityManager.Ins.IsReadTutorial(TUT.TUTORIALID.TR_QUEST_004));
-        Assert.Single(Object.FindObjectsOfType<ACH.AchivementBarManager>());
+        Assert.Equal(Gm.achieveMaster.Achieves.Count, Object.FindObjectsOfType<ACH.AchivementBarManager>().Length);
 
         Back();
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
