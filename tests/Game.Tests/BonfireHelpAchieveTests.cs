@@ -17,8 +17,8 @@ public class BonfireHelpAchieveTests
     static string ToBonfire(string name)
     {
         string dir = Play.ToDungeon(name);
-        Object.FindObjectsOfType<DungeonRoomManager>().Single(r => r.RoomData.eROOMTYPE == EV.EROOMTYPE.REST).GetButton().onClick.Invoke();
-        Player.Program.Run(Player.Program.SettleFrames * 2);
+        Play.Do("move left");
+        Play.Do("submit");
         if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.REST }, Gm.CURRENT_SCREENs);
         return dir;
