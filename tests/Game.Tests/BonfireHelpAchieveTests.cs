@@ -114,6 +114,7 @@ public class BonfireHelpAchieveTests
         for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
         Play.Do("click buttonTutorial");
         Play.Do("submit");
+        if (Gm.CURRENT_SCREENs.SequenceEqual(new[] { ESCREEN.CUT })) Play.Hold("buttonNextCut_C", 90); // an entry cut's talk, skipped
         Assert.True(UtilityManager.Ins.IsTutorial());
         var grid = Save.GetMainCharaData().PlayerData.currentLacryma.AbilityMatrices;
         Assert.Equal(Enumerable.Range(1, 25), grid.Select(m => m.MATRIX_ID));
