@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>Drives the game through the Player as typed input does (shared by the job tests; append only).</summary>
 public static class Play
 {
-    /// <summary>Boots the scene in a fresh save folder and starts a new game in slot 1: the guild is open. Returns the save folder.</summary>
+    /// <summary>Boots the scene in a fresh save folder and starts a new game in slot 1 (the opening's talk advanced): the guild is open. Returns the save folder.</summary>
     public static string ToGuild(string name)
     {
         EngineLoop.Reset();
@@ -13,7 +13,7 @@ public static class Play
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
         Player.Boot.Start(dir);
         Player.Program.Run(Player.Program.SettleFrames);
-        foreach (var line in new[] { "action */<Button>", "submit", "submit", "submit" }) Do(line);
+        foreach (var line in new[] { "action */<Button>", "submit", "submit", "submit", "action buttonEvent", "action buttonEvent" }) Do(line);
         return dir;
     }
 

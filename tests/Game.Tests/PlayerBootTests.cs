@@ -22,7 +22,11 @@ public class PlayerBootTests
         Assert.False(File.Exists(Path.Combine(dir, "FTD1.es3")));
 
         Player.Program.Command("submit");
-        // The guild opens with the news of the first character over it.
+        // The opening's talk waits; each buttonEvent advances it, then the guild opens with the news of the first character over it.
+        Assert.Equal(new[] { ESCREEN.CUT }, gm.CURRENT_SCREENs);
+        Player.Program.Command("action buttonEvent");
+        Assert.Equal(new[] { ESCREEN.CUT }, gm.CURRENT_SCREENs);
+        Player.Program.Command("action buttonEvent");
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.INFO }, GameManager.Ins.CURRENT_SCREENs);
         Assert.True(File.Exists(Path.Combine(dir, "FTD1.es3")));
     }

@@ -22,8 +22,8 @@ public class PlayerInputTests
         Assert.Contains("\"CurrentLantan\": 9,", File.ReadAllText(Path.Combine(dir, "FTD1.es3")));
     }
 
-    /// <summary>On the save slots a move down selects slot 2: submit starts a new game there; later, held delete on it and OK remove
-    /// its file and leave slot 1.</summary>
+    /// <summary>On the save slots a move down selects slot 2: submit starts a new game there, whose opening the held skip key runs to
+    /// its end at once; later, held delete on it and OK remove its file and leave slot 1.</summary>
     [Fact]
     public void SecondSlotIsStartedAndDeletedByMovingToIt()
     {
@@ -36,6 +36,9 @@ public class PlayerInputTests
         }
         ToSlots();
         Play.Do("submit");
+        Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
+        Play.Hold("buttonNextCut_C", 90);
+        Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.INFO }, Gm.CURRENT_SCREENs);
         Assert.True(File.Exists(Path.Combine(dir, "FTD2.es3")));
         ToSlots();
         Play.Do("hold deleteButton 120");

@@ -135,7 +135,7 @@ public class SystemScreensTests
         EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
         AudioSource Bgm() => GameObject.Find("audioBGMObject").GetComponent<AudioSource>();
         Assert.Equal("TITLE", Bgm().clip.name);
-        Do("action */<Button>", "submit", "submit", "submit");
+        Do("action */<Button>", "submit", "submit", "submit", "action buttonEvent", "action buttonEvent");
         Assert.Contains(ESCREEN.GUILD, Gm.CURRENT_SCREENs);
         Assert.Equal("GUILD", Bgm().clip.name);
     }
