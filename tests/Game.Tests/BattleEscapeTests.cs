@@ -4,7 +4,7 @@ using EV;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Escaping a battle with the shop's escape wand, played through the Player.</summary>
+/// <summary>Escaping a battle with the chest's escape wand, played through the Player.</summary>
 public class BattleEscapeTests
 {
     static GameManager Gm => GameManager.Ins;
@@ -24,19 +24,18 @@ public class BattleEscapeTests
         CloseHelp();
     }
 
-    /// <summary>East of the start: the chest left shut, the lacrima room, then the shop beyond it buys the escape wand; in the
+    /// <summary>East of the start: the chest's escape wand taken, the lacrima room, the shop beyond it closed; in the
     /// next room's battle the bag's wand, confirmed, runs BattleManager.EscapeBattle: the battle closes back to the dungeon and the wand is spent.</summary>
     [Fact]
     public void EscapeWandUsedInBattleReturnsToTheDungeon()
     {
         Play.ToDungeon("BattleEscape");
         Enter("right");
-        Play.Do("action ButtonClose");
-        Enter("right");
-        Enter("right");
-        Play.Do("CutSceneManager.onTouchBuy");
-        Play.Do("action buttonShopClose");
+        Play.Do("submit");
         Assert.Equal(ITEM.EITEMID.IT_EscapeWand, Save.itemDatas.Single().eITEMID);
+        Enter("right");
+        Enter("right");
+        Play.Do("action buttonShopClose");
         Enter("right");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
 

@@ -93,15 +93,14 @@ public class CampShopResultTests
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         var sales = Object.FindObjectsOfType<CutShopButtonManager>().Where(b => b.CurrentSaleData != null).Select(b => b.CurrentSaleData).ToList();
         Assert.Equal(6, sales.Count);
-        Assert.All(sales, s => Assert.Equal((ESHOPLIST.ITEM, (int)ITEM.EITEMID.IT_EscapeWand, 5), (s.TYPE, s.ID, s.BUYC)));
+        Assert.All(sales, s => Assert.Equal(5, s.BUYC));
         Play.Do("CutSceneManager.onTouchBuy"); // the first goods are selected; no lacrima yet
-        Assert.Empty(Save.itemDatas);
+        Assert.DoesNotContain(sales, s => s.SOLDOUT);
         Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.LIFE).Number = 15;
         Play.Do("CutSceneManager.onTouchBuy");
-        Assert.Equal(ITEM.EITEMID.IT_EscapeWand, Save.itemDatas.Single().eITEMID);
-        Assert.Equal(10, Save.GetLacrimaNum());
+        Assert.Equal((sales[0], 10), (sales.Single(s => s.SOLDOUT), Save.GetLacrimaNum()));
         Play.Do("CutSceneManager.onTouchBuy"); // sold out
-        Assert.Single(Save.itemDatas);
+        Assert.Equal(10, Save.GetLacrimaNum());
         Play.Do("action buttonShopClose");
         Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
     }

@@ -77,8 +77,9 @@ public class DungeonFloorsTests
         Assert.Same(book, natsu.currentLacryma);
     }
 
-    /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: of its escape wands (5 each) the
-    /// selected one and the next are bought; the third is refused, the lacrima spent.</summary>
+    /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: its goods are of more than one kind
+    /// (wand, charm, mana lacrima, magic card), 5 lacrima each; the selected one and the next are bought and land in the save,
+    /// the third is refused, the lacrima spent.</summary>
     [Fact]
     public void ShopBeyondTheLacrimaRoomSellsWhatTheLacrimaPays()
     {
@@ -90,10 +91,20 @@ public class DungeonFloorsTests
         Assert.Equal(10, Save.GetLacrimaNum());
         Do("move right", "submit");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
-        Do("CutSceneManager.onTouchBuy", "move right", "CutSceneManager.onTouchBuy");
-        Assert.Equal((2, 0), (Save.itemDatas.Count(i => i.eITEMID == ITEM.EITEMID.IT_EscapeWand), Save.GetLacrimaNum()));
-        Do("move right", "CutSceneManager.onTouchBuy"); // 5 more than is left
-        Assert.Equal(2, Save.itemDatas.Count);
+        var sales = Object.FindObjectsOfType<CutShopButtonManager>().Select(b => b.CurrentSaleData).Where(s => s != null).ToList();
+        Assert.True(sales.Select(s => s.TYPE).Distinct().Count() > 1);
+        Assert.All(sales, s => Assert.Equal(5, s.BUYC));
+        int Goods() => Save.itemDatas.Count + Save.currentAmulet.Count + Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.MAGIC).Number
+            + Save.GetMainCharaData().PlayerData.currentLacryma.MagicList.Count;
+        int before = Goods(), other = sales.FindIndex(s => s.TYPE != sales[0].TYPE);
+        Play.Do("CutSceneManager.onTouchBuy"); // the selected first goods
+        for (int i = 0; i < other; i++) Play.Do("move right");
+        Play.Do("CutSceneManager.onTouchBuy"); // the first goods of another kind
+        Assert.Equal(new[] { sales[0], sales[other] }, sales.Where(s => s.SOLDOUT));
+        Assert.Equal((before + 2, 0), (Goods(), Save.GetLacrimaNum()));
+        Do(other < 5 ? "move right" : "move left", "CutSceneManager.onTouchBuy"); // one not sold, 5 more than is left
+        Assert.Equal(2, sales.Count(s => s.SOLDOUT));
+        Assert.Equal(before + 2, Goods());
         Play.Do("action buttonShopClose");
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
     }

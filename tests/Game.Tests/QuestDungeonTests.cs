@@ -70,7 +70,7 @@ public class QuestDungeonTests
         Play.Do("submit");
         CloseHelp();
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
-        Assert.Equal(ITEM.EITEMID.IT_RecoverymedicineS, Save.itemDatas.Single().eITEMID);
+        Assert.Equal(ITEM.EITEMID.IT_EscapeWand, Save.itemDatas.Single().eITEMID);
 
         ClickRoom(EROOMTYPE.LACRIMA);
         Assert.Equal(8, Save.currentDungeon.CurrentLantan);
@@ -98,14 +98,17 @@ public class QuestDungeonTests
         Assert.Contains(ESCREEN.BATTLE, Gm.CURRENT_SCREENs);
     }
 
-    /// <summary>The bag button opens the bag on the chest's medicine; submit picks it, submit on the character's status uses it: HP rises by its value and the item leaves the bag.</summary>
+    /// <summary>The bag button opens the bag on the medicine the debug menu (--beta) gives; submit picks it, submit on the character's status uses it: HP rises by its value and the item leaves the bag.</summary>
     [Fact]
     public void BagMedicineUsedOnTheCharacterHealsAndLeavesTheBag()
     {
-        Play.ToDungeon("QuestDungeonBag");
-        ClickRoom(EROOMTYPE.ITEM);
-        Play.Do("submit");
-        CloseHelp();
+        Player.Program.Options(new[] { "--beta" });
+        try
+        {
+            Play.ToDungeon("QuestDungeonBag");
+            foreach (var l in new[] { "OptionButtonManager.OnOpenOption", "click debugEnableButton", "click buttonItemGet", "action buttonClose", "submit" }) Play.Do(l);
+        }
+        finally { Player.Program.Options(new string[0]); }
         var chara = Save.charaDatas.Single();
         chara.currentHp = chara.Hp - 30;
         Play.Do("BDUIManager.OnBDUIItemBag");

@@ -36,7 +36,7 @@ public class TutorialTests
         Play.Do("action ButtonGet");
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
         Assert.Contains(CUT.ECUTID.TUTORIAL_00, Save.archiverecord.eCLREARCUTIDs);
-        Assert.Equal(ITEM.EITEMID.IT_RecoverymedicineS, Save.itemDatas.Single().eITEMID);
+        Assert.Equal(ITEM.EITEMID.IT_EscapeWand, Save.itemDatas.Single().eITEMID);
         Assert.Empty(Save.archiverecord.ITEMRECORD);
     }
 }
