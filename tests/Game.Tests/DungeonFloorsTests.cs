@@ -78,8 +78,8 @@ public class DungeonFloorsTests
     }
 
     /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: its goods are of more than one kind
-    /// (wand, charm, mana lacrima, magic card), 5 lacrima each; the selected one and the next are bought and land in the save,
-    /// the third is refused, the lacrima spent.</summary>
+    /// (listed by kind: wand, mana lacrima, charm, magic card), 5 lacrima each; the selected first one and the last of another kind
+    /// are bought and land in the save (bag, charms, mana, deck), the third is refused, the lacrima spent.</summary>
     [Fact]
     public void ShopBeyondTheLacrimaRoomSellsWhatTheLacrimaPays()
     {
@@ -96,10 +96,10 @@ public class DungeonFloorsTests
         Assert.All(sales, s => Assert.Equal(5, s.BUYC));
         int Goods() => Save.itemDatas.Count + Save.currentAmulet.Count + Save.lacrimaDatas.Find(l => l.eLACRIMAID == LA.ELACRIMAID.MAGIC).Number
             + Save.GetMainCharaData().PlayerData.currentLacryma.MagicList.Count;
-        int before = Goods(), other = sales.FindIndex(s => s.TYPE != sales[0].TYPE);
+        int before = Goods(), other = sales.FindLastIndex(s => s.TYPE != sales[0].TYPE);
         Play.Do("CutSceneManager.onTouchBuy"); // the selected first goods
         for (int i = 0; i < other; i++) Play.Do("move right");
-        Play.Do("CutSceneManager.onTouchBuy"); // the first goods of another kind
+        Play.Do("CutSceneManager.onTouchBuy"); // the last goods of another kind (a magic card, listed last, if drawn)
         Assert.Equal(new[] { sales[0], sales[other] }, sales.Where(s => s.SOLDOUT));
         Assert.Equal((before + 2, 0), (Goods(), Save.GetLacrimaNum()));
         Do(other < 5 ? "move right" : "move left", "CutSceneManager.onTouchBuy"); // one not sold, 5 more than is left
