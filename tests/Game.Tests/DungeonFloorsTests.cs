@@ -27,7 +27,7 @@ public class DungeonFloorsTests
     {
         Do("move left", "submit");
         CloseHelp();
-        Play.Do("RestManager.CloseScreen");
+        Do("RestManager.CloseScreen", "action buttonClose"); // the rest screen, then the bonfire menu's back
         CloseHelp();
         Do("move left", "submit", "move left", "submit", "wait 600");
     }
@@ -43,7 +43,7 @@ public class DungeonFloorsTests
         ToFloorEnd();
         Assert.Contains(CUT.ECUTID.CHAPTER_1_1_FM, Save.archiverecord.eCLREARCUTIDs);
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.REST }, Gm.CURRENT_SCREENs); // floor 2's bonfire
-        Do("RestManager.CloseScreen", "wait 300");
+        Do("RestManager.CloseScreen", "action buttonClose", "wait 300");
         Assert.Equal((2, 1), (Save.currentDungeon.CurrentFloor, Save.currentDungeon.CurrentLantan));
         Do("move right", "submit");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);
@@ -116,7 +116,7 @@ public class DungeonFloorsTests
     {
         string dir = Play.ToDungeon("FloorsGuild");
         ToFloorEnd();
-        Do("RestManager.CloseScreen", "wait 300", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
+        Do("RestManager.CloseScreen", "action buttonClose", "wait 300", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
         DrainInfo();
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
         Do("click guildSelect", "click guildButtonPrefab(Clone) 2", "wait");

@@ -58,6 +58,7 @@ public class GuildDungeonDataTests
         CloseHelp();
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
         Play.Do("RestManager.CloseScreen");
+        Play.Do("action buttonClose"); // the bonfire menu's back
         CloseHelp();
         Do("move left", "submit");
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
