@@ -156,6 +156,11 @@ namespace Player
                 else if (extras.TryGetValue(f.Name, out var row) && row.Length > 0 && int.TryParse(row[0], out int n)) f.SetValue(c, Row(f.Name, t, table == null || Element(t).Name.Contains(table) ? n : 0, c, depth, roots));
                 else if (v == null) f.SetValue(c, Blank(t, 0));
             }
+            // "@field": the object sits inside another field's object of the same owner (a cut's talk button inside its UI group).
+            foreach (var f in SerializedFields(c.GetType()))
+                if (extras.TryGetValue(f.Name, out var at) && at.FirstOrDefault(a => a[0] == '@') is string up && f.GetValue(c) is GameObject child
+                    && SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == up.Substring(1))?.GetValue(c) is GameObject parent)
+                    child.transform.SetParent(parent.transform, false);
         }
 
         static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
