@@ -111,7 +111,7 @@ public class BonfireHelpAchieveTests
     public void TutorialDungeonSetsTheTutorialAbilityGrid()
     {
         Play.ToGuild("TutorialGrid");
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
         Play.Do("click buttonTutorial");
         Play.Do("submit");
         if (Gm.CURRENT_SCREENs.SequenceEqual(new[] { ESCREEN.CUT })) Play.Hold("buttonNextCut_C", 90); // an entry cut's talk, skipped

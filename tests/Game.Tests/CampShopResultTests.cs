@@ -13,7 +13,7 @@ public class CampShopResultTests
     static void Guild(string name)
     {
         Play.ToGuild(name);
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
     }
 

@@ -19,7 +19,7 @@ public class DungeonFloorsTests
 
     static void DrainInfo()
     {
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
     }
 
     /// <summary>West: the rest room, the event room, then the floor's end: its floor-master cut (CHAPTER_1_1_FM) ends floor 1.</summary>

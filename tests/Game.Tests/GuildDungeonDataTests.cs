@@ -22,7 +22,7 @@ public class GuildDungeonDataTests
     public void DifficultyArrowsBothWaysSetTheDungeonEntry()
     {
         Play.ToGuild("DataDifficulty");
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
         Do("submit", "action buttonDifficultyRight", "action buttonDifficultyRight", "action buttonDifficultyRight", "action buttonDifficultyLeft",
             "submit", "submit");
         CloseHelp();
@@ -39,7 +39,7 @@ public class GuildDungeonDataTests
     public void SecondSoloQuestIsEnteredFromTheBoard()
     {
         Play.ToGuild("DataSecondQuest");
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
         Do("submit", "move down", "submit", "submit");
         CloseHelp();
         Play.Hold("buttonDungeonStart_C", 90);

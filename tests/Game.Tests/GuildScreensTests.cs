@@ -12,7 +12,7 @@ public class GuildScreensTests
     /// <summary>The guild shows queued unlock news first; each close press takes the next entry, the last one closes back to the guild.</summary>
     static void DrainInfo()
     {
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
     }
 
     /// <summary>A click on the screen's back shortcut (bottom right; the option button's shortcut sits elsewhere).</summary>

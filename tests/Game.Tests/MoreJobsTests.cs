@@ -11,7 +11,7 @@ public class MoreJobsTests
 
     static void DrainInfo()
     {
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
     }
 
     /// <summary>Ending story (chapter 2 seen, every character has a book): the guild plays cut ENDING: the credit blocks roll
@@ -86,7 +86,7 @@ public class MemoryBookLoadTests
     public void LoadModeShelfRestoresTheChosenBook()
     {
         Play.ToGuild("MoreBookLoad");
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
         var save = Gm.GetSaveData();
         var pd = save.PlayableCharacters.Single().PlayerData;
         var book = new MemoryLacryma { slotNo = 0, UID = pd.GetMemoryLacrymaUid() };
@@ -97,7 +97,7 @@ public class MemoryBookLoadTests
 
         save.archiverecord.eCLREARCUTIDs.Add(CUT.ECUTID.CHAPTER_1_NATSU_01);
         Gm.CloseGuildScreen(); Gm.OpenGuildScrean(); Player.Program.Run(20);
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
         Play.Do("click buttonMulti");
         Object.FindObjectsOfType<DungeonIconManager>().Single(d => d.transform.localPosition.y == -100).GetComponent<UnityEngine.UI.Button>().Select();
         Play.Do("submit"); // the multi quest: character view

@@ -31,7 +31,7 @@ public static class Play
     public static string ToCharaSelect(string name)
     {
         string dir = ToGuild(name);
-        for (int i = 0; i < 5 && GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.INFO); i++) Do("action ButtonClose_I");
+        CloseNews();
         foreach (var line in new[] { "submit", "submit", "submit" }) Do(line);
         if (GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.TUTORIAL)) ShortcutBack();
         return dir;
@@ -47,5 +47,11 @@ public static class Play
         Hold("buttonDungeonStart_C", 90);
         if (GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.TUTORIAL)) ShortcutBack();
         return dir;
+    }
+
+    /// <summary>Closes the news over the guild page by page (its back key), as many pages as it shows.</summary>
+    public static void CloseNews()
+    {
+        for (int i = 0; i < 5 && GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.INFO); i++) Do("action ButtonClose_I");
     }
 }

@@ -14,7 +14,7 @@ public class ScreenPlaceholderTests
     static void ToGuildNewsRead(string name)
     {
         Play.ToGuild(name);
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I");
+        Play.CloseNews();
     }
 
     static string SavedAmulets(string dir) => System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(dir, "FTD1.es3")), "\"currentAmulet\": \\[[^\\]]*\\]").Value;

@@ -19,7 +19,7 @@ public class StoryCutTests
     static void TutorialToTheQA(string name, bool skip)
     {
         Play.ToGuild(name);
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Do("action ButtonClose_I");
+        Play.CloseNews();
         Do("click buttonTutorial", "submit");
         Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs); // the entry cut's talk waits
         if (skip) Do("hold buttonNextCut_C 90"); else Do("action buttonEvent", "action buttonEvent");

@@ -65,7 +65,7 @@ public class SystemScreensTests
         var save = Gm.GetSaveData();
         save.archiverecord.eCLREARCUTIDs.Add(Gm.systemVariableMaster.ScreenGuild.GUILD_SELECT);
         Gm.CloseGuildScreen(); Gm.OpenGuildScrean(); Play.Do("wait");
-        for (int i = 0; i < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.INFO); i++) Play.Do("action ButtonClose_I"); // the news over the guild
+        Play.CloseNews(); // the news over the guild
         Play.Do("click guildSelect");
         Assert.Equal(ESCREEN.SELECTGUILD, Gm.CURRENT_SCREENs.Last());
         Assert.Single(Object.FindObjectsOfType<GUILDBUTTAN.GiludButtanManager>());
