@@ -118,13 +118,37 @@ namespace Player
             if (done == 0) Console.WriteLine("> no enabled action " + key);
         }
 
-        /// <summary>Holds the input actions of that name pressed (at that value: a stick's vector) for some frames (a hold button), then lets go.</summary>
+        /// <summary>Holds the input actions of that name pressed (at that value: a stick's vector) for some frames (a hold button), then lets go;
+        /// with no such action, holds the pointer down on the first active object of that name that the pointer reaches.</summary>
         static void Hold(string key, int frames, object value)
         {
             var acts = InputAction.Find(key).Where(a => a.Press(value)).ToList();
-            if (acts.Count == 0) { Console.WriteLine("> no enabled action " + key); return; }
+            if (acts.Count == 0) { PointerHold(key, frames); return; }
             Run(frames);
             acts.ForEach(a => a.Release());
+        }
+
+        /// <summary>A pointer pressed on the object (its PointerDown handlers), held some frames, then let go (PointerUp).</summary>
+        static void PointerHold(string name, int frames)
+        {
+            var go = UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(x => x.name == name && Reached(x.transform));
+            if (go == null) { Console.WriteLine("> no enabled action or active object " + name); return; }
+            var es = UnityEngine.EventSystems.EventSystem.current;
+            var press = new UnityEngine.EventSystems.PointerEventData(es) { button = UnityEngine.EventSystems.PointerEventData.InputButton.Left };
+            if (!UnityEngine.EventSystems.ExecuteEvents.Execute(go, press, UnityEngine.EventSystems.ExecuteEvents.pointerDownHandler)) { Console.WriteLine("> " + name + " takes no pointer press"); return; }
+            Run(frames);
+            UnityEngine.EventSystems.ExecuteEvents.Execute(go, press, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
+        }
+
+        /// <summary>Whether a pointer reaches the object: no canvas group over it lets raycasts through.</summary>
+        static bool Reached(Transform t)
+        {
+            for (; t != null; t = t.parent)
+            {
+                var cg = t.GetComponent<CanvasGroup>();
+                if (cg != null && cg.enabled && !cg.blocksRaycasts) return false;
+            }
+            return true;
         }
 
         /// <summary>Clicks the n-th (from 1) active GameObject of that name with a pointer click (a Button's onClick, an EventTrigger's PointerClick).</summary>
