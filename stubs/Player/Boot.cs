@@ -255,6 +255,8 @@ namespace Player
                 // A prefab's scroll view holds its content object (the rows go under it).
                 foreach (var sr in go.GetComponents<UnityEngine.UI.ScrollRect>())
                     if (sr.content == null) { sr.content = new GameObject("Content").AddComponent<RectTransform>(); sr.content.SetParent(go.transform, false); }
+                // A prefab's dropdown shows the chosen option on its caption text.
+                foreach (var d in go.GetComponents<TMPro.TMP_Dropdown>()) if (d.captionText == null) d.captionText = go.GetComponent<TMPro.TextMeshProUGUI>();
                 foreach (var gc in go.GetComponents<MonoBehaviour>())
                     if (gc.GetType().Assembly == game) { EditorReset(gc); PrefabValues(gc); Fill(gc, depth + 1, roots); }
                 go.SetActive(true);

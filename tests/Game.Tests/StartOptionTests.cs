@@ -24,7 +24,7 @@ public class StartOptionTests
         finally { Player.Program.Options(new string[0]); }
     }
 
-    /// <summary>--scene CreateDungeon: a room given a north exit and saved is on the grid again after Load in the next run (the data folder is a copy).</summary>
+    /// <summary>--scene CreateDungeon: a room given a north exit and an event, saved to the map chosen in the dropdown, is on the grid again after Load of that map in the next run (the data folder is a copy).</summary>
     [Fact]
     public void MapEditorLayoutSavedIsLoadedInTheNextRun()
     {
@@ -40,16 +40,19 @@ public class StartOptionTests
         Player.Program.Options(new[] { "--scene", "CreateDungeon" });
         try
         {
-            foreach (var lines in new[] { new[] { "click RoomPrefab(Clone) 1", "click Button_Connect_N", "click buttonSave" }, new[] { "click buttonLoad" } })
+            string[] map = { "click dropDownMapID", "click Item 1: MD_LABYRINTH_01_B" };
+            foreach (var lines in new[] { new[] { "click RoomPrefab(Clone) 1", "click Button_Connect_N", "click dropDownRoomEventID", "click Item 2: ENEMY", "click Button_EVENT_ENEMY" }.Concat(map).Append("click buttonSave"), map.Append("click buttonLoad") })
             {
                 EngineLoop.Reset();
                 Player.Boot.Start(Path.Combine(copy, "save"));
                 Player.Program.Run(Player.Program.SettleFrames);
-                Do(lines);
+                Do(lines.ToArray());
             }
             var room = Object.FindObjectsOfType<DungeonRoomManager_2>().First().transform;
             Assert.True(room.Find("roomWall_N").gameObject.activeSelf);
             Assert.False(room.Find("roomWall_E").gameObject.activeSelf);
+            Assert.Equal("ENEMY", room.Find("textRoomType").GetComponent<TMPro.TextMeshProUGUI>().text);
+            Assert.Single(GameManager.Ins.mapDataMaster.MapDatas.Single(m => m.ID == MAPDATA.MAPID.MD_LABYRINTH_01_B).roomDatas);
         }
         finally { Application.dataPath = dataPath; Player.Program.Options(new string[0]); }
     }

@@ -1,12 +1,13 @@
-// Stand-in for TextMesh Pro's TMP_Dropdown (not TextMesh Pro's code): holds its options and value; Show() adds the "Dropdown List" child with a button an option, choosing one sets the value and removes the list.
+// Stand-in for TextMesh Pro's TMP_Dropdown (not TextMesh Pro's code): holds its options and value, shown on its caption text; Show() (or a click or Submit on it) adds the "Dropdown List" child with a button an option, choosing one sets the value and removes the list.
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using UnityEngine.UI;
 
 namespace TMPro
 {
-    public class TMP_Dropdown : Selectable
+    public class TMP_Dropdown : Selectable, IPointerClickHandler, ISubmitHandler
     {
         [System.Serializable]
         public class OptionData
@@ -27,6 +28,7 @@ namespace TMPro
         GameObject m_Dropdown;
 
         public RectTransform template { get => m_Template; set => m_Template = value; }
+        public TMP_Text captionText { get => m_CaptionText; set { m_CaptionText = value; RefreshShownValue(); } }
         public List<OptionData> options { get => m_Options; set { m_Options = value; RefreshShownValue(); } }
         public DropdownEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
         public int value { get => m_Value; set => SetValue(value, true); }
@@ -83,6 +85,9 @@ namespace TMPro
                 items[i].navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnUp = i > 0 ? items[i - 1] : null, selectOnDown = i + 1 < items.Count ? items[i + 1] : null };
             if (m_Value >= 0 && m_Value < items.Count) items[m_Value].Select();
         }
+
+        public void OnPointerClick(PointerEventData eventData) => Show();
+        public void OnSubmit(BaseEventData eventData) => Show();
 
         /// <summary>Closes the list and gives the selection back to the dropdown.</summary>
         void Hide()
