@@ -170,14 +170,16 @@ namespace Player
         {
             var list = (IList)Activator.CreateInstance(t.IsArray ? typeof(List<>).MakeGenericType(Element(t)) : t);
             for (int i = 0; i < n; i++) list.Add(Placeholder(field, Element(t), owner, depth, roots));
+            if (table != null && n > 0) tableRow = n;
             if (!t.IsArray) return list;
             var a = Array.CreateInstance(Element(t), n);
             list.CopyTo(a, 0);
             return a;
         }
 
-        /// <summary>The key of the library table whose placeholders are being made (null outside one).</summary>
+        /// <summary>The key of the library table whose placeholders are being made (null outside one), and the count of its cell's row.</summary>
         static string table;
+        static int tableRow;
 
         /// <summary>One serializable entry per non-zero value of the entry's first enum field, its object fields filled as the owner's placeholders.</summary>
         static IList Tables(Type t, Component owner, int depth, List<GameObject> roots)
@@ -191,9 +193,12 @@ namespace Player
                 Defaults(o, 0);
                 key.SetValue(o, value);
                 table = value.ToString();
+                tableRow = 0;
                 foreach (var f in SerializedFields(et).Where(f => typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)))
                     f.SetValue(o, Placeholder(f.Name, f.FieldType, owner, depth, roots));
                 table = null;
+                // A scroll row holds the table's ReturnCount entries: as many as its cell's row has panels (the enemy names, one a row).
+                if (tableRow > 0) et.GetField("ReturnCount")?.SetValue(o, tableRow);
                 list.Add(o);
             }
             return list;

@@ -91,7 +91,7 @@ namespace EnhancedUI.EnhancedScroller
             return cell;
         }
 
-        /// <summary>Recycles the shown cells and asks the delegate for every cell again.</summary>
+        /// <summary>Recycles the shown cells and asks the delegate for every cell again (for none while the scroller is hidden: no cell is in view).</summary>
         public void ReloadData(float scrollPositionFactor = 0f)
         {
             foreach (var c in m_Active)
@@ -102,7 +102,7 @@ namespace EnhancedUI.EnhancedScroller
                 m_Recycled.Add(c);
             }
             m_Active.Clear();
-            if (Delegate == null) return;
+            if (Delegate == null || !gameObject.activeInHierarchy) return;
             int n = Delegate.GetNumberOfCells(this);
             for (int i = 0; i < n; i++)
             {
