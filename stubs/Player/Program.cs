@@ -140,7 +140,7 @@ namespace Player
             UnityEngine.EventSystems.ExecuteEvents.Execute(go, press, UnityEngine.EventSystems.ExecuteEvents.pointerUpHandler);
         }
 
-        /// <summary>Whether a pointer reaches the object: no canvas group over it lets raycasts through.</summary>
+        /// <summary>Whether a pointer reaches the object: no canvas group on it or above it has its raycasts off (blocksRaycasts false).</summary>
         static bool Reached(Transform t)
         {
             for (; t != null; t = t.parent)

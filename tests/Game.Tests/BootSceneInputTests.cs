@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>Issue 24's jobs by typed lines: the pointer hold the tutorial's rest step asks for.</summary>
+/// <summary>The Player's pointer hold by typed lines: the hold the tutorial's rest step asks for on its ability icon.</summary>
 public class BootSceneInputTests
 {
     static SaveData Save => GameManager.Ins.GetSaveData();
