@@ -54,4 +54,26 @@ public static class Play
     {
         for (int i = 0; i < 5 && GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.INFO); i++) Do("action ButtonClose_I");
     }
+
+    /// <summary>Boots the scene in a fresh save folder, on the title (nothing typed yet). Returns the save folder.</summary>
+    public static string Boot(string name)
+    {
+        EngineLoop.Reset();
+        string dir = Path.Combine(Path.GetTempPath(), name);
+        if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        Player.Boot.Start(dir);
+        Player.Program.Run(Player.Program.SettleFrames);
+        return dir;
+    }
+
+    /// <summary>What the typed "texts" prints: the texts on the open screens, one "> object: text" a line.</summary>
+    public static string Texts()
+    {
+        var log = new StringWriter();
+        var stdout = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Do("texts"); }
+        finally { System.Console.SetOut(stdout); }
+        return log.ToString();
+    }
 }

@@ -41,6 +41,7 @@ namespace UnityEngine.Localization.Settings
     public class LocalesProvider
     {
         List<Locale> m_Locales;
+        internal void Clear() => m_Locales = null;
         /// <summary>The locales that have at least one table file; read once on first use.</summary>
         public List<Locale> Locales
         {
@@ -62,6 +63,9 @@ namespace UnityEngine.Localization.Settings
         static readonly LocalesProvider s_Locales = new LocalesProvider();
         static readonly LocalizedStringDatabase s_StringDatabase = new LocalizedStringDatabase();
         static Locale s_Selected;
+
+        /// <summary>EngineLoop.Reset destroys the locale and table assets: they are read again after it, as at a fresh start.</summary>
+        static LocalizationSettings() { EngineLoop.Resetting += () => { s_Locales.Clear(); s_StringDatabase.Clear(); s_Selected = null; }; }
 
         /// <summary>Folder of the table files; by default Data/Localization under the application's data path.</summary>
         public static string TablesFolder { get; set; } = Path.Combine(Application.dataPath, "Data", "Localization");
@@ -93,6 +97,7 @@ namespace UnityEngine.Localization.Settings
     public class LocalizedStringDatabase
     {
         readonly Dictionary<string, StringTable> m_Tables = new Dictionary<string, StringTable>(StringComparer.OrdinalIgnoreCase);
+        internal void Clear() => m_Tables.Clear();
 
         internal static IEnumerable<(string table, string locale, string file)> TableFiles()
         {
