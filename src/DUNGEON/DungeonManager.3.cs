@@ -214,9 +214,9 @@ namespace DUNGEON
                 {
                     BattleWin(_currenteROOMTYPE);
                 });
-                brgs.WinEvent.AddListener(() =>
+                brgs.EscapeEvent.AddListener(() =>
                 {
-                    BattleWin(_currenteROOMTYPE);
+                    BattleEscape();
                 });
                 brgs.LoseEvent.AddListener(() =>
                 {

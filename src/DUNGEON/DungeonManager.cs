@@ -854,10 +854,8 @@ namespace DUNGEON
         private GameObject GetRoomObject(Vector2 vector)
         {
             Debug.Log("GetRoomObject RoomID  : " + (_saveData.currentDungeon.CurrentPos + vector));
-            // Find returns null when no room has this Id, and reading RoomObj would then throw.
-            // Callers therefore assume a room exists at every tested offset. Otherwise they only
-            // see null through a stored RoomObj.
-            return _DungeonRoomDatas.Find(vd => vd.Id == _saveData.currentDungeon.CurrentPos + vector).RoomObj;
+            // Find returns null when no room has this Id: the caller then sees null, "no room".
+            return _DungeonRoomDatas.Find(vd => vd.Id == _saveData.currentDungeon.CurrentPos + vector)?.RoomObj;
         }
 
         /// <summary>
