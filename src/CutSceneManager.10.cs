@@ -240,6 +240,7 @@ public partial class CutSceneManager : MonoBehaviour
             saleData.SOLDOUT = it.SOLDOUT;
             saleData.SHOPPOS = it.SHOPPOS;
             saleData.Item = _itemMaster.Items.Find(id => id.ID == it.ID);
+            saleData.Num = it.Num;
             saleData.Icon = saleData.Item.ITEMICON;
             saleData.shopData = shopData;
             saleData.ORG_BUYC = saleData.Item.BUYC;

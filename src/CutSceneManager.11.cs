@@ -36,9 +36,9 @@ public partial class CutSceneManager : MonoBehaviour
         _bDUILacrimaManager.GetLacrima(lacrimeData,EFFECTTYPE.DECREMENT);
 
 
-         // The item is marked sold out before the shop text is refreshed, so ShopTextUpdate
-         // already sees the new state.
-         _selectSale.SOLDOUT = true;
+         // The item is marked sold out (its shop entry too) before the shop text is refreshed, so
+         // ShopTextUpdate already sees the new state.
+         _selectSale.SetSoldOut();
          ShopTextUpdate();
     }
 

@@ -25,4 +25,19 @@ public class SaleData
 	public string name;
 	public string Description;
 	public CHAR.ECHARAID eCHARAID;
+
+	/// <summary>
+	/// Marks the sale sold out, and its entry (the one of its slot) in the room's shopData, from
+	/// which the sale list is built again when the shop is entered again.
+	/// </summary>
+	public void SetSoldOut()
+	{
+		SOLDOUT = true;
+		switch (TYPE)
+		{
+			case ESHOPLIST.ITEM: shopData.ITEMIDs.Find(it => it.SHOPPOS == SHOPPOS).SOLDOUT = true; break;
+			case ESHOPLIST.AMULET: shopData.AMULETIDs.Find(it => it.SHOPPOS == SHOPPOS).SOLDOUT = true; break;
+			case ESHOPLIST.LACRIMA: shopData.LACRIMAIDs.Find(it => it.SHOPPOS == SHOPPOS).SOLDOUT = true; break;
+		}
+	}
 }
