@@ -46,7 +46,7 @@ public class ClearCharaDataManager : MonoBehaviour
         _imageCharaFace.GetComponent<Image>().sprite = _chara.IMGFACE;
         string CharaName = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, _chara.ID.ToString());
         _textCharaStatus.GetComponent<TextMeshProUGUI>().text = "CharaName" + CharaName + " \n" +
-                                                                string.Format("HP : {0} MP :  {1} MPGAIN : {2}\n", charaData.Hp, charaData.Atk, charaData.MpGain) +
+                                                                string.Format("HP : {0} MP :  {1} MPGAIN : {2}\n", charaData.Hp, charaData.Mp, charaData.MpGain) +
                                                                 string.Format("ATK : {0} DEF : {1} SPD {2} LUK {3}\n", charaData.Atk, charaData.Def, charaData.Spd, charaData.Luc);
 
         int abcound = 0;

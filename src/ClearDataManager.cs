@@ -157,6 +157,7 @@ public class ClearDataManager : MonoBehaviour
 
     public void TouchReturn()
     {
+        _gameManager.GetScreenObject(COMDATA.ESCREEN.GUILD).SetActive(true);
         Terminate();
     }
 }

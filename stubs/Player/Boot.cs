@@ -251,6 +251,9 @@ namespace Player
                     foreach (var ct in more.Select(FindType).Where(x => x != null && !x.IsAbstract && go.GetComponent(x) == null)) go.AddComponent(ct);
                 // The game's buttons carry its CustomButton next to the Button (selection callbacks).
                 if (go.GetComponent<UnityEngine.UI.Button>() != null && go.GetComponent<CustomButton>() == null) go.AddComponent<CustomButton>();
+                // "Class.Method()": the prefab's Button calls that method of its own component on a click (the OnClick its inspector sets).
+                foreach (var call in more?.Where(x => x.EndsWith("()")) ?? Enumerable.Empty<string>())
+                    go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(go.GetComponent(FindType(call.Remove(call.LastIndexOf('.')))), call.Substring(call.LastIndexOf('.') + 1).TrimEnd('(', ')'));
                 foreach (var v in go.GetComponents<Volume>()) if (v.sharedProfile == null) v.sharedProfile = Profile();
                 // A prefab's scroll view holds its content object (the rows go under it).
                 foreach (var sr in go.GetComponents<UnityEngine.UI.ScrollRect>())

@@ -18,8 +18,19 @@ namespace UnityEngine.Events
         /// <summary>Listeners are read at the start of the call, so one added during Invoke waits for the next call.</summary>
         internal Delegate[] Snapshot() => listeners == null ? Array.Empty<Delegate>() : listeners.ToArray();
         public void RemoveAllListeners() => listeners?.Clear();
-        /// <summary>Persistent (inspector) listeners: none exist without scenes.</summary>
-        public int GetPersistentEventCount() => 0;
+        /// <summary>Persistent (inspector) listeners: the calls a prefab sets (the Player's placeholders), copied by Instantiate onto the copy's objects; RemoveAllListeners keeps them.</summary>
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
+        public int GetPersistentEventCount() => m_PersistentCalls?.Count ?? 0;
+        /// <summary>What the inspector sets: a public method without arguments of the target, called before the runtime listeners.</summary>
+        public void AddPersistentListener(Object target, string methodName) => (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = methodName });
+        internal void InvokePersistent() { if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), c.target, c.methodName))(); }
+    }
+
+    [Serializable]
+    internal class PersistentCall
+    {
+        public Object target;
+        public string methodName;
     }
 
     [Serializable]
@@ -27,7 +38,7 @@ namespace UnityEngine.Events
     {
         public UnityEvent() { }
         public void AddListener(UnityAction call) => Add(call);
-        public void Invoke() { foreach (UnityAction d in Snapshot()) d(); }
+        public void Invoke() { InvokePersistent(); foreach (UnityAction d in Snapshot()) d(); }
     }
 
     [Serializable]
