@@ -29,7 +29,7 @@ public class DungeonFloorsTests
         CloseHelp();
         Do("RestManager.CloseScreen", "action buttonClose"); // the rest screen, then the bonfire menu's back
         CloseHelp();
-        Do("move left", "submit", "move left", "submit", "wait 600");
+        Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "wait 600"); // the event room's jar left
     }
 
     /// <summary>Floor 1 ends in its floor-end room and floor 2 starts at its bonfire (one lantern); east its chest, all taken,

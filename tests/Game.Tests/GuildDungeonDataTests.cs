@@ -60,7 +60,7 @@ public class GuildDungeonDataTests
         Play.Do("RestManager.CloseScreen");
         Play.Do("action buttonClose"); // the bonfire menu's back
         CloseHelp();
-        Do("move left", "submit");
+        Do("move left", "submit", "action buttonEvent", "move down", "submit"); // its talk, then the jar left
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
         Assert.Equal((EV.EROOMTYPE.EVENT, new Vector2(-120, 60), 8), (Save.currentDungeon.CURRENT_ROOMTYPE, Save.currentDungeon.CurrentPos, Save.currentDungeon.CurrentLantan));
         Assert.Contains(CUT.ECUTID.EVENT_JAR, Save.archiverecord.eCLREARCUTIDs);
