@@ -35,7 +35,7 @@ public class DungeonFloorsTests
     /// <summary>Floor 1 ends in its floor-end room and floor 2 starts at its bonfire (one lantern); east its chest, all taken,
     /// spends the last lantern: the result. Next, the rest stop, next: the run's points raise the rank; the first book on the
     /// shelf stores the build. The story cuts that follow end at the guild; multi, its quest and Natsu open the shelf in load
-    /// mode, where that book is chosen.</summary>
+    /// mode, where that book is chosen; the held start opens the multi dungeon with it.</summary>
     [Fact]
     public void FloorTwoThroughTheBonfireToTheResultAndTheMemoryBook()
     {
@@ -75,6 +75,12 @@ public class DungeonFloorsTests
         Play.Do("submit");
         Assert.DoesNotContain(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs);
         Assert.Same(book, natsu.currentLacryma);
+        Play.Hold("buttonDungeonStart_C", 90); // the held start: the multi quest's dungeon with the book's deck
+        CloseHelp();
+        Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
+        Assert.Equal(QUEST.EQUESTID.QS_GATE, Save.currentDungeon.qUESTID);
+        Assert.Contains(Save.EntryDungeonDatas, e => e.qUESTID == QUEST.EQUESTID.QS_GATE && e.bookSelectDatas.Any(b => b.BookUID == book.UID));
+        Assert.Equal(book.MagicList.Select(m => m.EMAGICID), Save.GetMainCharaData().PlayerData.currentLacryma.MagicList.Select(m => m.EMAGICID));
     }
 
     /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: its goods are of more than one kind
