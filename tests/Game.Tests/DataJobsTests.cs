@@ -89,8 +89,8 @@ public class DataJobsTests
         Assert.Contains("\"currentHp\": " + natsu.currentHp, System.IO.File.ReadAllText(System.IO.Path.Combine(Application.persistentDataPath, "FTD1.es3")));
     }
 
-    /// <summary>The floor master's cut releases the second guild; its cut brings Gray with the charm AM_000_02. Character info,
-    /// the amulet collection and the solo quest's character select then browse two entries.</summary>
+    /// <summary>The floor master's cut releases the second guild; its cut brings Gray with the charm AM_000_02. The amulet
+    /// collection, and back at the first guild character info and the solo quest's character select, then browse two entries.</summary>
     [Fact]
     public void SecondGuildBringsGrayAndASecondAmulet()
     {
@@ -107,10 +107,12 @@ public class DataJobsTests
         Assert.Equal(new[] { CHAR.ECHARAID.CH_Natsu, CHAR.ECHARAID.CH_Gray }, Save.PlayableCharacters.Select(c => c.PlayerData.eCHARAID));
         Assert.Equal(new[] { AMULET.EAMULETID.AM_000_01, AMULET.EAMULETID.AM_000_02 }, Save.AcquiredAmulets);
 
+        Do("click amulet", "move right");
+        Assert.Equal(AMULET.EAMULETID.AM_000_02, EventSystem.current.currentSelectedGameObject.GetComponent<AMURETICON.AmuletIconManager>().AmuletIconView.AmuletData.ID);
+        Do("action buttonBack", "click guildSelect", "click guildButtonPrefab(Clone) 1", "wait"); // back at the first guild
+        Play.CloseNews();
         Do("click character", "move right");
         Assert.EndsWith("CH_Gray", Selected);
-        Do("action buttonBack", "click amulet", "move right");
-        Assert.Equal(AMULET.EAMULETID.AM_000_02, EventSystem.current.currentSelectedGameObject.GetComponent<AMURETICON.AmuletIconManager>().AmuletIconView.AmuletData.ID);
         Do("action buttonBack", "click buttonSolo", "submit");
         CloseHelp();
         Play.Do("move right");
