@@ -8,11 +8,7 @@ public static class Play
     /// <summary>Boots the scene in a fresh save folder and starts a new game in slot 1 (the opening's talk advanced): the guild is open. Returns the save folder.</summary>
     public static string ToGuild(string name)
     {
-        EngineLoop.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), name);
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        Player.Boot.Start(dir);
-        Player.Program.Run(Player.Program.SettleFrames);
+        string dir = Boot(name);
         foreach (var line in new[] { "action */<Button>", "submit", "submit", "submit", "action buttonEvent", "action buttonEvent" }) Do(line);
         return dir;
     }
