@@ -10,18 +10,13 @@ public class BattleEscapeTests
     static GameManager Gm => GameManager.Ins;
     static SaveData Save => Gm.GetSaveData();
 
-    static void CloseHelp()
-    {
-        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
-    }
-
     /// <summary>A help page left open closed, the room tile that way selected by the arrow key and entered by submit, then the help page it may open closed.</summary>
     static void Enter(string dir)
     {
-        CloseHelp();
+        Play.CloseHelp();
         Play.Do("move " + dir);
         Play.Do("submit");
-        CloseHelp();
+        Play.CloseHelp();
     }
 
     /// <summary>East of the start: the chest's escape wand taken, the lacrima room, the shop beyond it closed; in the

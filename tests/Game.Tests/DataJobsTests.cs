@@ -13,11 +13,6 @@ public class DataJobsTests
 
     static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
 
-    static void CloseHelp()
-    {
-        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
-    }
-
     static string Selected => EventSystem.current.currentSelectedGameObject?.name;
 
     static void WinBattle()
@@ -38,9 +33,9 @@ public class DataJobsTests
         Play.Do("submit");
         for (int i = 0; i < steps; i++) Play.Do("action buttonDifficultyRight");
         Do("submit", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Play.Hold("buttonDungeonStart_C", 90);
-        CloseHelp();
+        Play.CloseHelp();
         Play.Do("submit");
         Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
         Assert.All(Save.tmpBattleData.EnemyDatas, e => Assert.Equal(hp, e.charaData.Hp));
@@ -59,7 +54,7 @@ public class DataJobsTests
         var first = Save.tmpBattleData.battleManager_In.enemyGroup.eNEMYGROUPs[0].eNEMYDATAs.Select(e => e.ePOS).ToList();
         WinBattle();
         Play.Do("action ButtonAllGet");
-        CloseHelp();
+        Play.CloseHelp();
         Play.Do("submit");
         Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
         Assert.NotEqual(first, Save.tmpBattleData.battleManager_In.enemyGroup.eNEMYGROUPs[0].eNEMYDATAs.Select(e => e.ePOS));
@@ -74,9 +69,9 @@ public class DataJobsTests
     {
         Play.ToDungeon("DataJobsJar");
         Do("move left", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Do("RestManager.CloseScreen", "action buttonClose");
-        CloseHelp();
+        Play.CloseHelp();
         var natsu = Save.GetMainCharaData();
         int hp = natsu.currentHp;
         Do("move left", "submit");
@@ -96,9 +91,9 @@ public class DataJobsTests
     {
         Play.ToDungeon("DataJobsGray");
         Do("move left", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Do("RestManager.CloseScreen", "action buttonClose");
-        CloseHelp();
+        Play.CloseHelp();
         Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "wait 600");
         Do("RestManager.CloseScreen", "action buttonClose", "wait 300", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
         Play.CloseNews();
@@ -114,7 +109,7 @@ public class DataJobsTests
         Do("click character", "move right");
         Assert.EndsWith("CH_Gray", Selected);
         Do("action buttonBack", "click buttonSolo", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Play.Do("move right");
         Assert.EndsWith("CH_Gray", Selected);
     }

@@ -12,11 +12,6 @@ public class DungeonFloorsTests
 
     static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
 
-    static void CloseHelp()
-    {
-        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
-    }
-
     static void DrainInfo()
     {
         Play.CloseNews();
@@ -26,9 +21,9 @@ public class DungeonFloorsTests
     static void ToFloorEnd()
     {
         Do("move left", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Do("RestManager.CloseScreen", "action buttonClose"); // the rest screen, then the bonfire menu's back
-        CloseHelp();
+        Play.CloseHelp();
         Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "wait 600"); // the event room's jar left
     }
 
@@ -57,7 +52,7 @@ public class DungeonFloorsTests
         Assert.True(Save.tmpQuestData.ResultPoint > 0);
         Assert.Equal(2, Save.Rank);
         Play.Do("action button_OK"); // next: the memory shelf
-        CloseHelp();
+        Play.CloseHelp();
         Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
         var natsu = Save.PlayableCharacters.Single().PlayerData;
         Play.Do("submit"); // the first book stores the build
@@ -68,15 +63,15 @@ public class DungeonFloorsTests
         DrainInfo();
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
         Do("click buttonMulti", "move down", "move down", "submit"); // the multi quest, below the two solo ones
-        CloseHelp();
+        Play.CloseHelp();
         Play.Do("submit"); // Natsu: the shelf in load mode
-        CloseHelp();
+        Play.CloseHelp();
         Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
         Play.Do("submit");
         Assert.DoesNotContain(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs);
         Assert.Same(book, natsu.currentLacryma);
         Play.Hold("buttonDungeonStart_C", 90); // the held start: the multi quest's dungeon with the book's deck
-        CloseHelp();
+        Play.CloseHelp();
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
         Assert.Equal(QUEST.EQUESTID.QS_GATE, Save.currentDungeon.qUESTID);
         Assert.Contains(Save.EntryDungeonDatas, e => e.qUESTID == QUEST.EQUESTID.QS_GATE && e.bookSelectDatas.Any(b => b.BookUID == book.UID));
@@ -91,9 +86,9 @@ public class DungeonFloorsTests
     {
         Play.ToDungeon("FloorsShop");
         Do("move right", "submit", "action ButtonClose");
-        CloseHelp();
+        Play.CloseHelp();
         Do("move right", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Assert.Equal(10, Save.GetLacrimaNum());
         Do("move right", "submit");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);

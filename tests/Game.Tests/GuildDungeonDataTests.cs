@@ -11,11 +11,6 @@ public class GuildDungeonDataTests
 
     static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
 
-    static void CloseHelp()
-    {
-        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
-    }
-
     /// <summary>Solo board, first quest: the difficulty arrows step Normal → Easy → Hard, stop at Hard, and step back to Easy;
     /// the held start enters with Easy: the save's dungeon entry holds it and Easy's two extra lanterns are lit.</summary>
     [Fact]
@@ -25,9 +20,9 @@ public class GuildDungeonDataTests
         Play.CloseNews();
         Do("submit", "action buttonDifficultyRight", "action buttonDifficultyRight", "action buttonDifficultyRight", "action buttonDifficultyLeft",
             "submit", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Play.Hold("buttonDungeonStart_C", 90);
-        CloseHelp();
+        Play.CloseHelp();
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
         var entry = Save.EntryDungeonDatas.Single();
         Assert.Equal((QUEST.EQUESTID.QS_Q000, DIFF.EDEFFID.DF_S_EASY), (entry.qUESTID, entry.eDEFFID));
@@ -41,9 +36,9 @@ public class GuildDungeonDataTests
         Play.ToGuild("DataSecondQuest");
         Play.CloseNews();
         Do("submit", "move down", "submit", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Play.Hold("buttonDungeonStart_C", 90);
-        CloseHelp();
+        Play.CloseHelp();
         Assert.Equal(QUEST.EQUESTID.QS_LABYRINTH, Save.currentDungeon.qUESTID);
         Assert.Equal(QUEST.EQUESTID.QS_LABYRINTH, Save.EntryDungeonDatas.Single().qUESTID);
     }
@@ -55,11 +50,11 @@ public class GuildDungeonDataTests
     {
         Play.ToDungeon("DataEventRoom");
         Do("move left", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
         Play.Do("RestManager.CloseScreen");
         Play.Do("action buttonClose"); // the bonfire menu's back
-        CloseHelp();
+        Play.CloseHelp();
         Do("move left", "submit", "action buttonEvent", "move down", "submit"); // its talk, then the jar left
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
         Assert.Equal((EV.EROOMTYPE.EVENT, new Vector2(-120, 60), 8), (Save.currentDungeon.CURRENT_ROOMTYPE, Save.currentDungeon.CurrentPos, Save.currentDungeon.CurrentLantan));
@@ -72,7 +67,7 @@ public class GuildDungeonDataTests
     {
         Play.ToDungeon("DataRandomRoom");
         Do("move right", "submit", "submit");
-        CloseHelp();
+        Play.CloseHelp();
         Do("move down", "submit");
         Assert.Equal((EV.EROOMTYPE.RANDOM, new Vector2(0, -60), 8), (Save.currentDungeon.CURRENT_ROOMTYPE, Save.currentDungeon.CurrentPos, Save.currentDungeon.CurrentLantan));
     }

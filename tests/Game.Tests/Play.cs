@@ -72,4 +72,10 @@ public static class Play
         finally { System.Console.SetOut(stdout); }
         return log.ToString();
     }
+
+    /// <summary>Closes the help page open over the screen, if one is (its back key).</summary>
+    public static void CloseHelp()
+    {
+        if (GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.TUTORIAL)) Do("action buttonClose");
+    }
 }

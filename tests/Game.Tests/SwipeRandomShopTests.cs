@@ -8,17 +8,12 @@ public class SwipeRandomShopTests
     static GameManager Gm => GameManager.Ins;
     static SaveData Save => Gm.GetSaveData();
 
-    static void CloseHelp()
-    {
-        if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
-    }
-
     /// <summary>A help page left open closed, then the typed line, then the help page it may open closed.</summary>
     static void Do(string line)
     {
-        CloseHelp();
+        Play.CloseHelp();
         Play.Do(line);
-        CloseHelp();
+        Play.CloseHelp();
     }
 
     /// <summary>From the chest east of the start a swipe north, where no room is, does nothing; the next swipe east enters the lacrima room.</summary>
