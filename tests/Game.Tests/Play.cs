@@ -63,12 +63,15 @@ public static class Play
     }
 
     /// <summary>What the typed "texts" prints: the texts on the open screens, one "> object: text" a line.</summary>
-    public static string Texts()
+    public static string Texts() => Log("texts");
+
+    /// <summary>Typed commands; returns what they printed (the game's log and the Player's lines).</summary>
+    public static string Log(params string[] lines)
     {
         var log = new StringWriter();
         var stdout = System.Console.Out;
         System.Console.SetOut(log);
-        try { Do("texts"); }
+        try { foreach (var l in lines) Do(l); }
         finally { System.Console.SetOut(stdout); }
         return log.ToString();
     }

@@ -13,6 +13,13 @@ public class StoryCutTests
 
     static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
 
+    /// <summary>The three cards the battle's cut asks for (its fixed hand: two blocks, then the punch that fells the enemy) all act.</summary>
+    static void ThreeCardsAct()
+    {
+        Do("action buttonEvent", "hold IAR_TOP 10", "hold IAR_RIGHT 10", "hold IAR_BOTTOM 10");
+        Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(Play.Log("click uiActionButton", "wait 600"), "CH_Natsu実行アクション").Count);
+    }
+
     /// <summary>New game → the guild's tutorial button → its entry cut (talk advanced, or skipped by the held key) → the tutorial's
     /// dungeon, rest, battle, reward, chest, second rest and floor-master battle steps → its end cut → back at the guild, where the
     /// Q&A waits.</summary>
@@ -29,14 +36,14 @@ public class StoryCutTests
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
         Do("action buttonEvent", "hold buttonGet 120", "action buttonEvent", "action buttonClose", "action buttonEvent", "submit");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE, ESCREEN.CUT }, Gm.CURRENT_SCREENs); // the enemy room east of the start
-        Do("action buttonEvent", "hold IAR_TOP 10", "hold IAR_RIGHT 10", "hold IAR_BOTTOM 10", "click uiActionButton", "wait 600");
+        ThreeCardsAct();
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD, ESCREEN.CUT }, Gm.CURRENT_SCREENs); // won: the chest's step
         Do("action buttonEvent", "submit", "action buttonEvent", "submit", "action buttonEvent", "submit"); // the reward, the chest room, its item
         Do("action buttonEvent", "action BookMenuButton"); // the second rest step
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
         Do("action buttonEvent", "action buttonClose", "action buttonEvent", "submit", "wait 300"); // the lacrima room
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.BATTLE, ESCREEN.CUT }, Gm.CURRENT_SCREENs); // lanterns out: the floor master
-        Do("action buttonEvent", "hold IAR_TOP 10", "hold IAR_RIGHT 10", "hold IAR_BOTTOM 10", "click uiActionButton", "wait 600");
+        ThreeCardsAct();
         Do("action buttonEvent", "action buttonEvent"); // the end cut's talk; at the guild the Q&A cut's talk
         Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         Assert.False(UtilityManager.Ins.IsTutorial());
