@@ -97,6 +97,7 @@ public class DataJobsTests
         Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "wait 600");
         Do("RestManager.CloseScreen", "action buttonClose", "wait 300", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
         Play.CloseNews();
+        Assert.DoesNotContain(Object.FindObjectsOfType<CAM.CutSceneActionManager>(), c => c.name.EndsWith("CH_Gray")); // not before he joins
         Do("click guildSelect", "click guildButtonPrefab(Clone) 2", "wait");
         Play.CloseNews();
         Assert.Equal(new[] { CHAR.ECHARAID.CH_Natsu, CHAR.ECHARAID.CH_Gray }, Save.PlayableCharacters.Select(c => c.PlayerData.eCHARAID));
