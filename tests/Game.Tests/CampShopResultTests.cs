@@ -118,8 +118,10 @@ public class CampShopResultTests
         Save.RankPoint = 90;
         Save.currentDungeon.CurrentLantan = 1;
         Room(EV.EROOMTYPE.ITEM);
-        Play.Do("submit"); // takes the treasure; floor 1 ends
+        Play.Do("submit"); // takes the treasure; floor 1 ends: its floor master talks and fights
         Player.Program.Run(600);
+        Play.Do("action buttonEvent");
+        Play.WinBattle();
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.REST }, Gm.CURRENT_SCREENs); // floor 2 starts at its bonfire
         Play.Do("RestManager.CloseScreen");
         Play.Do("action buttonClose"); // the bonfire menu's back
@@ -129,6 +131,8 @@ public class CampShopResultTests
         Room(EV.EROOMTYPE.ITEM);
         Play.Do("action ButtonAllGet"); // takes the chest's two rewards; floor 2, the last, ends
         Player.Program.Run(600);
+        Play.Do("action buttonEvent");
+        Play.WinBattle();
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
         Back(); // next: the dialog offering the rest stop
         Play.Do("submit");

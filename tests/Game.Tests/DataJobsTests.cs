@@ -94,7 +94,8 @@ public class DataJobsTests
         Play.CloseHelp();
         Do("RestManager.CloseScreen", "action buttonClose");
         Play.CloseHelp();
-        Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "wait 600");
+        Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "action buttonEvent");
+        Play.WinBattle();
         Do("RestManager.CloseScreen", "action buttonClose", "wait 300", "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit");
         Play.CloseNews();
         Do("click guildSelect", "click guildButtonPrefab(Clone) 2", "wait");

@@ -17,14 +17,16 @@ public class DungeonFloorsTests
         Play.CloseNews();
     }
 
-    /// <summary>West: the rest room, the event room, then the floor's end: its floor-master cut (CHAPTER_1_1_FM) ends floor 1.</summary>
+    /// <summary>West: the rest room, the event room, then the floor's end: its floor-master cut (CHAPTER_1_1_FM) talks and fights, then ends floor 1.</summary>
     static void ToFloorEnd()
     {
         Do("move left", "submit");
         Play.CloseHelp();
         Do("RestManager.CloseScreen", "action buttonClose"); // the rest screen, then the bonfire menu's back
         Play.CloseHelp();
-        Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "wait 600"); // the event room's jar left
+        Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "action buttonEvent"); // the jar left; the talk
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs); // the floor master's battle
+        Play.WinBattle();
     }
 
     /// <summary>Floor 1 ends in its floor-end room and floor 2 starts at its bonfire (one lantern); east its chest, all taken,
@@ -43,8 +45,10 @@ public class DungeonFloorsTests
         Do("move right", "submit");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);
         int items = Save.itemDatas.Count, lacrima = Save.GetLacrimaNum();
-        Do("action ButtonAllGet", "wait 600"); // both rewards; the last floor ends
+        Do("action ButtonAllGet", "wait 600", "action buttonEvent"); // both rewards; the last floor ends: its floor master's talk
         Assert.Equal((items + 1, true), (Save.itemDatas.Count, Save.GetLacrimaNum() > lacrima));
+        Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
+        Play.WinBattle();
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
         Do("action Button_Cancel", "submit"); // next: the rest stop offered
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());

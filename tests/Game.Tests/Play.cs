@@ -78,4 +78,11 @@ public static class Play
     {
         if (GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.TUTORIAL)) Do("action buttonClose");
     }
+
+    /// <summary>Turns of the top and right cards and the action button until the open battle closes (at most five).</summary>
+    public static void WinBattle()
+    {
+        for (int t = 0; t < 5 && GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.BATTLE); t++)
+            foreach (var line in new[] { "hold IAR_TOP 10", "hold IAR_RIGHT 10", "click uiActionButton", "wait 600" }) Do(line);
+    }
 }
