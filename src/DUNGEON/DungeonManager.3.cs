@@ -216,6 +216,7 @@ namespace DUNGEON
                 });
                 brgs.EscapeEvent.AddListener(() =>
                 {
+                    _randomBattleDefeat = false;
                     BattleEscape();
                 });
                 brgs.LoseEvent.AddListener(() =>

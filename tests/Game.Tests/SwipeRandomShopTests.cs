@@ -16,6 +16,20 @@ public class SwipeRandomShopTests
         Play.CloseHelp();
     }
 
+    static int EliteKills => Save.currentDungeon.dPoints.Find(p => p.ID == DUNRANK.EGUNGEONPOINTID.DR_KILL_ELITE_ENEMY).Num;
+
+    /// <summary>The chest's wand taken, the unknown room south of it entered, in new runs until it battles.</summary>
+    static void ToRandomBattle(string name)
+    {
+        int run = 0;
+        do
+        {
+            Play.ToDungeon(name);
+            foreach (var line in new[] { "move right", "submit", "submit", "move down", "submit" }) Do(line);
+            Player.Program.Run(300);
+        } while (!Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE) && ++run < 10);
+    }
+
     /// <summary>From the chest east of the start a swipe north, where no room is, does nothing; the next swipe east enters the lacrima room.</summary>
     [Fact]
     public void SwipeTowardNoRoomIsIgnoredAndTheNextSwipeEntersARoom()
@@ -34,13 +48,7 @@ public class SwipeRandomShopTests
     [Fact]
     public void RandomRoomBattleEscapedReturnsToAMapThatMoves()
     {
-        int run = 0;
-        do
-        {
-            Play.ToDungeon("RandomEscape");
-            foreach (var line in new[] { "move right", "submit", "submit", "move down", "submit" }) Do(line);
-            Player.Program.Run(300);
-        } while (!Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE) && ++run < 10);
+        ToRandomBattle("RandomEscape");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
 
         foreach (var line in new[] { "BDUIManager.OnBDUIItemBag", "submit", "action button_OK" }) Play.Do(line);
@@ -48,6 +56,18 @@ public class SwipeRandomShopTests
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
         Do("DungeonManager.OnSwipe 1,0");
         Assert.Equal(new Vector2(60, -30), Save.currentDungeon.CurrentPos);
+        Assert.Equal(0, EliteKills);
+    }
+
+    /// <summary>The random room's battle won (the top card each turn) counts one elite kill in the dungeon's points.</summary>
+    [Fact]
+    public void RandomRoomBattleWonCountsAnEliteKill()
+    {
+        ToRandomBattle("RandomWin");
+        for (int turn = 0; turn < 15 && Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE); turn++)
+            foreach (var line in new[] { "hold IAR_TOP 10", "click uiActionButton", "wait 300" }) Play.Do(line);
+        foreach (var line in new[] { "action ButtonAllGet", "DungeonManager.OnSwipe 1,0" }) Do(line);
+        Assert.Equal(1, EliteKills);
     }
 
     /// <summary>East of the start (the chest left shut, the lacrima room) the shop's first goods bought; west to the lacrima room and
