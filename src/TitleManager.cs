@@ -174,6 +174,7 @@ public class TitleManager : SingletonMonoBehaviour<TitleManager>
         AudioManager.Ins.SetBGMVolume(volume);
         volume = AudioManager.Ins.GetSEVoluem();
         AudioManager.Ins.SetSEVolume(volume);
+        Common.VibrationManager.Ins.SetEnableVibration(SystemSaveDataManager.Ins.optionData.vibration);
         Debug.Log("LoadData1");
     }
     /// <summary>

@@ -57,17 +57,21 @@ public class StartOptionTests
         finally { Application.dataPath = dataPath; Player.Program.Options(new string[0]); }
     }
 
-    /// <summary>On a gamepad, the held delete on a saved slot rumbles the pad while its gauge fills, then stops it.</summary>
-    [Fact]
-    public void HeldDeleteOnAGamepadRumblesThenStops()
+    /// <summary>On a gamepad, the held delete on a saved slot rumbles the pad while its gauge fills, then stops it; not with vibration saved off.</summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void HeldDeleteOnAGamepadRumblesThenStops(bool off)
     {
-        string dir = Play.ToGuild("StartOptionGamepad");
+        string dir = Play.ToGuild("StartOptionGamepad" + off);
+        if (off) Do("OptionButtonManager.OnOpenOption", "action downButton", "action downButton", "action rightButton", "action closeButton");
         EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
         var log = new StringWriter();
         var stdout = System.Console.Out;
         System.Console.SetOut(log);
         try { Do("action */<Button>", "submit", "hold <Gamepad>/deleteButton 90"); }
         finally { System.Console.SetOut(stdout); }
-        Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", log.ToString());
+        if (off) Assert.DoesNotContain("gamepad motors", log.ToString());
+        else Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", log.ToString());
     }
 }

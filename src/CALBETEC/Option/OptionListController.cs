@@ -252,6 +252,7 @@ namespace CALBETEC.Option
 
         private void SetupVibrationOption()
         {
+            VibrationManager.Ins.SetEnableVibration(SystemSaveDataManager.Ins.optionData.vibration);
             _vibrationSwitch.Setup(new OptionSwitchController.SetupData()
             {
                 options = _onOffOptions.Select(x => UtilityManager.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, x.localizedText.ToString())),
@@ -261,6 +262,7 @@ namespace CALBETEC.Option
                     bool option = ConvOnOffOptionToIndex(x);
                     DebugLog.Log($"vibration : {option}", DebugLog.LogColors.cyan);
                     SystemSaveDataManager.Ins.optionData.vibration = option;
+                    VibrationManager.Ins.SetEnableVibration(option);
                     AudioManager.Ins.PlaySE(AUDIO.ESE.OK, false, 0, 1);
 
                     // When vibration is switched on, a short vibration plays so the player can
