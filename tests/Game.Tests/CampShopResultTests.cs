@@ -104,6 +104,8 @@ public class CampShopResultTests
         Assert.Equal(10, Save.GetLacrimaNum());
         Play.Do("action buttonShopClose");
         Assert.DoesNotContain(ESCREEN.CUT, Gm.CURRENT_SCREENs);
+        foreach (var line in new[] { "move right", "submit" }) { Play.CloseHelp(); Play.Do(line); } // on east to the unknown room
+        Assert.Equal(new Vector2(0, -60), Save.currentDungeon.CurrentPos);
     }
 
     /// <summary>The last lantern spent (on the treasure room) ends floor 1: the floor-master cut, then floor 2 from its bonfire; the same

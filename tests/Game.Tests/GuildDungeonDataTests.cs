@@ -70,5 +70,6 @@ public class GuildDungeonDataTests
         Play.CloseHelp();
         Do("move down", "submit");
         Assert.Equal((EV.EROOMTYPE.RANDOM, new Vector2(0, -60), 8), (Save.currentDungeon.CURRENT_ROOMTYPE, Save.currentDungeon.CurrentPos, Save.currentDungeon.CurrentLantan));
+        if (Gm.CURRENT_SCREENs.Count == 1) { Do("move left", "submit"); Assert.Equal(new Vector2(-60, -30), Save.currentDungeon.CurrentPos); } // nothing drawn: on west to the shop
     }
 }
