@@ -53,6 +53,7 @@ namespace Player
         static readonly Dictionary<string, string> sceneLinks = new Dictionary<string, string>
         {
             ["easySaveObject"] = "EasySave", ["_optionButton"] = "OptionButton", ["_mainEventSystem"] = "EventSystem",
+            ["DialogContainer"] = "DialogContainerManager",
         };
 
         /// <summary>Components a real object would carry besides the field's own type, by field name (FieldComponents.txt, from the game's GetComponent calls on it).</summary>
@@ -156,11 +157,18 @@ namespace Player
                 else if (extras.TryGetValue(f.Name, out var row) && row.Length > 0 && int.TryParse(row[0], out int n)) f.SetValue(c, Row(f.Name, t, table == null || Element(t).Name.Contains(table) ? n : 0, c, depth, roots));
                 else if (v == null) f.SetValue(c, Blank(t, 0));
             }
-            // "@field": the object sits inside another field's object of the same owner (a cut's talk button inside its UI group).
+            // "@field": the object sits inside another field's object of the same owner (a cut's talk button inside its UI group);
+            // "@list.KEY.field": inside that field of the owner's list entry keyed KEY (the library's enemy panel in the enemy tab's view).
             foreach (var f in SerializedFields(c.GetType()))
                 if (extras.TryGetValue(f.Name, out var at) && at.FirstOrDefault(a => a[0] == '@') is string up && f.GetValue(c) is GameObject child
-                    && SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == up.Substring(1))?.GetValue(c) is GameObject parent)
+                    && Field(c, up.Substring(1).Split('.')) is GameObject parent)
                     child.transform.SetParent(parent.transform, false);
+        }
+
+        static object Field(object o, string[] path)
+        {
+            o = SerializedFields(o.GetType()).FirstOrDefault(x => x.Name == path[0])?.GetValue(o);
+            return path.Length < 3 ? o : (o as IList)?.Cast<object>().FirstOrDefault(e => SerializedFields(e.GetType()).Any(k => k.FieldType.IsEnum && k.GetValue(e).ToString() == path[1])) is object hit ? Field(hit, path.Skip(2).ToArray()) : null;
         }
 
         static Type Element(Type t) => t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
@@ -259,6 +267,12 @@ namespace Player
                 // "Class.Method()": the prefab's Button calls that method of its own component on a click (the OnClick its inspector sets).
                 foreach (var call in more?.Where(x => x.EndsWith("()")) ?? Enumerable.Empty<string>())
                     go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(go.GetComponent(FindType(call.Remove(call.LastIndexOf('.')))), call.Substring(call.LastIndexOf('.') + 1).TrimEnd('(', ')'));
+                // "Table/KEY": the label shows that string-table entry, set on its text by its LocalizeStringEvent (the shop's sold-out label).
+                if (more?.FirstOrDefault(x => x.Contains('/')) is string entry && go.GetComponent<UnityEngine.Localization.Components.LocalizeStringEvent>() is Component ev)
+                {
+                    ev.GetType().GetField("m_StringReference", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ev, new UnityEngine.Localization.LocalizedString { TableReference = entry.Remove(entry.IndexOf('/')), TableEntryReference = entry.Substring(entry.IndexOf('/') + 1) });
+                    ((UnityEngine.Events.UnityEventBase)ev.GetType().GetField("m_UpdateString", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ev)).AddPersistentListener(go.GetComponent<TMPro.TextMeshProUGUI>(), "set_text");
+                }
                 foreach (var v in go.GetComponents<Volume>()) if (v.sharedProfile == null) v.sharedProfile = Profile();
                 // A prefab's scroll view holds its content object (the rows go under it).
                 foreach (var sr in go.GetComponents<UnityEngine.UI.ScrollRect>())
@@ -267,7 +281,7 @@ namespace Player
                 foreach (var d in go.GetComponents<TMPro.TMP_Dropdown>()) if (d.captionText == null) d.captionText = go.GetComponent<TMPro.TextMeshProUGUI>();
                 foreach (var gc in go.GetComponents<MonoBehaviour>())
                     if (gc.GetType().Assembly == game) { EditorReset(gc); PrefabValues(gc); Fill(gc, depth + 1, roots); }
-                go.SetActive(true);
+                go.SetActive(more?.Contains("!") != true);
                 return t == typeof(GameObject) ? go : own ?? (object)go.transform;
             }
             if (t.IsAbstract) return null;

@@ -34,11 +34,12 @@ public class BattleEscapeTests
         Enter("right");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
 
-        Play.Do("BDUIManager.OnBDUIItemBag");
+        Play.Do("click buttonBug");
         Play.Do("submit");
         Play.Do("action button_OK");
         Player.Program.Run(600);
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
+        Assert.DoesNotContain("textDiscription", Play.Texts());
         Assert.Null(Object.FindObjectOfType<BattleManager>());
         Assert.Empty(Save.itemDatas);
         Assert.Equal(ERESUME_TYPE.DUNGEON, Save.eRESUME_TYPE);

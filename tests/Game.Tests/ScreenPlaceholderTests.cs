@@ -43,6 +43,7 @@ public class ScreenPlaceholderTests
         Do("click buttonLibrary");
         var listed = Object.FindObjectsOfType<MagicCommandManager>().Where(m => m.GetComponentInParent<CALBETEC.UI.CellView>() != null && m.CurrentMagic != null).ToList();
         Assert.Equal(Gm.magicMaster.MAGICs.Where(m => !m.LIBRARY_HIDDEN_FLG).Select(m => m.ID), listed.Select(m => m.CurrentMagic.ID));
+        Assert.Equal(Gm.GetSaveData().archiverecord.EMAGICRECORD.Count, Play.Texts().Split("> magicName:").Length - 1);
         var selected = UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject;
         Assert.Same(listed[0].gameObject, selected);
         Assert.NotNull(Object.FindObjectOfType<DBOARD.DescriptionBoardManager>());

@@ -43,7 +43,7 @@ public class SwipeRandomShopTests
         } while (!Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE) && ++run < 10);
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
 
-        foreach (var line in new[] { "BDUIManager.OnBDUIItemBag", "submit", "action button_OK" }) Play.Do(line);
+        foreach (var line in new[] { "click buttonBug", "submit", "action button_OK" }) Play.Do(line);
         Player.Program.Run(600);
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
         Do("DungeonManager.OnSwipe 1,0");
@@ -60,6 +60,7 @@ public class SwipeRandomShopTests
         Do("DungeonManager.OnSwipe 0,1");
         Do("DungeonManager.OnSwipe 0,-1");
         Assert.Equal((EV.EROOMTYPE.SHOP, ESCREEN.CUT), (Save.currentDungeon.CURRENT_ROOMTYPE, Gm.CURRENT_SCREENs[1]));
+        Assert.Contains("> textSoldOut: 売り切れ", Play.Texts());
         int lacrima = Save.GetLacrimaNum();
         Play.Do("CutSceneManager.onTouchBuy");
         Assert.Equal(lacrima, Save.GetLacrimaNum());

@@ -21,7 +21,7 @@ namespace UnityEngine.Events
         /// <summary>Persistent (inspector) listeners: the calls a prefab sets (the Player's placeholders), copied by Instantiate onto the copy's objects; RemoveAllListeners keeps them.</summary>
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         public int GetPersistentEventCount() => m_PersistentCalls?.Count ?? 0;
-        /// <summary>What the inspector sets: a public method without arguments of the target, called before the runtime listeners.</summary>
+        /// <summary>What the inspector sets: a public method of the target, without arguments (with the event's argument on a UnityEvent&lt;T0&gt;), called before the runtime listeners.</summary>
         public void AddPersistentListener(Object target, string methodName) => (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = methodName });
         internal void InvokePersistent() { if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), c.target, c.methodName))(); }
     }
@@ -47,7 +47,11 @@ namespace UnityEngine.Events
         public UnityEvent() { }
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> d in Snapshot()) d(arg0); }
+        public void Invoke(T0 arg0)
+        {
+            if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) ((UnityAction<T0>)Delegate.CreateDelegate(typeof(UnityAction<T0>), c.target, c.methodName))(arg0);
+            foreach (UnityAction<T0> d in Snapshot()) d(arg0);
+        }
     }
 
 
