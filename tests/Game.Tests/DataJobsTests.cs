@@ -15,12 +15,6 @@ public class DataJobsTests
 
     static string Selected => EventSystem.current.currentSelectedGameObject?.name;
 
-    static void WinBattle()
-    {
-        for (int turn = 0; turn < 5 && Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE); turn++)
-            Do("hold IAR_TOP 10", "hold IAR_RIGHT 10", "click uiActionButton", "wait 300");
-    }
-
     /// <summary>Easy (one step right on the board) and Hard (two) change the 10-HP enemies by their rate, -0.2 and 0.3;
     /// the battle plays its own music and is won.</summary>
     [Theory]
@@ -40,7 +34,7 @@ public class DataJobsTests
         Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
         Assert.All(Save.tmpBattleData.EnemyDatas, e => Assert.Equal(hp, e.charaData.Hp));
         Assert.Equal("BATTLE_A", GameObject.Find("audioBGMObject").GetComponent<AudioSource>().clip.name);
-        WinBattle();
+        Play.WinBattle();
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);
     }
 
@@ -52,13 +46,13 @@ public class DataJobsTests
         Play.ToDungeon("DataJobsTwoEnemies");
         Play.Do("submit");
         var first = Save.tmpBattleData.battleManager_In.enemyGroup.eNEMYGROUPs[0].eNEMYDATAs.Select(e => e.ePOS).ToList();
-        WinBattle();
+        Play.WinBattle();
         Play.Do("action ButtonAllGet");
         Play.CloseHelp();
         Play.Do("submit");
         Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
         Assert.NotEqual(first, Save.tmpBattleData.battleManager_In.enemyGroup.eNEMYGROUPs[0].eNEMYDATAs.Select(e => e.ePOS));
-        WinBattle();
+        Play.WinBattle();
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);
     }
 

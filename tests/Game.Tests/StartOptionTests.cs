@@ -66,12 +66,8 @@ public class StartOptionTests
         string dir = Play.ToGuild("StartOptionGamepad" + off);
         if (off) Do("OptionButtonManager.OnOpenOption", "action downButton", "action downButton", "action rightButton", "action closeButton");
         EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
-        var log = new StringWriter();
-        var stdout = System.Console.Out;
-        System.Console.SetOut(log);
-        try { Do("action */<Button>", "submit", "hold <Gamepad>/deleteButton 90"); }
-        finally { System.Console.SetOut(stdout); }
-        if (off) Assert.DoesNotContain("gamepad motors", log.ToString());
-        else Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", log.ToString());
+        string log = Play.Log("action */<Button>", "submit", "hold <Gamepad>/deleteButton 90");
+        if (off) Assert.DoesNotContain("gamepad motors", log);
+        else Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", log);
     }
 }

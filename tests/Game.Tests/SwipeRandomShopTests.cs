@@ -59,13 +59,12 @@ public class SwipeRandomShopTests
         Assert.Equal(0, EliteKills);
     }
 
-    /// <summary>The random room's battle won (the top card each turn) counts one elite kill in the dungeon's points.</summary>
+    /// <summary>The random room's battle won counts one elite kill in the dungeon's points.</summary>
     [Fact]
     public void RandomRoomBattleWonCountsAnEliteKill()
     {
         ToRandomBattle("RandomWin");
-        for (int turn = 0; turn < 15 && Gm.CURRENT_SCREENs.Contains(ESCREEN.BATTLE); turn++)
-            foreach (var line in new[] { "hold IAR_TOP 10", "click uiActionButton", "wait 300" }) Play.Do(line);
+        Play.WinBattle();
         foreach (var line in new[] { "action ButtonAllGet", "DungeonManager.OnSwipe 1,0" }) Do(line);
         Assert.Equal(1, EliteKills);
     }

@@ -23,7 +23,7 @@ namespace UnityEngine.Events
         public int GetPersistentEventCount() => m_PersistentCalls?.Count ?? 0;
         /// <summary>What the inspector sets: a public method of the target, without arguments (with the event's argument on a UnityEvent&lt;T0&gt;), called before the runtime listeners.</summary>
         public void AddPersistentListener(Object target, string methodName) => (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = methodName });
-        internal void InvokePersistent() { if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) ((UnityAction)Delegate.CreateDelegate(typeof(UnityAction), c.target, c.methodName))(); }
+        internal void InvokePersistent<TAction>(Action<TAction> call) where TAction : Delegate { if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) call((TAction)Delegate.CreateDelegate(typeof(TAction), c.target, c.methodName)); }
     }
 
     [Serializable]
@@ -38,7 +38,7 @@ namespace UnityEngine.Events
     {
         public UnityEvent() { }
         public void AddListener(UnityAction call) => Add(call);
-        public void Invoke() { InvokePersistent(); foreach (UnityAction d in Snapshot()) d(); }
+        public void Invoke() { InvokePersistent<UnityAction>(a => a()); foreach (UnityAction d in Snapshot()) d(); }
     }
 
     [Serializable]
@@ -47,11 +47,7 @@ namespace UnityEngine.Events
         public UnityEvent() { }
         public void AddListener(UnityAction<T0> call) => Add(call);
         public void RemoveListener(UnityAction<T0> call) => Remove(call);
-        public void Invoke(T0 arg0)
-        {
-            if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) ((UnityAction<T0>)Delegate.CreateDelegate(typeof(UnityAction<T0>), c.target, c.methodName))(arg0);
-            foreach (UnityAction<T0> d in Snapshot()) d(arg0);
-        }
+        public void Invoke(T0 arg0) { InvokePersistent<UnityAction<T0>>(a => a(arg0)); foreach (UnityAction<T0> d in Snapshot()) d(arg0); }
     }
 
 
