@@ -247,6 +247,8 @@ namespace Player
                 if (extras.TryGetValue(key, out var set) && set.Contains("-")) return null;
                 // "=": the owner's own component of that type (a shortcut's indicator sits on the shortcut and clicks its Button).
                 if (set != null && set.Contains("=")) return owner.GetComponent(t);
+                // "=field": the component of that type on that other field's object of the owner (a cut's held skip is its next-cut button's own).
+                if (set?.FirstOrDefault(x => x[0] == '=') is string of) return (Field(owner, new[] { of.Substring(1) }) as GameObject)?.GetComponent(t);
                 // Past the depth limit a field takes its owner's own component of that type, as a prefab's Button sits next to its controller.
                 if (depth >= MaxDepth && t != typeof(Component) && typeof(Component).IsAssignableFrom(t) && owner.GetComponent(t) is Component self) return self;
                 // An abstract field type is held by the prefab's concrete class named in its line (a DamageNumber prefab is a DamageNumberGUI).
@@ -279,6 +281,8 @@ namespace Player
                     if (sr.content == null) { sr.content = new GameObject("Content").AddComponent<RectTransform>(); sr.content.SetParent(go.transform, false); }
                 // A prefab's dropdown shows the chosen option on its caption text.
                 foreach (var d in go.GetComponents<TMPro.TMP_Dropdown>()) if (d.captionText == null) d.captionText = go.GetComponent<TMPro.TextMeshProUGUI>();
+                // The values the prefab gives the field's own component, by owner and field (the option sliders' whole numbers).
+                if (own != null && owner != null) PrefabValues(own, owner.GetType().Name + "." + field);
                 foreach (var gc in go.GetComponents<MonoBehaviour>())
                     if (gc.GetType().Assembly == game) { EditorReset(gc); PrefabValues(gc); Fill(gc, depth + 1, roots); }
                 go.SetActive(more?.Contains("!") != true);
@@ -290,10 +294,11 @@ namespace Player
             return o;
         }
 
-        /// <summary>The values a prefab gives a component's serialized fields (Data/&lt;Class&gt;.json: the option screen's switch choices).</summary>
-        static void PrefabValues(Component c)
+        /// <summary>The values a prefab gives a component's serialized fields (Data/&lt;Class&gt;.json: the option screen's switch choices;
+        /// Data/&lt;Owner&gt;.&lt;field&gt;.json: OptionSliderController._slider.json).</summary>
+        static void PrefabValues(Component c, string name = null)
         {
-            string file = Path.Combine(DataFolder, c.GetType().Name + ".json");
+            string file = Path.Combine(DataFolder, (name ?? c.GetType().Name) + ".json");
             if (File.Exists(file)) JsonUtility.FromJsonOverwrite(File.ReadAllText(file), c);
         }
 

@@ -114,7 +114,7 @@ public class BonfireHelpAchieveTests
         Play.CloseNews();
         Play.Do("click buttonTutorial");
         Play.Do("submit");
-        if (Gm.CURRENT_SCREENs.SequenceEqual(new[] { ESCREEN.CUT })) Play.Hold("buttonNextCut_C", 90); // an entry cut's talk, skipped
+        if (Gm.CURRENT_SCREENs.SequenceEqual(new[] { ESCREEN.CUT })) Play.Hold("buttonNextCut", 90); // an entry cut's talk, skipped
         Assert.True(UtilityManager.Ins.IsTutorial());
         var grid = Save.GetMainCharaData().PlayerData.currentLacryma.AbilityMatrices;
         Assert.Equal(Enumerable.Range(1, 25), grid.Select(m => m.MATRIX_ID));

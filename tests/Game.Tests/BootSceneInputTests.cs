@@ -13,7 +13,7 @@ public class BootSceneInputTests
     {
         Play.ToGuild("PointerHold");
         Play.CloseNews();
-        Do("click buttonTutorial", "submit", "hold buttonNextCut_C 90", "action buttonEvent", "action BookMenuButton", "action buttonEvent");
+        Do("click buttonTutorial", "submit", "hold buttonNextCut 90", "action buttonEvent", "action BookMenuButton", "action buttonEvent");
         Assert.DoesNotContain(ABILITY.EABILITID.AB_N_CHAIN_02, Save.GetMainCharaData().PlayerData.currentLacryma.AbilityIds);
         Do("hold abilityIconPrefab(Clone) 120");
         Assert.Contains(ABILITY.EABILITID.AB_N_CHAIN_02, Save.GetMainCharaData().PlayerData.currentLacryma.AbilityIds);

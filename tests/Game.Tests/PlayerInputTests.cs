@@ -37,7 +37,7 @@ public class PlayerInputTests
         ToSlots();
         Play.Do("submit");
         Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
-        Play.Hold("buttonNextCut_C", 90);
+        Play.Hold("buttonNextCut", 90);
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.INFO }, Gm.CURRENT_SCREENs);
         Assert.True(File.Exists(Path.Combine(dir, "FTD2.es3")));
         ToSlots();

@@ -11,10 +11,11 @@ public class ScreenPlaceholderTests
     static GameManager Gm => GameManager.Ins;
     static void Do(params string[] lines) { foreach (var l in lines) Play.Do(l); }
 
-    static void ToGuildNewsRead(string name)
+    static string ToGuildNewsRead(string name)
     {
-        Play.ToGuild(name);
+        string dir = Play.ToGuild(name);
         Play.CloseNews();
+        return dir;
     }
 
     static string SavedAmulets(string dir) => System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(dir, "FTD1.es3")), "\"currentAmulet\": \\[[^\\]]*\\]").Value;
@@ -94,15 +95,18 @@ public class ScreenPlaceholderTests
         Assert.Equal((false, false, 30), (saved.vibration, saved.vsync, saved.fps));
     }
 
-    /// <summary>One step right on the BGM slider shows 51 and saves 0.51.</summary>
+    /// <summary>Three steps right on the BGM slider show 53 and save 0.53; after a restart the options show 53 again (a whole number).</summary>
     [Fact]
     public void BgmSliderSavesTheValueItShows()
     {
-        ToGuildNewsRead("PlaceholderBgm");
-        Do("OptionButtonManager.OnOpenOption", "click rightButton");
-        Assert.Equal("51", GameObject.Find("BGMSoundSliderSlider").GetComponentsInChildren<TMPro.TextMeshProUGUI>().First(t => t.name == "sliderValueText").text);
+        string dir = ToGuildNewsRead("PlaceholderBgm");
+        Do("OptionButtonManager.OnOpenOption", "click rightButton", "click rightButton", "click rightButton");
+        Assert.Equal("53", GameObject.Find("BGMSoundSliderSlider").GetComponentsInChildren<TMPro.TextMeshProUGUI>().First(t => t.name == "sliderValueText").text);
         Do("action closeButton");
-        Assert.Equal(0.51f, Gm.SystemDataLoad().optionData.BgmVolume);
+        Assert.Equal(0.53f, Gm.SystemDataLoad().optionData.BgmVolume);
+        EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
+        Do("OptionButtonManager.OnOpenOption");
+        Assert.Matches(@"sliderValueText: 53\r?\n", Play.Texts());
     }
 
     /// <summary>Return to title, cancelled: the options stay open and their rows still change.</summary>

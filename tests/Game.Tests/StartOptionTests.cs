@@ -57,17 +57,21 @@ public class StartOptionTests
         finally { Application.dataPath = dataPath; Player.Program.Options(new string[0]); }
     }
 
-    /// <summary>On a gamepad, the held delete on a saved slot rumbles the pad while its gauge fills, then stops it; not with vibration saved off.</summary>
+    /// <summary>On a gamepad, the held delete on a saved slot, and the held skip of the new game's opening started there, each rumble
+    /// the pad while their gauge fills, then stop it; not with vibration saved off.</summary>
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void HeldDeleteOnAGamepadRumblesThenStops(bool off)
+    public void HeldDeleteAndSkipOnAGamepadRumbleThenStop(bool off)
     {
         string dir = Play.ToGuild("StartOptionGamepad" + off);
         if (off) Do("OptionButtonManager.OnOpenOption", "action downButton", "action downButton", "action rightButton", "action closeButton");
         EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
         string log = Play.Log("action */<Button>", "submit", "hold <Gamepad>/deleteButton 90");
-        if (off) Assert.DoesNotContain("gamepad motors", log);
-        else Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", log);
+        string skip = Play.Log("submit", "submit", "hold <Gamepad>/buttonNextCut 90"); // confirmed; slot 1's new game, its opening skipped
+        Assert.Equal(new[] { COMDATA.ESCREEN.GUILD, COMDATA.ESCREEN.INFO }, GameManager.Ins.CURRENT_SCREENs);
+        foreach (var l in new[] { log, skip })
+            if (off) Assert.DoesNotContain("gamepad motors", l);
+            else Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", l);
     }
 }

@@ -29,7 +29,7 @@ public class StoryCutTests
         Play.CloseNews();
         Do("click buttonTutorial", "submit");
         Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs); // the entry cut's talk waits
-        if (skip) Do("hold buttonNextCut_C 90"); else Do("action buttonEvent", "action buttonEvent");
+        if (skip) Do("hold buttonNextCut 90"); else Do("action buttonEvent", "action buttonEvent");
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         Assert.Equal(QUEST.EQUESTID.QS_TUTORIAL, Save.currentDungeon.qUESTID);
         Do("action buttonEvent", "action BookMenuButton"); // the spot on the book menu: the rest screen with its step
