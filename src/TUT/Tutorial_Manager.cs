@@ -342,7 +342,7 @@ namespace TUT
                     1f,
                     () =>
                     {
-                        _tutobj.GetComponent<TutorialDungeonPanelManager>().Next();
+                        RoomChange();
                     });
                 }
             }

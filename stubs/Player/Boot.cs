@@ -155,6 +155,8 @@ namespace Player
                 // A count: the prefab's row of that many child objects (a library cell's slots, the clear-data panels); in a
                 // library table's cell only the row whose element type names the table's key (rowCellViews_Abi: Ability).
                 else if (extras.TryGetValue(f.Name, out var row) && row.Length > 0 && int.TryParse(row[0], out int n)) f.SetValue(c, Row(f.Name, t, table == null || Element(t).Name.Contains(table) ? n : 0, c, depth, roots));
+                // "Class.field V1 V2 ...": an enum field each object of a row holds, in the row's order (the map help's room panels).
+                else if (t.IsEnum && extras.TryGetValue(c.GetType().Name + "." + f.Name, out var values)) f.SetValue(c, Enum.Parse(t, values[c.transform.GetSiblingIndex()]));
                 else if (v == null) f.SetValue(c, Blank(t, 0));
             }
             // "@field": the object sits inside another field's object of the same owner (a cut's talk button inside its UI group);
@@ -340,7 +342,7 @@ namespace Player
             foreach (var f in SerializedFields(o.GetType()))
             {
                 object v = f.GetValue(o);
-                if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UnityEngine.InputSystem.InputActionReference)) { string name = entry ? o.GetType().Name + "." + f.Name : f.Name; if ((UnityEngine.Object)v == null && (!entry || extras.ContainsKey(name))) f.SetValue(o, Placeholder(name, f.FieldType, null, 1, roots)); }
+                if (f.FieldType == typeof(GameObject) || f.FieldType == typeof(UnityEngine.InputSystem.InputActionReference)) { string name = entry ? o.GetType().Name + "." + f.Name : f.Name; if ((UnityEngine.Object)v == null && (!entry || extras.TryGetValue(name, out var set) && !set.Any(w => w[0] == '?' && !(bool)o.GetType().GetField(w.Substring(1)).GetValue(o)))) f.SetValue(o, Placeholder(name, f.FieldType, null, 1, roots)); }
                 // A blank clip named after its entry's id (AudioMaster's TITLE, GUILD...): AudioManager sets it on its AudioSource and plays.
                 else if (f.FieldType == typeof(AudioClip)) { if ((AudioClip)v == null) f.SetValue(o, new AudioClip { name = SerializedFields(o.GetType()).Select(x => x.GetValue(o)).FirstOrDefault(x => x is Enum || x is string)?.ToString() ?? f.Name }); }
                 // A blank sprite for an entry's icon (AmuletMaster's ICON): CharaSelectAmuletSlotManager.SetAmulet shows a slot only with one.
@@ -348,7 +350,7 @@ namespace Player
                 // A character's animator controller (BattleManager sets it on the battle character): BattleClips.txt's clips stand in for the absent ones.
                 else if (f.FieldType == typeof(RuntimeAnimatorController) && o.GetType().Name + "." + f.Name == "Chara.ANIMATOR_CONTROLLER") { if ((RuntimeAnimatorController)v == null) f.SetValue(o, Clips("BattleClips.txt")); }
                 else if (v != null && depth < 6 && f.FieldType.IsClass && !(v is IEnumerable) && f.FieldType.IsDefined(typeof(SerializableAttribute), false)) AssetPrefabs(v, depth + 1, roots, entry);
-                // The entries of a master's lists get the prefabs FieldComponents.txt names by "Class.field" (Magic.FX); others stay as the data leaves them.
+                // The entries of a master's lists get the prefabs FieldComponents.txt names by "Class.field" (Magic.FX; with "?flag" only the entries whose that bool is set: Tutorial.TUTPrefab); others stay as the data leaves them.
                 else if (v is IList list && depth < 6)
                     foreach (var e in list) { if (e != null && e.GetType().Assembly == game && e.GetType().IsClass) AssetPrefabs(e, depth + 1, roots, true); }
             }

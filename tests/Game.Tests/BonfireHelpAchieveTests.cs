@@ -88,7 +88,8 @@ public class BonfireHelpAchieveTests
         Assert.Equal(6, SavedDeck(dir).GetArrayLength());
     }
 
-    /// <summary>The first dungeon's help book lists the pages it grants (102, 103, 105, 106); moving to each shows it and marks it read.</summary>
+    /// <summary>The first dungeon's help book lists the pages it grants (102, 103, 105, 106); moving to each shows it and marks it read;
+    /// the map page (103) lists the room types, and its room-change shortcut moves the board through them.</summary>
     [Fact]
     public void FirstDungeonHelpBookShowsItsPages()
     {
@@ -101,6 +102,12 @@ public class BonfireHelpAchieveTests
             Play.Do("move down");
             Assert.True(UtilityManager.Ins.IsReadTutorial(page));
             Assert.True(UtilityManager.Ins.IsGotTutorial(page));
+            if (page != TUT.TUTORIALID.TR_DUNGEON_004) continue;
+            // The map page: a panel a room type the maps show, the board on the first; the room-change shortcut moves to the next.
+            string texts = Play.Texts();
+            Assert.Contains(string.Join("\n", new[] { "スタート", "ラクリマ", "ショップ", "敵", "宝箱", "焚き火", "イベント", "フロアの終わり", "不明" }.Select(n => "> nameText: " + n)), texts);
+            Assert.Contains("> textName: スタート\n> textEffect: 探索を始める部屋です。", texts);
+            Assert.Contains("> textName: ラクリマ\n> textEffect: ラクリマを得られます。", Play.Log("action buttonRoomShift", "texts"));
         }
         Play.Do("action buttonClose");
         Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
