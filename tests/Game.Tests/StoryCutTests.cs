@@ -52,7 +52,7 @@ public class StoryCutTests
     }
 
     /// <summary>The first answer's sub-cut talks and shows the CUTINFO news; the chapter ends and the guild plays the ending: its
-    /// credits, then its end credits, and back at the guild. Each cut seen is recorded.</summary>
+    /// credits, then its end credits (no title without a name after it), and back at the guild. Each cut seen is recorded.</summary>
     [Fact]
     public void TutorialEndsAndTheStoryPlaysItsQAAndTheEndingCredits()
     {
@@ -62,8 +62,16 @@ public class StoryCutTests
         Do("action ButtonClose_I", "wait 100");
         Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         Assert.NotEmpty(Object.FindObjectsOfType<CREDIT.CreditUIManager>());
-        Do("wait 200");
-        Assert.NotEmpty(Object.FindObjectsOfType<CREDIT.EndCreditUIManager>());
+        var rolled = new System.Collections.Generic.List<string>(); // the end credits' lines as they rise, each once
+        for (int f = 0; f < 300; f++)
+        {
+            Player.Program.Run(1);
+            rolled.AddRange(Object.FindObjectsOfType<CREDIT.EndCreditUIManager>().Select(e => string.Concat(e.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text))).Except(rolled).ToList());
+        }
+        var titles = System.Enum.GetNames(typeof(ECUTTALK)).Where(k => k.StartsWith("CUTTALK_CREDIT_T_"))
+            .Select(k => UtilityManager.Ins.GetString(ESTRINGTABLE.INPUT, k)).Where(t => t != "").ToList();
+        for (int i = 0; i < rolled.Count; i++) // a title rolls only with a name after it
+            Assert.False(titles.Contains(rolled[i]) && (i + 1 == rolled.Count || titles.Contains(rolled[i + 1])), rolled[i] + " rolls without a name");
         Do("wait 600");
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
         Assert.Equal(new[] { ECUTID.CHAPTER_1, ECUTID.TUTORIAL_END_02, ECUTID.CHAPTER_2_1, ECUTID.CHAPTER_2, ECUTID.ENDING },
