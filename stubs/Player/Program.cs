@@ -91,11 +91,12 @@ namespace Player
             return gm == null ? "(no GameManager)" : "[" + string.Join(", ", gm.CURRENT_SCREENs) + "]";
         }
 
-        /// <summary>Prints the texts one would read on the screen (object name: text): active, enabled, not empty, not under an invisible CanvasGroup.</summary>
+        /// <summary>Prints the texts one would read on the screen (object name: text), a live pop's too: active, enabled, not empty, not under an invisible CanvasGroup.</summary>
         static void Texts()
         {
             var texts = UnityEngine.Object.FindObjectsOfType<UnityEngine.UI.MaskableGraphic>()
-                .Select(g => (g, text: g is TMPro.TMP_Text t ? t.text : g is UnityEngine.UI.Text u ? u.text : null))
+                .Select(g => (g: (Behaviour)g, text: g is TMPro.TMP_Text t ? t.text : g is UnityEngine.UI.Text u ? u.text : null))
+                .Concat(UnityEngine.Object.FindObjectsOfType<DamageNumbersPro.DamageNumber>().Select(d => (g: (Behaviour)d, text: d.enableLeftText ? d.leftText : null)))
                 .Where(x => x.g.enabled && !string.IsNullOrWhiteSpace(x.text) && Visible(x.g.transform));
             foreach (var (g, text) in texts) Console.WriteLine("> " + g.name + ": " + text.Replace("\n", " / "));
         }

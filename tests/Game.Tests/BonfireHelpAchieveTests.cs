@@ -75,6 +75,7 @@ public class BonfireHelpAchieveTests
         Play.Do("click DEL");
         Assert.Equal(ESCREEN.SELECTMAGIC, Gm.CURRENT_SCREENs.Last());
         Play.Do("MagicSelectManager.TouchChange"); // refused: no dialog
+        Assert.Contains("> TextPrefab(Clone): デッキが6枚以下のため削除できません", Play.Texts());
         Play.Do("action button_OK");
         Assert.Equal(6, Deck.Count);
 

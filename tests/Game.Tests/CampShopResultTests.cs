@@ -69,6 +69,7 @@ public class CampShopResultTests
         int before = Stats();
         var skill = Icon(18).AbiViewData.AbilityData; // next to the centre: a level-1 HP/attack/defence skill costing 1
         Commit(18); // no life lacrima yet
+        Assert.Contains("> TextPrefab(Clone): ラクリマが足りません", Play.Texts());
         Assert.Equal(ABILITYICON.EABILITYICONSTATUS.OPEND, Icon(18).AbiViewData.Status);
         Assert.Equal((0, before), (life.Number, Stats()));
         life.Number = 3;
