@@ -870,7 +870,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             }
 
             // エネミーの数を確認
-            if (this.TempBattleData.EnemyDatas.Count(ed => ed.charaData.enemyData.eENEMYID == enemy.charaData.enemyData.eENEMYID) == 0) { continue; }
+            if (this.TempBattleData.EnemyDatas.Count(ed => ed.charaData.enemyData.eENEMYID == enemy.charaData.enemyData.eENEMYID) <= 1) { continue; }
 
             // 工夫のカウントを行う
             int count = this.TempBattleData.EnemyDatas.Count(ed => ed.charaData.enemyData.eENEMYID == enemy.charaData.enemyData.eENEMYID && ed.PRIFIXED != "") + 1;

@@ -267,6 +267,13 @@ namespace Player
                 // "Class.Method()": the prefab's Button calls that method of its own component on a click (the OnClick its inspector sets).
                 foreach (var call in more?.Where(x => x.EndsWith("()")) ?? Enumerable.Empty<string>())
                     go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(go.GetComponent(FindType(call.Remove(call.LastIndexOf('.')))), call.Substring(call.LastIndexOf('.') + 1).TrimEnd('(', ')'));
+                // "Class.Method(Select)": its EventTrigger's Select entry calls that method of its owner's component (a room's button moves the dungeon's pointer to its room).
+                foreach (var call in more?.Where(x => x.EndsWith("(Select)")) ?? Enumerable.Empty<string>())
+                {
+                    var select = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.Select };
+                    select.callback.AddPersistentListener(owner.GetComponent(FindType(call.Remove(call.LastIndexOf('.')))), call.Substring(call.LastIndexOf('.') + 1).Replace("(Select)", ""));
+                    go.GetComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(select);
+                }
                 // "Table/KEY": the label shows that string-table entry, set on its text by its LocalizeStringEvent (the shop's sold-out label).
                 if (more?.FirstOrDefault(x => x.Contains('/')) is string entry && go.GetComponent<UnityEngine.Localization.Components.LocalizeStringEvent>() is Component ev)
                 {

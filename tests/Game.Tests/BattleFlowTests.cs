@@ -28,6 +28,7 @@ public class BattleFlowTests
         }
     }
 
+    /// <summary>The battle opens (a slime and a goblin); resumed from slot 1 after a return to title, it names them as it did (no label letter).</summary>
     [Fact]
     public void EnemyRoomOpensTheBattle()
     {
@@ -37,6 +38,12 @@ public class BattleFlowTests
         Assert.Equal(ERESUME_TYPE.BATTLE, save.eRESUME_TYPE);
         Assert.Equal(new[] { ENEMY.EENEMYID.EN_ID000, ENEMY.EENEMYID.EN_GOBLIN },
             save.tmpBattleData.battleManager_In.enemyGroup.eNEMYGROUPs[0].eNEMYDATAs.Select(e => e.eNEMYID));
+        string[] Names() => Play.Texts().Split('\n').Where(l => l.StartsWith("> uiName:")).ToArray();
+        var names = new[] { "> uiName: スライム ", "> uiName: ゴブリン " };
+        Assert.Equal(names, Names());
+        foreach (var line in new[] { "OptionButtonManager.OnOpenOption", "action buttonReturnTitle", "submit", "action */<Button>", "submit", "submit", "submit" }) Play.Do(line);
+        Assert.Equal(ESCREEN.BATTLE, Gm.CURRENT_SCREENs.Last());
+        Assert.Equal(names, Names());
     }
 
     /// <summary>Cards played until both enemies die: Win closes the battle and the dungeon's WinEvent opens the reward over the dungeon.</summary>

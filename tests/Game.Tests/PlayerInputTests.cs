@@ -8,13 +8,16 @@ public class PlayerInputTests
 {
     static GameManager Gm => GameManager.Ins;
 
-    /// <summary>In the dungeon the room north of the start is preselected; a move right selects the east room, submit enters it
-    /// (its item reward opens) and the lantern spent lands in the save once the reward is taken.</summary>
+    /// <summary>In the dungeon the room north of the start is preselected; a move right selects the east room (the dungeon's pointer
+    /// follows it), the navigator opened and closed keeps it selected, submit enters it (its item reward opens) and the lantern
+    /// spent lands in the save once the reward is taken.</summary>
     [Fact]
     public void MoveRightAndSubmitEntersTheEastRoom()
     {
         string dir = Play.ToDungeon("PlayerInputMove");
-        Play.Do("move right");
+        Assert.Contains("SetDungeonPointer : ID :(60.00, -30.00)", Play.Log("move right"));
+        Play.Do("action openNavigate");
+        Play.Do("action closeNavigate");
         Play.Do("submit");
         Assert.Equal(new Vector2(60, -30), Gm.GetSaveData().currentDungeon.CurrentPos);
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.REWARD }, Gm.CURRENT_SCREENs);

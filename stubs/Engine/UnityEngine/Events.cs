@@ -21,9 +21,9 @@ namespace UnityEngine.Events
         /// <summary>Persistent (inspector) listeners: the calls a prefab sets (the Player's placeholders), copied by Instantiate onto the copy's objects; RemoveAllListeners keeps them.</summary>
         [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
         public int GetPersistentEventCount() => m_PersistentCalls?.Count ?? 0;
-        /// <summary>What the inspector sets: a public method of the target, without arguments (with the event's argument on a UnityEvent&lt;T0&gt;), called before the runtime listeners.</summary>
+        /// <summary>What the inspector sets: a public method of the target, without arguments (or with the event's argument on a UnityEvent&lt;T0&gt;), called before the runtime listeners.</summary>
         public void AddPersistentListener(Object target, string methodName) => (m_PersistentCalls ??= new List<PersistentCall>()).Add(new PersistentCall { target = target, methodName = methodName });
-        internal void InvokePersistent<TAction>(Action<TAction> call) where TAction : Delegate { if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) call((TAction)Delegate.CreateDelegate(typeof(TAction), c.target, c.methodName)); }
+        internal void InvokePersistent<TAction>(Action<TAction> call) where TAction : Delegate { if (m_PersistentCalls != null) foreach (var c in m_PersistentCalls.ToArray()) if (Delegate.CreateDelegate(typeof(UnityAction), c.target, c.methodName, false, false) is UnityAction a) a(); else call((TAction)Delegate.CreateDelegate(typeof(TAction), c.target, c.methodName)); }
     }
 
     [Serializable]
