@@ -33,7 +33,7 @@ public class BonfireHelpAchieveTests
 
     /// <summary>At the bonfire the rest screen takes the focused (free, centre) skill; closing it opens the bonfire menu, whose enchant
     /// gives the selected card a first-hit trait on the magic select screen; that spends the bonfire's action and ends the cut, whose
-    /// record unlocks the first-bonfire achievement (save record and Steam).</summary>
+    /// record unlocks the first-bonfire achievement (save record and Steam; after a retire the guild's list reads it 1/1).</summary>
     [Fact]
     public void BonfireTakesASkillThenEnchantsACardAndUnlocksItsAchievement()
     {
@@ -61,6 +61,11 @@ public class BonfireHelpAchieveTests
         Assert.Equal((int)MAGIC.ESINGULAR.FIRST_HIT_BONUS, SavedDeck(dir)[0].GetProperty("ExMagic").GetProperty("eSINGULAR").GetInt32());
         Assert.Equal(1, Save.AcquiredAchieveRecods.Single(a => a.eACHIEVE == ACH.EACHIEVE.AC_CUT_SCENE).ACHIVE_LEVEL);
         Assert.True(Steamworks.SteamUserStats.GetAchievement("AC_CUT_SCENE", out bool unlocked) && unlocked);
+        Play.CloseHelp();
+        foreach (var line in new[] { "OptionButtonManager.OnOpenOption", "action buttonRetire_ind", "submit" }) Play.Do(line);
+        Play.CloseNews();
+        Play.Do("click achivement");
+        Assert.Contains("> textName: はじめての焚き火\n> textRate: 100%\n> textCount: 1/1\n", Play.Texts());
     }
 
     /// <summary>The bonfire menu's delete refuses while the deck is at its minimum (6 or fewer cards); with one card over it, the

@@ -108,14 +108,18 @@ public class CampShopResultTests
         Assert.Equal(new Vector2(0, -60), Save.currentDungeon.CurrentPos);
     }
 
-    /// <summary>The last lantern spent (on the treasure room) ends floor 1: the floor-master cut, then floor 2 from its bonfire; the same
-    /// on floor 2 (its chest taken whole), the last floor, opens the result screen. After its rest stop the run's points (two floor
-    /// masters 50 each + the steps) are summed and, reaching rank 1's cost (100), the rank goes up and the
-    /// rest carries over; next opens the memory shelf, where the first book stores the build.</summary>
+    /// <summary>On Hard, the last lantern spent (on the treasure room) ends floor 1: the floor-master cut, then floor 2 from its bonfire;
+    /// the same on floor 2 (its chest taken whole), the last floor, opens the result screen. After its rest stop the run's points (two
+    /// floor masters 50 each + the steps, then Hard's bonus row: a fifth of them, rounded up) are summed and, reaching rank 1's cost
+    /// (100), the rank goes up and the rest carries over; next opens the memory shelf, where the first book stores the build.</summary>
     [Fact]
     public void DungeonEndSumsPointsRanksUpAndSavesTheBuildToABook()
     {
-        Play.ToDungeon("CampResult");
+        Guild("CampResult");
+        foreach (var line in new[] { "submit", "action buttonDifficultyRight", "action buttonDifficultyRight", "submit", "submit" }) Play.Do(line); // solo, Hard
+        Play.CloseHelp();
+        Play.Hold("buttonDungeonStart_C", 90);
+        Play.CloseHelp();
         UtilityManager.Ins.AddTutorial(new System.Collections.Generic.List<TUT.TUTORIALID> { TUT.TUTORIALID.TR_DUNGEON_007 });
         Save.RankPoint = 90;
         Save.currentDungeon.CurrentLantan = 1;
@@ -141,7 +145,8 @@ public class CampShopResultTests
         Assert.Equal(ESCREEN.REST, Gm.CURRENT_SCREENs.Last());
         Play.Do("RestManager.CloseScreen");
         Player.Program.Run(900);
-        Assert.Equal((2, 193, 103), (Save.Rank, Save.RankPoint, Save.tmpQuestData.ResultPoint));
+        Assert.Contains("> textName: 難易度ボーナス\n> textUnit: pt\n> textResult: 21\n", Play.Texts());
+        Assert.Equal((2, 214, 103), (Save.Rank, Save.RankPoint, Save.tmpQuestData.ResultPoint));
         Back(); // next: the memory shelf
         if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Back();
         Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());

@@ -24,7 +24,9 @@ public class DungeonFloorsTests
         Play.CloseHelp();
         Do("RestManager.CloseScreen", "action buttonClose"); // the rest screen, then the bonfire menu's back
         Play.CloseHelp();
-        Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit", "action buttonEvent"); // the jar left; the talk
+        Do("move left", "submit", "action buttonEvent", "move down", "submit", "move left", "submit"); // the jar left
+        Assert.Contains("> textTalk: フロアマスターだ。戦うぞ！", Play.Texts());
+        Play.Do("action buttonEvent"); // the talk
         Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs); // the floor master's battle
         Play.WinBattle();
     }
@@ -32,7 +34,7 @@ public class DungeonFloorsTests
     /// <summary>Floor 1 ends in its floor-end room and floor 2 starts at its bonfire (one lantern); east its chest, all taken,
     /// spends the last lantern: the result. Next, the rest stop, next: the run's points raise the rank; the first book on the
     /// shelf stores the build. The story cuts that follow end at the guild; multi, its quest and Natsu open the shelf in load
-    /// mode, where that book is chosen; the held start opens the multi dungeon with it.</summary>
+    /// mode, where that book is chosen; the held start opens the multi dungeon with it, whose bag takes the east item.</summary>
     [Fact]
     public void FloorTwoThroughTheBonfireToTheResultAndTheMemoryBook()
     {
@@ -80,6 +82,8 @@ public class DungeonFloorsTests
         Assert.Equal(QUEST.EQUESTID.QS_GATE, Save.currentDungeon.qUESTID);
         Assert.Contains(Save.EntryDungeonDatas, e => e.qUESTID == QUEST.EQUESTID.QS_GATE && e.bookSelectDatas.Any(b => b.BookUID == book.UID));
         Assert.Equal(book.MagicList.Select(m => m.EMAGICID), Save.GetMainCharaData().PlayerData.currentLacryma.MagicList.Select(m => m.EMAGICID));
+        Do("move right", "submit", "action ButtonGet"); // the east item
+        Assert.Contains("> textItemNum: 1\n> textMaxItemNum: 3\n", Play.Texts());
     }
 
     /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: its goods are of more than one kind

@@ -68,6 +68,7 @@ public class GuildScreensTests
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.TUTORIAL, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
         Assert.True(UtilityManager.Ins.IsReadTutorial(TUT.TUTORIALID.TR_QUEST_004));
         Assert.Equal(Gm.achieveMaster.Achieves.Count, Object.FindObjectsOfType<ACH.AchivementBarManager>().Length);
+        Assert.Contains("> textName: はじめての焚き火\n> textRate: 0%\n> textCount: 0/1\n", Play.Texts());
 
         Back();
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
