@@ -247,10 +247,9 @@ namespace Player
                 string key = owner != null && extras.ContainsKey(owner.GetType().Name + "." + field) ? owner.GetType().Name + "." + field : field;
                 // "-": a field the prefab leaves empty, set by the game at run time (a shadow's BChara).
                 if (extras.TryGetValue(key, out var set) && set.Contains("-")) return null;
-                // "=": the owner's own component of that type (a shortcut's indicator sits on the shortcut and clicks its Button).
-                if (set != null && set.Contains("=")) return owner.GetComponent(t);
-                // "=field": the component of that type on that other field's object of the owner (a cut's held skip is its next-cut button's own).
-                if (set?.FirstOrDefault(x => x[0] == '=') is string of) return (Field(owner, new[] { of.Substring(1) }) as GameObject)?.GetComponent(t);
+                // "=": the owner's own component of that type (a shortcut's indicator sits on the shortcut and clicks its Button);
+                // "=field": the one on that other field's object of the owner (a cut's held skip is its next-cut button's own).
+                if (set?.FirstOrDefault(x => x[0] == '=') is string of) return of == "=" ? owner.GetComponent(t) : (Field(owner, new[] { of.Substring(1) }) as GameObject)?.GetComponent(t);
                 // Past the depth limit a field takes its owner's own component of that type, as a prefab's Button sits next to its controller.
                 if (depth >= MaxDepth && t != typeof(Component) && typeof(Component).IsAssignableFrom(t) && owner.GetComponent(t) is Component self) return self;
                 // An abstract field type is held by the prefab's concrete class named in its line (a DamageNumber prefab is a DamageNumberGUI).
@@ -268,14 +267,14 @@ namespace Player
                     foreach (var ct in more.Select(FindType).Where(x => x != null && !x.IsAbstract && go.GetComponent(x) == null)) go.AddComponent(ct);
                 // The game's buttons carry its CustomButton next to the Button (selection callbacks).
                 if (go.GetComponent<UnityEngine.UI.Button>() != null && go.GetComponent<CustomButton>() == null) go.AddComponent<CustomButton>();
-                // "Class.Method()": the prefab's Button calls that method of its own component on a click (the OnClick its inspector sets).
-                foreach (var call in more?.Where(x => x.EndsWith("()")) ?? Enumerable.Empty<string>())
-                    go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(go.GetComponent(FindType(call.Remove(call.LastIndexOf('.')))), call.Substring(call.LastIndexOf('.') + 1).TrimEnd('(', ')'));
+                // "Class.Method()": the prefab's Button calls that method of its own component on a click (the OnClick its inspector sets);
                 // "Class.Method(Select)": its EventTrigger's Select entry calls that method of its owner's component (a room's button moves the dungeon's pointer to its room).
-                foreach (var call in more?.Where(x => x.EndsWith("(Select)")) ?? Enumerable.Empty<string>())
+                foreach (var call in more?.Where(x => x.EndsWith(")")) ?? Enumerable.Empty<string>())
                 {
+                    string type = call.Remove(call.LastIndexOf('.')), method = call.Substring(type.Length + 1, call.IndexOf('(') - type.Length - 1);
+                    if (call.EndsWith("()")) { go.GetComponent<UnityEngine.UI.Button>().onClick.AddPersistentListener(go.GetComponent(FindType(type)), method); continue; }
                     var select = new UnityEngine.EventSystems.EventTrigger.Entry { eventID = UnityEngine.EventSystems.EventTriggerType.Select };
-                    select.callback.AddPersistentListener(owner.GetComponent(FindType(call.Remove(call.LastIndexOf('.')))), call.Substring(call.LastIndexOf('.') + 1).Replace("(Select)", ""));
+                    select.callback.AddPersistentListener(owner.GetComponent(FindType(type)), method);
                     go.GetComponent<UnityEngine.EventSystems.EventTrigger>().triggers.Add(select);
                 }
                 // "Table/KEY": the label shows that string-table entry, set on its text by its LocalizeStringEvent (the shop's sold-out label).

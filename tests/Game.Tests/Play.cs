@@ -57,9 +57,16 @@ public static class Play
         EngineLoop.Reset();
         string dir = Path.Combine(Path.GetTempPath(), name);
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
+        Restart(dir);
+        return dir;
+    }
+
+    /// <summary>Boots the scene again on that save folder as it is (a restart of the game), on the title.</summary>
+    public static void Restart(string dir)
+    {
+        EngineLoop.Reset();
         Player.Boot.Start(dir);
         Player.Program.Run(Player.Program.SettleFrames);
-        return dir;
     }
 
     /// <summary>What the typed "texts" prints: the texts on the open screens, one "> object: text" a line.</summary>

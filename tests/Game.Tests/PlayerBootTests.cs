@@ -1,6 +1,5 @@
 using System.IO;
 using COMDATA;
-using UnityEngine;
 using Xunit;
 
 public class PlayerBootTests
@@ -9,11 +8,7 @@ public class PlayerBootTests
     [Fact]
     public void TypedInputRunsFromTitleToGuild()
     {
-        EngineLoop.Reset();
-        string dir = Path.Combine(Path.GetTempPath(), "PlayerBootTests");
-        if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        Player.Boot.Start(dir);
-        Player.Program.Run(Player.Program.SettleFrames);
+        string dir = Play.Boot("PlayerBootTests");
         var gm = GameManager.Ins;
         Assert.Equal(new[] { ESCREEN.TITLE }, gm.CURRENT_SCREENs);
 

@@ -104,7 +104,7 @@ public class ScreenPlaceholderTests
         Assert.Equal("53", GameObject.Find("BGMSoundSliderSlider").GetComponentsInChildren<TMPro.TextMeshProUGUI>().First(t => t.name == "sliderValueText").text);
         Do("action closeButton");
         Assert.Equal(0.53f, Gm.SystemDataLoad().optionData.BgmVolume);
-        EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
+        Play.Restart(dir);
         Do("OptionButtonManager.OnOpenOption");
         Assert.Matches(@"sliderValueText: 53\r?\n", Play.Texts());
     }

@@ -43,9 +43,7 @@ public class StartOptionTests
             string[] map = { "click dropDownMapID", "click Item 1: MD_LABYRINTH_01_B" };
             foreach (var lines in new[] { new[] { "click RoomPrefab(Clone) 1", "click Button_Connect_N", "click dropDownRoomEventID", "click Item 2: ENEMY", "click Button_EVENT_ENEMY" }.Concat(map).Append("click buttonSave"), map.Append("click buttonLoad") })
             {
-                EngineLoop.Reset();
-                Player.Boot.Start(Path.Combine(copy, "save"));
-                Player.Program.Run(Player.Program.SettleFrames);
+                Play.Restart(Path.Combine(copy, "save"));
                 Do(lines.ToArray());
             }
             var room = Object.FindObjectsOfType<DungeonRoomManager_2>().First().transform;
@@ -66,7 +64,7 @@ public class StartOptionTests
     {
         string dir = Play.ToGuild("StartOptionGamepad" + off);
         if (off) Do("OptionButtonManager.OnOpenOption", "action downButton", "action downButton", "action rightButton", "action closeButton");
-        EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
+        Play.Restart(dir);
         string log = Play.Log("action */<Button>", "submit", "hold <Gamepad>/deleteButton 90");
         string skip = Play.Log("submit", "submit", "hold <Gamepad>/buttonNextCut 90"); // confirmed; slot 1's new game, its opening skipped
         Assert.Equal(new[] { COMDATA.ESCREEN.GUILD, COMDATA.ESCREEN.INFO }, GameManager.Ins.CURRENT_SCREENs);

@@ -30,8 +30,7 @@ public class SystemScreensTests
     [Fact]
     public void TitleOptionsRestoreTheDefaultsAfterConfirming()
     {
-        Play.ToGuild("SystemScreensDefaults");
-        EngineLoop.Reset(); Player.Boot.Start(Path.Combine(Path.GetTempPath(), "SystemScreensDefaults")); Player.Program.Run(Player.Program.SettleFrames);
+        Play.Restart(Play.ToGuild("SystemScreensDefaults"));
         Do("action */<Button>", "TitleManager.TouchOption");
         Assert.Equal(new[] { ESCREEN.TITLE, ESCREEN.OPTION }, Gm.CURRENT_SCREENs);
         Assert.Null(GameObject.Find("buttonReturn"));
@@ -82,7 +81,7 @@ public class SystemScreensTests
 
     static void RestartToSlots(string dir)
     {
-        EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
+        Play.Restart(dir);
         Do("action */<Button>", "submit");
         Assert.Equal(new[] { ESCREEN.SAVELOAD }, Gm.CURRENT_SCREENs);
     }
@@ -132,7 +131,7 @@ public class SystemScreensTests
     {
         string dir = Path.Combine(Path.GetTempPath(), "SystemScreensBgm");
         if (Directory.Exists(dir)) Directory.Delete(dir, true);
-        EngineLoop.Reset(); Player.Boot.Start(dir); Player.Program.Run(Player.Program.SettleFrames);
+        Play.Restart(dir);
         AudioSource Bgm() => GameObject.Find("audioBGMObject").GetComponent<AudioSource>();
         Assert.Equal("TITLE", Bgm().clip.name);
         Do("action */<Button>", "submit", "submit", "submit", "action buttonEvent", "action buttonEvent");
