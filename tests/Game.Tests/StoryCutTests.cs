@@ -52,22 +52,27 @@ public class StoryCutTests
     }
 
     /// <summary>The first answer's sub-cut talks and shows the CUTINFO news; the chapter ends and the guild plays the ending: its
-    /// credits, then its end credits (no title without a name after it), and back at the guild. Each cut seen is recorded.</summary>
+    /// credits, then its end credits' five lines in texts (no title without a name after it), and back at the guild. Each cut seen is recorded.</summary>
     [Fact]
     public void TutorialEndsAndTheStoryPlaysItsQAAndTheEndingCredits()
     {
         TutorialToTheQA("StoryFirstAnswer", false);
         Do("submit", "action buttonEvent");
         Assert.Equal(new[] { ESCREEN.CUT, ESCREEN.INFO }, Gm.CURRENT_SCREENs);
-        Do("action ButtonClose_I", "wait 100");
+        Do("action ButtonClose_I", "wait 30");
         Assert.Equal(new[] { ESCREEN.CUT }, Gm.CURRENT_SCREENs);
         Assert.NotEmpty(Object.FindObjectsOfType<CREDIT.CreditUIManager>());
-        var rolled = new System.Collections.Generic.List<string>(); // the end credits' lines as they rise, each once
-        for (int f = 0; f < 300; f++)
+        var rolled = new System.Collections.Generic.List<string>(); // the end credits' lines as they rise: the textTitle lines each texts adds
+        var shown = new System.Collections.Generic.List<string>();
+        for (int f = 0; f < 40; f++)
         {
-            Player.Program.Run(1);
-            rolled.AddRange(Object.FindObjectsOfType<CREDIT.EndCreditUIManager>().Select(e => string.Concat(e.GetComponentsInChildren<TMPro.TextMeshProUGUI>().Select(t => t.text))).Except(rolled).ToList());
+            var now = Play.Log("texts", "wait 10").Split('\n').Where(l => l.StartsWith("> textTitle: ")).Select(l => l.Substring(13)).ToList();
+            var added = now.ToList();
+            shown.ForEach(l => added.Remove(l));
+            if (f > 0) rolled.AddRange(added);
+            shown = now;
         }
+        Assert.Equal(new[] { "原作", "Hiro Mileren", "開発", "Eltevio Ltd.", "rentero Inc." }, rolled);
         var titles = System.Enum.GetNames(typeof(ECUTTALK)).Where(k => k.StartsWith("CUTTALK_CREDIT_T_"))
             .Select(k => UtilityManager.Ins.GetString(ESTRINGTABLE.INPUT, k)).Where(t => t != "").ToList();
         for (int i = 0; i < rolled.Count; i++) // a title rolls only with a name after it
