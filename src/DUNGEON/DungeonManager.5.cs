@@ -727,6 +727,7 @@ namespace DUNGEON
                     SingletonMonoBehaviour<GameManager>.Ins.OpenBookShelfScreen(bookShelf_In);
                     this.gameObject.SetActive(false);
                     break;
+                case QUEST.EQUESTTYPE.MULTI:
                 case QUEST.EQUESTTYPE.MULTI_LOCAL_CLEAN:
                 case QUEST.EQUESTTYPE.MULTI_LOCAL_INFINITE:
                     recordData_In.eCONDITION = ACH.ECONDITION.QUEST_SUCCESS_MULTI;

@@ -34,7 +34,8 @@ public class DungeonFloorsTests
     /// <summary>Floor 1 ends in its floor-end room and floor 2 starts at its bonfire (one lantern); east its chest, all taken,
     /// spends the last lantern: the result. Next, the rest stop, next: the run's points raise the rank; the first book on the
     /// shelf stores the build. The story cuts that follow end at the guild; multi, its quest and Natsu open the shelf in load
-    /// mode, where that book is chosen; the held start opens the multi dungeon with it, whose bag takes the east item.</summary>
+    /// mode, where that book is chosen; the held start opens the multi dungeon with it, whose bag takes the east item. Its lanterns
+    /// spent, its result counts the floor master and the rooms, and next returns to the guild with the multi clear recorded.</summary>
     [Fact]
     public void FloorTwoThroughTheBonfireToTheResultAndTheMemoryBook()
     {
@@ -84,6 +85,15 @@ public class DungeonFloorsTests
         Assert.Equal(book.MagicList.Select(m => m.EMAGICID), Save.GetMainCharaData().PlayerData.currentLacryma.MagicList.Select(m => m.EMAGICID));
         Do("move right", "submit", "action ButtonGet"); // the east item
         Assert.Contains("> textItemNum: 1\n> textMaxItemNum: 3\n", Play.Texts());
+        for (int i = 0; i < 4; i++) Do("DungeonManager.OnSwipe 1,0", "DungeonManager.OnSwipe -1,0", "action ButtonClose"); // the empty room, the item room (its item left)
+        Play.Do("DungeonManager.OnSwipe 1,0"); // the tenth lantern ends the floor; the north room (its draw may be an elite) is never entered
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.RESULT }, Gm.CURRENT_SCREENs);
+        string result = Play.Log("wait 900", "texts");
+        Assert.Contains("> textName: フロアマスター撃破\n> textValue: 1\n> textUnit: 体\n> textResult: 50\n", result);
+        Assert.Contains("> textName: 合計\n> textResult: 60\n", result); // and the ten rooms
+        Play.Do("action button_OK"); // next
+        Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
+        Assert.Equal(1, Save.archiverecord.TotalMultiQuestSuccess);
     }
 
     /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: its goods are of more than one kind
