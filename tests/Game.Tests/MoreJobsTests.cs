@@ -67,22 +67,22 @@ public class MoreJobsTests
     }
 }
 
-/// <summary>Memory books, the load half, played through the Player.</summary>
+/// <summary>Memory books, the load half, and the multi quest's elite room, played through the Player.</summary>
 public class MemoryBookLoadTests
 {
     static GameManager Gm => GameManager.Ins;
+    static SaveData Save => Gm.GetSaveData();
 
-    /// <summary>A book saved as the shelf's MemorySave does (the current build copied into slot 0), the build then changed;
-    /// with the multi unlock cut seen: guild → multi → the multi quest → Natsu opens the shelf in LOAD mode; choosing the
-    /// book (LoadSelect → ReturnBookShelf) makes it Natsu's build and enters Natsu in the party.</summary>
-    [Fact]
-    public void LoadModeShelfRestoresTheChosenBook()
+    /// <summary>A new game with a book saved as the shelf's MemorySave does (the current build copied into slot 0), the build then
+    /// changed, and the multi unlock cut seen: guild → multi → the multi quest → Natsu opens the shelf in LOAD mode. Returns the book.</summary>
+    static MemoryLacryma ToMultiShelf(string name)
     {
-        Play.ToGuild("MoreBookLoad");
+        Play.ToGuild(name);
         Play.CloseNews();
         var save = Gm.GetSaveData();
-        var pd = save.PlayableCharacters.Single().PlayerData;
-        var book = new MemoryLacryma { slotNo = 0, UID = pd.GetMemoryLacrymaUid() };
+        var natsu = save.PlayableCharacters.Single();
+        var pd = natsu.PlayerData;
+        var book = new MemoryLacryma { slotNo = 0, UID = pd.GetMemoryLacrymaUid(), Hp = natsu.Hp, Mp = natsu.Mp, MpGain = natsu.MpGain, Atk = natsu.Atk, Def = natsu.Def, Spd = natsu.Spd, Luc = natsu.Luc };
         book.MagicList.AddRange(pd.currentLacryma.MagicList);
         book.AbilityIds.AddRange(pd.currentLacryma.AbilityIds);
         pd.memoryLacrymas.Add(book);
@@ -96,10 +96,42 @@ public class MemoryBookLoadTests
         Play.Do("submit"); // the multi quest: character view
         Play.Do("submit"); // Natsu: the shelf in LOAD mode (its help page over it)
         if (Gm.CURRENT_SCREENs.Contains(ESCREEN.TUTORIAL)) Play.Do("action buttonClose");
+        return book;
+    }
+
+    /// <summary>With the multi unlock cut seen, multi → the multi quest → Natsu opens the shelf in LOAD mode; choosing the
+    /// book (LoadSelect → ReturnBookShelf) makes it Natsu's build and enters Natsu in the party.</summary>
+    [Fact]
+    public void LoadModeShelfRestoresTheChosenBook()
+    {
+        var book = ToMultiShelf("MoreBookLoad");
         Assert.Equal(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs.Last());
         Play.Do("submit");
         Assert.DoesNotContain(ESCREEN.BOOKSHELF, Gm.CURRENT_SCREENs);
-        Assert.Same(book, pd.currentLacryma);
+        Assert.Same(book, Save.PlayableCharacters.Single().PlayerData.currentLacryma);
         Assert.Contains(Object.FindObjectOfType<CharaSelectManager>()._selectedCharaDatas, c => c.PlayerData.currentLacryma == book);
+    }
+
+    /// <summary>The multi quest's enemy room north of the start drawn elite (room type 301) by the floor's random passes: kept an
+    /// enemy (6 in 10), then promoted (2 in 10), about one start in eight; so new runs until it is, at most 50 (all missing: about
+    /// 1 in 600). Entered, its elite battle is won, its jewel reward taken, and the dungeon's points count the elite kill.</summary>
+    [Fact]
+    public void MultiQuestEliteRoomBattleIsWonRewardedAndCounted()
+    {
+        int run = 0;
+        do
+        {
+            ToMultiShelf("MoreMultiElite");
+            foreach (var line in new[] { "submit", "hold buttonDungeonStart_C 90" }) Play.Do(line); // the book; the held start
+            Play.CloseHelp();
+        } while (Save.currentDungeon.RoomDatas.Find(r => r.Id == new Vector2(60, 30)).eROOMTYPE != EV.EROOMTYPE.ENEMY_ELITE && ++run < 50);
+        Play.Do("submit"); // the room north of the start
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.BATTLE }, Gm.CURRENT_SCREENs);
+        Play.WinBattle();
+        Assert.Contains("> textDescription: ジュエルを手に入れます。", Play.Texts());
+        int jewel = Save.JEWEL;
+        Play.Do("action ButtonGet");
+        Assert.True(Save.JEWEL > jewel);
+        Assert.Equal(1, Save.currentDungeon.dPoints.Find(p => p.ID == DUNRANK.EGUNGEONPOINTID.DR_KILL_ELITE_ENEMY).Num);
     }
 }
