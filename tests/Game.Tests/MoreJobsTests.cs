@@ -122,7 +122,8 @@ public class MemoryBookLoadTests
         do
         {
             ToMultiShelf("MoreMultiElite");
-            foreach (var line in new[] { "submit", "hold buttonDungeonStart_C 90" }) Play.Do(line); // the book; the held start
+            Play.Do("submit"); // the book
+            Play.Hold("buttonDungeonStart_C", 90);
             Play.CloseHelp();
         } while (Save.currentDungeon.RoomDatas.Find(r => r.Id == new Vector2(60, 30)).eROOMTYPE != EV.EROOMTYPE.ENEMY_ELITE && ++run < 50);
         Play.Do("submit"); // the room north of the start
