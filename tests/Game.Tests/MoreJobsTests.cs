@@ -15,7 +15,7 @@ public class MoreJobsTests
     }
 
     /// <summary>Ending story (chapter 2 seen, every character has a book): the guild plays cut ENDING: the credit blocks roll
-    /// over the sub canvas, then the comic frame opens for the end credits; the cut ends back at the guild.</summary>
+    /// over the sub canvas, then the end credits rise inside the comic frame; the cut ends back at the guild.</summary>
     [Fact]
     public void EndingCutRollsCreditsThenEndCreditsAndReturnsToGuild()
     {
@@ -31,8 +31,15 @@ public class MoreJobsTests
         Player.Program.Run(60); // the second block follows after CREDIT_DURATION (1 s)
         Assert.Equal(2, Object.FindObjectsOfType<CREDIT.CreditUIManager>().Length);
 
-        Player.Program.Run(80); // WAIT 2 s: the comic frame, where the end credits roll
-        Assert.NotNull(Object.FindObjectOfType<ComicFrameManager>());
+        Player.Program.Run(80); // WAIT 2 s: the comic frame, then the first end credit line
+        var frame = Object.FindObjectOfType<ComicFrameManager>();
+        var ends = Object.FindObjectsOfType<CREDIT.EndCreditUIManager>();
+        Assert.Single(ends);
+        Assert.Same(frame.transform, ends[0].transform.parent);
+        float y = ends[0].transform.localPosition.y;
+        Player.Program.Run(60);
+        Assert.True(ends[0].transform.localPosition.y > y); // rising toward 600
+        Assert.Equal(2, Object.FindObjectsOfType<CREDIT.EndCreditUIManager>().Length);
 
         Player.Program.Run(600);
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
