@@ -62,6 +62,10 @@ namespace ABILITY
             foreach(EABILITID aBILITID in charaData.PlayerData.currentLacryma.AbilityIds)
             {
                 Ability ability2 = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == aBILITID);
+                if(ability2 == null)
+                {
+                    continue;
+                }
                 // Only BUFF and ENEMY_DEBUFF_ALL abilities are handled here. Burst types and all
                 // others are skipped.
                 switch(ability2.eVALUTYPE)
