@@ -174,6 +174,9 @@ public class AbilityMaster : ScriptableObject
                     case "ENEMY_DEBUFF_ALL":
                         widget.eVALUTYPE = EABILITYTYPE.ENEMY_DEBUFF_ALL;
                         break;
+                    case "BURST":
+                        widget.eVALUTYPE = EABILITYTYPE.BURST;
+                        break;
                 }
 
                 //アイコンの設定
