@@ -115,6 +115,7 @@ namespace AMURETICON
                 if (AmuletIconView.AmuletData.ICON != null)
                 {
                     ImageAbilityIcon.sprite = AmuletIconView.AmuletData.ICON;
+                    _imageAbilityIcon.SetActive(true);
                     _imageAmuletIcon_Sub.SetActive(false);
                 }
                 else
