@@ -101,9 +101,8 @@ namespace AM
                 bool found = false;
 
                 // Picks the first card in deck order that matches the bonus kind. NORMAL needs no
-                // element and no main kind, BLOCK needs the BLOCK main kind, and MAGIC needs no
-                // main kind, so a plain card can satisfy MAGIC as well. index ends at the matched
-                // card's position.
+                // element and no main kind, BLOCK needs the BLOCK main kind, and MAGIC needs an
+                // element and no main kind. index ends at the matched card's position.
                 foreach (var searchdata in charaData.PlayerData.CurrentDeck)
                 {
                     data = searchdata;
@@ -133,7 +132,7 @@ namespace AM
                             break;
 
                         case MAGIC.EEXACTION.MAGIC:
-                            if (magic.MAIN_MAGICKIND == EMAGICKIND.NONE)
+                            if (magic.ELEMENT != EELEMENT.NONE && magic.MAIN_MAGICKIND == EMAGICKIND.NONE)
                             {
                                 found = true;
                             }
