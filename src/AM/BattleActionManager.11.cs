@@ -91,8 +91,8 @@ namespace AM
 					_mainEffect = UnityEngine.Object.Instantiate(_currentMagic.FX);
 					_mainEffect.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.gameObject.transform, false);
 				}
-				// The null check covers only EnemyInit. Every position case below and the Play
-				// call use gameObject unguarded, so a single-target magic needs an FX.
+				// The effect is null when the magic has no FX, so every use of gameObject below
+				// checks for it first.
 				GameObject gameObject = _mainEffect;
 				if (gameObject != null)
 				{
@@ -102,24 +102,24 @@ namespace AM
 				{
 				case EFXPOS.NEAR:
 					// The +100 x offset places a NEAR effect in front of the caster.
-					gameObject.transform.localPosition = new Vector3(GetComponent<Transform>().position.x + 100f + addPosX, GetComponent<Transform>().position.y + addPosY, 0f);
+					if (gameObject != null) gameObject.transform.localPosition = new Vector3(GetComponent<Transform>().position.x + 100f + addPosX, GetComponent<Transform>().position.y + addPosY, 0f);
 					break;
 				case EFXPOS.SELF:
-					gameObject.transform.localPosition = new Vector3(GetComponent<Transform>().position.x + addPosX, GetComponent<Transform>().position.y + addPosY, 0f);
+					if (gameObject != null) gameObject.transform.localPosition = new Vector3(GetComponent<Transform>().position.x + addPosX, GetComponent<Transform>().position.y + addPosY, 0f);
 					break;
 				case EFXPOS.SELF_FOOT_STAY:
 					// Moving down by the RectTransform height puts the effect at the caster's
 					// feet.
-					gameObject.transform.localPosition = new Vector3(GetComponent<Transform>().position.x + addPosX, GetComponent<Transform>().position.y - GetComponent<RectTransform>().sizeDelta.y + addPosY, 0f);
+					if (gameObject != null) gameObject.transform.localPosition = new Vector3(GetComponent<Transform>().position.x + addPosX, GetComponent<Transform>().position.y - GetComponent<RectTransform>().sizeDelta.y + addPosY, 0f);
 					break;
 				case EFXPOS.TARGET:
 					if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
 					{
-						gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.x, SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.y, 0f);
+						if (gameObject != null) gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.x, SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.y, 0f);
 					}
 					else
 					{
-						gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.x + addPosX, SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.y + addPosY, 0f);
+						if (gameObject != null) gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.x + addPosX, SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.y + addPosY, 0f);
 						// Damage is recounted only when an enemy is the single target. A player
 						// target keeps its count.
 						DamageCount = 0;
@@ -128,22 +128,22 @@ namespace AM
 				case EFXPOS.TARGET_WITH:
 					if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
 					{
-						gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.x, SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.y, 0f);
+						if (gameObject != null) gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.x, SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.y, 0f);
 					}
 					else
 					{
-						gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.x + addPosX, SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.y + addPosY, 0f);
+						if (gameObject != null) gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.x + addPosX, SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.y + addPosY, 0f);
 						DamageCount = 0;
 					}
 					break;
 				case EFXPOS.TARGET_OVER:
 					if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
 					{
-						gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.x, SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.y + 100f, 0f);
+						if (gameObject != null) gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.x, SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<Transform>().position.y + 100f, 0f);
 					}
 					else
 					{
-						gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.x + addPosX, SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.y + 100f + addPosY, 0f);
+						if (gameObject != null) gameObject.transform.localPosition = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.x + addPosX, SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<Transform>().position.y + 100f + addPosY, 0f);
 						DamageCount = 0;
 					}
 					break;
@@ -151,17 +151,17 @@ namespace AM
 					// SELF_WITH parents the effect to the caster so the offset is local to it. The
 					// check below still reparents it to the BattleManager afterwards, which keeps
 					// the world position.
-					gameObject.transform.SetParent(GetComponent<Transform>());
-					gameObject.transform.localPosition = new Vector3(0f + addPosX, 0f + addPosY, 0f);
+					if (gameObject != null) gameObject.transform.SetParent(GetComponent<Transform>());
+					if (gameObject != null) gameObject.transform.localPosition = new Vector3(0f + addPosX, 0f + addPosY, 0f);
 					break;
 				}
 				// Only TARGET_WITH is left where it was parented at instantiation; every other
 				// position ends up under the BattleManager.
-				if (_fxPos != EFXPOS.TARGET_WITH)
+				if (gameObject != null && _fxPos != EFXPOS.TARGET_WITH)
 				{
 					gameObject.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.transform);
 				}
-				gameObject.GetComponent<ParticleSystem>().Play();
+				if (gameObject != null) gameObject.GetComponent<ParticleSystem>().Play();
 				StartCoroutine(PlayActionSE(false));
 				// The guard shield effect is shown before the damage is calculated and popped.
 				Event_GuardMagicFx(charDataTarget);
