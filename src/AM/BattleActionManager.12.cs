@@ -251,12 +251,12 @@ namespace AM
 
         public void delBufDebuff(EBUFFDEBUFFID id, GameObject C)
         {
-            var index = charaData.BuffDEBuffs.FindIndex(bd => bd.ID == id);
+            var index = C.GetComponent<BattleActionManager>().charaData.BuffDEBuffs.FindIndex(bd => bd.ID == id);
             if (-1 != index)
             {
                 // The entry is fetched before removal so its ID can still be checked after
                 // RemoveAt.
-                var _buffdebuff = charaData.BuffDEBuffs.Find(bd => bd.ID == id);
+                var _buffdebuff = C.GetComponent<BattleActionManager>().charaData.BuffDEBuffs.Find(bd => bd.ID == id);
                 C.GetComponent<BattleActionManager>().charaData.BuffDEBuffs.RemoveAt(index);
                 if (_buffdebuff.ID == EBUFFDEBUFFID.BD_STONE)
                 {
@@ -325,7 +325,7 @@ namespace AM
                     loop_cnt++;
                 }
             }
-            TurnBosFxListUpdater(_battleActionManagerVariable.onFxList.Count);
+            StartCoroutine(TurnBosFxListUpdater(_battleActionManagerVariable.onFxList.Count));
             //一応返しておく
             _battleActionManagerVariable.TurnEffectFuchiFlg = false;
             
@@ -413,6 +413,7 @@ namespace AM
                                     {
                                         charaData.blockPrm.BlockValue -= dMG;
                                         a = dMG.ToString();
+                                        dMG = 0;
                                     }
                                 }
                             }
