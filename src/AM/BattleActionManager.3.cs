@@ -80,7 +80,8 @@ namespace AM
           this.StartCoroutine(this.CoWaitFade(this.gameObject, 0.0f, 0.2f, duration / 3f));
           this.Event_DashFX(true, COMDATA.EDASHTYPE.L, COMDATA.ECHARATYPE.ENEMY, 0f, 100f);
           this.rect.DOLocalJump(this.charaData.Pos, 240f, 1, duration / 2f).SetEase<Sequence>(Ease.OutCirc).OnComplete<Sequence>(new TweenCallback(this.Landing));
-          this.rect.DOLocalJump(new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - 20f, gameObject.transform.localPosition.z - 1f), 240f, 3, duration / 3f).SetEase<Sequence>(Ease.InOutCirc).OnComplete<Sequence>(new TweenCallback(this.Landing));
+          if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+            this.rect.DOLocalJump(new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - 20f, gameObject.transform.localPosition.z - 1f), 240f, 3, duration / 3f).SetEase<Sequence>(Ease.InOutCirc).OnComplete<Sequence>(new TweenCallback(this.Landing));
           break;
         case MAGIC.EENEMYACTIONTYPE.CUSTOM:
           Sequence sequence = DOTween.Sequence();
@@ -111,6 +112,8 @@ namespace AM
                       vector3List.Add(selfPos);
                       continue;
                     case MAGIC.EENEMYACTION_OFFSETPOS.TARGET:
+                      if ((UnityEngine.Object) gameObject == (UnityEngine.Object) null)
+                        continue;
                       Vector3 targetLocalPosition = gameObject.transform.localPosition;
                       Vector3 targetPos = targetLocalPosition + enemyTargetPos.MOVE_TO_POS;
                       vector3List.Add(targetPos);
@@ -129,11 +132,11 @@ namespace AM
               // With either missing, the step plays unzoomed.
               if (eac.ZOOM && eac.PROCAMERADATA != null && SingletonMonoBehaviour<SystemSaveDataManager>.Ins.optionData.BattleCamera)
               {
-                // zoomFlg is set inside the callback, so it becomes true only once the sequence
-                // reaches this step during playback.
+                // zoomFlg is set while the sequence is built, so later steps can append the zoom
+                // reset.
+                zoomFlg = true;
                 sequence.AppendCallback((TweenCallback) (() =>
                 {
-                  zoomFlg = true;
                   SingletonMonoBehaviour<BattleManager>.Ins.ResetEnemyCamera();
                   SingletonMonoBehaviour<BattleManager>.Ins.ZoomCameraSelf(this.gameObject, eac.PROCAMERADATA, this.charaData.enemyData.eSIZE);
                 }));
@@ -190,7 +193,7 @@ namespace AM
                   sequence.AppendInterval(eac.DURATION);
                   break;
                 case MAGIC.EENEMYACTIONSEQTYPE.SUB_JUMP:
-                  if (vector3List != null)
+                  if (vector3List != null && vector3List.Count > 0)
                     sequence.Append((Tween) this.rect.DOLocalJump(vector3List[0], eac.JUMP_POWER, eac.JUMP_COUNT, eac.JUMP_DURATION, false).SetEase<Sequence>(eac.MOVE_TO_EASE));
                   sequence.AppendInterval(eac.FX_DURATION);
                   sequence.AppendCallback((TweenCallback) (() =>
