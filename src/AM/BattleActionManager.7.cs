@@ -361,7 +361,7 @@ namespace AM
                             {
                                 int rnd = FTDRandom.Range(0, tmpCnt);
                                 MAGIC.MagicSlotData mds = new MAGIC.MagicSlotData();
-                                mds.UID = TargetcharaData.PlayerData.GetMagicUid() + 1000;
+                                mds.UID = charaData.PlayerData.GetMagicUid() + 1000;
                                 mds.EMAGICID = EMAGICIDs[rnd];
                                 mds.Seq = 0;
                                 mds.Count = 0;
