@@ -99,7 +99,7 @@ public class AbilityMatrixManager : MonoBehaviour {
 				}
 			} else {
 				icon.GetComponent<ABILITYICON.AbilityIconManager>().EarnedView(true);
-				if(_charaData.PlayerData.currentLacryma.bookCover.EABILITIDs.Count(e => e == icon.GetComponent<ABILITYICON.AbilityIconManager>().AbiViewData.AbilityData.ID) > 0){
+				if(_charaData.PlayerData.currentLacryma.bookCover.EABILITIDs != null && _charaData.PlayerData.currentLacryma.bookCover.EABILITIDs.Count(e => e == icon.GetComponent<ABILITYICON.AbilityIconManager>().AbiViewData.AbilityData.ID) > 0){
 					//ブックカバー装備済み
 					icon.GetComponent<ABILITYICON.AbilityIconManager>().SetStar(false);
 				}
