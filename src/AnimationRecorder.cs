@@ -42,8 +42,9 @@ public class AnimationRecorder : MonoBehaviour
 
     private System.Collections.IEnumerator StartAnimation()
     {
-        foreach (var clip in animationClips)
+        for (int i = 0; i < animationClips.Count; i++)
         {
+            var clip = animationClips[i];
 
             gameObject.GetComponent<Animator>().runtimeAnimatorController = clip;
             yield return new WaitForSeconds(1.5f);
