@@ -43,7 +43,7 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 		AMULET.Amulet amulet = SingletonMonoBehaviour<GameManager>.Ins.amuletMaster.Amulets.Find((AMULET.Amulet a) => a.ID == amuletData.eAMULETID);
 		// Only the first value entry decides the type; resurrection and percent heal charms are
 		// shown inactive.
-		if (amulet.AMULETVALUES != null)
+		if (amulet.AMULETVALUES != null && amulet.AMULETVALUES.Count > 0)
 		{
 			AMULET.EAMULETYTYPE eAMULETYTYPE = amulet.AMULETVALUES[0].eAMULETYTYPE;
 			if (eAMULETYTYPE == AMULET.EAMULETYTYPE.RESURRECTION || eAMULETYTYPE == AMULET.EAMULETYTYPE.HPHEAL_PER)
