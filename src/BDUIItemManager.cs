@@ -1087,6 +1087,10 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
             {
                 _charaDatas.ForEach(cd =>
                 {
+                    if (cd.DeathFlg && item.ITEMVALUE.EITEM_CATEGORY == EITEM_CATEGORY.HP_HEAL && SingletonMonoBehaviour<GameManager>.Ins.CURRENT_SCREENs.FindIndex(cs => cs == ESCREEN.BATTLE) == -1)
+                    {
+                        return;
+                    }
                     ItemEffect(item, cd);
                 });
             }
@@ -1336,7 +1340,7 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
 
                 break;
             case EITEM_CATEGORY.MP_HEAL:
-                if (chara.Mp == 20)
+                if (chara.Mp == chara.currentMp)
                 {
                     Debug.Log("HP全快アイテム使用不可");
                     ErrorMsg = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SYSTEM_MSG_ITEM_WARN_USEITEM_MPMAX);
@@ -1867,7 +1871,7 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
         ITEM.Item item = _itemMaster.Items.Find(it => it.ID == getitem.eITEMID);
         List<ItemData> iManager = new List<ItemData>();
 
-        if (getitem.Number < item.POSSESSION_LIMIT)
+        if (getitem.Number > item.POSSESSION_LIMIT)
         {
             Debug.Log("ERROR：取得数異常");
             Debug.Log("所持限界を超えた数を一度に取得している。データの見直しをしてください。");
@@ -1890,14 +1894,15 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
         {
             if (id.Number + existingItem < item.POSSESSION_LIMIT)
             {
-                id.Number = existingItem;
+                id.Number += existingItem;
+                existingItem = -1;
                 break;
             }
             else
             {
-                id.Number = item.POSSESSION_LIMIT;
                 //アイテムが最大を超える場合はアイテムのあまりを-1できる
                 existingItem = id.Number + existingItem - item.POSSESSION_LIMIT;
+                id.Number = item.POSSESSION_LIMIT;
             }
         }
         //-1（切り上げ）か0（余り無し）以外で終了した
