@@ -52,6 +52,7 @@ public class BDUIStatusManager : MonoBehaviour
 
 	private CHAR.CharaData _charaData;
 	private int _currentHP;
+	private Coroutine _hpTweenCoroutine;
 	private int _currentMP;
 	private int _currentMpGain;
 	private int _currentMaxHp;
@@ -91,6 +92,16 @@ public class BDUIStatusManager : MonoBehaviour
 		_imageBaseSolo.SetActive(false);			
 		_canvasStatusDetail.SetActive(false);
 	}  
+
+	private void OnDisable()
+	{
+		// Coroutines stop when disabled; a pending HP tween is started again on the next Update.
+		if(_hpTweenCoroutine != null)
+		{
+			_hpTweenCoroutine = null;
+			_currentHP = (int)_uiHPSlider.value;
+		}
+	}
 
 	/// <summary>
 	/// Must run before the first Update, because Update reads _charaData without a null check.
@@ -271,9 +282,12 @@ public class BDUIStatusManager : MonoBehaviour
 	{		
 		if(_currentHP != _charaData.currentHp)
 		{
-			// _currentHP is only set when the coroutine ends, so every frame until then starts
-			// another HPTween.
-			StartCoroutine(HPTween());
+			// HPTween sets _currentHP when it starts; a running tween is replaced by the new one.
+			if(_hpTweenCoroutine != null)
+			{
+				StopCoroutine(_hpTweenCoroutine);
+			}
+			_hpTweenCoroutine = StartCoroutine(HPTween());
 		}
 		if(_currentMP != _charaData.currentMp)
 		{
@@ -309,6 +323,7 @@ public class BDUIStatusManager : MonoBehaviour
 		// The number counts up or down over 0.5 seconds while the slider below moves on its own
 		// timer.
 		_uiCurrentHp.GetComponent<TextMeshProUGUI>().DOCounter(_currentHP, _charaData.currentHp, 0.5f, false).SetEase(Ease.OutCirc);
+		_currentHP = _charaData.currentHp;
 		_uiHPSlider.maxValue = _charaData.Hp;
 		WaitForSeconds waitmin = new WaitForSeconds(0.005f);
 
@@ -340,8 +355,9 @@ public class BDUIStatusManager : MonoBehaviour
 			}
 			yield return waitmin;
 		}	
-		// Only after the bar arrives does the cache match, which ends the new starts from Update.
+		// The bar has arrived; the cache is matched again and the tween is marked finished.
 		_currentHP = _charaData.currentHp;
+		_hpTweenCoroutine = null;
 	}
 
 	public void UpdateMP()
