@@ -82,6 +82,11 @@ public class BUIEnemyStatusManager : MonoBehaviour
     Slider _uiMpSlider;
 
     /// <summary>
+    /// 実行中のHPスライダー更新処理
+    /// </summary>
+    Coroutine _hpTweenRoutine;
+
+    /// <summary>
     /// Call before the first Update runs, since Update and SetStatus read _enemyData.
     /// </summary>
     public void Init(GameManager gamemanager, CharaData enemydata)
@@ -118,15 +123,23 @@ public class BUIEnemyStatusManager : MonoBehaviour
 
     private void Update()
     {
-        // Runs each frame; while the bar lags, every frame starts another HPTween, and all of them
-        // step the same slider.
-        if ((int)_uiHPSlider.value != _enemyData.currentHp)
+        // Runs each frame; while the bar lags, one HPTween at a time steps the slider.
+        if (_hpTweenRoutine == null && (int)_uiHPSlider.value != _enemyData.currentHp)
         {
-            StartCoroutine(HPTween());
+            _hpTweenRoutine = StartCoroutine(HPTween());
         }
         if (_enemyData.BuffDEBuffs.Count != 0)
         {
             ShowBUFFDEBUFF();
+        }
+    }
+
+    private void OnDisable()
+    {
+        if (_hpTweenRoutine != null)
+        {
+            StopCoroutine(_hpTweenRoutine);
+            _hpTweenRoutine = null;
         }
     }
 
@@ -175,6 +188,7 @@ public class BUIEnemyStatusManager : MonoBehaviour
             yield return timeMin;
         }
         _currentHP = _enemyData.currentHp;
+        _hpTweenRoutine = null;
     }
 
     /// <summary>
