@@ -46,6 +46,8 @@ public class BUIHitCounterManager : MonoBehaviour
     /// <summary>ヒットカウンターのダメージ数</summary>
     int _damageCount;
 
+    Coroutine _initCoroutine;
+
     /// <summary>
     /// Starts from zero with every child hidden, so nothing shows until the first UpdateHitcounter
     /// call.
@@ -82,7 +84,7 @@ public class BUIHitCounterManager : MonoBehaviour
     /// </summary>
     public void InitCounter()
     {
-          StartCoroutine(CoInitCounter());
+          _initCoroutine = StartCoroutine(CoInitCounter());
 
     }
 
@@ -116,6 +118,15 @@ public class BUIHitCounterManager : MonoBehaviour
     /// </summary>
     public void UpdateHitcounter(int damage, bool chain = false, bool critical = false, bool Unison = false)
     {
+        if (_initCoroutine != null)
+        {
+            StopCoroutine(_initCoroutine);
+            _initCoroutine = null;
+            _hitCount = 0;
+            _damageCount = 0;
+        }
+        gameObject.GetComponent<CanvasGroup>().DOKill();
+
         // Restores full alpha in case a reset fade left the group transparent.
         gameObject.GetComponent<CanvasGroup>().alpha = 1;
 

@@ -169,6 +169,9 @@ namespace DG.Tweening
 
         public static Tweener DOOrthoSize(this Camera target, float endValue, float duration)
             => Lerp.F(target, () => target.orthographicSize, v => target.orthographicSize = v, endValue, duration);
+
+        /// <summary>Kills the running tweens whose target is this component; returns how many.</summary>
+        public static int DOKill(this Component target, bool complete = false) => TweenManager.Kill(target, complete);
     }
 
     /// <summary>uGUI shortcuts.</summary>

@@ -245,6 +245,18 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) => tweens.Remove(t);
 
+        internal static int Kill(UnityEngine.Object target, bool complete)
+        {
+            int killed = 0;
+            foreach (Tween t in tweens.ToArray())
+            {
+                if (!t.active || t.isSequenced || !ReferenceEquals(t.target, target)) continue;
+                t.DoKill(complete);
+                killed++;
+            }
+            return killed;
+        }
+
 
         static void Update()
         {
