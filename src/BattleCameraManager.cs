@@ -149,7 +149,7 @@ public class BattleCameraManager : SingletonMonoBehaviour<BattleCameraManager>
         // Clearing the targets after setting the offsets and borders ensures only the reset object
         // is tracked once it is added below.
         GameManager.Ins.mainCameraObject.GetComponent<ProCamera2D>().RemoveAllCameraTargets(0f);
-        GameManager.Ins.mainCameraObject.GetComponent<ProCamera2DZoomToFitTargets>().MaxZoomOutAmount= GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.DefaultMaxZoomInAmount;
+        GameManager.Ins.mainCameraObject.GetComponent<ProCamera2DZoomToFitTargets>().MaxZoomOutAmount= GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.DefaultMaxZoomOutAmount;
         GameManager.Ins.mainCameraObject.GetComponent<ProCamera2DZoomToFitTargets>().MaxZoomInAmount= GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.DefaultMaxZoomInAmount;
 
         // After the targets are cleared, the reset object becomes the only target, so fitting
@@ -376,10 +376,10 @@ public class BattleCameraManager : SingletonMonoBehaviour<BattleCameraManager>
                 MaxZoom = GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.MaxZoomInAmount_LL;
                 break;
             case ESIZE.XLL:
-                MaxZoom = GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.MaxZoomInAmount_L;
+                MaxZoom = GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.MaxZoomInAmount_XLL;
                 break;
             case ESIZE.LAV:
-                MaxZoom = GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.MaxZoomInAmount_L;
+                MaxZoom = GameManager.Ins.systemVariableMaster.MainCameraPrm.BattleZoomVariable.MaxZoomInAmount_LAV;
                 break;
         }
         GameManager.Ins.mainCameraObject.GetComponent<ProCamera2DZoomToFitTargets>().MaxZoomInAmount = MaxZoom;
