@@ -52,7 +52,7 @@ public class BattleEnemyManager : MonoBehaviour
                         (float)this.gameObject.GetComponent<BattleActionManager>().charaData.Pos.z),
                         0.1f);
                     moveRecievePosition.transform.localRotation
-                        = new Quaternion(0f, 0f, 0f, 0f);
+                        = Quaternion.identity;
                 }
 
                 // The timer resets even when moveflg is false, so the check still fires once per
