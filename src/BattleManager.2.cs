@@ -610,7 +610,9 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         });
 
         // 座標が右に近い対象ほどターゲット対象に入れやすいように並び替え
-        LiveEnemySEQs.OrderByDescending(ls => ls.POSX);
+        var sortedEnemySEQs = LiveEnemySEQs.OrderByDescending(ls => ls.POSX).ToList();
+        LiveEnemySEQs.Clear();
+        sortedEnemySEQs.ForEach(LiveEnemySEQs.Add);
 
         // No live enemy marks the battle for restart and skips the enemy button navigation.
         if (LiveEnemySEQs.Count == 0)
