@@ -360,12 +360,12 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
     }
 
     // A non-empty eMAGICIDs list is the rest of an earlier multi-part action. ACTION_COUNT entries
-    // are taken from its front, and the list must hold at least that many.
+    // are taken from its front, or fewer if the list holds fewer.
     if (TempBattleData.EnemyDatas[Seq].charaData.enemyData.eMAGICIDs.Count != 0) {
       var magic = GameManager.Ins.magicMaster.MAGICs.Find(
         mg => mg.ID == TempBattleData.EnemyDatas[Seq].charaData.enemyData.eMAGICIDs[0]);
       var _actcount = TempBattleData.EnemyDatas[Seq].charaData.enemyData.ACTION_COUNT;
-      for (int i = 0; i < _actcount; i++) {
+      for (int i = 0; i < _actcount && TempBattleData.EnemyDatas[Seq].charaData.enemyData.eMAGICIDs.Count > 0; i++) {
         var sm = new SelectMagic();
         sm.magic = GameManager.Ins.magicMaster.MAGICs.Find(
           mg => mg.ID == TempBattleData.EnemyDatas[Seq].charaData.enemyData.eMAGICIDs[0]);
