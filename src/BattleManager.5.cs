@@ -343,13 +343,13 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         {
             if (C != null)
             {
-                C.GetComponent<SpriteRenderer>().color = new Color(0.5f, 0.5f, 0.5f, n / 100);
+                C.GetComponent<SpriteRenderer>().color = new Color(0.5f, 0.5f, 0.5f, n / 100f);
                 yield return waitmin;
             }
 
             if (sh != null)
             {
-                sh.GetComponent<SpriteRenderer>().color = new Color(0.5f, 0.5f, 0.5f, n / 100);
+                sh.GetComponent<SpriteRenderer>().color = new Color(0.5f, 0.5f, 0.5f, n / 100f);
                 yield return waitmin;
             }
         }
