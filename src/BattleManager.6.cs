@@ -866,7 +866,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
         // Loops until no slot is empty. An empty deck only triggers a reshuffle on that pass, and
         // the outer loop comes back to fill the slot. If DeckShuffle returns an empty list, for
-        // example when TmpDeck is empty, this loop never ends.
+        // example when TmpDeck is empty, the remaining slots stay empty and it returns.
         while (handslot.Any(hs => hs.EmptyFlg))
         {
             foreach (var EMPTYSLOT in handslot.Where(hs => hs.EmptyFlg))
@@ -894,6 +894,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
                     // Returns true if the deck ran out and was rebuilt at least once while
                     // refilling.
                     Grazed = true;
+                    if (deck.Count == 0)
+                        return Grazed;
                 }
             }
         }
