@@ -482,13 +482,13 @@ using UnityEngine.UI;
             if (E != null && !E.charaData.DeathFlg)
             {
                 // BCHARENEMYs is indexed directly by the enemy SEQ. If the current target is
-                // missing or dead, the first entry of the live order is selected instead, on the
+                // missing or dead, the first live enemy is selected instead, on the
                 // assumption that that list is not empty.
                 GetObjButton(BCHARENEMYs[TempBattleData.CTEnemySEQ]).Select();
             }
             else
             {
-                GetObjButton(BCHARENEMYs[TempBattleData.LiveOrderSEQs[0].Seq]).Select();
+                GetObjButton(BCHARENEMYs[LiveEnemySEQs[0].SEQ]).Select();
             }
 
             _tutorialCloseNavigate?.Invoke();
@@ -716,6 +716,7 @@ using UnityEngine.UI;
             int tmpChangeChara = TempBattleData.TurnEndCharCount;
             if (OpenNavigateMode) return;
             List<OrderList> tmpOrderSEQs = new List<OrderList>();
+            List<int> tmpOrderSlots = new List<int>();
             // Collects the consecutive characters still to act this turn, starting at
             // TurnEndCharCount, and stops at the first non-character entry. Dead or turn-skipped
             // characters are left out, so the list holds only those who can take the current turn.
@@ -727,6 +728,7 @@ using UnityEngine.UI;
                 if (!tmpBa.charaData.DeathFlg && !tmpBa.charaData.TurnSkipFlg)
                 {
                     tmpOrderSEQs.Add(_saveData.tmpBattleData.LiveOrderSEQs[tmpChangeChara]);
+                    tmpOrderSlots.Add(tmpChangeChara);
                 }
             }
             // A swap needs at least two candidates. With zero or one there is nothing to rotate,
@@ -755,14 +757,14 @@ using UnityEngine.UI;
                 }
             }
             // The rotated candidates are written back into the same slots they came from, starting
-            // at TurnEndCharCount. Dead or skipped characters that were filtered out can be
-            // overwritten, because the write covers only tmpOrderSEQs.Count contiguous slots.
+            // at TurnEndCharCount. Dead or skipped characters that were filtered out keep their
+            // own slots, because the write covers only the recorded candidate slots.
             tmpChangeChara = TempBattleData.TurnEndCharCount;
             //交換キャラクターを順番に保存した配列を_saveData
             for (int i = 0; i < tmpOrderSEQs.Count; i++)
             {
                 //なぜ今まで忘れてたのか、TargetListも実はこの配列と同期されている
-                _saveData.tmpBattleData.LiveOrderSEQs[TempBattleData.TurnEndCharCount + i] = tmpOrderSEQs[i];
+                _saveData.tmpBattleData.LiveOrderSEQs[tmpOrderSlots[i]] = tmpOrderSEQs[i];
             }
             StartCoroutine(SelectAction());
         }
