@@ -48,6 +48,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         }
 
         List<COMDATA.OrderList> targetChars = new List<COMDATA.OrderList>();
+        List<int> targetSlots = new List<int>();
         // Collects the run of player entries that starts at the current actor and stops at the
         // first non-player entry. Enemies and anything after them are never reordered.
         for (; tmpCount < _saveData.tmpBattleData.LiveOrderSEQs.Count; tmpCount++)
@@ -57,10 +58,11 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
                 break;
             }
 
-            AM.BattleActionManager beam = this.BCHARs[_saveData.tmpBattleData.LiveOrderSEQs[this.TempBattleData.TurnEndCharCount].Seq].GetComponent<AM.BattleActionManager>();
+            AM.BattleActionManager beam = this.BCHARs[_saveData.tmpBattleData.LiveOrderSEQs[tmpCount].Seq].GetComponent<AM.BattleActionManager>();
             if (beam.charaData.DeathFlg == false && beam.charaData.TurnSkipFlg == false)
             {
                 targetChars.Add(_saveData.tmpBattleData.LiveOrderSEQs[tmpCount]);
+                targetSlots.Add(tmpCount);
             }
         }
 
@@ -85,8 +87,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         GetBattleActionManager(this.BCHARs[this._saveData.tmpBattleData.LiveOrderSEQs[this.TempBattleData.TurnEndCharCount].Seq]).BCUIStatus.GetComponent<BDUIStatusManager>().ClearPlannedMp();
 
         // Right rotation moves the first eligible player to the end of the block. For example,
-        // with A, B, C the order becomes B, C, A. The rewritten slots start at TurnEndCharCount,
-        // so the block written back always begins with the next character to act.
+        // with A, B, C the order becomes B, C, A. The rotated players are written back into their
+        // own slots, so the first eligible slot always holds the next character to act.
         if (eDIRECTION == E_S_DIRECTION.Right)
         {
             OrderList tmp = targetChars[0];
@@ -96,9 +98,9 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             tmpCount = this.TempBattleData.TurnEndCharCount;
             for (var i = 0; i < targetChars.Count; i++)
             {
-                // Only targetChars.Count slots are overwritten. This assumes the collected players
-                // occupy consecutive slots from TurnEndCharCount onward.
-                _saveData.tmpBattleData.LiveOrderSEQs[this.TempBattleData.TurnEndCharCount + i] = targetChars[i];
+                // Only targetChars.Count slots are overwritten, namely the slots the collected
+                // players came from.
+                _saveData.tmpBattleData.LiveOrderSEQs[targetSlots[i]] = targetChars[i];
             }
         }
         else
@@ -110,7 +112,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             tmpCount = this.TempBattleData.TurnEndCharCount;
             for (var i = 0; i < targetChars.Count; i++)
             {
-                _saveData.tmpBattleData.LiveOrderSEQs[this.TempBattleData.TurnEndCharCount + i] = targetChars[i];
+                _saveData.tmpBattleData.LiveOrderSEQs[targetSlots[i]] = targetChars[i];
             }
         }
 
