@@ -53,9 +53,10 @@ public class BattleTargetManager : MonoBehaviour
 		SpriteRenderer component = GetComponent<SpriteRenderer>();
 		component.bounds.size.x.ToString();
 		component.bounds.size.y.ToString();
-		// The lookup is in the enemy list, so for a player character Find returns null and reading
-		// B_STATUS throws before the tutorial callback runs.
-		GameObject statusObject = SingletonMonoBehaviour<BattleManager>.Ins.GetEnemyDatas().Find((EnemyDataGroup ed) => ed.charaData.SEQ == base.gameObject.GetComponent<AM.BattleActionManager>().charaData.SEQ).B_STATUS;
+		// The lookup is in the enemy list, so it is made only for an enemy character; a player
+		// character, or an enemy with no matching entry, has no status panel to point at.
+		EnemyDataGroup enemyData = (gameObject.GetComponent<AM.BattleActionManager>().charaData.eCHARATYPE == COMDATA.ECHARATYPE.PLAYER) ? null : SingletonMonoBehaviour<BattleManager>.Ins.GetEnemyDatas().Find((EnemyDataGroup ed) => ed.charaData.SEQ == base.gameObject.GetComponent<AM.BattleActionManager>().charaData.SEQ);
+		GameObject statusObject = enemyData?.B_STATUS;
 		if (statusObject != null)
 		{
 			SingletonMonoBehaviour<UtilityManager>.Ins.SetPointerMain(statusObject, 40f, 20f);
