@@ -94,7 +94,7 @@ namespace CALBETEC
                 toggle.labelText.font = font;		//よく変更対象にしているのでがっつり確認してください
                 // Each loaded font is released when this object is destroyed. The subscriptions
                 // are disposed early in ReturnTitle.
-                this.OnDestroyAsObservable().Subscribe(_ => SingletonMonoBehaviour<FontManager>.Ins.Release(font)).AddTo(_subscriptions);
+                _subscriptions.Add(Disposable.Create(() => SingletonMonoBehaviour<FontManager>.Ins.Release(font)).AddTo(this));
                 taskCnt--;
             }
 

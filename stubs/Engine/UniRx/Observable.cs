@@ -66,6 +66,12 @@ namespace UniRx
         }
     }
 
+    public static class Disposable
+    {
+        /// <summary>Runs the action on the first Dispose only.</summary>
+        public static IDisposable Create(Action disposeAction) => RxDisposable.Create(disposeAction);
+    }
+
     public static class DisposableExtensions
     {
         public static T AddTo<T>(this T disposable, ICollection<IDisposable> container) where T : IDisposable
