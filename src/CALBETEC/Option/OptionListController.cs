@@ -445,11 +445,15 @@ namespace CALBETEC.Option
         public void OnRestoreDefaultButton()
         {
             // Input stays disabled while the confirmation dialog is open. Cancel re-enables it;
-            // the OK path does not re-enable it here.
+            // the OK path re-enables it after the restore.
             _interactable.Value = false;
 
             var onOk = new UnityEvent();
-            onOk.AddListener(() => RestoreDefaultSetting());
+            onOk.AddListener(() =>
+            {
+                RestoreDefaultSetting();
+                _interactable.Value = true;
+            });
 
             var onCancel = new UnityEvent();
             onCancel.AddListener(()=> _interactable.Value = true);
