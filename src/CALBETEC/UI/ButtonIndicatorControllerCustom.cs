@@ -56,7 +56,7 @@ namespace CALBETEC.UI
 
         protected override void SetupUpdateStream()
         {
-            // Shared by the streams below. It is set once the hold fires, so the release that
+            // Shared by the streams below. It is set once a controller hold fires, so the release that
             // follows does not also count as a short press.
             bool isInvoked = false;
 
@@ -101,7 +101,7 @@ namespace CALBETEC.UI
                 .Where(_ => !_isTriggered || !isInvoked)
                 .Subscribe(_ =>
                 {
-                    if (_TutorialSpFlg == false)
+                    if (_TutorialSpFlg == false && !_isPressing)
                         isInvoked = true;
 
                     Debug.Log("_onHoldAction Invoke");
