@@ -10,7 +10,7 @@ namespace CALBETEC.UI
 {
     /// <summary>
     /// Same hold and release behaviour as ButtonIndicatorControllerCustom, except that a controller
-    /// press is tracked only through the started event.
+    /// press begins with the started event and ends once the action is no longer pressed.
     /// </summary>
     public class ButtonIndicatorControllerCustomClick : ButtonIndicatorControllerBase
     {
@@ -60,23 +60,25 @@ namespace CALBETEC.UI
 
         private bool IsInputEnabled()
             => enabled && _button && _button.enabled && _button.IsInteractable();
+
+        private bool IsActionHeld()
+            => _inputActionRef != null && _inputActionRef.action != null && _inputActionRef.action.IsPressed();
         protected override void SetupUpdateStream()
         {
             bool isInvoked = false;
 
          
-            // _elapsed grows only from pointer presses here, so a controller press on its own
-            // never reaches _holdTime.
+            // _elapsed grows from pointer presses and from a held controller action.
             GetEnableUpdateStream()
                 .Subscribe(_ =>
                 {
-                    if (_isPressing)
+                    if (_isPressing || (isButtonPressed && IsActionHeld()))
                         _elapsed.Value += Time.deltaTime;
                 });
-            // This does not check whether the action is still held. It fires as soon as a started
-            // event has been seen, no pointer press is active, and _elapsed is non-zero.
+            // This fires once a started event or a hold has been seen, no pointer press is active,
+            // and the action is no longer held.
             this.UpdateAsObservable()
-                .Where(_ => isButtonPressed &&_isPressing == false && _elapsed.Value != 0f && isButtonPressed)
+                .Where(_ => isButtonPressed &&_isPressing == false && !IsActionHeld() && isButtonPressed)
                 .Subscribe(_ =>
                 {
                     Debug.Log($" => UpdateAsObservable");
