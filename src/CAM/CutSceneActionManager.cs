@@ -520,7 +520,10 @@ namespace CAM
             _gurdFx.transform.localPosition = new Vector3(-50, 0);
             _gurdFx.GetComponent<ParticleSystem>().Play();
 
-            StartCoroutine(PlayActionSE(_gurdSE));
+            if (_gurdSE != null)
+            {
+                AudioManager.Ins.PlaySE(_gurdSE, 1f);
+            }
         }
 
         /// <summary>
