@@ -315,7 +315,7 @@ namespace CHAR
         private List<ABILITY.EABILITID> AbilityShufful(List<ABILITY.EABILITID> abis, int count)
         {
             List<ABILITY.EABILITID> abiList = new List<ABILITY.EABILITID>();
-            for (int i = 0; i < count; i++)
+            for (int i = 0; i < count && abis.Count > 0; i++)
             {
                 // Drawing and then removing means no ability is picked twice within a level. The
                 // caller's list is consumed in the process.
