@@ -46,6 +46,7 @@ public class CamCtrl : MonoBehaviour
 	{	
 		// The camera is fetched in Start, so Update does nothing until it is available.
 		if(cam == null) return;
+		if(Keyboard.current == null) return;
 
 		// 右キー
 		if (Keyboard.current.rightArrowKey.isPressed)
