@@ -98,7 +98,7 @@ public class CharaSelectManager : SingletonMonoBehaviour<CharaSelectManager>
 		_guildMaster = _gameManager.guildMaster;
 		_characterSelect.SetActive(false);
 		ShowDungeonInfo(false);
-		var dungeoninfopos = _dungeonInfo.transform.localPosition;
+		_dungeonInfoPosBK = _dungeonInfo.transform.localPosition;
 		_dungeonSelectPanel.SetActive(false);
 	}
 	private GameManager _gameManager;
@@ -548,15 +548,33 @@ public class CharaSelectManager : SingletonMonoBehaviour<CharaSelectManager>
 		}
 		else
 		{
-			// Position 0 means the quest's default difficulty. Position n maps to eDEFFIDs[n - 1],
-			// so position 2 reads eDEFFIDs[1].
-			entryData.eDEFFID = quest.eDEFFIDs[_questDifficultyCurrent - 1];
+			// Position 0 means the quest's default difficulty. Position n maps to the n-th
+			// unlocked entry of eDEFFIDs.
+			entryData.eDEFFID = GetUnlockedDifficulty(quest, _questDifficultyCurrent);
 		}
 		if (SingletonMonoBehaviour<UtilityManager>.Ins.GetString_D(COMDATA.ESTRINGTABLE.INPUT, entryData.eDEFFID.ToString()) != "")
 		{
 			buff += System.Environment.NewLine + System.Environment.NewLine + SingletonMonoBehaviour<UtilityManager>.Ins.GetString_D(COMDATA.ESTRINGTABLE.INPUT, entryData.eDEFFID.ToString());
 		}
 		SingletonMonoBehaviour<UtilityManager>.Ins.UpdateDescriptionBoardDifficulty(_questDifficultyTotal, _questDifficultyCurrent, buff);
+	}
+
+	private DIFF.EDEFFID GetUnlockedDifficulty(QUEST.Quest quest, int position)
+	{
+		int count = 0;
+		foreach (var dEFFID in quest.eDEFFIDs)
+		{
+			var diff = SingletonMonoBehaviour<GameManager>.Ins.difficultyMaster.Difficultys.Find(df => df.ID == dEFFID);
+			if (SingletonMonoBehaviour<UtilityManager>.Ins.IsCLEARCUT(diff.CLEAR_CUTs))
+			{
+				count++;
+				if (count == position)
+				{
+					return dEFFID;
+				}
+			}
+		}
+		return quest.DEFAULT_DIFFICULTY;
 	}
 
 	private DIFF.EDEFFID LoadPreDungeonDataDifficulty(QUEST.Quest quest)
@@ -1410,7 +1428,7 @@ public class CharaSelectManager : SingletonMonoBehaviour<CharaSelectManager>
 		}
 		else
 		{
-			entryData.eDEFFID = quest.eDEFFIDs[_questDifficultyCurrent - 1];
+			entryData.eDEFFID = GetUnlockedDifficulty(quest, _questDifficultyCurrent);
 		}
 		if (SingletonMonoBehaviour<UtilityManager>.Ins.GetString_D(COMDATA.ESTRINGTABLE.INPUT, entryData.eDEFFID.ToString()) != "")
 		{
