@@ -23,14 +23,16 @@ public class ClearDataManager : MonoBehaviour
     [SerializeField] GameObject _ScrollViewContent;
 
     /// <summary>
-    /// The summary list is built right after the debug records are added, so those records appear
-    /// in it.
+    /// The summary list is built right after the debug records are added (only when the
+    /// CLEARDATA_DEBUG symbol is defined), so those records appear in it.
     /// </summary>
     void Awake()
     {
         _gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
         _timerManager = GameObject.Find("TimerManager").GetComponent<TimerManager>();
+#if CLEARDATA_DEBUG
         DbgSaveDateCreate();
+#endif
         CreateClearQuestSummaryPrefab();
         _textClearInfo.GetComponent<TextMeshProUGUI>().text = "";
     }
@@ -104,8 +106,8 @@ public class ClearDataManager : MonoBehaviour
     public ClearQuestData clearQuestData = new ClearQuestData();
     public ClearQuestData clearQuestData2 = new ClearQuestData();
     /// <summary>
-    /// Appends two fixed records to the save data every time Awake runs, so reopening the screen
-    /// adds them again.
+    /// Appends two fixed records to the save data every time Awake runs with CLEARDATA_DEBUG defined,
+    /// so reopening the screen adds them again.
     /// </summary>
     private void DbgSaveDateCreate()
     {
