@@ -40,6 +40,10 @@ namespace Common
         /// <param name="enable"></param>
         public void SetEnableVibration(bool enable)
         {
+            if (!enable)
+            {
+                StopVibration();
+            }
             enabled = enable;
         }
         
@@ -68,16 +72,25 @@ namespace Common
             // 前回のバイブレーション停止
             _playingCancellation?.Cancel();
             // Linking the caller's token with the destroy token ends the wait on either event.
-            _playingCancellation = CancellationTokenSource.CreateLinkedTokenSource(ct, onCancelDestroyThis);
+            var cancellation = CancellationTokenSource.CreateLinkedTokenSource(ct, onCancelDestroyThis);
+            _playingCancellation = cancellation;
             
             StartVibration(power);
 
             // 待機
-            await UniTask.Delay(TimeSpan.FromSeconds(duration), true, PlayerLoopTiming.Update, _playingCancellation.Token);
-            
-            // バイブレーション停止
-            StopVibration();
-            _playingCancellation = null;
+            try
+            {
+                await UniTask.Delay(TimeSpan.FromSeconds(duration), true, PlayerLoopTiming.Update, cancellation.Token);
+            }
+            finally
+            {
+                if (_playingCancellation == cancellation)
+                {
+                    // バイブレーション停止
+                    StopVibration();
+                    _playingCancellation = null;
+                }
+            }
         }
 
         /// <summary>
