@@ -62,6 +62,7 @@ namespace Controller
             table.Add("leftArrow", leftArrow);
             table.Add("upArrow", upArrow);
             table.Add("downArrow", downArrow);
+            table.Add("rightArrow", rightArrow);
             table.Add("buttonWest", rightArrow);
             table.Add("a", a);
             table.Add("b", b);
