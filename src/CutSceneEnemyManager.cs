@@ -36,7 +36,7 @@ public class CutSceneEnemyManager : MonoBehaviour
                         this.gameObject.GetComponent<CAM.CutSceneActionManager>().charaData.Pos.y,
                         this.gameObject.GetComponent<CAM.CutSceneActionManager>().charaData.Pos.z),
                         0.1f);
-                    rectTransform.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                    rectTransform.transform.localRotation = Quaternion.identity;
                 }
                 // Reset instead of subtracting timeOut, so a long frame does not trigger two snaps
                 // in a row.
