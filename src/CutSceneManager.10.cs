@@ -267,8 +267,8 @@ public partial class CutSceneManager : MonoBehaviour
     /// <summary>
     /// Reprices every shop entry from ORG_BUYC after the charms change. It assigns the price
     /// instead of adding to it, so calling it again does not stack. Lacrima ORG_BUYC is unit price
-    /// × listed count taken before the ownership cap, so it can differ from the price that was
-    /// first shown. Spell ORG_BUYC is set, so spells are repriced too.
+    /// × count taken after the ownership cap, matching the price that was first shown. Spell
+    /// ORG_BUYC is set, so spells are repriced too.
     /// </summary>
     public void ApplayAmuletEffect()
     {
@@ -281,6 +281,10 @@ public partial class CutSceneManager : MonoBehaviour
             AmuletEffect_return amuletEffect_return = new AmuletEffect_return();
             amuletEffect_return.eFFECTTIMING = EEFFECT_TIMING.DUNGEON_SHOP_EVENT;
             amuletEffect_return.GetNum = saleData.ORG_BUYC;
+            if (saleData.TYPE == ESHOPLIST.AMULET && _saveData.currentDungeon.eQUESTTYPE == EQUESTTYPE.MUGEN)
+            {
+                amuletEffect_return.GetNum = saleData.Amulet.BUYC * _systemVariableMaster.mUGENPrm.shopPrm.AMULET_PRICE_CORRECTION_FACTOR;
+            }
             saleData.BUYC = AmuletEffectManager.Ins.AmuletEffect_return(amuletEffect_return);
             csBM.UpdateBUYC(pastBUYC, saleData.BUYC);
             count++;
@@ -305,7 +309,7 @@ public partial class CutSceneManager : MonoBehaviour
             amuletEffect_return.eFFECTTIMING = EEFFECT_TIMING.DUNGEON_SHOP_EVENT;
             // Only in MUGEN quests is the charm price multiplied by the correction factor before
             // the charm effect is applied. That factor is not kept in ORG_BUYC, so
-            // ApplayAmuletEffect drops it on repricing.
+            // ApplayAmuletEffect applies it again on repricing.
             if(_saveData.currentDungeon.eQUESTTYPE == EQUESTTYPE.MUGEN)
             {
                 amuletEffect_return.GetNum = saleData.Amulet.BUYC * _systemVariableMaster.mUGENPrm.shopPrm.AMULET_PRICE_CORRECTION_FACTOR;
@@ -339,15 +343,14 @@ public partial class CutSceneManager : MonoBehaviour
             saleData.Lacrima = _lacrimaMaster.Lacrimas.Find(id => id.ID == it.ID);
             saleData.Num = it.Num;
             saleData.Icon = saleData.Lacrima.ICON;
-            // The original cost uses the listed count. The count is then capped by
-            // CheckGetLaclimaNum, and the displayed price uses the capped count. For example, with
-            // unit price 10, 5 listed and a cap of 3, ORG_BUYC is 50 and the price before charms
-            // is 30.
-            saleData.ORG_BUYC = saleData.Lacrima.BUYC * saleData.Num;
+            // The count is capped by CheckGetLaclimaNum, and both the original cost and the
+            // displayed price use the capped count. For example, with unit price 10, 5 listed and
+            // a cap of 3, ORG_BUYC is 30 and the price before charms is 30.
             LacrimaData lacrimaData = new LacrimaData();
             lacrimaData.eLACRIMAID = saleData.Lacrima.ID;
             lacrimaData.Number = saleData.Num;
             saleData.Num = UtilityManager.Ins.CheckGetLaclimaNum(lacrimaData);
+            saleData.ORG_BUYC = saleData.Lacrima.BUYC * saleData.Num;
             saleData.shopData = shopData;
             AmuletEffect_return amuletEffect_return = new AmuletEffect_return();
             amuletEffect_return.eFFECTTIMING = EEFFECT_TIMING.DUNGEON_SHOP_EVENT;
