@@ -645,9 +645,9 @@ public partial class CutSceneManager : MonoBehaviour
                 index -= 1;
             }
 
-            // The index is applied to TTIMINGs in its stored order, so the result above selects
-            // TTIMINGs[1].
-            AddSubCut(cutTimingButtonData.TTIMINGs[index].SUBCUTPROBs);
+            // The index is applied to TTIMINGs in the same ascending order, so the result above
+            // selects the 0.5 entry.
+            AddSubCut(cutTimingButtonData.TTIMINGs.OrderBy(x => x.TIMINGGAGE).ElementAt(index).SUBCUTPROBs);
         }
 
 
