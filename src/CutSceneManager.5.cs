@@ -283,7 +283,7 @@ public partial class CutSceneManager : MonoBehaviour
         var no1seq = 0;
         var count = 0;
         BCHARENEMYs.ForEach(be => {
-            if (xpos == 0f) {
+            if (count == 0) {
                 xpos = be.transform.localPosition.x;
                 no1seq = count;
             } else if (be.transform.localPosition.x > xpos) {
