@@ -529,12 +529,14 @@ public partial class CutSceneManager : MonoBehaviour
 
         if (_saveData.currentDungeon.SelectCost <= 0) return;
 
+        // The cut ID is chosen before the dialog opens, so the Yes handler opens that scene. With
+        // no talk to draw (NONE) nothing opens and no action is spent.
+        ECUTID eCUTID = GetLabiCutID();
+        if (eCUTID == ECUTID.NONE) return;
+
         //選択RayCastをfalseに
         _bDUiItem.GetComponent<CanvasGroup>().interactable = false;
         _bDUiItem.GetComponent<CanvasGroup>().blocksRaycasts = false;
-
-        // The cut ID is chosen before the dialog opens, so the Yes handler opens that scene.
-        ECUTID eCUTID = GetLabiCutID();
 
         SubScreenInitialize(true);
 

@@ -674,9 +674,12 @@ public partial class CutSceneManager : MonoBehaviour
         int roomprob = FTDRandom.Range(0, totalprob);
 
         // Find returns null when no band contains the roll, for instance when no talk passes its
-        // conditions and totalprob stays 0, so reading eCUTID here needs at least one eligible
-        // talk with PROB above zero.
-        cutid = list.Find(ql => ql.room_prob_min <= roomprob && ql.room_prob_max > roomprob).eCUTID;
+        // conditions and totalprob stays 0, and the id then stays NONE.
+        var picked = list.Find(ql => ql.room_prob_min <= roomprob && ql.room_prob_max > roomprob);
+        if (picked != null)
+        {
+            cutid = picked.eCUTID;
+        }
 
         Debug.Log("GetLabiCutID roomprob " + roomprob.ToString() + "  TotalProb " + totalprob.ToString() + " ECUTID" + cutid.ToString());
 
