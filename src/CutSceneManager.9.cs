@@ -845,7 +845,10 @@ public partial class CutSceneManager : MonoBehaviour
                     // visible, and an FX is stopped before it is hidden.
                     if (b.CHARAFADE_ID.OBJIDTYPE == CUT.EOBJIDTYPE.PLAYER)
                     {
-                        agn.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
+                        if (agn.GetComponent<CAM.CutSceneActionManager>().ShadowObject != null)
+                        {
+                            agn.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
+                        }
                         agn.SetActive(false);
 
                     }
