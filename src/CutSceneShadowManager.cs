@@ -134,10 +134,11 @@ public class CutSceneShadowManager : MonoBehaviour
                 //死亡時影非表示
                 if(BChara.GetComponent<CutSceneActionManager>().charaData.DeathFlg)
                 {
-                    // A dead enemy's shadow is hidden here, but the check below shows it again in
-                    // the same frame.
+                    // A dead enemy's shadow is hidden here, and Update returns so the check below
+                    // does not show it again.
                     if(BChara.GetComponent<CutSceneActionManager>().charaData.eCHARATYPE == COMDATA.ECHARATYPE.ENEMY){   
                         GetComponent<SpriteRenderer>().enabled = false;
+                        return;
                     }
                 }
 
