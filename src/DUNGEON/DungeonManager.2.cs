@@ -243,6 +243,10 @@ namespace DUNGEON
                 Debug.Log("Quest Master :QuestDetails MAPID 設定ミス");
                 return MAPID.NONE;
             }
+            if (availableIndexes.Count == 0)
+            {
+                availableIndexes = new List<MAPID>(mAPIDs);
+            }
             int rnd = FTDRandom.Range(0, availableIndexes.Count);
             Debug.Log("GetMAPID rnd:" + rnd);
 
@@ -652,6 +656,10 @@ namespace DUNGEON
                                 !index.eNEMYGROUPs.SequenceEqual(roomtype.ENEMYGROUPDATAs[lastSelectedIndex]
                                     .eNEMYGROUPs))
                             .ToList();
+                    if (availableIndexes.Count == 0)
+                    {
+                        availableIndexes = new List<EnemyGroupData>(roomtype.ENEMYGROUPDATAs);
+                    }
 
                     rnd = FTDRandom.Range(0, availableIndexes.Count);
                     Debug.Log("StartDungeonRoomEvent Random.Range  rnd" + rnd);
