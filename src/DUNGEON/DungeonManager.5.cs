@@ -95,7 +95,7 @@ namespace DUNGEON
             _saveData.tmpQuestData.FLOOR_TYPE = e_DUNGEON_FLOOR;
             QUEST.DungeonSelectPrm dungeonSelectPrm = _quest.DUNGEONSELECTPRMs.Find(SD => SD.CURRENT_FLOOR_TYPE == e_DUNGEON_FLOOR);
             // 内部でランダムにマップIDを選択。抽選する候補がなければ、何もしない
-            if (dungeonSelectPrm.CHANGE_MAP_IDs.Count != 0)
+            if (dungeonSelectPrm != null && dungeonSelectPrm.CHANGE_MAP_IDs.Count != 0)
             {
                 // The int overload of Random.Range excludes the upper bound, so any index from 0
                 // to Count-1 can be chosen.
