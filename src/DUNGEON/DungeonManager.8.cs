@@ -192,6 +192,7 @@ namespace DUNGEON
                     drmi.eDUNGEONID = eDUNGEONID;
                     drmi.roomData = _ViewroomDatas[i];
                     GameObject roomobject = Instantiate(_roomPrefab);
+                    _ViewroomDatas[i].RoomObj = roomobject;
                     roomobject.transform.SetParent(this.gameObject.transform);
                     roomobject.transform.localPosition = new Vector3(_ViewroomDatas[i].DrawPos.x, _ViewroomDatas[i].DrawPos.y, 0);
                     roomobject.transform.localScale = new Vector3(1f, 1f, 1f);
@@ -242,7 +243,7 @@ namespace DUNGEON
             // does not hang.
             if (BgmCreateIndex == -1)
             {
-                completionSource.TrySetResult();
+                completionSource?.TrySetResult();
                 return;
             }
            
@@ -672,6 +673,20 @@ namespace DUNGEON
                     item.ROOMSPROB = 0;
                 }
             });
+
+            _questRoomEvent.Clear();
+            foreach (var er in questDetails.eROOMTYPEs)
+            {
+                RoomType roomP = new RoomType();
+                roomP.room_prob_min = _roomProbMax;
+                _roomProbMax += er.ROOMSPROB;
+                roomP.room_prob_max = _roomProbMax;
+                roomP.eROOMTYPE = er.eROOMTYPE;
+                if (EROOMTYPE.NONE != roomP.eROOMTYPE)
+                {
+                    _questRoomEvent.Add(roomP);
+                }
+            }
 
             /////////////////////////////////////////////////////
             //一部屋ずつ作成///////////////////////////////////
