@@ -86,11 +86,10 @@ namespace DUNRANK
                         stringConv.format= UtilityManager.Ins.GetString(ESTRINGTABLE.SYS, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_RANK_TYPE_+ itemRts.rANK_REWARD_TYPEl.ToString());
                         stringConv.VALUE = UtilityManager.Ins.GetString_N(ESTRINGTABLE.INPUT, Amulet.ID.ToString());
                         DESCRIPTIONS = UtilityManager.Ins.StringFormattingConv(stringConv);
-                        // When the first amulet value has no magic change, continue skips the
-                        // column appends below, so this reward gets no row, while its rank and
-                        // trailing comma are already in the string and run into the next row.
-                        if (Amulet.AMULETVALUES[0].MagicChange.ChangeMagic == EMAGICID.NONE) continue;
-                        EFFECT += "(" + UtilityManager.Ins.GetString_N(ESTRINGTABLE.INPUT, Amulet.AMULETVALUES[0].MagicChange.ChangeMagic.ToString()) + ")";
+                        // When the first amulet value has no magic change, the effect column
+                        // stays empty for this reward's row.
+                        if (Amulet.AMULETVALUES[0].MagicChange.ChangeMagic != EMAGICID.NONE)
+                            EFFECT += "(" + UtilityManager.Ins.GetString_N(ESTRINGTABLE.INPUT, Amulet.AMULETVALUES[0].MagicChange.ChangeMagic.ToString()) + ")";
                         break;
                     case RANK_REWARD_TYPE.MAGIC:
                         var Magic = GameManager.Ins.magicMaster.MAGICs.Find(am => am.ID == itemRts.eMAGICID);
