@@ -1049,7 +1049,7 @@ public class DungeonRoomManager : MonoBehaviour
     {
         Vector2 drawPos = new Vector2(0, 0);
         int step = 0;
-        while (drawPos.x == correntPos.x && drawPos.y == correntPos.y)
+        while (drawPos.x != correntPos.x || drawPos.y != correntPos.y)
         {
             bool isPlusX;
             if (drawPos.x < correntPos.x)
@@ -1075,15 +1075,15 @@ public class DungeonRoomManager : MonoBehaviour
             {
                 drawPos += CommonData.RoomDataPos_N;
             }
-            else if (isPlusX && !isPlusX)
+            else if (isPlusX && !isPlusY)
             {
                 drawPos += CommonData.RoomDataPos_E;
             }
-            else if (!isPlusX && isPlusX)
+            else if (!isPlusX && isPlusY)
             {
                 drawPos += CommonData.RoomDataPos_W;
             }
-            else if (!isPlusX && !isPlusX)
+            else if (!isPlusX && !isPlusY)
             {
                 drawPos += CommonData.RoomDataPos_S;
             }
