@@ -98,9 +98,9 @@ namespace ENEMY
 
                             foreach (QuestRoomTypeDetails qrtd in qd_cur.eROOMTYPEs)
                             {
-                                // FM entries are boss groups. Because this check sits inside the
-                                // room-type loop, a floor with three room types gets three copies
-                                // of the group in FLOORMASTARs.
+                                // FM entries are boss groups. The group is added to FLOORMASTARs
+                                // once, on the first room type, so a floor with no room types
+                                // gets none.
                                 if (enc.FM)
                                 {
                                     //ボスマス
@@ -124,6 +124,7 @@ namespace ENEMY
                                     }
 
                                     qd_cur.FLOORMASTARs.Add(egd);
+                                    break;
                                 }
                                 else if(qrtd.eROOMTYPE == enc.RT)
                                 {
