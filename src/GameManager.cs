@@ -456,7 +456,10 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
         }
 
         //  2022/01/13 BGM
-        SingletonMonoBehaviour<AudioManager>.Ins.PlayBGM( eSCREEN , AUDIO.EBGM.NONE );
+        if(!NotChangeBGM)
+        {
+            SingletonMonoBehaviour<AudioManager>.Ins.PlayBGM( eSCREEN , AUDIO.EBGM.NONE );
+        }
     }
 
     //  2024/12/17 一時停止用
