@@ -595,7 +595,7 @@ public class GuildManager : MonoBehaviour
         List<QUEST.Quest> SelectedQuests = SingletonMonoBehaviour<UtilityManager>.Ins.GetSelectedQuest(EQUESTIDs, _saveData);
 
         //現在のギルドのクエスト数とオープンクエスト数を比較
-        if (SelectedQuests.Count != _saveData.OpenQuests.Count)
+        if (SelectedQuests.Count != _saveData.OpenQuests.Count || SelectedQuests.Except(_saveData.OpenQuests).Any())
         {
             //選択したギルドがセーブデータのものと違っていた場合
             List<QUEST.Quest> ListDifferenceQuests = SelectedQuests.Except(_saveData.OpenQuests).ToList();
