@@ -707,7 +707,7 @@ namespace MAGIC
 		
 		
 		[System.Runtime.Serialization.EnumMember(Value = ("800"))]
-		MG_ExAries,
+		MG_ExAries = 800,
 		
 		[System.Runtime.Serialization.EnumMember(Value = ("801"))]
 		MG_ExTaurus,
