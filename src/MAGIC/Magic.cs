@@ -463,7 +463,7 @@ namespace MAGIC
                     }
                 case EASSISTPROB.EXTRALARGE:
                     {
-                        calcprob = 0.8f;
+                        calcprob = 0.08f;
                         break;
                     }
                 case EASSISTPROB.EXTREME:
