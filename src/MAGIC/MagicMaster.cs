@@ -86,7 +86,7 @@ namespace MAGIC
         /// <summary>
         /// 魔法効果音差し替えワークリスト
         /// </summary>
-        [Tooltip("魔法効果音差し替えワークリスト")]private List<ReplaceSeClip> ReplaceSeClips = new List<ReplaceSeClip>();
+        [SerializeField][Tooltip("魔法効果音差し替えワークリスト")]private List<ReplaceSeClip> ReplaceSeClips = new List<ReplaceSeClip>();
 
         /// <summary>
         /// SINGULARバフ
