@@ -17,7 +17,7 @@ namespace MenuScene {
                 var mainCamera = Camera.main;
 
                 // canvasに自作Cameraが割り当てられていたら破棄。
-                if (mainCamera != m_canvas.worldCamera) {
+                if (m_canvas.worldCamera != null && mainCamera != m_canvas.worldCamera) {
                     Destroy(m_canvas.worldCamera.gameObject);
                 }
                 m_canvas.worldCamera = mainCamera;
