@@ -183,7 +183,11 @@ public class OptionManager : MonoBehaviour
         // On the title screen there is no title to return to, so the return button is hidden and
         // no return shortcut is built.
         if (_optionManager_In.TITLEOP==false)
-        { _buttonReturnTitle.GetComponent<Button>().RemoveAllAndAddListener(() => { ReturnTitleDialog(); }); }
+        {
+            if (_buttonReturnTitle.GetComponent<EventTrigger>() != null)
+                Destroy(_buttonReturnTitle.GetComponent<EventTrigger>());
+            _buttonReturnTitle.GetComponent<Button>().RemoveAllAndAddListener(() => { ReturnTitleDialog(); });
+        }
         else { _buttonReturnTitle.SetActive(false); }
         
         // InitTab must run before SetShortCut: InitGeneralNavi selects the BGM button, and its
@@ -295,8 +299,8 @@ public class OptionManager : MonoBehaviour
     
     private void SetNavigate(List<GameObject> gameObjects)
     {
-        // The general canvas is activated for every tab, including language and key config.
-        _generalCanvas.SetActive(true);
+        // The general canvas is shown only for the general tab.
+        _generalCanvas.SetActive(gameObjects == _generalCanvasObjects);
         var gridOrderList = gameObjects.Select(GetButton).ToList();
         gridOrderList.SetVerticalNavigation(SelectableUtility.SelectionWrapMode.Repeat);
     }
