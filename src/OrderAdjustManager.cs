@@ -20,9 +20,8 @@ public class OrderAdjustManager : MonoBehaviour
             if (child[i].GetComponent<SpriteRenderer>())
             {
                 var spRender = child[i].GetComponent<SpriteRenderer>();
-                // Each run adds another fixed +100, so starting this twice raises the order twice.
-                // _adjustOrder is never read.
-                spRender.sortingOrder += 100;
+                // Each run adds _adjustOrder again, so starting this twice raises the order twice.
+                spRender.sortingOrder += _adjustOrder;
             }
         }
     }

@@ -18,7 +18,7 @@ public class EngineTests
     {
         var prefab = new GameObject("Prefab");
         prefab.SetActive(false);
-        prefab.AddComponent<OrderAdjustManager>();
+        prefab.AddComponent<OrderAdjustManager>()._adjustOrder = 100;
         prefab.AddComponent<SpriteRenderer>();
         var child = Child(prefab, "Body").AddComponent<SpriteRenderer>();
         child.sortingOrder = 3;
