@@ -1002,6 +1002,7 @@ public class ResultManager : SingletonMonoBehaviour<ResultManager>
         {
             // The chain ends here, so this is the only point on the non-max path where the OK
             // shortcut gets registered.
+            _button_OK.SetActive(true);
             SetShortCutFinishResult();
         }
     }
