@@ -580,7 +580,8 @@ public class RewardManager : SingletonMonoBehaviour<RewardManager>
             }
         }
 
-        if (flg)
+        // When RewardNum has reached zero, GetRewardNext has already started the close.
+        if (flg && RewardNum != 0)
         {
             StartCoroutine(CoCloseScreen());
         }
@@ -1955,7 +1956,7 @@ public class RewardManager : SingletonMonoBehaviour<RewardManager>
 
         _systemMessage = _bDUISystemMessage.GetComponent<BDUISystemMessage>();
         _totalRewardNum = RewardNum;
-        RewardNum = _rewardManager_In.rewardDatas.Count;
+        RewardNum = saveData.currentDungeon.rewardSaveResume.rewardSaves.Count(rs => !rs.GetFlg);
         _charaData = _saveData.GetMainCharaData();
 
         _bDUIManager.SetBDUIOrderInLayer(_systemVariableMaster.ScreenReward.customOrderInLayerPrm);
@@ -2063,9 +2064,8 @@ public class RewardManager : SingletonMonoBehaviour<RewardManager>
                     case EREWARDTYPE.LACRIMA:
                         {
                             Title_text = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_REWARD_TITLE_LACRIMA.ToString());
-                            // IDs are read from rewardDatas at the same position as the saved
-                            // entry, so rewardDatas and rewardSaves must line up one to one.
-                            ELACRIMAID eLaclimaId = _rewardManager_In.rewardDatas[index].eLACRIMAID;
+                            // IDs are read from the saved entry itself.
+                            ELACRIMAID eLaclimaId = reward.lacrimaData.eLACRIMAID;
                             LA.Lacrima lacrima = _lacrimaMaster.Lacrimas.Find(lm => lm.ID == eLaclimaId);
                             LacrimaData lacrimaData = new LacrimaData();
                             rewardSave.lacrimaData = lacrimaData;
@@ -2112,7 +2112,7 @@ public class RewardManager : SingletonMonoBehaviour<RewardManager>
                     case EREWARDTYPE.ITEM:
                         {
                             Title_text = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_REWARD_TITLE_ITEM.ToString());
-                            EITEMID eItemId = _rewardManager_In.rewardDatas[index].eITEMID;
+                            EITEMID eItemId = reward.itemData.eITEMID;
                             ITEM.Item item = _itemMaster.Items.Find(im => im.ID == eItemId);
                             string name = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(ESTRINGTABLE.INPUT, item.ID.ToString());
                             string desc = SingletonMonoBehaviour<UtilityManager>.Ins.MakeItemDesc(item.ID);
@@ -2331,6 +2331,11 @@ public class RewardManager : SingletonMonoBehaviour<RewardManager>
                         {
                             Title_text = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_REWARD_TITLE_STATUS.ToString());
                             COMDATA.EVALUTYPE_STATUS eVALUTYPE_STATUS = reward.STATUS;
+                            if (_saveData.currentDungeon.eQUESTTYPE == EQUESTTYPE.MUGEN)
+                            {
+                                rewardSave.eCHARAID = reward.eCHARAID;
+                                rewardPanelManager.SetFace(rewardSave.eCHARAID);
+                            }
                             string name = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_REWARD_HPMAX.ToString()) + reward.NUM.ToString();
                             string desc = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_DESCRIPTION_HP);
                             Sprite sprite = GetStatusSprite(eVALUTYPE_STATUS);
