@@ -251,7 +251,7 @@ namespace SAVELOAD
         {
             _deleteSelectSlotNum = slot;
             // Deletion only happens when both the file and the slot key exist; otherwise nothing
-            // is done, the list is not rebuilt and delete mode stays on.
+            // is deleted, the list is not rebuilt and delete mode stays on.
             if (ES3.FileExists("FTD" + slot.ToString() + ".es3"))
             {
                 if (ES3.KeyExists(slot.ToString(), "FTD" + slot.ToString() + ".es3"))
@@ -264,6 +264,7 @@ namespace SAVELOAD
                     onChemgeNomalMode();
                 }
             }
+            SubWindowInitialize(false);
 
 
         }
