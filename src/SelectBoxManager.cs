@@ -31,14 +31,14 @@ public class SelectBoxManager : MonoBehaviour
             _panelTop.GetComponent<Image>().sprite = topsprite;
 
         // 上半分Objテキスト
-        if(topstring == "")
+        if(topstring != "")
             _textTop.GetComponent<TextMeshProUGUI>().text = topstring;
 
         // 下半分Obj画像
         if(belowsprite != null)
             _panelBelow.GetComponent<Image>().sprite = belowsprite;
         // 下半分Objテキスト
-        if(belowtext == "")
+        if(belowtext != "")
             _textBelow.GetComponent<TextMeshProUGUI>().text = belowtext;
 
         if (nouse)
