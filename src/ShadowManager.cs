@@ -140,12 +140,12 @@ public class ShadowManager : MonoBehaviour
                              BChara.GetComponent<BattleActionManager>().charaData.enemyData.ShadowAdjust.y), 0);
                 }
 
-                // A dead enemy's shadow is hidden here, but the check below turns it back on in
-                // the same frame.
+                // A dead enemy's shadow is hidden here, and the update ends so it stays hidden.
                 if (BChara.GetComponent<BattleActionManager>().charaData.DeathFlg &&
                     BChara.GetComponent<BattleActionManager>().charaData.eCHARATYPE == COMDATA.ECHARATYPE.ENEMY)
                 {
                     GetComponent<SpriteRenderer>().enabled = false;
+                    return;
                 }
             }
 
@@ -154,7 +154,7 @@ public class ShadowManager : MonoBehaviour
                 GetComponent<Transform>().localPosition = new Vector3(GetComponent<Transform>().localPosition.x, GetComponent<Transform>().localPosition.y);
             }
         }
-        // Runs every frame for all shadows, including object ones, re-enabling the renderer.
+        // Runs every frame for all shadows except dead enemies, including object ones, re-enabling the renderer.
         if (GetComponent<SpriteRenderer>().enabled != true)
         {
             GetComponent<SpriteRenderer>().enabled = true;
