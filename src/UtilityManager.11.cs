@@ -38,14 +38,14 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>{
 		// CLEARCUTがついてたらそのカット見たかもチェック
 		var clearcutId = SingletonMonoBehaviour<GameManager>.Ins.tutorialMaster.Tutorials.Find(t => t.ID == tUTORIALID).CLEARCUTID;
 		// A tutorial with no clear cut, or whose clear cut was seen, also needs a save entry to
-		// count as got; otherwise this returns true.
+		// count as got; otherwise this returns false.
 		if (IsCLEARCUT(clearcutId) || clearcutId == CUT.ECUTID.NONE) {
 			// Any number of save entries with this ID counts; duplicates are not an error.
 			if (SingletonMonoBehaviour<GameManager>.Ins.GetSaveData().tutorials.Count(t => t.ID == tUTORIALID ) > 0) {
 				flg = true;
 			}
 		} else {
-			flg = true;
+			flg = false;
 		}
 
 		return flg;
