@@ -607,10 +607,9 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                 DeckBonus id = GameManager.Ins.deckBonusMaster.DBs.Find(de => de.ID == db.eDECKBONUSID);
                 switch (id.TYPE)
                 {
-                    // Here a RELOAD deck bonus multiplies the passed-in cost, while
-                    // GetReloadHPCost subtracts the same VALUE. The same master entry therefore
-                    // means a factor in one method and an offset in the other.
-                    case DECK.EDECKBONUSTYPE.RELOAD: cost *= id.VALUE; break;
+                    // Here a RELOAD deck bonus is subtracted from the passed-in cost, as in
+                    // GetReloadHPCost, so the same master entry is an offset in both methods.
+                    case DECK.EDECKBONUSTYPE.RELOAD: cost -= id.VALUE; break;
                 }
             }
         }
