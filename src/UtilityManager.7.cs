@@ -693,11 +693,13 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                 var calcdata = new CalcDamageData();
                 calcdata.charaData = charaData;
                 calcdata.magicdata = magicdata;
-                // magicSlotData is read here without a null check, so a charaData passed without a
-                // slot fails at this line.
-                calcdata.exvalue = magicSlotData.Value;
+                // Upgrade values are filled in only when a slot is given.
+                if (magicSlotData != null)
+                {
+                    calcdata.exvalue = magicSlotData.Value;
+                    calcdata.exMagic = magicSlotData.ExMagic;
+                }
                 calcdata.MpCost = charaData.Mp;
-                calcdata.exMagic = magicSlotData.ExMagic;
                 temppower = CalcPower(calcdata);
                 cripowup = SingletonMonoBehaviour<UtilityManager>.Ins.CalcCriticalUp(_systemVariableMaster.SystemPrm.CriticalDamageMultiplier, charaData);
                 // The extra damage is ceil(power × multiplier) minus power. For example, power 10
