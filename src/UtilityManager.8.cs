@@ -221,7 +221,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         string retStr = "";
         Debug.Log("==>Call SingularDiscription" + exMagic.eSINGULAR.ToString());
         //追加効果
-        retStr = "<color #FFFF00>" + UtilityManager.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SINGULAR_EFFECT) + ":";
+        retStr = "<color=#FFFF00>" + UtilityManager.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SINGULAR_EFFECT) + ":";
 
         retStr += UtilityManager.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_ESINGULAR_.ToString() + exMagic.eSINGULAR.ToString());
 
