@@ -30,6 +30,17 @@ namespace VOLUME
         /// </summary>
         bool _backUpProcessProfileEnableFlg;
         /// <summary>
+        /// Number of SetVolume runs whose FinishedVolume has not run yet. The backup is only taken
+        /// when this is 0.
+        /// </summary>
+        int _activeRuns;
+
+        private void OnDisable()
+        {
+            // Disabling stops the coroutines, so no pending FinishedVolume will count down.
+            _activeRuns = 0;
+        }
+        /// <summary>
         /// Starts one coroutine per entry, all at once, and schedules the restore for when the
         /// longest of them should be done. Each parm uses ChangeWait or KeepWait, depending on its
         /// type.
@@ -47,10 +58,14 @@ namespace VOLUME
 
 
             //現在のプロファイルとしてバックアップをとる
-            _backUpProcessProfile = this.gameObject.GetComponent<Volume>().profile;
-            // The backup is taken from whatever profile is on the Volume now. If this is called
-            // while a previous run's effects are still playing, the backup is the working profile.
-            _backUpProcessProfileEnableFlg = this.gameObject.GetComponent<Volume>().enabled;
+            // The backup is taken from whatever profile is on the Volume now, unless a previous
+            // run's effects are still playing, in which case that run's backup is kept.
+            if (_activeRuns == 0)
+            {
+                _backUpProcessProfile = this.gameObject.GetComponent<Volume>().profile;
+                _backUpProcessProfileEnableFlg = this.gameObject.GetComponent<Volume>().enabled;
+            }
+            _activeRuns++;
 
             Volume volume = GetComponent<Volume>();
             // Forced on so the effects show even if the screen had its Volume off. FinishedVolume
@@ -144,6 +159,10 @@ namespace VOLUME
         public IEnumerator FinishedVolume(float wait, bool battle)
         {
             yield return new WaitForSeconds(wait);
+            if (_activeRuns > 0)
+            {
+                _activeRuns--;
+            }
             GetComponent<Volume>().enabled = false;
 
             //各画面に設定されているVolumeの設定に戻す
@@ -330,7 +349,7 @@ namespace VOLUME
                 yield return waitmin;
                 if (depthOfField != null)
                 {
-                    depthOfField.focalLength.value += (depthOfField.focalLength.max / volumeParm.ChangeWait);
+                    depthOfField.focalLength.value -= (depthOfField.focalLength.max / volumeParm.ChangeWait);
                 }
             }
             depthOfField.focalLength.value = 0;
@@ -385,7 +404,7 @@ namespace VOLUME
         }
 
         /// <summary>
-        /// Uses double-size steps of 0.2, so the peak is 10 × 0.2 = 2.0 before the ramp back down.
+        /// Uses steps of 0.1, so the peak is 10 × 0.1 = 1.0 before the ramp back down.
         /// </summary>
         private IEnumerator CoChangeLensDistortion(Volume postProcessVolume, VolumeParm volumeParm, Action callback = null)
         {
@@ -402,7 +421,7 @@ namespace VOLUME
                 yield return waitmin;
                 if (lensDistortion != null)
                 {
-                    lensDistortion.intensity.value += _intensityValue * 2;
+                    lensDistortion.intensity.value += _intensityValue;
                 }
             }
             for (int i = 0; i < _changeLoop; i++)
@@ -410,7 +429,7 @@ namespace VOLUME
                 yield return waitmin;
                 if (lensDistortion != null)
                 {
-                    lensDistortion.intensity.value -= _intensityValue * 2;
+                    lensDistortion.intensity.value -= _intensityValue;
                 }
             }
 
