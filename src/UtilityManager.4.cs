@@ -53,6 +53,10 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         foreach (var abi in charaData.PlayerData.currentLacryma.AbilityIds)
         {
             var _ability = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find((abm) => abm.ID == abi);
+            if (_ability == null)
+            {
+                continue;
+            }
             switch (_ability.eVALUTYPE)
             {
                 case EABILITYTYPE.MAGIC_ENHANCE:
