@@ -379,7 +379,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                     // event-skill limit, turns the reward into LIFE lacrima. charaData is read
                     // here, so a solo skill reward needs it passed in.
                     if(saveData.charaDatas.Count == 1 && (charaData.PlayerData.currentLacryma.AbilityIds.Where(id => id == rw.reward.eABILITID).Count() > 0
-                        || SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemPrm.Event_SKILL_MAX <= charaData.PlayerData.currentLacryma.AbilityIds.Where(id => SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == id).EVENT_SKILL == true).Count()))
+                        || SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemPrm.Event_SKILL_MAX <= charaData.PlayerData.currentLacryma.AbilityIds.Where(id => SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == id)?.EVENT_SKILL == true).Count()))
                     {
                         //オリジナルをコピーしてラクリマに
                         QUEST.RewardData rdlacrima = rw.reward.Clone();
@@ -455,7 +455,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                         // one lacrima entry is kept in total.
                         for (int i = 0; i < saveData.charaDatas.Count; i++)
                         {
-                            if(GameManager.Ins.systemVariableMaster.SystemPrm.Event_SKILL_MAX <= saveData.charaDatas[i].PlayerData.currentLacryma.AbilityIds.Where(id => SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == id).EVENT_SKILL == true).Count() 
+                            if(GameManager.Ins.systemVariableMaster.SystemPrm.Event_SKILL_MAX <= saveData.charaDatas[i].PlayerData.currentLacryma.AbilityIds.Where(id => SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == id)?.EVENT_SKILL == true).Count() 
                                 || saveData.charaDatas[i].PlayerData.currentLacryma.AbilityIds.Where(a => a == abibk).Count() > 0)
                             {
                                 QUEST.RewardData rdNew = rdlacrima.Clone();
