@@ -117,7 +117,7 @@ public class AbilityMatrixManager : MonoBehaviour {
 			foreach (ABILITY.EABILITID id in _charaData.PlayerData.currentLacryma.AbilityIds)
 			{
 				ABILITY.Ability aa = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(AB => AB.ID == id);
-				if(aa.EVENT_SKILL)
+				if(aa != null && aa.EVENT_SKILL)
 				{
 					GameObject icon = Instantiate(_abilityIconPrefab);
 					_abiIcons.Add(icon);
