@@ -56,7 +56,7 @@ public class ClearCharaDataManager : MonoBehaviour
         {
             _textCharaAbility[abcound].SetActive(true);
             ABILITY.Ability ability = _abilityMaster.ABILITIES.Find((am) => am.ID == ab);
-            _textCharaAbility[abcound].GetComponent<TextMeshProUGUI>().text = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, ability.ID.ToString()); ;
+            _textCharaAbility[abcound].GetComponent<TextMeshProUGUI>().text = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, ab.ToString()); ;
             abcound++;
         });
 
