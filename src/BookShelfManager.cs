@@ -410,6 +410,10 @@ public class BookShelfManager : SingletonMonoBehaviour<BookShelfManager>
         foreach (EABILITID abilityid in memoryLacryma.AbilityIds)
         {
             var abmaster = GameManager.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == abilityid);
+            if (abmaster == null)
+            {
+                continue;
+            }
 
             abilityDate.Add(abmaster);
         }
