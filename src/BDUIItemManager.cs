@@ -1180,7 +1180,7 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
                         Debug.Log("死んでるから使用できない（）");
                         f = false;
                     }
-                    if (20 == cd.currentMp)
+                    if (cd.Mp == cd.currentMp)
                     {
                         Debug.Log("HP全快アイテム使用不可");
                         f = false;
