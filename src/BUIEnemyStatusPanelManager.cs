@@ -32,6 +32,7 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
 
     CHAR.CharaData _charaData;
     int _currentHP;
+    Coroutine _hpTweenRoutine;
     int _currentMP;
     int _currentMpGain;
     int _currenBlock;
@@ -495,9 +496,9 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
         }
         // The current values are compared with the last ones shown, so the animations start only
         // on a change, whatever code changed the data.
-        if (_currentHP != _charaData.currentHp)
+        if (_hpTweenRoutine == null && _currentHP != _charaData.currentHp)
         {
-            StartCoroutine(HPTween());
+            _hpTweenRoutine = StartCoroutine(HPTween());
         }
         if (_currenBlock != _charaData.blockPrm.BlockValue)
         {
@@ -508,6 +509,15 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
         if (_charaData.BuffDEBuffs.Count != _currentBuffCount)
         {
             ShowBUFFDEBUFF(true);
+        }
+    }
+
+    private void OnDisable()
+    {
+        if (_hpTweenRoutine != null)
+        {
+            StopCoroutine(_hpTweenRoutine);
+            _hpTweenRoutine = null;
         }
     }
 
@@ -568,10 +578,11 @@ public class BUIEnemyStatusPanelManager : MonoBehaviour
             _blockTweener = _imageBlock.GetComponent<CanvasGroup>().DOFade(0, 1.5f).SetEase(Ease.InQuart);
             _blockTweener.Play();
         }
-        // This is written only when the count finishes. Until then, Update still sees a difference
-        // every frame and starts another HPTween, so several coroutines can be driving the slider
-        // together.
+        // This is written only when the count finishes; until then Update starts no other HPTween,
+        // and the text is set again for an HP change made during the count.
+        _uiHp.GetComponent<TextMeshProUGUI>().text = HpFormatting(_charaData.Hp, _charaData.currentHp);
         _currentHP = _charaData.currentHp;
+        _hpTweenRoutine = null;
     }
 
     public IEnumerator MPTween()
