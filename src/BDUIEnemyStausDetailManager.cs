@@ -33,6 +33,8 @@ public class BDUIEnemyStausDetailManager : MonoBehaviour
 
 	private int _currentHP;
 
+	private Coroutine _hpTweenRoutine;
+
 	private int _currentMP;
 
 	private int _currentMpGain;
@@ -130,16 +132,24 @@ public class BDUIEnemyStausDetailManager : MonoBehaviour
 			base.gameObject.GetComponent<CanvasGroup>().alpha = 0f;
 			return;
 		}
-		// _currentHP is only updated when a tween finishes, so this starts a new coroutine every
-		// frame until then and several can run at once.
-		if (_currentHP != _charaData.currentHp)
+		// _currentHP is only updated when a tween finishes; until then no other tween is started.
+		if (_hpTweenRoutine == null && _currentHP != _charaData.currentHp)
 		{
-			StartCoroutine(HPTween());
+			_hpTweenRoutine = StartCoroutine(HPTween());
 		}
 		// Only count changes are detected; a buff swapped for another keeps the old icons.
 		if (_charaData.BuffDEBuffs.Count != _currentBuffCount)
 		{
 			ShowBUFFDEBUFF(noturnflg: true);
+		}
+	}
+
+	private void OnDisable()
+	{
+		if (_hpTweenRoutine != null)
+		{
+			StopCoroutine(_hpTweenRoutine);
+			_hpTweenRoutine = null;
 		}
 	}
 
@@ -176,7 +186,9 @@ public class BDUIEnemyStausDetailManager : MonoBehaviour
 			}
 			yield return waitmin;
 		}
+		_uiHp.GetComponent<TextMeshProUGUI>().text = HpFormatting(_charaData.Hp, _charaData.currentHp);
 		_currentHP = _charaData.currentHp;
+		_hpTweenRoutine = null;
 	}
 
 	/// <summary>
