@@ -526,7 +526,7 @@ public class MagicCommandManager : MonoBehaviour
             GameObject obj = Instantiate(_magicPointPrefab);
             obj.transform.SetParent(this._costPanel.transform);
             obj.transform.localScale = new Vector3(1f, 1f, 1f);
-            obj.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+            obj.transform.localRotation = Quaternion.identity;
             this.MpObjects.Add(obj);
         }
     }
