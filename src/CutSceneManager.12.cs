@@ -162,10 +162,9 @@ public partial class CutSceneManager : MonoBehaviour
     private List<ObjList> OBJLISTs = new List<ObjList>();
     
     /// <summary>
-    /// An all-zero quaternion is not a unit rotation; it must not be applied to a transform as it
-    /// stands.
+    /// The unit rotation (no rotation), applied to reset a transform.
     /// </summary>
-    private readonly Quaternion _quaternion_zero = new Quaternion(0, 0, 0, 0);
+    private readonly Quaternion _quaternion_zero = Quaternion.identity;
     private readonly Quaternion _quaternion_X_reversal = new Quaternion(0, 180.0f, 0, 0);//X 鏡像回転180
 
     private List<BDUIPickUp> _bDUIPickUps = new List<BDUIPickUp>(); //スーパー戦闘用
