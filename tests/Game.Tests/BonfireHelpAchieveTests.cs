@@ -133,4 +133,22 @@ public class BonfireHelpAchieveTests
         Assert.Equal(Enumerable.Range(1, 25), grid.Select(m => m.MATRIX_ID));
         Assert.Equal(ABILITY.EABILITID.AB_N_CHAIN_01, grid[12].ID);
     }
+
+    /// <summary>The bonfire menu's talk with no talk to draw (QS_Q000 lists none) throws nothing and opens nothing (a submit after it confirms
+    /// nothing): the bonfire's action stays unspent and its menu stays open.</summary>
+    [Fact]
+    public void BonfireTalkWithNoTalkToDrawKeepsTheBonfire()
+    {
+        ToBonfire("BonfireTalk");
+        Play.Do("RestManager.CloseScreen");
+        int cost = Save.currentDungeon.SelectCost;
+        var err = new StringWriter();
+        var stderr = System.Console.Error;
+        System.Console.SetError(err); // the game's exceptions are logged there
+        try { Play.Do("click TALK"); Play.Do("submit"); }
+        finally { System.Console.SetError(stderr); }
+        Assert.DoesNotContain("Exception", err.ToString());
+        Assert.Equal(new[] { ESCREEN.DUGEON, ESCREEN.CUT }, Gm.CURRENT_SCREENs);
+        Assert.Equal(cost, Save.currentDungeon.SelectCost);
+    }
 }
