@@ -993,7 +993,10 @@ public partial class CutSceneManager : MonoBehaviour
                             // The duration is cast to int, so 1.8 becomes 1. The fractional part
                             // only reaches DeathFade through CHARAFADE_DURATION_SUB.
                             DeathFade(cf, (int)b.CHARAFADE_DURATION, b.CHARAFADE_DURATION_SUB);
-                            cf.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
+                            if (cf.GetComponent<CAM.CutSceneActionManager>().ShadowObject != null)
+                            {
+                                cf.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
+                            }
                         }
 
                         if (b.CHARAFADE_ID.OBJIDTYPE == CUT.EOBJIDTYPE.ENEMY)
