@@ -269,6 +269,10 @@ namespace DUNGEON
             {
                 availableIndexes = new List<EnemyGroupData>(enemyGroupDatas);
             }
+            if (availableIndexes.Count == 0)
+            {
+                availableIndexes = new List<EnemyGroupData>(enemyGroupDatas);
+            }
 
             // ランダムにインデックスを選択
             int rnd = FTDRandom.Range(0, availableIndexes.Count);
