@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Adds 100 to the sorting order of every Canvas below this object once at Start, so nested
+/// Adds _adjustOrder to the sorting order of every Canvas below this object once at Start, so nested
 /// canvases draw above the layers around them.
 /// </summary>
 public class CanvasOrderAdjustManager : MonoBehaviour
@@ -16,8 +16,8 @@ public class CanvasOrderAdjustManager : MonoBehaviour
         {
             if (childrenTest[i].GetComponent<Canvas>())
             {
-                // This runs once per Start, so the 100 is not added again while the object lives.
-                childrenTest[i].GetComponent<Canvas>().sortingOrder += 100;
+                // This runs once per Start, so _adjustOrder is not added again while the object lives.
+                childrenTest[i].GetComponent<Canvas>().sortingOrder += _adjustOrder;
             }
         }
     }
