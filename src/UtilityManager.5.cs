@@ -293,10 +293,9 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         int tmp = 0;
         foreach (EABILITID abid in charaData.PlayerData.currentLacryma.AbilityIds)
         {
-            // Find returns null for an ability ID missing from the master, and reading eVALUTYPE
-            // then throws. Every ID on the lacryma must exist in abilityMaster.
+            // Find returns null for an ability ID missing from the master; such an ID is skipped.
             Ability id = GameManager.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == abid);
-            if (id.eVALUTYPE == EABILITYTYPE.BUFF_TURN)
+            if (id?.eVALUTYPE == EABILITYTYPE.BUFF_TURN)
             {
                 // Values of all BUFF_TURN abilities add up: two abilities with VALUE 1 give +2
                 // turns. The result is 0 when none apply.
@@ -312,7 +311,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         foreach (EABILITID aid in charaData.PlayerData.currentLacryma.AbilityIds)
         {
             Ability id = GameManager.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == aid);
-            if (id.eVALUTYPE == EABILITYTYPE.DEBUFF_TURN)
+            if (id?.eVALUTYPE == EABILITYTYPE.DEBUFF_TURN)
             {
                 tmp += id.VALUE;
             }
@@ -503,8 +502,8 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         foreach (EABILITID aid in charaData.PlayerData.currentLacryma.AbilityIds)
         {
             // True if at least one equipped ability is flagged EVENT_SKILL. As above, a missing
-            // ability ID throws.
-            if (GameManager.Ins.abilityMaster.ABILITIES.Find(a => a.ID == aid).EVENT_SKILL)
+            // ability ID is skipped.
+            if (GameManager.Ins.abilityMaster.ABILITIES.Find(a => a.ID == aid)?.EVENT_SKILL == true)
             {
                 count++;
             }
