@@ -130,6 +130,10 @@ public partial class CutSceneManager : MonoBehaviour
             _saveData.SetAbility(charaData.PlayerData.currentLacryma, abilityID);
             Ability ability =
                 SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == abilityID);
+            if (ability == null)
+            {
+                continue;
+            }
             int value = ability.VALUE;
             switch (ability.eVALUTYPE)
             {
