@@ -1489,6 +1489,10 @@ public class BDUIItemManager : SingletonMonoBehaviour<BDUIItemManager>
                     if (chara.PlayerData.currentLacryma.AbilityIds.Count(id => id == abm.ID) <= 0)
                     {
                         ABILITY.Ability abilitybefor = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(a => a.ID == abm.ID);
+                        if (abilitybefor == null)
+                        {
+                            continue;
+                        }
                         CHAR.Chara charastator = SingletonMonoBehaviour<GameManager>.Ins.charaMaster.Charas.Find(c => c.ID == chara.PlayerData.eCHARAID);
 
                         //50%の確率で前から抽選
