@@ -80,15 +80,20 @@ public class GuildScreensTests
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
     }
 
+    /// <summary>With a cleared quest's record in the save, clear data lists one summary row per record, opened again too.</summary>
     [Fact]
     public void ClearDataListsOneSummaryPerClearedQuestRecord()
     {
         Play.ToGuild("GuildScreensClear");
         DrainInfo();
+        Play.AddClearRecord(1);
+        int records = Gm.GetSaveData().ClearQuestDatas.Count;
         Play.Do("GuildManager.TouchGuildNaviClearData");
         Assert.Null(Object.FindObjectOfType<GuildManager>());
-        int records = Gm.GetSaveData().ClearQuestDatas.Count;
         Assert.True(records > 0);
+        Assert.Equal(records, Object.FindObjectsOfType<ClearSummaryManager>().Length);
+        Play.Do("ClearDataManager.TouchReturn");
+        Play.Do("GuildManager.TouchGuildNaviClearData");
         Assert.Equal(records, Object.FindObjectsOfType<ClearSummaryManager>().Length);
     }
 

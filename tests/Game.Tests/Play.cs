@@ -95,4 +95,12 @@ public static class Play
         for (int t = 0; t < 5 && GameManager.Ins.CURRENT_SCREENs.Contains(COMDATA.ESCREEN.BATTLE); t++)
             foreach (var line in new[] { "hold IAR_TOP 10", "hold IAR_RIGHT 10", "click uiActionButton", "wait 600" }) Do(line);
     }
+
+    /// <summary>Puts a clear record of the first quest, its party the playable characters, as that id in the open save (a save
+    /// with a cleared quest: no play writes one).</summary>
+    public static void AddClearRecord(int id)
+    {
+        var save = GameManager.Ins.GetSaveData();
+        save.ClearQuestDatas.Add(new ClearQuestData { ClearInfoID = id, eQUESTID = QUEST.EQUESTID.QS_Q000, ClearTime = System.DateTime.Now, ClearFlg = true, charaData = new(save.PlayableCharacters) });
+    }
 }

@@ -55,6 +55,7 @@ public class ScreenPlaceholderTests
     public void ClearDataRecordOneFillsOnePanelAndHidesTheRest()
     {
         ToGuildNewsRead("PlaceholderClearData");
+        Play.AddClearRecord(1);
         Do("GuildManager.TouchGuildNaviClearData", "ClearDataManager.CreateClearData 1");
         var panels = Object.FindObjectOfType<ClearDataManager>().GetComponentsInChildren<ClearCharaDataManager>(true);
         Assert.Equal(new[] { true, false, false }, panels.Select(p => p.gameObject.activeSelf));
