@@ -44,7 +44,7 @@ public class ClearDataManager : MonoBehaviour
     public void CreateClearData(int ClearInfoID)
     {
         ClearQuestData cleartData = new ClearQuestData();
-        cleartData = _gameManager.GetComponent<SaveData>().ClearQuestDatas.Find((cq) => cq.ClearInfoID == ClearInfoID);
+        cleartData = _gameManager.GetSaveData().ClearQuestDatas.Find((cq) => cq.ClearInfoID == ClearInfoID);
         var quest = _gameManager.questMaster.Quests.Find((qe) => qe.ID == cleartData.eQUESTID);
         // The quest name and the clear time are joined with no separator.
         _textClearInfo.GetComponent<TextMeshProUGUI>().text = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_D(COMDATA.ESTRINGTABLE.INPUT, quest.ID.ToString()) + cleartData.ClearTime.ToString();
@@ -72,7 +72,7 @@ public class ClearDataManager : MonoBehaviour
     /// </summary>
     private void CreateClearQuestSummaryPrefab()
     {
-        _gameManager.GetComponent<SaveData>().ClearQuestDatas.ForEach((ch) =>
+        _gameManager.GetSaveData().ClearQuestDatas.ForEach((ch) =>
         {
             _listClearQuestSummary = Instantiate(_listClearQuestSummaryPrefab);
             _listClearQuestSummary.transform.SetParent(_ScrollViewContent.transform);
@@ -146,7 +146,7 @@ public class ClearDataManager : MonoBehaviour
         clearQuestData.charaData.Add(DBGcharaData4);
 
 
-        _gameManager.GetComponent<SaveData>().ClearQuestDatas.Add(clearQuestData);
+        _gameManager.GetSaveData().ClearQuestDatas.Add(clearQuestData);
 
         clearQuestData2.ClearInfoID = 1;
         clearQuestData2.eQUESTID = QUEST.EQUESTID.QS_Q000;
@@ -154,7 +154,7 @@ public class ClearDataManager : MonoBehaviour
         DBGcharaData2.PlayerData.eCHARAID = CHAR.ECHARAID.CH_Gray;
         clearQuestData2.charaData.Add(DBGcharaData2);
 
-        _gameManager.GetComponent<SaveData>().ClearQuestDatas.Add(clearQuestData2);
+        _gameManager.GetSaveData().ClearQuestDatas.Add(clearQuestData2);
     }
 
     public void TouchReturn()
