@@ -113,180 +113,180 @@ public class AbilityMaster : ScriptableObject
         AbilityTableObject.ABILITYTABLES.Clear();
         AbilityTableObject.ABILITYTABLES = new List<AbilityTable>();
 
-        foreach (var animal in Source.sheets)
+        foreach (var sheet in Source.sheets)
         {
-            foreach (var animal2 in animal.list)
+            foreach (var row in sheet.list)
             {
-                Ability widget;
+                Ability ability;
                 // Rows with an empty type are skipped, so spacer rows in the sheet produce no
                 // ability.
-                if (animal2.EVALUTYPE == "")
+                if (row.EVALUTYPE == "")
                 {
                     continue;
                 }
 
-                widget             = new Ability();
-                Debug.Log(animal2.Key);
+                ability            = new Ability();
+                Debug.Log(row.Key);
                 // Enum.Parse throws on any sheet key that does not match an EABILITID name, which
                 // stops the whole import. The Debug.Log above shows which key was being read when
                 // it failed.
-                widget.ID          = (EABILITID) Enum.Parse(typeof(EABILITID), animal2.Key);
+                ability.ID         = (EABILITID) Enum.Parse(typeof(EABILITID), row.Key);
                 // A type string not listed here leaves eVALUTYPE at its default enum value. Such a
                 // row then gets whatever the icon switch below gives that value.
-                switch (animal2.EVALUTYPE)
+                switch (row.EVALUTYPE)
                 {
                     case "HP":
-                        widget.eVALUTYPE = EABILITYTYPE.HP;
+                        ability.eVALUTYPE = EABILITYTYPE.HP;
                         break;
                     case "MP":
-                        widget.eVALUTYPE = EABILITYTYPE.MP;
+                        ability.eVALUTYPE = EABILITYTYPE.MP;
                         break;
                     case "ATTACK":
-                        widget.eVALUTYPE = EABILITYTYPE.ATTACK;
+                        ability.eVALUTYPE = EABILITYTYPE.ATTACK;
                         break;
                     case "DEFENSE":
-                        widget.eVALUTYPE = EABILITYTYPE.DEFENSE;
+                        ability.eVALUTYPE = EABILITYTYPE.DEFENSE;
                         break;
                     case "HEAL":
-                        widget.eVALUTYPE = EABILITYTYPE.HEAL;
+                        ability.eVALUTYPE = EABILITYTYPE.HEAL;
                         break;
                     case "BUFF":
-                        widget.eVALUTYPE = EABILITYTYPE.BUFF;
+                        ability.eVALUTYPE = EABILITYTYPE.BUFF;
                         break;
                     case "COMBO_PLUS":
-                        widget.eVALUTYPE = EABILITYTYPE.COMBO_PLUS;
+                        ability.eVALUTYPE = EABILITYTYPE.COMBO_PLUS;
                         break;
                     case "COMBO_MULTI":
-                        widget.eVALUTYPE = EABILITYTYPE.COMBO_MULTI;
+                        ability.eVALUTYPE = EABILITYTYPE.COMBO_MULTI;
                         break;
                     case "MAGIC_ENHANCE":
-                        widget.eVALUTYPE = EABILITYTYPE.MAGIC_ENHANCE;
+                        ability.eVALUTYPE = EABILITYTYPE.MAGIC_ENHANCE;
                         break;
                     case "BUFF_TURN":
-                        widget.eVALUTYPE = EABILITYTYPE.BUFF_TURN;
+                        ability.eVALUTYPE = EABILITYTYPE.BUFF_TURN;
                         break;
                     case "DEBUFF_TURN":
-                        widget.eVALUTYPE = EABILITYTYPE.DEBUFF_TURN;
+                        ability.eVALUTYPE = EABILITYTYPE.DEBUFF_TURN;
                         break;
                     case "ATTACK_NO_ELEMENT":
-                        widget.eVALUTYPE = EABILITYTYPE.ATTACK_NO_ELEMENT;
+                        ability.eVALUTYPE = EABILITYTYPE.ATTACK_NO_ELEMENT;
                         break;
                     case "ENEMY_DEBUFF_ALL":
-                        widget.eVALUTYPE = EABILITYTYPE.ENEMY_DEBUFF_ALL;
+                        ability.eVALUTYPE = EABILITYTYPE.ENEMY_DEBUFF_ALL;
                         break;
                     case "BURST":
-                        widget.eVALUTYPE = EABILITYTYPE.BURST;
+                        ability.eVALUTYPE = EABILITYTYPE.BURST;
                         break;
                 }
 
                 //アイコンの設定
-                switch (widget.eVALUTYPE)
+                switch (ability.eVALUTYPE)
                 {
                     case EABILITYTYPE.HP:
                     case EABILITYTYPE.MP:
                     case EABILITYTYPE.ATTACK:
                     case EABILITYTYPE.DEFENSE:
                     case EABILITYTYPE.HEAL:
-                        widget.ICON_BASE = _imageBOOST_BASE;
-                        widget.ICON = _imageMain_BOOST;
-                        switch (widget.eVALUTYPE)
+                        ability.ICON_BASE = _imageBOOST_BASE;
+                        ability.ICON = _imageMain_BOOST;
+                        switch (ability.eVALUTYPE)
                         {
                             case EABILITYTYPE.HP:
                                 // HP boosts take their cost from the row's VALUE. The other boosts
                                 // use fixed costs: MP 120, and attack, heal and defense 80.
-                                widget.COST = animal2.VALUE;
-                                widget.ICON_MAIN = _imageBOOST_HP;
+                                ability.COST = row.VALUE;
+                                ability.ICON_MAIN = _imageBOOST_HP;
                                 break;
                             case EABILITYTYPE.MP:
-                                widget.COST = 120;
-                                widget.ICON_MAIN = _imageBOOST_MP;
+                                ability.COST = 120;
+                                ability.ICON_MAIN = _imageBOOST_MP;
                                 // This one MP boost is drawn with the second-origin icon instead
                                 // of the MP icon.
-                                if (widget.ID == EABILITID.AB_MP_BOOST_01)
+                                if (ability.ID == EABILITID.AB_MP_BOOST_01)
                                 {
-                                    widget.ICON_MAIN = _image_SECONDORIGIN;
+                                    ability.ICON_MAIN = _image_SECONDORIGIN;
                                 }
                                 break;
                             case EABILITYTYPE.ATTACK:
-                                widget.COST = 80;
-                                widget.ICON_MAIN = _imageBOOST_ATTACK;
+                                ability.COST = 80;
+                                ability.ICON_MAIN = _imageBOOST_ATTACK;
                                 break;
                             case EABILITYTYPE.HEAL:
-                                widget.COST = 80;
-                                widget.ICON_MAIN = _imageBOOST_HEAL;
+                                ability.COST = 80;
+                                ability.ICON_MAIN = _imageBOOST_HEAL;
                                 break;
                             case EABILITYTYPE.DEFENSE:
-                                widget.COST = 80;
-                                widget.ICON_MAIN = _imageBOOST_DEFENSE;
+                                ability.COST = 80;
+                                ability.ICON_MAIN = _imageBOOST_DEFENSE;
                                 break;
                         }
                         break;
                     case EABILITYTYPE.DEBUFF_TURN:
-                        widget.ICON_BASE = _imageBOOST_BASE;
-                        widget.ICON = _imageMain_BOOST;
+                        ability.ICON_BASE = _imageBOOST_BASE;
+                        ability.ICON = _imageMain_BOOST;
 
-                        widget.ICON_MAIN = _image_TURN_DEBUFF;
-                        widget.COST = 60;
+                        ability.ICON_MAIN = _image_TURN_DEBUFF;
+                        ability.COST = 60;
                         break;
                     case EABILITYTYPE.BUFF_TURN:
-                        widget.ICON_BASE = _imageBOOST_BASE;
-                        widget.ICON = _imageMain_BOOST;
-                        widget.ICON_MAIN = _image_TURN_BUFF;
-                        widget.COST = 60;
+                        ability.ICON_BASE = _imageBOOST_BASE;
+                        ability.ICON = _imageMain_BOOST;
+                        ability.ICON_MAIN = _image_TURN_BUFF;
+                        ability.COST = 60;
                         break;
 
                     default:
 
-                        switch (widget.eVALUTYPE)
+                        switch (ability.eVALUTYPE)
                         {
                             case EABILITYTYPE.BUFF:
                             case EABILITYTYPE.ENEMY_DEBUFF_ALL:
-                                widget.ABILITY_BUFF_DATAS = new AbilityBuffData();
+                                ability.ABILITY_BUFF_DATAS = new AbilityBuffData();
                                 // Buff and enemy-debuff rows must name a valid activation
                                 // condition, or Enum.Parse throws. Each condition sets the cost,
                                 // at 30 or 40, and the timing icon ICON_SUB_A.
-                                widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION = (EABILITY_ACTIVATION_CONDITION)Enum.Parse(typeof(EABILITY_ACTIVATION_CONDITION), animal2.EABILITY_ACTIVATION_CONDITION);
-                                widget.ICON                                             = _imageMain_BUFF;
+                                ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION = (EABILITY_ACTIVATION_CONDITION)Enum.Parse(typeof(EABILITY_ACTIVATION_CONDITION), row.EABILITY_ACTIVATION_CONDITION);
+                                ability.ICON                                            = _imageMain_BUFF;
 
 
 
-                                switch (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                                switch (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                                 {
                                     case EABILITY_ACTIVATION_CONDITION.CRISIS:
-                                        widget.COST     = 30;
-                                        widget.ICON_SUB_A = _imageTIMING_CRISIS;
+                                        ability.COST    = 30;
+                                        ability.ICON_SUB_A = _imageTIMING_CRISIS;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.WAVE_START:
-                                        widget.COST     = 30;
-                                        widget.ICON_SUB_A = _imageTIMING_FAST;
+                                        ability.COST    = 30;
+                                        ability.ICON_SUB_A = _imageTIMING_FAST;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.BLOCK:
-                                        widget.COST     = 30;
-                                        widget.ICON_SUB_A = _imageTIMING_BLOCK;
+                                        ability.COST    = 30;
+                                        ability.ICON_SUB_A = _imageTIMING_BLOCK;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.BLOCK_BREAK:
-                                        widget.COST     = 30;
-                                        widget.ICON_SUB_A = _imageTIMING_BREAK;
+                                        ability.COST    = 30;
+                                        ability.ICON_SUB_A = _imageTIMING_BREAK;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.MAGIC_CHAIN:
-                                        widget.COST     = 30;
-                                        widget.ICON_SUB_A = _imageTIMING_CHAIN;
+                                        ability.COST    = 30;
+                                        ability.ICON_SUB_A = _imageTIMING_CHAIN;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.MP_SAVE:
-                                        widget.COST     = 40;
-                                        widget.ICON_SUB_A = _imageTIMING_SAVE;
+                                        ability.COST    = 40;
+                                        ability.ICON_SUB_A = _imageTIMING_SAVE;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.CRITICAL:
-                                        widget.COST = 40;
-                                        widget.ICON_SUB_A = _imageTIMING_CRITICAL;
+                                        ability.COST = 40;
+                                        ability.ICON_SUB_A = _imageTIMING_CRITICAL;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.DODGE:
-                                        widget.COST = 40;
-                                        widget.ICON_SUB_A = _imageTIMING_DODGE;
+                                        ability.COST = 40;
+                                        ability.ICON_SUB_A = _imageTIMING_DODGE;
                                         break;
                                     case EABILITY_ACTIVATION_CONDITION.POISON:
-                                        widget.COST = 40;
-                                        widget.ICON_SUB_A = _imageTIMING_POISON;
+                                        ability.COST = 40;
+                                        ability.ICON_SUB_A = _imageTIMING_POISON;
                                         break;
                                 }
 
@@ -295,41 +295,41 @@ public class AbilityMaster : ScriptableObject
 
                                     // Each imported buff ability carries exactly one buff/debuff
                                     // entry, taken from the row's EBUFFDEBUFFIDs column.
-                                    widget.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs = new List<BU.BuffDebuffIndividualData>();
+                                    ability.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs = new List<BU.BuffDebuffIndividualData>();
                                     var EBUFFDEBUFFIDs = new BU.BuffDebuffIndividualData();
-                                    EBUFFDEBUFFIDs.EBUFFDEBUFFID = (BU.EBUFFDEBUFFID) Enum.Parse(typeof(BU.EBUFFDEBUFFID), animal2.EBUFFDEBUFFIDs);
+                                    EBUFFDEBUFFIDs.EBUFFDEBUFFID = (BU.EBUFFDEBUFFID) Enum.Parse(typeof(BU.EBUFFDEBUFFID), row.EBUFFDEBUFFIDs);
                                     //最終ターン
                                     if (EBUFFDEBUFFIDs.EBUFFDEBUFFID == BU.EBUFFDEBUFFID.BD_TURN)
                                     {
-                                        widget.LAST = true;
+                                        ability.LAST = true;
                                     }
 
                                 // Crisis abilities get a fixed condition value of 25, whatever the
                                 // sheet says.
-                                if (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION == EABILITY_ACTIVATION_CONDITION.CRISIS)
+                                if (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION == EABILITY_ACTIVATION_CONDITION.CRISIS)
                                     {
-                                        widget.ABILITY_BUFF_DATAS.CONDITION_VALLUE = 25;
+                                        ability.ABILITY_BUFF_DATAS.CONDITION_VALLUE = 25;
                                     }
 
                                 switch (EBUFFDEBUFFIDs.EBUFFDEBUFFID)
                                     {
                                         //*****↓BUFFはここから
                                         case BU.EBUFFDEBUFFID.BD_ATTACK_M:
-                                            widget.ICON_SUB_B = _image_ATACK_BUFF;
+                                            ability.ICON_SUB_B = _image_ATACK_BUFF;
                                             //毒化
-                                            if (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION == EABILITY_ACTIVATION_CONDITION.POISON)
+                                            if (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION == EABILITY_ACTIVATION_CONDITION.POISON)
                                             {
                                                 EBUFFDEBUFFIDs.TURN = 1;
                                             }
 
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_ATACK_S:
-                                            widget.ICON_SUB_B = _image_ATACK_BUFF;
+                                            ability.ICON_SUB_B = _image_ATACK_BUFF;
                                         // The small stat buffs share one duration rule: crisis and
                                         // MP save last 1 turn, and every other listed condition
                                         // lasts 3. Poison is not listed, so it keeps the starting
                                         // TURN value.
-                                        switch (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                                        switch (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                                         {
                                             case EABILITY_ACTIVATION_CONDITION.CRISIS:
                                                 EBUFFDEBUFFIDs.TURN =1;
@@ -358,8 +358,8 @@ public class AbilityMaster : ScriptableObject
                                         }
                                     break;
                                         case BU.EBUFFDEBUFFID.BD_DEFFENCE_S:
-                                            widget.ICON_SUB_B = _image_DEFFENCE_BUFF;
-                                            switch (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                                            ability.ICON_SUB_B = _image_DEFFENCE_BUFF;
+                                            switch (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                                             {
                                                 case EABILITY_ACTIVATION_CONDITION.CRISIS:
                                                     EBUFFDEBUFFIDs.TURN = 1;
@@ -388,8 +388,8 @@ public class AbilityMaster : ScriptableObject
                                             }
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_CRITICAL_S:
-                                            widget.ICON_SUB_B = _image_CRTICAL_BUFF;
-                                            switch (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                                            ability.ICON_SUB_B = _image_CRTICAL_BUFF;
+                                            switch (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                                             {
                                                 case EABILITY_ACTIVATION_CONDITION.CRISIS:
                                                     EBUFFDEBUFFIDs.TURN = 1;
@@ -418,8 +418,8 @@ public class AbilityMaster : ScriptableObject
                                             }
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_DODGE_S:
-                                            widget.ICON_SUB_B = _image_DODGE_BUFF;
-                                            switch (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                                            ability.ICON_SUB_B = _image_DODGE_BUFF;
+                                            switch (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                                             {
                                                 case EABILITY_ACTIVATION_CONDITION.CRISIS:
                                                     EBUFFDEBUFFIDs.TURN = 1;
@@ -448,8 +448,8 @@ public class AbilityMaster : ScriptableObject
                                             }
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_BLOCK_S:
-                                            widget.ICON_SUB_B = _image_BLOCK_BUFF;
-                                            switch (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                                            ability.ICON_SUB_B = _image_BLOCK_BUFF;
+                                            switch (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                                             {
                                                 case EABILITY_ACTIVATION_CONDITION.CRISIS:
                                                     EBUFFDEBUFFIDs.TURN = 1;
@@ -480,7 +480,7 @@ public class AbilityMaster : ScriptableObject
                                         // The provoke buff sets only its icon, so its duration
                                         // keeps the starting TURN value.
                                         case BU.EBUFFDEBUFFID.BD_PROVOK_S:
-                                            widget.ICON_SUB_B = _image_HATE_BUFF;
+                                            ability.ICON_SUB_B = _image_HATE_BUFF;
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_MP_HEAL:
                                         case BU.EBUFFDEBUFFID.BD_MP_HEAL_TURND:
@@ -489,7 +489,7 @@ public class AbilityMaster : ScriptableObject
                                             // branches of the switch below give 1 turn.
                                             EBUFFDEBUFFIDs.EBUFFDEBUFFID = BU.EBUFFDEBUFFID.BD_MP_HEAL_TURND;
 
-                                        switch (widget.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                                        switch (ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                                         {
                                             case EABILITY_ACTIVATION_CONDITION.CRISIS:
                                                 EBUFFDEBUFFIDs.TURN = 1;
@@ -499,23 +499,23 @@ public class AbilityMaster : ScriptableObject
                                                 break;
                                         }
 
-                                        widget.ICON_SUB_B = _image_MP_BUFF;
+                                        ability.ICON_SUB_B = _image_MP_BUFF;
                                             break;
 
                                         case BU.EBUFFDEBUFFID.BD_MONSTER_MASTER:
-                                            widget.ICON_SUB_B = _image_DAMAGE_DEBUFF;
+                                            ability.ICON_SUB_B = _image_DAMAGE_DEBUFF;
                                             EBUFFDEBUFFIDs.TURN = 2;
                                             break;
 
                                         case BU.EBUFFDEBUFFID.BD_CHAIN_MASTER:
                                         case BU.EBUFFDEBUFFID.BD_CHAIN_UP_SKILL_01:
                                         case BU.EBUFFDEBUFFID.BD_CHAIN_UP_SKILL_02:
-                                            widget.ICON_SUB_B = _image_CHAINFX_BUFF;
+                                            ability.ICON_SUB_B = _image_CHAINFX_BUFF;
                                             EBUFFDEBUFFIDs.TURN = 3;
                                             break;
 
                                         case BU.EBUFFDEBUFFID.BD_CARD_MASTER:
-                                            widget.ICON_SUB_B = _image_RELOADZERO_BUFF;
+                                            ability.ICON_SUB_B = _image_RELOADZERO_BUFF;
                                             EBUFFDEBUFFIDs.TURN = 1;
                                             break;
 
@@ -523,28 +523,28 @@ public class AbilityMaster : ScriptableObject
                                         case BU.EBUFFDEBUFFID.BD_GATE_01:
                                             // The gate buffs reuse the icons of other buffs and
                                             // set fixed durations of 1 or 2 turns.
-                                            widget.ICON_SUB_B = _image_DODGE_BUFF;
+                                            ability.ICON_SUB_B = _image_DODGE_BUFF;
                                             EBUFFDEBUFFIDs.TURN = 1;
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_GATE_02:
-                                            widget.ICON_SUB_B = _image_BLOCK_BUFF;
+                                            ability.ICON_SUB_B = _image_BLOCK_BUFF;
                                             EBUFFDEBUFFIDs.TURN = 2;
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_GATE_03:
-                                            widget.ICON_SUB_B = _imageTIMING_CRITICAL;
+                                            ability.ICON_SUB_B = _imageTIMING_CRITICAL;
                                             EBUFFDEBUFFIDs.TURN = 1;
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_GATE_04:
-                                            widget.ICON_SUB_B = _image_MP_BUFF;
+                                            ability.ICON_SUB_B = _image_MP_BUFF;
                                             EBUFFDEBUFFIDs.TURN = 1;
                                             break;
                                         //ラブマスター
                                         case BU.EBUFFDEBUFFID.BD_LAVZERO:
-                                            widget.ICON_SUB_B = _imageBOOST_ATTACK;
+                                            ability.ICON_SUB_B = _imageBOOST_ATTACK;
                                         EBUFFDEBUFFIDs.TURN = 1;
                                             break;
                                         case BU.EBUFFDEBUFFID.BD_BOSSRUSH:
-                                            widget.ICON_SUB_B = _image_CRITFX_BUFF;
+                                            ability.ICON_SUB_B = _image_CRITFX_BUFF;
                                             EBUFFDEBUFFIDs.TURN = 5;
                                             break;
                                     }
@@ -552,53 +552,53 @@ public class AbilityMaster : ScriptableObject
                                 // The buff base icon is set after the switch. The entry is added
                                 // only after TURN and the ID have been adjusted, so the stored
                                 // copy carries those changes.
-                                widget.ICON_BASE = _imageBUFF_BASE;
+                                ability.ICON_BASE = _imageBUFF_BASE;
 
 
-                                    widget.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs.Add(EBUFFDEBUFFIDs);
+                                    ability.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs.Add(EBUFFDEBUFFIDs);
                                     break;
 
                             case EABILITYTYPE.MAGIC_ENHANCE:
                                 // The enhance cost scales with level. For example, LV 3 gives 3 *
                                 // 20 = 60.
-                                widget.COST = animal2.LV * 20;
-                                widget.ICON = _imageMain_ENHANCE;
-                                widget.ENHANCE_MAGICID = (MAGIC.EMAGICID)Enum.Parse(typeof(MAGIC.EMAGICID), animal2.ENHANCE_MAGICID);
+                                ability.COST = row.LV * 20;
+                                ability.ICON = _imageMain_ENHANCE;
+                                ability.ENHANCE_MAGICID = (MAGIC.EMAGICID)Enum.Parse(typeof(MAGIC.EMAGICID), row.ENHANCE_MAGICID);
                                 // Find returns null when MagicObject has no magic with this ID,
                                 // and reading SPRITE_ICONA then throws.
-                                widget.ICON_MAIN = MagicObject.MAGICs.Find(m => m.ID == widget.ENHANCE_MAGICID).SPRITE_ICONA;
-                                widget.ICON_BASE = _imageENHANCE_BASE;
+                                ability.ICON_MAIN = MagicObject.MAGICs.Find(m => m.ID == ability.ENHANCE_MAGICID).SPRITE_ICONA;
+                                ability.ICON_BASE = _imageENHANCE_BASE;
                                 break;
                             case EABILITYTYPE.ATTACK_NO_ELEMENT:
-                                widget.COST      = animal2.LV * 20;
-                                widget.ICON      = _imageMain_ENHANCE;
+                                ability.COST     = row.LV * 20;
+                                ability.ICON     = _imageMain_ENHANCE;
                                 // Attacks without an element always show the icon of
                                 // MG_N_Strike_1.
-                                widget.ICON_MAIN = MagicObject.MAGICs.Find(m => m.ID == MAGIC.EMAGICID.MG_N_Strike_1).SPRITE_ICONA;
-                                widget.ICON_BASE = _imageENHANCE_BASE;
+                                ability.ICON_MAIN = MagicObject.MAGICs.Find(m => m.ID == MAGIC.EMAGICID.MG_N_Strike_1).SPRITE_ICONA;
+                                ability.ICON_BASE = _imageENHANCE_BASE;
                                 break;
                             case EABILITYTYPE.COMBO_PLUS:
                             case EABILITYTYPE.COMBO_MULTI:
                                 // A combo row with LV 0 would cost 0, so it is raised to 20. LV 2
                                 // gives 40.
-                                widget.COST     = animal2.LV * 20;
-                                if (widget.COST == 0)
+                                ability.COST    = row.LV * 20;
+                                if (ability.COST == 0)
                                 {
-                                    widget.COST = 20;
+                                    ability.COST = 20;
                                 }
                                 // A combo always holds exactly two magic IDs, in sheet order. Both
                                 // columns must parse, or the import throws.
-                                widget.CONBOs   = new List<MAGIC.EMAGICID>();
-                                var MAGICID     = (MAGIC.EMAGICID)Enum.Parse(typeof(MAGIC.EMAGICID), animal2.COMBO_1_MAGICID);
-                                var MAGICID2    = (MAGIC.EMAGICID) Enum.Parse(typeof(MAGIC.EMAGICID), animal2.COMBO_2_MAGICID);
-                                widget.CONBOs.Add(MAGICID);
-                                widget.CONBOs.Add(MAGICID2);
-                                widget.ICON     = _imageMain_CHAIN;
+                                ability.CONBOs  = new List<MAGIC.EMAGICID>();
+                                var MAGICID     = (MAGIC.EMAGICID)Enum.Parse(typeof(MAGIC.EMAGICID), row.COMBO_1_MAGICID);
+                                var MAGICID2    = (MAGIC.EMAGICID) Enum.Parse(typeof(MAGIC.EMAGICID), row.COMBO_2_MAGICID);
+                                ability.CONBOs.Add(MAGICID);
+                                ability.CONBOs.Add(MAGICID2);
+                                ability.ICON    = _imageMain_CHAIN;
                                 // Sub icon A shows the first combo magic and sub icon B the
                                 // second, so the order matches CONBOs.
-                                widget.ICON_SUB_A = MagicObject.MAGICs.Find(m => m.ID == MAGICID).SPRITE_ICONA;
-                                widget.ICON_SUB_B = MagicObject.MAGICs.Find(m => m.ID == MAGICID2).SPRITE_ICONA;
-                                widget.ICON_BASE = _imageCHAIN_BASE;
+                                ability.ICON_SUB_A = MagicObject.MAGICs.Find(m => m.ID == MAGICID).SPRITE_ICONA;
+                                ability.ICON_SUB_B = MagicObject.MAGICs.Find(m => m.ID == MAGICID2).SPRITE_ICONA;
+                                ability.ICON_BASE = _imageCHAIN_BASE;
                                 break;
                         }
 
@@ -606,18 +606,18 @@ public class AbilityMaster : ScriptableObject
                 }
 
                 //******************************************************
-                widget.NAME        = UtilityManager.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, widget.ID.ToString());
-                widget.LV          = animal2.LV;
+                ability.NAME       = UtilityManager.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, ability.ID.ToString());
+                ability.LV         = row.LV;
                 // Imported abilities start with no volume or episode source and with the
                 // other-source flag set.
-                widget.SOURCE_VOLUME = 0;
-                widget.SOURCE_EPISODE = 0;
-                widget.SOURCE_EPISODE_STRING = "";
-                widget.SOURCE_OTHER_FLG = true;
+                ability.SOURCE_VOLUME = 0;
+                ability.SOURCE_EPISODE = 0;
+                ability.SOURCE_EPISODE_STRING = "";
+                ability.SOURCE_OTHER_FLG = true;
                 // VALUE is copied for every type, including HP, whose cost already came from the
                 // same column.
-                widget.VALUE       = animal2.VALUE;
-                AbilityObject.ABILITIES.Add(widget);
+                ability.VALUE      = row.VALUE;
+                AbilityObject.ABILITIES.Add(ability);
             }
         }
 
@@ -657,10 +657,10 @@ public class AbilityMaster : ScriptableObject
                 break;
         }
 
-        foreach (var animal2 in AbilityObject.ABILITIES)
+        foreach (var ability in AbilityObject.ABILITIES)
         {
             //コピーマスター専用なのでライブラリには載せない
-            switch (animal2.ID)
+            switch (ability.ID)
             {
                 case EABILITID.AB_MP_BOOST_02:
                 case EABILITID.AB_MP_BOOST_03:
@@ -677,28 +677,28 @@ public class AbilityMaster : ScriptableObject
                 case EABILITID.AB_DEBUFF_TURN_UP_02:
                 case EABILITID.AB_MAGE_DECKBONUS:
 
-                    animal2.LIBRARY_HIDDEN_FLG = true;
+                    ability.LIBRARY_HIDDEN_FLG = true;
                     break;
                 default:
-                    if (animal2.eVALUTYPE == EABILITYTYPE.MP)
+                    if (ability.eVALUTYPE == EABILITYTYPE.MP)
                     {
-                        animal2.LIBRARY_HIDDEN_FLG = true;
+                        ability.LIBRARY_HIDDEN_FLG = true;
                     }
                     else
                     {
                         //Mはイベント
-                        var MAGICID= animal2.ID.ToString().Substring(3, 2);
+                        var MAGICID= ability.ID.ToString().Substring(3, 2);
                         // The two characters after the "AB_" prefix of the ID name act as a tag.
                         // For example, an ID named "AB_N_FIRE" gives "N_", and "AB_MP_BOOST_01"
                         // gives "MP". "MA" marks an event ability. Substring throws if an ID name
                         // is shorter than five characters.
-                        if (MAGICID=="MA" || animal2.eVALUTYPE == EABILITYTYPE.BURST)
+                        if (MAGICID=="MA" || ability.eVALUTYPE == EABILITYTYPE.BURST)
                         {
                             // Event abilities get the event base icon in place of the one set
                             // during import. This runs once per hero, but it always writes the
                             // same value, so repeating it is harmless.
-                            animal2.ICON_BASE=      _imageMain_EVENT;
-                            animal2.EVENT_SKILL = true;
+                            ability.ICON_BASE=      _imageMain_EVENT;
+                            ability.EVENT_SKILL = true;
                         }
                         else
                         {
@@ -741,7 +741,7 @@ public class AbilityMaster : ScriptableObject
                                 }
                                 break;
                         }
-                        CharaMasterObject.Charas.Find(c => c.ID == eCHARAID).eABILITIEs.Add(animal2.ID);
+                        CharaMasterObject.Charas.Find(c => c.ID == eCHARAID).eABILITIEs.Add(ability.ID);
                         }
 
                     }
