@@ -37,7 +37,7 @@ namespace ABILITY
                         UnityEngine.Debug.Log("デッキボーナススキル発動");
                         Ability ability = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == EABILITID.AB_MAGE_DECKBONUS);
                         _ = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.ScreenBattle.BCHARA.BattleActionManagerVariable;
-                        string @string = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, nameof(EABILITID.AB_MAGE_DECKBONUS));
+                        _ = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, nameof(EABILITID.AB_MAGE_DECKBONUS));
                         AM.ShowAbiltyData showAbiltyData = new AM.ShowAbiltyData();
                         showAbiltyData.eABILITID = EABILITID.AB_MAGE_DECKBONUS;
                         showAbiltyData.bcuistatus = bchar.GetComponent<AM.BattleActionManager>().BCUIStatus;
@@ -48,27 +48,22 @@ namespace ABILITY
                         {
                             foreach(BU.BuffDebuffIndividualData item in ability.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs)
                             {
-                                AM.BattleActionManager battleActionManager = battleAction;
-                                BU.BuffDebuffIndividualData item2 = item;
-                                UnityEngine.GameObject gameObject = battleAction.gameObject;
-                                float taime = 20f;
-                                int num2 = num;
-                                battleActionManager.SetBuffDebuff(item2, gameObject, taime, default(UnityEngine.Vector3?), num2);
+                                battleAction.SetBuffDebuff(item, battleAction.gameObject, 20f, default(UnityEngine.Vector3?), num);
                             }
                         }
                     }
                 }
             }
-            foreach(EABILITID aBILITID in charaData.PlayerData.currentLacryma.AbilityIds)
+            foreach(EABILITID abilityId in charaData.PlayerData.currentLacryma.AbilityIds)
             {
-                Ability ability2 = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == aBILITID);
-                if(ability2 == null)
+                Ability ability = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == abilityId);
+                if(ability == null)
                 {
                     continue;
                 }
                 // Only BUFF and ENEMY_DEBUFF_ALL abilities are handled here. Burst types and all
                 // others are skipped.
-                switch(ability2.eVALUTYPE)
+                switch(ability.eVALUTYPE)
                 {
                     case EABILITYTYPE.BUFF:
                         break;
@@ -77,22 +72,22 @@ namespace ABILITY
                     default:
                         continue;
                 }
-                AM.ShowAbiltyData showAbiltyData2;
+                AM.ShowAbiltyData showAbiltyData;
                 if(lasteffect)
                 {
-                    if(!ability2.LAST)
+                    if(!ability.LAST)
                     {
                         continue;
                     }
                 }
-                else if(ability2.LAST)
+                else if(ability.LAST)
                 {
                     continue;
                 }
 
                 // Conditions not listed below, and any listed condition whose timing and flag
                 // checks pass, go on to fire. Each listed condition fires only at its own timing.
-                switch(ability2.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
+                switch(ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION)
                 {
                     case EABILITY_ACTIVATION_CONDITION.CRISIS:
                         {
@@ -105,8 +100,8 @@ namespace ABILITY
                             // the rate NaN or infinity, and the int cast of that is not well
                             // defined.
                             float num3 = charaData.currentHp / (float)charaData.Hp * 100f;
-                            UnityEngine.Debug.Log("rate:" + num3 + "% VALUE:" + ability2.ABILITY_BUFF_DATAS.CONDITION_VALLUE + "%");
-                            if(ability2.ABILITY_BUFF_DATAS.CONDITION_VALLUE <= (int)num3)
+                            UnityEngine.Debug.Log("rate:" + num3 + "% VALUE:" + ability.ABILITY_BUFF_DATAS.CONDITION_VALLUE + "%");
+                            if(ability.ABILITY_BUFF_DATAS.CONDITION_VALLUE <= (int)num3)
                             {
                                 continue;
                             }
@@ -193,18 +188,18 @@ namespace ABILITY
                         break;
                 }
 
-                UnityEngine.Debug.Log("アビリティ発動" + ability2.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION);
+                UnityEngine.Debug.Log("アビリティ発動" + ability.ABILITY_BUFF_DATAS.eABILITY_ACTIVATION_CONDITION);
                 _ = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.ScreenBattle.BCHARA.BattleActionManagerVariable;
-                string string2 = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, ability2.ID.ToString());
-                showAbiltyData2 = new AM.ShowAbiltyData();
-                showAbiltyData2.eABILITID = ability2.ID;
-                showAbiltyData2.bcuistatus = bchar.GetComponent<AM.BattleActionManager>().BCUIStatus;
-                battleAction.PopAbilityMessage(showAbiltyData2);
-                switch(ability2.eVALUTYPE)
+                _ = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, ability.ID.ToString());
+                showAbiltyData = new AM.ShowAbiltyData();
+                showAbiltyData.eABILITID = ability.ID;
+                showAbiltyData.bcuistatus = bchar.GetComponent<AM.BattleActionManager>().BCUIStatus;
+                battleAction.PopAbilityMessage(showAbiltyData);
+                switch(ability.eVALUTYPE)
                 {
                     case EABILITYTYPE.BUFF:
                         {
-                            foreach(BU.BuffDebuffIndividualData buf in ability2.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs)
+                            foreach(BU.BuffDebuffIndividualData buf in ability.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs)
                             {
                                 // Each buff with a fixed turn count raises the count before it is
                                 // applied, so the first such buff gets 1 and the next gets 2.
@@ -218,7 +213,7 @@ namespace ABILITY
                             break;
                         }
                     case EABILITYTYPE.ENEMY_DEBUFF_ALL:
-                        foreach(BU.BuffDebuffIndividualData item3 in ability2.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs)
+                        foreach(BU.BuffDebuffIndividualData item3 in ability.ABILITY_BUFF_DATAS.eBUFFDEBUFFIDs)
                         {
                             // Enemies already dead when the loop runs are skipped. The debuff uses
                             // SetBuffDebuff's default duration and count.
@@ -242,20 +237,20 @@ namespace ABILITY
         public Ability GetBurstSkill(CharaData charaData)
         {
             Ability result = null;
-            foreach(EABILITID aBILITID in charaData.PlayerData.currentLacryma.AbilityIds)
+            foreach(EABILITID abilityId in charaData.PlayerData.currentLacryma.AbilityIds)
             {
-                Ability ability = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == aBILITID);
+                Ability ability = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == abilityId);
                 if(ability != null)
                 {
-                    Ability ability2 = ability.Clone();
-                    switch(ability2.eVALUTYPE)
+                    Ability clone = ability.Clone();
+                    switch(clone.eVALUTYPE)
                     {
                         case EABILITYTYPE.BURST_BUFF_1:
                         case EABILITYTYPE.BURST_BUFF_2:
                         case EABILITYTYPE.BURST_HEAL:
                         case EABILITYTYPE.BURST_DAMAGE:
                         case EABILITYTYPE.BURST_DRAIN:
-                            result = ability2;
+                            result = clone;
                             break;
                     }
                 }
