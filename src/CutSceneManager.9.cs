@@ -734,16 +734,16 @@ public partial class CutSceneManager : MonoBehaviour
 
 
                 //アニメーションを実行していたら止めてから
-                GameObject agj = GetObj(b.TALK_ID, b.BSEQ);
+                GameObject talkTarget = GetObj(b.TALK_ID, b.BSEQ);
                 // Triggers still pending are cleared first, so an earlier queued trigger cannot
                 // fire after the talk one.
                 if (b.TALK_TRIGGER != "")
                 {
 
                     //再生中のトリガーをリセットする
-                    ResetTriggers(agj.GetComponent<Animator>());
+                    ResetTriggers(talkTarget.GetComponent<Animator>());
                     
-                    agj.GetComponent<Animator>().SetTrigger(b.TALK_TRIGGER);
+                    talkTarget.GetComponent<Animator>().SetTrigger(b.TALK_TRIGGER);
 
 
                 }
@@ -751,47 +751,47 @@ public partial class CutSceneManager : MonoBehaviour
 
             case CUT.EBHAVIORTYPE.FLIP:
 
-                GameObject agk = GetObj(b.FLIP_ID, b.BSEQ);
+                GameObject flipTarget = GetObj(b.FLIP_ID, b.BSEQ);
 
                 // FLIP toggles between the two stored rotations. Any other rotation counts as not
                 // flipped and is set to the reversed one.
-                if (agk.transform.localRotation == _quaternion_X_reversal)
+                if (flipTarget.transform.localRotation == _quaternion_X_reversal)
                 {
-                    agk.transform.localRotation = _quaternion_zero;
+                    flipTarget.transform.localRotation = _quaternion_zero;
                 }
                 else
                 {
-                    agk.transform.localRotation = _quaternion_X_reversal;
+                    flipTarget.transform.localRotation = _quaternion_X_reversal;
                 }
                 break;
 
             case CUT.EBHAVIORTYPE.SETPOS:
 
-                GameObject agl = GetObj(b.SETPOS_ID, b.BSEQ);
+                GameObject setPosTarget = GetObj(b.SETPOS_ID, b.BSEQ);
 
-                if (agl != null)
+                if (setPosTarget != null)
                 {
 
                     if (b.SETPOS_DIRECTPOSFLG)
                     {
-                        agl.transform.localPosition = b.SETPOS_DIRECTPOS;
+                        setPosTarget.transform.localPosition = b.SETPOS_DIRECTPOS;
                     }
                     else
                     {
-                        agl.transform.localPosition = PositionManager.GetPOS(b.SETPOS_POS);
+                        setPosTarget.transform.localPosition = PositionManager.GetPOS(b.SETPOS_POS);
                     }
 
                     if(b.SETPOS_ID.OBJIDTYPE == CUT.EOBJIDTYPE.PLAYER)
                     {
                         if (b.SETPOS_TRIGGER != "")
                         {
-                            agl.GetComponent<Animator>().SetTrigger(b.SETPOS_TRIGGER);
+                            setPosTarget.GetComponent<Animator>().SetTrigger(b.SETPOS_TRIGGER);
                         }
                         else
                         {
                             // Players with no trigger given drop back to c_ready after being
                             // placed.
-                            agl.GetComponent<Animator>().SetTrigger("c_ready");
+                            setPosTarget.GetComponent<Animator>().SetTrigger("c_ready");
                         }
                     }
 
@@ -800,17 +800,17 @@ public partial class CutSceneManager : MonoBehaviour
 
             case CUT.EBHAVIORTYPE.MOVE:
 
-                GameObject agm = GetObj(b.MOVE_ID, b.BSEQ);
+                GameObject moveTarget = GetObj(b.MOVE_ID, b.BSEQ);
 
-                if (agm != null)
+                if (moveTarget != null)
                 {
-                    AnimatorTrigger(agm, b.MOVE_PRE_TRIGGER);
+                    AnimatorTrigger(moveTarget, b.MOVE_PRE_TRIGGER);
                     // A nonzero z in MOVE_MOVEROTATE places the object there first. Later lines
                     // can still overwrite that position in the same step.
                     if (b.MOVE_MOVEROTATE.z != 0)
                     {
-                        agm.transform.localPosition = b.MOVE_MOVEROTATE;
-                        PostAnimatorTrigger(agm, b.MOVE_POST_TRIGGER);
+                        moveTarget.transform.localPosition = b.MOVE_MOVEROTATE;
+                        PostAnimatorTrigger(moveTarget, b.MOVE_POST_TRIGGER);
                     }
                     if (b.MOVE_DIRECTPOSFLG)
                     {
@@ -818,53 +818,53 @@ public partial class CutSceneManager : MonoBehaviour
                         // direct-position moves.
                         if (b.NO_DELAY)
                         {
-                            agm.transform.localPosition = b.MOVE_DIRECTPOS;
+                            moveTarget.transform.localPosition = b.MOVE_DIRECTPOS;
                         }
                         else
                         {
-                            agm.transform.localPosition = b.MOVE_DIRECTPOS;
-                            PostAnimatorTrigger(agm, b.MOVE_POST_TRIGGER);
+                            moveTarget.transform.localPosition = b.MOVE_DIRECTPOS;
+                            PostAnimatorTrigger(moveTarget, b.MOVE_POST_TRIGGER);
                         }
                     }
                     else
                     {
-                        agm.transform.localPosition = PositionManager.GetPOS(b.POS);
-                        PostAnimatorTrigger(agm, b.MOVE_POST_TRIGGER);
+                        moveTarget.transform.localPosition = PositionManager.GetPOS(b.POS);
+                        PostAnimatorTrigger(moveTarget, b.MOVE_POST_TRIGGER);
                     }
                 }
                 break;
 
             case CUT.EBHAVIORTYPE.CHARAFADE:
 
-                GameObject agn = GetObj(b.CHARAFADE_ID, b.BSEQ);
+                GameObject fadeTarget = GetObj(b.CHARAFADE_ID, b.BSEQ);
 
-                if (null != agn)
+                if (null != fadeTarget)
                 {
 
                     // Players and objects also hide their ShadowObject. Enemies leave theirs
                     // visible, and an FX is stopped before it is hidden.
                     if (b.CHARAFADE_ID.OBJIDTYPE == CUT.EOBJIDTYPE.PLAYER)
                     {
-                        if (agn.GetComponent<CAM.CutSceneActionManager>().ShadowObject != null)
+                        if (fadeTarget.GetComponent<CAM.CutSceneActionManager>().ShadowObject != null)
                         {
-                            agn.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
+                            fadeTarget.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
                         }
-                        agn.SetActive(false);
+                        fadeTarget.SetActive(false);
 
                     }
                     if (b.CHARAFADE_ID.OBJIDTYPE == CUT.EOBJIDTYPE.ENEMY)
                     {
-                        agn.SetActive(false);
+                        fadeTarget.SetActive(false);
                     }
                     if (b.CHARAFADE_ID.OBJIDTYPE == CUT.EOBJIDTYPE.OBJECT)
                     {
-                        agn.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
-                        agn.SetActive(false);
+                        fadeTarget.GetComponent<CAM.CutSceneActionManager>().ShadowObject.SetActive(false);
+                        fadeTarget.SetActive(false);
                     }
                     if (b.CHARAFADE_ID.OBJIDTYPE == CUT.EOBJIDTYPE.FX)
                     {
-                        agn.GetComponent<ParticleSystem>().Stop();
-                        agn.SetActive(false);
+                        fadeTarget.GetComponent<ParticleSystem>().Stop();
+                        fadeTarget.SetActive(false);
                     }
 
                 }
