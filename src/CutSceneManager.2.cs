@@ -30,8 +30,6 @@ public partial class CutSceneManager : MonoBehaviour
         CHAR.Chara chara;
 
         bool decY = true;
-        var gameEvent = new UnityEvent();
-        var myevent = new MyEvent();
         var magicidlist = new List<MAGIC.EMAGICID>();
 
         Debug.Log("PlayCut b.TYPE" + b.TYPE.ToString() + " BehaviorIndex :" + BehaviorIndex);
@@ -701,10 +699,10 @@ public partial class CutSceneManager : MonoBehaviour
                     // The counter rises only after the battle screen has opened with the saved
                     // count.
                     _battleCutCount++;
-                    var qgo = _gameManager.GetScreenDungeon();
-                    if (qgo != null)
+                    var screenDungeon = _gameManager.GetScreenDungeon();
+                    if (screenDungeon != null)
                     {
-                        qgo.SetActive(false);
+                        screenDungeon.SetActive(false);
                     }
 
                     _screenBDUI.SetActive(true);
@@ -750,10 +748,10 @@ public partial class CutSceneManager : MonoBehaviour
                     b.REMOVECUTIDs.ForEach(rc => { _saveData.archiverecord.RemoveCUTID(rc); });
                     break;
                 case CUT.EBHAVIORTYPE.ADD_CUTID:
-                    var data2 = new ACH.UpdateArchiveRecordData_in();
-                    data2.eCONDITION = ACH.ECONDITION.CUT_SCENE;
-                    data2.CUTID = b.ADD_CUTID;
-                    _saveData.archiverecord.UpdateArchiveRecordData(data2);
+                    var archiveRecordData = new ACH.UpdateArchiveRecordData_in();
+                    archiveRecordData.eCONDITION = ACH.ECONDITION.CUT_SCENE;
+                    archiveRecordData.CUTID = b.ADD_CUTID;
+                    _saveData.archiverecord.UpdateArchiveRecordData(archiveRecordData);
                     break;
                 case CUT.EBHAVIORTYPE.TAPWAIT:
                     StartCoroutine(Wait_buttonEvent());
@@ -1474,7 +1472,6 @@ public partial class CutSceneManager : MonoBehaviour
                     break;
 
                 case CUT.EBHAVIORTYPE.DUNGEON_RESTART:
-                    var gee = new UnityEvent();
                     // All end-event listeners are cleared first, so the last of DUNGEON,
                     // DUNGEON_RESTART or DUNGEON_RESULT in a scene decides what happens at the
                     // end.
@@ -1485,7 +1482,6 @@ public partial class CutSceneManager : MonoBehaviour
                     });
                     break;
                 case CUT.EBHAVIORTYPE.DUNGEON_RESULT:
-                    var gee2 = new UnityEvent();
                     // This replaces any earlier end action in the same way as DUNGEON_RESTART.
                     _cutSceneManager_In.EndEvent.RemoveAllListeners();
                     _cutSceneManager_In.EndEvent.AddListener(() =>
@@ -1562,7 +1558,7 @@ public partial class CutSceneManager : MonoBehaviour
                         }
                     }
 
-                    var qm2 = SingletonMonoBehaviour<GameManager>.Ins.questMaster.Quests.Find(qm => qm.ID == questid);
+                    _ = SingletonMonoBehaviour<GameManager>.Ins.questMaster.Quests.Find(qm => qm.ID == questid);
                     var dungeon =
                         SingletonMonoBehaviour<GameManager>.Ins.dungeonMaster.DGs.Find(dg => dg.ID == dungeonid);
                     var bgBehaviorList = new List<CUT.Behavior>();
