@@ -717,9 +717,9 @@ public partial class CutSceneManager : MonoBehaviour
                     int insertOffset = 1;
                     Debug.Log("===" + _saveData.currentDungeon.cutScrreenSave.ResumeCutIDs[resumeIndex].ToString() + "を追加します");
                     CUT.ECUTID id = _saveData.currentDungeon.cutScrreenSave.ResumeCutIDs[resumeIndex];
-                    List<CUT.Behavior> behzz = _cutSceneMaster.CSs.Find(obj => obj.ID == id).BEHAVIORs;
+                    List<CUT.Behavior> behaviors = _cutSceneMaster.CSs.Find(obj => obj.ID == id).BEHAVIORs;
                     int insertIndex = Cutid;
-                    foreach (CUT.Behavior b in behzz)
+                    foreach (CUT.Behavior b in behaviors)
                     {
                         Behavior Clone_be = b.Clone();
                         // Insert would throw past Count, so an index beyond the end falls back to
