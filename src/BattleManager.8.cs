@@ -23,7 +23,6 @@ using GIMMICK;
 using static RestManager;
 using Cysharp.Threading.Tasks;
 using UniRx;
-using Localization = UnityEngine.Localization.Settings.LocalizationSettings;
 using ICON;
 using TE;
 using CUTFX;
@@ -58,8 +57,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
                 break;
             }
 
-            AM.BattleActionManager beam = this.BCHARs[_saveData.tmpBattleData.LiveOrderSEQs[tmpCount].Seq].GetComponent<AM.BattleActionManager>();
-            if (beam.charaData.DeathFlg == false && beam.charaData.TurnSkipFlg == false)
+            AM.BattleActionManager bam = this.BCHARs[_saveData.tmpBattleData.LiveOrderSEQs[tmpCount].Seq].GetComponent<AM.BattleActionManager>();
+            if (bam.charaData.DeathFlg == false && bam.charaData.TurnSkipFlg == false)
             {
                 targetChars.Add(_saveData.tmpBattleData.LiveOrderSEQs[tmpCount]);
                 targetSlots.Add(tmpCount);
@@ -562,14 +561,14 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     {
         foreach (var bchara in BCHARs)
         {
-            var beam = bchara.GetComponent<BattleActionManager>();
-            var cha = beam.charaData;
+            var bam = bchara.GetComponent<BattleActionManager>();
+            var cha = bam.charaData;
 
             // Characters that are dead or have already finished their turn before the save get the
             // "done" face colour again.
             if (cha.DeathFlg || cha.TurnEndFlg)
             {
-                beam.BCUIStatus.GetComponent<BDUIStatusManager>().FaceColorChange(this._systemVariableMaster.SystemColor.SystemColorCostDone);
+                bam.BCUIStatus.GetComponent<BDUIStatusManager>().FaceColorChange(this._systemVariableMaster.SystemColor.SystemColorCostDone);
             }
         }
     }
@@ -594,7 +593,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     /// </summary>
     public void ResumeSetChara(GameObject BChara, CHAR.CharaData charaData, int i)
     {
-        BattleActionManager beam = BChara.GetComponent<BattleActionManager>();
+        BattleActionManager bam = BChara.GetComponent<BattleActionManager>();
 
         // 顔の設定
         foreach (Transform buiStatusProfab in this._bDUiCharaStatus.GetComponentInChildren<Transform>())
@@ -604,9 +603,9 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
             // Binds the status panel whose CharaSEQ matches this character. Children without a
             // BDUIStatusManager are skipped.
-            if (beam.charaData.SEQ == buiStatusProfab.gameObject.GetComponent<BDUIStatusManager>().CharaSEQ)
+            if (bam.charaData.SEQ == buiStatusProfab.gameObject.GetComponent<BDUIStatusManager>().CharaSEQ)
             {
-                beam.SetBCUI(buiStatusProfab.gameObject);
+                bam.SetBCUI(buiStatusProfab.gameObject);
                 this._bDUIStatusPrefabs.Add(buiStatusProfab.gameObject);
             }
         }
@@ -614,7 +613,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         // Makes the player object non-interactable so it cannot become a UI selection target.
         BChara.GetComponent<CanvasGroup>().interactable = false;  // 選択オブジェクトにならないように変更
 
-        beam.BUIHitCounter = this.SINGLE_BDUIManager.GetUIObject(EUIOBJ.HITCOUNTER);
+        bam.BUIHitCounter = this.SINGLE_BDUIManager.GetUIObject(EUIOBJ.HITCOUNTER);
 
         // The shared battle prefab also carries the enemy image and the enemy manager. Both are
         // turned off for party members.
@@ -623,8 +622,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
         // scaleをリセットする
         BChara.GetComponent<Transform>().SetParent(gameObject.transform, false);
-        beam.battlePOS = charaData.Pos;
-        beam.rect = BChara.GetComponent<RectTransform>();
+        bam.battlePOS = charaData.Pos;
+        bam.rect = BChara.GetComponent<RectTransform>();
 
         // 死んでいるときはデスモーションに入る
         setAnimation(BChara, charaData);
@@ -707,8 +706,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
             this.BCHARENEMYs[i].GetComponent<Transform>().SetParent(gameObject.GetComponent<Transform>(), false);
 
-            BattleActionManager beam = this.BCHARENEMYs[i].GetComponent<AM.BattleActionManager>();
-            beam.Init(DateTime.Parse("2998/12/31"), this.SINGLE_GameManager, enecharaData, this._optionData);
+            BattleActionManager bam = this.BCHARENEMYs[i].GetComponent<AM.BattleActionManager>();
+            bam.Init(DateTime.Parse("2998/12/31"), this.SINGLE_GameManager, enecharaData, this._optionData);
             enemy.charaData.InitEnemyStatusResume(enemyClone, enemy.charaData.enemyData.ActionListEXs);
 
             this.BCHARENEMYs[i].GetComponent<SpriteRenderer>().enabled = true;  // 画像オブジェクトを表示
@@ -728,8 +727,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
                 enecharaData.Pos.z
             );
 
-            beam.battlePOS = enecharaData.Pos;
-            beam.rect = this.BCHARENEMYs[i].GetComponent<RectTransform>();
+            bam.battlePOS = enecharaData.Pos;
+            bam.rect = this.BCHARENEMYs[i].GetComponent<RectTransform>();
 
             this.BCHARENEMYs[i].GetComponent<SpriteRenderer>().sprite = enecharaData.enemyData.ImgEnemy;  // 敵の画像を読み込む
 
@@ -762,7 +761,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
             if (enecharaData.enemyData.eNEMYTYPE == ENEMY.EENEMYTYPE.BOSS)
             {
-                beam.PlayBOSSFX();
+                bam.PlayBOSSFX();
             }
 
             if (this._systemVariableMaster.DBGPrm.EnemyHpMax)
@@ -774,8 +773,8 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             // 死んでいるときはデスモーションに入る + 死亡時の演出を回避
             if (enecharaData.DeathFlg)
             {
-                beam.DeathVisibleoff(this.BCHARENEMYs[i]);
-                beam.ShadowObject.SetActive(false);
+                bam.DeathVisibleoff(this.BCHARENEMYs[i]);
+                bam.ShadowObject.SetActive(false);
             }
 
             // 魔法データを実体化
@@ -878,12 +877,12 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
             int count = this.TempBattleData.EnemyDatas.Count(ed => ed.charaData.enemyData.eENEMYID == enemy.charaData.enemyData.eENEMYID && ed.PRIFIXED != "") + 1;
 
             // 実際は繰り返しのための引き算
-            int tmpRepeat47 = SubtractMultiple(count, 7);
+            int calcPrifixNum = SubtractMultiple(count, 7);
 
             // ローカライズ
             string prifixedText = this.SINGLE_UtilityManager.GetString(
                 ESTRINGTABLE.INPUT,
-                $"{ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_ENEMY_PRIFIX_}{tmpRepeat47}"
+                $"{ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_ENEMY_PRIFIX_}{calcPrifixNum}"
             );
 
             enemy.PRIFIXED = prifixedText;
