@@ -170,12 +170,12 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
         if (bam.charaData.eCHARATYPE == ECHARATYPE.PLAYER && Pcount == TurnEndCount)
         {
 
-            foreach (var ENEMY in BCHARENEMYs)
+            foreach (var enemyObject in BCHARENEMYs)
             {
-                var bam2 = ENEMY.GetComponent<BattleActionManager>();
-                BlockAttenuation(bam2.charaData);
+                var enemyBam = enemyObject.GetComponent<BattleActionManager>();
+                BlockAttenuation(enemyBam.charaData);
 
-                (ENEMY.GetComponent<BattleActionManager>()).StopEnemyActionFX();
+                (enemyObject.GetComponent<BattleActionManager>()).StopEnemyActionFX();
             }
         }
 
@@ -190,12 +190,12 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
     {
         // Enemies are checked one at a time; each triggered gimmick is awaited both for its
         // coroutine and for its completion source before the next one.
-        foreach(var tagetBam in SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs)
+        foreach(var enemyObject in SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs)
         {
-            if (BattleGimmickManager.Ins.CheckBattleGimmickSuccess(GetBattleActionManager(tagetBam).charaData))
+            if (BattleGimmickManager.Ins.CheckBattleGimmickSuccess(GetBattleActionManager(enemyObject).charaData))
             {
                 UniTaskCompletionSource uts = new UniTaskCompletionSource();
-                await StartCoroutine(BattleGimmickManager.Ins.BattleGimmickAction(GetBattleActionManager(tagetBam).charaData, uts));
+                await StartCoroutine(BattleGimmickManager.Ins.BattleGimmickAction(GetBattleActionManager(enemyObject).charaData, uts));
                 await uts.Task;
             }
         }
@@ -236,12 +236,12 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager>
 
             // WaveCount is still the old count here, so used as a zero-based index it picks the
             // next wave's group; it must be incremented only after this read.
-            var gimic = _battleManager_In.enemyGroup.eNEMYGROUPs[TempBattleData.WaveCount].eBG_DUNGEON_ID;
+            var bgDungeonId = _battleManager_In.enemyGroup.eNEMYGROUPs[TempBattleData.WaveCount].eBG_DUNGEON_ID;
             // Zero means the next wave keeps the current background.
-            if ((int)gimic != 0)
+            if (bgDungeonId != EDUNGEONID.NOTHING)
             {
-                _battleManager_In.OVERIDE_DUNGEONID = gimic;
-                await StartCoroutine(BGChange(gimic));
+                _battleManager_In.OVERIDE_DUNGEONID = bgDungeonId;
+                await StartCoroutine(BGChange(bgDungeonId));
             }
             await StartCoroutine(EffectNextWave());
 
