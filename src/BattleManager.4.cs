@@ -331,7 +331,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
     cSEQ.SEQ = TempBattleData.EnemyDatas[Seq].charaData.SEQ;
     cSEQ.StandByTime = DateTime.Parse("2998/12/31");
     //敵のギミック魔法をチェックして、敵の魔法として使用する
-    List<EnemyMagicProb> emp = new List<EnemyMagicProb>();
+    List<EnemyMagicProb> magicProbs = new List<EnemyMagicProb>();
     int _prob = 0;
 
     //敵のギミック魔法をスキャンして保持した敵魔法を返えす
@@ -409,26 +409,26 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
             // far, resets the running total and stops the scan, so it is always the only possible
             // pick.
             if (TempBattleData.TurnCount == 1) {
-              emp.Clear();
+              magicProbs.Clear();
               _prob = 0;
               enemyMagicProb.ActionListEX = actionListEx;
               enemyMagicProb.prob_min = _prob;
               _prob += actionListEx.PROB;
               enemyMagicProb.prob_max = _prob;
-              emp.Add(enemyMagicProb);
+              magicProbs.Add(enemyMagicProb);
               breakstep = true;
             }
             break;
 
           case EPATTERN.ONLYONE:
             if (LiveEnemySEQs.Count() == 1) {
-              emp.Clear();
+              magicProbs.Clear();
               _prob = 0;
               enemyMagicProb.ActionListEX = actionListEx;
               enemyMagicProb.prob_min = _prob;
               _prob += actionListEx.PROB;
               enemyMagicProb.prob_max = _prob;
-              emp.Add(enemyMagicProb);
+              magicProbs.Add(enemyMagicProb);
               breakstep = true;
             }
             break;
@@ -438,7 +438,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
             enemyMagicProb.prob_min = _prob;
             _prob += actionListEx.PROB;
             enemyMagicProb.prob_max = _prob;
-            emp.Add(enemyMagicProb);
+            magicProbs.Add(enemyMagicProb);
             break;
           case EPATTERN.HP:
             // CONDITIONS is a fraction of max HP. With Hp 1000 and CONDITIONS 0.3, the rule
@@ -449,19 +449,19 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
               enemyMagicProb.prob_min = _prob;
               _prob += actionListEx.PROB;
               enemyMagicProb.prob_max = _prob;
-              emp.Add(enemyMagicProb);
+              magicProbs.Add(enemyMagicProb);
             }
             break;
           case EPATTERN.HP_SURE_TO_ACT:
             if (TempBattleData.EnemyDatas[Seq].charaData.currentHp <
                 (TempBattleData.EnemyDatas[Seq].charaData.Hp * actionListEx.CONDITIONS)) {
-              emp.Clear();
+              magicProbs.Clear();
               _prob = 0;
               enemyMagicProb.ActionListEX = actionListEx;
               enemyMagicProb.prob_min = _prob;
               _prob += actionListEx.PROB;
               enemyMagicProb.prob_max = _prob;
-              emp.Add(enemyMagicProb);
+              magicProbs.Add(enemyMagicProb);
               breakstep = true;
             }
             break;
@@ -474,36 +474,36 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
       }  
 
       // 魔法決定
-      if (emp.Count != 0) {
+      if (magicProbs.Count != 0) {
         // The roll is in [0, _prob), and each entry owns the half-open band [prob_min, prob_max),
         // so an action with PROB 30 after one with PROB 50 wins on rolls 50 to 79. If every PROB
         // is zero, the range is empty and no band can match.
         int prob = FTDRandom.Range(0, _prob);
-        var x_emp = emp.Find(am => am.prob_min <= prob && am.prob_max > prob);
+        var pickedProb = magicProbs.Find(am => am.prob_min <= prob && am.prob_max > prob);
 
-        if (x_emp != null) {
+        if (pickedProb != null) {
           // アクションカウントをセーブデータ経由でセットを行う
-          TempBattleData.EnemyDatas[Seq].charaData.enemyData.ACTION_COUNT = x_emp.ActionListEX.ACTION_COUNT;
+          TempBattleData.EnemyDatas[Seq].charaData.enemyData.ACTION_COUNT = pickedProb.ActionListEX.ACTION_COUNT;
           var _actcount = TempBattleData.EnemyDatas[Seq].charaData.enemyData.ACTION_COUNT;
           int i = 0;
           while (i < _actcount) {
             var sm = new SelectMagic();
-            sm.magic = GameManager.Ins.magicMaster.MAGICs.Find(mg => mg.ID == x_emp.ActionListEX.MAGICIDs[i]);
+            sm.magic = GameManager.Ins.magicMaster.MAGICs.Find(mg => mg.ID == pickedProb.ActionListEX.MAGICIDs[i]);
             assistMagics.Add(sm);
             i++;
           }
 
-          TempBattleData.EnemyDatas[Seq].charaData.enemyData.NOTINTERCEPT = x_emp.ActionListEX.NOTINTERCEPT;
+          TempBattleData.EnemyDatas[Seq].charaData.enemyData.NOTINTERCEPT = pickedProb.ActionListEX.NOTINTERCEPT;
 
           // Marking a one-time action as done makes both this method and IsInterceptMagic skip it
           // from now on.
-          if (x_emp.ActionListEX.UniqActionFlg) {
-            x_emp.ActionListEX.DoActionFlg = true;
+          if (pickedProb.ActionListEX.UniqActionFlg) {
+            pickedProb.ActionListEX.DoActionFlg = true;
           }
 
           // Any MAGICIDs beyond ACTION_COUNT are queued for the following turns, in order.
-          for (int j = i; x_emp.ActionListEX.MAGICIDs.Count > j; j++) {
-            EMAGICID eMAGICID = x_emp.ActionListEX.MAGICIDs[j];
+          for (int j = i; pickedProb.ActionListEX.MAGICIDs.Count > j; j++) {
+            EMAGICID eMAGICID = pickedProb.ActionListEX.MAGICIDs[j];
             TempBattleData.EnemyDatas[Seq].charaData.enemyData.eMAGICIDs.Add(eMAGICID);
           }
         }
@@ -605,7 +605,7 @@ public partial class BattleManager : SingletonMonoBehaviour<BattleManager> {
 
         //確率チェック
         var prob = FTDRandom.Range(0f, 1.0f);
-        var rate = (float)magic.GetProb(magic.ASSISTPROB);
+        var rate = magic.GetProb(magic.ASSISTPROB);
 
         // A magic passes when the roll is below its rate. A rate of 0.25 passes on roughly a
         // quarter of rolls.
