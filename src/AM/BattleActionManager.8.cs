@@ -18,8 +18,6 @@ using UnityEngine.Events;
 using System.Diagnostics;
 using Debug = UnityEngine.Debug;
 using Vector2 = UnityEngine.Vector2;
-using Enumerator = System.Collections.IEnumerator;
-using List = System.Collections.Generic.List<MAGIC.Magic>;
 using Vector3 = UnityEngine.Vector3;
 
 namespace AM {
@@ -30,7 +28,7 @@ public partial class BattleActionManager:MonoBehaviour {
   /// below.
   /// </summary>
   void ActionStealMagic(CharaData targetcharaData) {
-    Int32 rnd = FTDRandom.Range(0, (Int32)targetcharaData.PlayerData.TmpDeck.Count());
+    Int32 rnd = FTDRandom.Range(0, targetcharaData.PlayerData.TmpDeck.Count());
 
     StringConv tmpConv = new StringConv();
     tmpConv.format = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_STEAL_SUCCESS);
@@ -95,7 +93,7 @@ public partial class BattleActionManager:MonoBehaviour {
   /// The action sound plays once the delay ends, even when no effect object is given. A non-null fx
   /// must carry a ParticleSystem.
   /// </summary>
-  public Enumerator PlayRangeFX(GameObject fx, float wait) {
+  public IEnumerator PlayRangeFX(GameObject fx, float wait) {
     yield return new WaitForSeconds(wait);
     StartCoroutine(this.PlayActionSE(true));
     if (fx != null) {
@@ -169,7 +167,7 @@ public partial class BattleActionManager:MonoBehaviour {
   /// WaitForSeconds uses scaled time, so the freeze lasts wait / 0.1 real seconds. With the default
   /// 0.05 that is about 0.5 s, after a 0.1 s lead-in at normal speed.
   /// </summary>
-  public Enumerator CoHitStop(float wait = 0.05f) {
+  public IEnumerator CoHitStop(float wait = 0.05f) {
 
     yield return new WaitForSeconds(0.1f);
 
@@ -207,7 +205,7 @@ public partial class BattleActionManager:MonoBehaviour {
     }
   }
 
-  public Enumerator WaitPopDamage(GameObject C, String Dmg, EMAGICKIND eMAGICKIND, float wait = 1f, Boolean injury = false) {
+  public IEnumerator WaitPopDamage(GameObject C, String Dmg, EMAGICKIND eMAGICKIND, float wait = 1f, Boolean injury = false) {
     yield return new WaitForSeconds(wait);
     PopDamge(C, Dmg, eMAGICKIND, "", false, injury);
   }
@@ -242,11 +240,11 @@ public partial class BattleActionManager:MonoBehaviour {
       C.GetComponent<BattleActionManager>().OnDamageEffect(EDAMGETYPE.DEBUFF, 0.2f, ECRACKTYPE.NO);
     }
 
-    var CharData = C.GetComponent<BattleActionManager>().charaData;
+    var targetCharaData = C.GetComponent<BattleActionManager>().charaData;
 
     // The extra label pops only when DS is non-empty, and it uses the optional offset.
     if (DS != "") {
-      StartCoroutine(PopOther(CharData.eCHARATYPE, CharData.SEQ, DS, eMAGICKIND, 0.2f, 0f, 1.8f, 26, 0.05f, null, PopOffset));
+      StartCoroutine(PopOther(targetCharaData.eCHARATYPE, targetCharaData.SEQ, DS, eMAGICKIND, 0.2f, 0f, 1.8f, 26, 0.05f, null, PopOffset));
     }
   }
 
@@ -254,7 +252,7 @@ public partial class BattleActionManager:MonoBehaviour {
   /// Coroutine version. It waits, pops the damage number, and plays the hit shake. After the same
   /// wait again it plays the debuff effect and label.
   /// </summary>
-  public Enumerator PopDamge(ECHARATYPE eCHARATYPE, Magic magic, Int32 SEQ, String Dmg, EELEMENT eELEMNT, EMAGICTYPE tYPE, List<MagicSubKindData> sUB_KINDs, String WR, String DS, float wait = 0f, EDAMGETYPE eDAMGETYPE = EDAMGETYPE.NOMAL, float shakewait = 0.1f, Boolean shooting = false, ECRACKTYPE cracktype = ECRACKTYPE.NO) {
+  public IEnumerator PopDamge(ECHARATYPE eCHARATYPE, Magic magic, Int32 SEQ, String Dmg, EELEMENT eELEMNT, EMAGICTYPE tYPE, List<MagicSubKindData> sUB_KINDs, String WR, String DS, float wait = 0f, EDAMGETYPE eDAMGETYPE = EDAMGETYPE.NOMAL, float shakewait = 0.1f, Boolean shooting = false, ECRACKTYPE cracktype = ECRACKTYPE.NO) {
     yield return new WaitForSeconds(wait);
     Color fontColor;
     Vector3 PopPos = new();
@@ -267,16 +265,16 @@ public partial class BattleActionManager:MonoBehaviour {
       // DamageCount 13 gives (13 - 10) * 15 = 45, and 7 gives 105, so the offset stays between 0
       // and 135.
       var popOffY = 0f;
-      Int32 ABC;
+      Int32 popStackOffset;
       if (DamageCount >= 10) {
-        ABC = (Int32)(DamageCount - Mathf.Floor(DamageCount / 10) * 10) * 15;
+        popStackOffset = (Int32)(DamageCount - Mathf.Floor(DamageCount / 10) * 10) * 15;
       } else {
-        ABC = DamageCount * 15;
+        popStackOffset = DamageCount * 15;
       }
 
       PopPos = new Vector3(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[SEQ].GetComponent<BattleActionManager>().charaData.Pos.x
           + SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[SEQ].GetComponent<BattleActionManager>().charaData.enemyData.FXadjustX,
-          SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[SEQ].transform.localPosition.y - 20 + ABC + popOffY
+          SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[SEQ].transform.localPosition.y - 20 + popStackOffset + popOffY
           + SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[SEQ].GetComponent<BattleActionManager>().charaData.enemyData.FXadjustY,
           1);
     }
@@ -328,9 +326,7 @@ public partial class BattleActionManager:MonoBehaviour {
   public void Event_Effect() {
     var DS = "";
     var WR = "";
-    var c1 = "------Event_EffectPOS";
-    var c2 = gameObject.transform.localPosition;
-    Debug.Log(c1 + c2.x.ToString());
+    Debug.Log("------Event_EffectPOS" + gameObject.transform.localPosition.x.ToString());
 
     Debug.Log(_currentMagic.ACT + "アニメーションからエフェクトが呼ばれたよ@@@@@");
     List<AudioSEClips> audioSEClips ;
