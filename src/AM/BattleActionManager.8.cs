@@ -28,12 +28,12 @@ public partial class BattleActionManager:MonoBehaviour {
   /// below.
   /// </summary>
   void ActionStealMagic(CharaData targetcharaData) {
-    Int32 rnd = FTDRandom.Range(0, targetcharaData.PlayerData.TmpDeck.Count());
+    int rnd = FTDRandom.Range(0, targetcharaData.PlayerData.TmpDeck.Count());
 
     StringConv tmpConv = new StringConv();
     tmpConv.format = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_STEAL_SUCCESS);
     tmpConv.VALUE = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, targetcharaData.PlayerData.TmpDeck[rnd].EMAGICID.ToString());
-    String popText = SingletonMonoBehaviour<UtilityManager>.Ins.StringFormattingConv(tmpConv);
+    string popText = SingletonMonoBehaviour<UtilityManager>.Ins.StringFormattingConv(tmpConv);
     SingletonMonoBehaviour<BattleGimmickManager>.Ins.GimmickTextPop(SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, _currentMagic.ID.ToString()), popText);
 
     // The stolen slot is stored as the same object taken from the deck, and this character is
@@ -60,7 +60,7 @@ public partial class BattleActionManager:MonoBehaviour {
   /// Sets action flags after a hit. The combo flag is set for any magic kind. The block flags apply
   /// only to physical magic against a target whose block is active and valued.
   /// </summary>
-  void ActionCheck(CharaData targetCharaData, Int32 ComboValue) {
+  void ActionCheck(CharaData targetCharaData, int ComboValue) {
     if (ComboValue != 0) {
       this.charaData.actionData.CombChainFlg = true;
     }
@@ -205,7 +205,7 @@ public partial class BattleActionManager:MonoBehaviour {
     }
   }
 
-  public IEnumerator WaitPopDamage(GameObject C, String Dmg, EMAGICKIND eMAGICKIND, float wait = 1f, Boolean injury = false) {
+  public IEnumerator WaitPopDamage(GameObject C, string Dmg, EMAGICKIND eMAGICKIND, float wait = 1f, bool injury = false) {
     yield return new WaitForSeconds(wait);
     PopDamge(C, Dmg, eMAGICKIND, "", false, injury);
   }
@@ -214,7 +214,7 @@ public partial class BattleActionManager:MonoBehaviour {
   /// Pops a number over character C right away. C must carry a BattleActionManager. Player pops sit
   /// 25 units below the transform and enemy pops 40 units below.
   /// </summary>
-  public void PopDamge(GameObject C, String Dmg, EMAGICKIND eMAGICKIND, String DS = "", Boolean ondamage = true, Boolean injury = false, Vector3? PopOffset = default) {
+  public void PopDamge(GameObject C, string Dmg, EMAGICKIND eMAGICKIND, string DS = "", bool ondamage = true, bool injury = false, Vector3? PopOffset = default) {
     Color fontColor;
     Vector3 PopPos = new();
     fontColor = SingletonMonoBehaviour<UtilityManager>.Ins.GetBattleTextFontColor(eMAGICKIND);
@@ -252,7 +252,7 @@ public partial class BattleActionManager:MonoBehaviour {
   /// Coroutine version. It waits, pops the damage number, and plays the hit shake. After the same
   /// wait again it plays the debuff effect and label.
   /// </summary>
-  public IEnumerator PopDamge(ECHARATYPE eCHARATYPE, Magic magic, Int32 SEQ, String Dmg, EELEMENT eELEMNT, EMAGICTYPE tYPE, List<MagicSubKindData> sUB_KINDs, String WR, String DS, float wait = 0f, EDAMGETYPE eDAMGETYPE = EDAMGETYPE.NOMAL, float shakewait = 0.1f, Boolean shooting = false, ECRACKTYPE cracktype = ECRACKTYPE.NO) {
+  public IEnumerator PopDamge(ECHARATYPE eCHARATYPE, Magic magic, int SEQ, string Dmg, EELEMENT eELEMNT, EMAGICTYPE tYPE, List<MagicSubKindData> sUB_KINDs, string WR, string DS, float wait = 0f, EDAMGETYPE eDAMGETYPE = EDAMGETYPE.NOMAL, float shakewait = 0.1f, bool shooting = false, ECRACKTYPE cracktype = ECRACKTYPE.NO) {
     yield return new WaitForSeconds(wait);
     Color fontColor;
     Vector3 PopPos = new();
@@ -265,9 +265,9 @@ public partial class BattleActionManager:MonoBehaviour {
       // DamageCount 13 gives (13 - 10) * 15 = 45, and 7 gives 105, so the offset stays between 0
       // and 135.
       var popOffY = 0f;
-      Int32 popStackOffset;
+      int popStackOffset;
       if (DamageCount >= 10) {
-        popStackOffset = (Int32)(DamageCount - Mathf.Floor(DamageCount / 10) * 10) * 15;
+        popStackOffset = (int)(DamageCount - Mathf.Floor(DamageCount / 10) * 10) * 15;
       } else {
         popStackOffset = DamageCount * 15;
       }
