@@ -165,24 +165,24 @@ namespace AM
 				StartCoroutine(PlayActionSE(false));
 				// The guard shield effect is shown before the damage is calculated and popped.
 				Event_GuardMagicFx(charDataTarget);
-				string text = "";
-				string text2 = "";
+				string weakResistText = "";
+				string debuffText = "";
 				EDAMGETYPE eDAMGETYPE = _currentMagic.EDAMGETYPE;
 				// CalcDamage fills the two text outputs and may change the damage type, so a fresh
 				// copy of EDAMGETYPE is passed for each target.
-				string str = CalcDamage(_eFXTARGETCHARATYPE, _fxSeq, ref text, ref text2, ref eDAMGETYPE);
+				string damageText = CalcDamage(_eFXTARGETCHARATYPE, _fxSeq, ref weakResistText, ref debuffText, ref eDAMGETYPE);
 				if (_eFXTARGETCHARATYPE == ECHARATYPE.PLAYER)
 				{
 					if (SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq] != null)
 					{
 						// The damage pop is delayed by a third of ENEMYEFFECTWAIT so the number
 						// appears after the effect starts.
-						StartCoroutine(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<BattleActionManager>().PopDamge(_eFXTARGETCHARATYPE, _currentMagic, _fxSeq, str, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, text, text2, 0f, eDAMGETYPE, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
+						StartCoroutine(SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[_fxSeq].GetComponent<BattleActionManager>().PopDamge(_eFXTARGETCHARATYPE, _currentMagic, _fxSeq, damageText, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, weakResistText, debuffText, 0f, eDAMGETYPE, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
 					}
 				}
 				else if (SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq] != null)
 				{
-					StartCoroutine(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<BattleActionManager>().PopDamge(_eFXTARGETCHARATYPE, _currentMagic, _fxSeq, str, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, text, text2, 0f, eDAMGETYPE, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
+					StartCoroutine(SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[_fxSeq].GetComponent<BattleActionManager>().PopDamge(_eFXTARGETCHARATYPE, _currentMagic, _fxSeq, damageText, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, weakResistText, debuffText, 0f, eDAMGETYPE, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
 				}
 			}
 			else
@@ -202,9 +202,9 @@ namespace AM
 					DamageCount = 0;
 					float num = 0f;
 					List<GameObject> bCHARs = SingletonMonoBehaviour<BattleManager>.Ins.BCHARs;
-					foreach (GameObject gameObject2 in bCHARs)
+					foreach (GameObject partyChara in bCHARs)
 					{
-						CharaData charaData = GetBattleActionManager(gameObject2).charaData;
+						CharaData charaData = GetBattleActionManager(partyChara).charaData;
 						// Dead characters are skipped unless the magic is a resurrection, which
 						// must reach them.
 						if (charaData.DeathFlg && _currentMagic.MAIN_MAGICKIND != EMAGICKIND.RESURRECTION)
@@ -220,28 +220,28 @@ namespace AM
 								// guard shows it on everyone hit.
 								if (guardMagic.GuardSeq == charaData.SEQ)
 								{
-									Event_GuardMagicFx(gameObject2);
+									Event_GuardMagicFx(partyChara);
 								}
 							}
 							else if (guardMagic.eGUARDEFFECTRANGE == EGUARDEFFECTRANGE.MULUTGUARD)
 							{
-								Event_GuardMagicFx(gameObject2);
+								Event_GuardMagicFx(partyChara);
 							}
 						}
-						GameObject gameObject3 = UnityEngine.Object.Instantiate(_currentMagic.FX);
-						gameObject3.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.transform, false);
-						gameObject3.transform.localPosition = new Vector3(gameObject2.GetComponent<Transform>().localPosition.x, gameObject2.GetComponent<Transform>().localPosition.y, 0f);
+						GameObject partyFx = UnityEngine.Object.Instantiate(_currentMagic.FX);
+						partyFx.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.transform, false);
+						partyFx.transform.localPosition = new Vector3(partyChara.GetComponent<Transform>().localPosition.x, partyChara.GetComponent<Transform>().localPosition.y, 0f);
 						// Each further target's effect starts 0.1 seconds later. With 4 targets,
 						// the delays are 0, 0.1, 0.2 and 0.3 seconds.
-						StartCoroutine(PlayRangeFX(gameObject3, num));
+						StartCoroutine(PlayRangeFX(partyFx, num));
 						num += 0.1f;
-						string text3 = "";
-						string text4 = "";
+						string partyWeakResistText = "";
+						string partyDebuffText = "";
 						EDAMGETYPE eDAMGETYPE2 = _currentMagic.EDAMGETYPE;
-						string str2 = CalcDamage(ECHARATYPE.PLAYER, charaData.SEQ, ref text3, ref text4, ref eDAMGETYPE2);
-						if (gameObject2 != null)
+						string partyDamageText = CalcDamage(ECHARATYPE.PLAYER, charaData.SEQ, ref partyWeakResistText, ref partyDebuffText, ref eDAMGETYPE2);
+						if (partyChara != null)
 						{
-							StartCoroutine(gameObject2.GetComponent<BattleActionManager>().PopDamge(ECHARATYPE.PLAYER, _currentMagic, charaData.SEQ, str2, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, text3, text4, 0f, eDAMGETYPE2, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
+							StartCoroutine(partyChara.GetComponent<BattleActionManager>().PopDamge(ECHARATYPE.PLAYER, _currentMagic, charaData.SEQ, partyDamageText, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, partyWeakResistText, partyDebuffText, 0f, eDAMGETYPE2, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
 						}
 					}
 				}
@@ -260,9 +260,9 @@ namespace AM
 					}
 					float num2 = 0f;
 					List<GameObject> bCHARENEMYs = SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs;
-					foreach (GameObject gameObject4 in bCHARENEMYs)
+					foreach (GameObject enemyChara in bCHARENEMYs)
 					{
-						CharaData charaData2 = GetBattleActionManager(gameObject4).charaData;
+						CharaData charaData2 = GetBattleActionManager(enemyChara).charaData;
 						if (charaData2.DeathFlg && _currentMagic.MAIN_MAGICKIND != EMAGICKIND.RESURRECTION)
 						{
 							continue;
@@ -274,25 +274,25 @@ namespace AM
 							{
 								if (guardMagic2.GuardSeq == charaData2.SEQ)
 								{
-									Event_GuardMagicFx(gameObject4);
+									Event_GuardMagicFx(enemyChara);
 								}
 							}
 							else if (guardMagic2.eGUARDEFFECTRANGE == EGUARDEFFECTRANGE.MULUTGUARD)
 							{
-								Event_GuardMagicFx(gameObject4);
+								Event_GuardMagicFx(enemyChara);
 							}
 						}
-						GameObject gameObject5 = UnityEngine.Object.Instantiate(_currentMagic.FX);
-						gameObject5.transform.localPosition = new Vector3(gameObject4.GetComponent<Transform>().position.x + addPosX, gameObject4.GetComponent<Transform>().position.y + addPosY, 0f);
-						StartCoroutine(PlayRangeFX(gameObject5, num2));
+						GameObject enemyFx = UnityEngine.Object.Instantiate(_currentMagic.FX);
+						enemyFx.transform.localPosition = new Vector3(enemyChara.GetComponent<Transform>().position.x + addPosX, enemyChara.GetComponent<Transform>().position.y + addPosY, 0f);
+						StartCoroutine(PlayRangeFX(enemyFx, num2));
 						num2 += 0.1f;
-						string text5 = "";
-						string text6 = "";
+						string enemyWeakResistText = "";
+						string enemyDebuffText = "";
 						EDAMGETYPE eDAMGETYPE3 = _currentMagic.EDAMGETYPE;
-						string str3 = CalcDamage(ECHARATYPE.ENEMY, gameObject4.GetComponent<BattleActionManager>().charaData.SEQ, ref text5, ref text6, ref eDAMGETYPE3);
-						if (gameObject4 != null)
+						string enemyDamageText = CalcDamage(ECHARATYPE.ENEMY, enemyChara.GetComponent<BattleActionManager>().charaData.SEQ, ref enemyWeakResistText, ref enemyDebuffText, ref eDAMGETYPE3);
+						if (enemyChara != null)
 						{
-							StartCoroutine(gameObject4.GetComponent<BattleActionManager>().PopDamge(ECHARATYPE.ENEMY, _currentMagic, charaData2.SEQ, str3, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, text5, text6, 0f, eDAMGETYPE3, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
+							StartCoroutine(enemyChara.GetComponent<BattleActionManager>().PopDamge(ECHARATYPE.ENEMY, _currentMagic, charaData2.SEQ, enemyDamageText, _currentMagic.ELEMENT, _currentMagic.TYPE, _currentMagic.MAGICKINDs, enemyWeakResistText, enemyDebuffText, 0f, eDAMGETYPE3, _currentMagic.ENEMYEFFECTWAIT / 3f, false, _currentMagic.CRACKTYPE));
 						}
 					}
 				}
