@@ -48,14 +48,14 @@ namespace AM
       this.StartCoroutine(SingletonMonoBehaviour<BattleManager>.Ins.SpecialFade(this.charaData.SEQ, this._fxSeq, blnForceParty, blnForceEnemy, this._currentMagic.MSGWITEDURATION, this._currentMagic.eFORCETARGET, this._currentMagic.EFADEEFFECT, this.gameObject, COMDATA.ECHARATYPE.ENEMY));
       // This stays null when _prevSEQ is past the end of the chosen list. The default branch
       // checks for that before building its dash path.
-      GameObject gameObject = (GameObject) null;
+      GameObject prevTarget = null;
       if (this._ePREVCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
       {
         if (SingletonMonoBehaviour<BattleManager>.Ins.BCHARs.Count > this._prevSEQ)
-          gameObject = SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[this._prevSEQ];
+          prevTarget = SingletonMonoBehaviour<BattleManager>.Ins.BCHARs[this._prevSEQ];
       }
       else if (SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs.Count > this._prevSEQ)
-        gameObject = SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[this._prevSEQ];
+        prevTarget = SingletonMonoBehaviour<BattleManager>.Ins.BCHARENEMYs[this._prevSEQ];
       // The effect target is taken from the previous character, after SpecialFade has already been
       // started with the old value.
       this._eFXTARGETCHARATYPE = this._ePREVCHARATYPE;
@@ -64,7 +64,7 @@ namespace AM
       this.gameObject.GetComponent<BattleEnemyManager>().blnAction = true;
       // The Animator is only disabled when a controller is assigned, so the tweens below move the
       // enemy without animation driving it at the same time.
-      if ((UnityEngine.Object) this.gameObject.GetComponent<Animator>().runtimeAnimatorController != (UnityEngine.Object) null)
+      if (this.gameObject.GetComponent<Animator>().runtimeAnimatorController != null)
         this.gameObject.GetComponent<Animator>().enabled = false;
       float offsetX = 10f;
       float duration = 0.5f;
@@ -80,8 +80,8 @@ namespace AM
           this.StartCoroutine(this.CoWaitFade(this.gameObject, 0.0f, 0.2f, duration / 3f));
           this.Event_DashFX(true, COMDATA.EDASHTYPE.L, COMDATA.ECHARATYPE.ENEMY, 0f, 100f);
           this.rect.DOLocalJump(this.charaData.Pos, 240f, 1, duration / 2f).SetEase<Sequence>(Ease.OutCirc).OnComplete<Sequence>(new TweenCallback(this.Landing));
-          if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
-            this.rect.DOLocalJump(new Vector3(gameObject.transform.localPosition.x, gameObject.transform.localPosition.y - 20f, gameObject.transform.localPosition.z - 1f), 240f, 3, duration / 3f).SetEase<Sequence>(Ease.InOutCirc).OnComplete<Sequence>(new TweenCallback(this.Landing));
+          if (prevTarget != null)
+            this.rect.DOLocalJump(new Vector3(prevTarget.transform.localPosition.x, prevTarget.transform.localPosition.y - 20f, prevTarget.transform.localPosition.z - 1f), 240f, 3, duration / 3f).SetEase<Sequence>(Ease.InOutCirc).OnComplete<Sequence>(new TweenCallback(this.Landing));
           break;
         case MAGIC.EENEMYACTIONTYPE.CUSTOM:
           Sequence sequence = DOTween.Sequence();
@@ -93,10 +93,10 @@ namespace AM
               MAGIC.EnemyActionSequence eac = enumerator.Current;
               // The callback captures this step's eac, but it runs only when the sequence plays.
               // ActionFlg therefore changes at playback time, step by step.
-              sequence.AppendCallback((TweenCallback) (() =>
+              sequence.AppendCallback(() =>
               {
                 this.ActionFlg = eac.ACTION_FLG;
-              }));
+              });
               // Points are collected in the order they are listed. SELF and TARGET offsets are
               // taken from positions at build time, not at playback.
               List<Vector3> vector3List = new List<Vector3>();
@@ -112,9 +112,9 @@ namespace AM
                       vector3List.Add(selfPos);
                       continue;
                     case MAGIC.EENEMYACTION_OFFSETPOS.TARGET:
-                      if ((UnityEngine.Object) gameObject == (UnityEngine.Object) null)
+                      if (prevTarget == null)
                         continue;
-                      Vector3 targetLocalPosition = gameObject.transform.localPosition;
+                      Vector3 targetLocalPosition = prevTarget.transform.localPosition;
                       Vector3 targetPos = targetLocalPosition + enemyTargetPos.MOVE_TO_POS;
                       vector3List.Add(targetPos);
                       continue;
@@ -135,11 +135,11 @@ namespace AM
                 // zoomFlg is set while the sequence is built, so later steps can append the zoom
                 // reset.
                 zoomFlg = true;
-                sequence.AppendCallback((TweenCallback) (() =>
+                sequence.AppendCallback(() =>
                 {
                   SingletonMonoBehaviour<BattleManager>.Ins.ResetEnemyCamera();
                   SingletonMonoBehaviour<BattleManager>.Ins.ZoomCameraSelf(this.gameObject, eac.PROCAMERADATA, this.charaData.enemyData.eSIZE);
-                }));
+                });
               }
               switch (eac.TYPE)
               {
@@ -149,20 +149,20 @@ namespace AM
                   sequence.AppendInterval(eac.MOVE_DURATION);
                   if (zoomFlg)
                   {
-                    sequence.AppendCallback((TweenCallback) (() => this._cameraManager.ResetZoomRate(this.charaData.enemyData.eSIZE)));
+                    sequence.AppendCallback(() => this._cameraManager.ResetZoomRate(this.charaData.enemyData.eSIZE));
                     break;
                   }
                   break;
                 case MAGIC.EENEMYACTIONSEQTYPE.MAIN:
                   // The main hit is fired by callback, and DURATION is the pause after it before
                   // the next step.
-                  sequence.AppendCallback((TweenCallback) (() => this.ActionSEQ()));
+                  sequence.AppendCallback(() => this.ActionSEQ());
                   sequence.AppendInterval(eac.DURATION);
                   if (eac.ZOOM_CHANGE && SingletonMonoBehaviour<SystemSaveDataManager>.Ins.optionData.BattleCamera)
                   {
                     // The zoom change uses the target object with a fixed M size, not this enemy's
                     // own size.
-                    sequence.AppendCallback((TweenCallback) (() => SingletonMonoBehaviour<BattleManager>.Ins.ZoomCameraSelf(gameObject, eac.PROCAMERADATA, ENEMY.ESIZE.M)));
+                    sequence.AppendCallback(() => SingletonMonoBehaviour<BattleManager>.Ins.ZoomCameraSelf(prevTarget, eac.PROCAMERADATA, ENEMY.ESIZE.M));
                     break;
                   }
                   break;
@@ -179,32 +179,32 @@ namespace AM
                   // FX_DURATION is the delay between arriving and the effect starting. DURATION is
                   // the pause after the effect and shake.
                   sequence.AppendInterval(eac.FX_DURATION);
-                  sequence.AppendCallback((TweenCallback) (() =>
+                  sequence.AppendCallback(() =>
                   {
                     // When FX_MOVE is set, the effect travels along its own path relative to the
                     // target. Otherwise it is attached to this enemy at its origin.
                     if (eac.FX_MOVE)
-                      this.PlayEnemySubFX(eac.FX, eac.SE, eac.FXTargetPOS, gameObject, eac.SE_DEFAULT);
+                      this.PlayEnemySubFX(eac.FX, eac.SE, eac.FXTargetPOS, prevTarget, eac.SE_DEFAULT);
                     else
-                      this.PlayEnemySubFX(eac.FX, eac.SE, (MAGIC.EnemyFXTargetPOS) null, (GameObject) null, eac.SE_DEFAULT);
-                  }));
+                      this.PlayEnemySubFX(eac.FX, eac.SE, null, null, eac.SE_DEFAULT);
+                  });
                   if (eac.CAMERA_SHAKE)
-                    sequence.AppendCallback((TweenCallback) (() => this.ShakeCamera(eac.CAMERA_SHAKE_DURATION, eac.CAMERA_SHAKE_STRENGTH, eac.CAMERA_SHAKE_VIBERATION)));
+                    sequence.AppendCallback(() => this.ShakeCamera(eac.CAMERA_SHAKE_DURATION, eac.CAMERA_SHAKE_STRENGTH, eac.CAMERA_SHAKE_VIBERATION));
                   sequence.AppendInterval(eac.DURATION);
                   break;
                 case MAGIC.EENEMYACTIONSEQTYPE.SUB_JUMP:
                   if (vector3List != null && vector3List.Count > 0)
                     sequence.Append((Tween) this.rect.DOLocalJump(vector3List[0], eac.JUMP_POWER, eac.JUMP_COUNT, eac.JUMP_DURATION, false).SetEase<Sequence>(eac.MOVE_TO_EASE));
                   sequence.AppendInterval(eac.FX_DURATION);
-                  sequence.AppendCallback((TweenCallback) (() =>
+                  sequence.AppendCallback(() =>
                   {
                     if (eac.FX_MOVE)
-                      this.PlayEnemySubFX(eac.FX, eac.SE, eac.FXTargetPOS, gameObject, eac.SE_DEFAULT);
+                      this.PlayEnemySubFX(eac.FX, eac.SE, eac.FXTargetPOS, prevTarget, eac.SE_DEFAULT);
                     else
-                      this.PlayEnemySubFX(eac.FX, eac.SE, (MAGIC.EnemyFXTargetPOS) null, (GameObject) null, eac.SE_DEFAULT);
-                  }));
+                      this.PlayEnemySubFX(eac.FX, eac.SE, null, null, eac.SE_DEFAULT);
+                  });
                   if (eac.CAMERA_SHAKE)
-                    sequence.AppendCallback((TweenCallback) (() => this.ShakeCamera(eac.CAMERA_SHAKE_DURATION, eac.CAMERA_SHAKE_STRENGTH, eac.CAMERA_SHAKE_VIBERATION)));
+                    sequence.AppendCallback(() => this.ShakeCamera(eac.CAMERA_SHAKE_DURATION, eac.CAMERA_SHAKE_STRENGTH, eac.CAMERA_SHAKE_VIBERATION));
                   sequence.AppendInterval(eac.DURATION);
                   break;
               }
@@ -234,11 +234,11 @@ namespace AM
           // The dash curves through a point 80 units left of the target's home position and ends
           // back at this enemy's own home.
           offsetX = 80f;
-          if ((UnityEngine.Object) gameObject != (UnityEngine.Object) null)
+          if (prevTarget != null)
           {
             this.rect.DOLocalPath(new Vector3[2]
             {
-              new Vector3(gameObject.GetComponent<BattleActionManager>().charaData.Pos.x - offsetX, gameObject.GetComponent<BattleActionManager>().charaData.Pos.y, gameObject.GetComponent<BattleActionManager>().charaData.Pos.z),
+              new Vector3(prevTarget.GetComponent<BattleActionManager>().charaData.Pos.x - offsetX, prevTarget.GetComponent<BattleActionManager>().charaData.Pos.y, prevTarget.GetComponent<BattleActionManager>().charaData.Pos.z),
               new Vector3(this.charaData.Pos.x, this.charaData.Pos.y, this.charaData.Pos.z)
             }, duration, PathType.CatmullRom).SetEase<DG.Tweening.Core.TweenerCore<Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>(Ease.InOutCirc);
           }
@@ -263,31 +263,31 @@ namespace AM
       GameObject targetobj = null,
       ESE se_default = ESE.NONE)
     {
-      if ((UnityEngine.Object) fx != (UnityEngine.Object) null)
+      if (fx != null)
       {
         // A new instance is made on each call. It is parented here but not destroyed here.
-        GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(fx);
+        GameObject fxObject = UnityEngine.Object.Instantiate<GameObject>(fx);
         if (enemyFXTargetPOS != null)
         {
           // Travelling effects are parented to BattleManager so their path points share the local
           // space used for character positions.
-          gameObject.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.transform);
+          fxObject.transform.SetParent(SingletonMonoBehaviour<BattleManager>.Ins.transform);
           List<Vector3> path = new List<Vector3>();
           this.SetPost(ref path, targetobj, enemyFXTargetPOS.FX_OFFSETPOS_FROM, enemyFXTargetPOS.MOVE_FROM_POS);
           // The effect starts at the first path point. The centre point is optional, and the end
           // point is always added last.
-          gameObject.GetComponent<Transform>().localPosition = path[0];
+          fxObject.GetComponent<Transform>().localPosition = path[0];
           if (enemyFXTargetPOS.FX_OFFSETPOS_CENTER != MAGIC.EENEMYACTION_OFFSETPOS.NONE)
             this.SetPost(ref path, targetobj, enemyFXTargetPOS.FX_OFFSETPOS_CENTER, enemyFXTargetPOS.MOVE_CENTER_POS, enemyFXTargetPOS.MOVE_CENTER_RANDOM);
           this.SetPost(ref path, targetobj, enemyFXTargetPOS.FX_OFFSETPOS_TO, enemyFXTargetPOS.MOVE_TO_POS);
-          gameObject.GetComponent<Transform>().DOLocalPath(path.ToArray(), enemyFXTargetPOS.DURATION, PathType.CatmullRom).SetEase<DG.Tweening.Core.TweenerCore<Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>(enemyFXTargetPOS.MOVE_TO_EASE);
+          fxObject.GetComponent<Transform>().DOLocalPath(path.ToArray(), enemyFXTargetPOS.DURATION, PathType.CatmullRom).SetEase<DG.Tweening.Core.TweenerCore<Vector3, DG.Tweening.Plugins.Core.PathCore.Path, DG.Tweening.Plugins.Options.PathOptions>>(enemyFXTargetPOS.MOVE_TO_EASE);
         }
         else
         {
-          gameObject.transform.SetParent(this.gameObject.transform);
-          gameObject.transform.localPosition = Vector3.zero;
+          fxObject.transform.SetParent(this.gameObject.transform);
+          fxObject.transform.localPosition = Vector3.zero;
         }
-        gameObject.GetComponent<ParticleSystem>().Play();
+        fxObject.GetComponent<ParticleSystem>().Play();
       }
       // With no preset sound, the given clip is played. With a preset, its clip is looked up by
       // ID, and nothing plays when no entry matches.
@@ -593,11 +593,11 @@ namespace AM
         {
           this._blnCancelFlgEnd = false;
           // Cancelled actions snap home in 0.01 seconds before Back and the turn end run.
-          this.rect.DOLocalMove(this.battlePOS, 0.01f, false).SetEase<Tweener>(Ease.InSine).OnComplete<Tweener>((TweenCallback) (() =>
+          this.rect.DOLocalMove(this.battlePOS, 0.01f, false).SetEase<Tweener>(Ease.InSine).OnComplete<Tweener>(() =>
           {
             this.Back();
             SingletonMonoBehaviour<BattleManager>.Ins.TurnEndProgress(this.gameObject);
-          }));
+          });
         }
         else
         {
@@ -606,17 +606,17 @@ namespace AM
           this.gameObject.GetComponent<Animator>().SetTrigger("back");
           SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(ESE.BACK_SWISH);
           if (this._doAssistFlg)
-            this.rect.DOLocalMove(this.battlePOS, 0.01f, false).SetEase<Tweener>(Ease.InQuad).OnComplete<Tweener>((TweenCallback) (() =>
+            this.rect.DOLocalMove(this.battlePOS, 0.01f, false).SetEase<Tweener>(Ease.InQuad).OnComplete<Tweener>(() =>
             {
               this.Back();
               SingletonMonoBehaviour<BattleManager>.Ins.TurnEndProgress(this.gameObject);
-            }));
+            });
           else
-            this.rect.DOLocalMove(this.battlePOS, 0.5f, false).SetEase<Tweener>(Ease.InQuad).OnComplete<Tweener>((TweenCallback) (() =>
+            this.rect.DOLocalMove(this.battlePOS, 0.5f, false).SetEase<Tweener>(Ease.InQuad).OnComplete<Tweener>(() =>
             {
               this.Back();
               SingletonMonoBehaviour<BattleManager>.Ins.TurnEndProgress(this.gameObject);
-            }));
+            });
         }
       }
     }
