@@ -230,7 +230,7 @@ namespace AM
                         }
 
                         //死に近しい攻撃が敵に来たら
-                        if ((int)TARGETCHARATYPE == (int)COMDATA.ECHARATYPE.PLAYER && iret > 0)
+                        if (TARGETCHARATYPE == COMDATA.ECHARATYPE.PLAYER && iret > 0)
                         {
                             if (_targetCharaData.currentHp <= iret)
                             {
@@ -291,7 +291,7 @@ namespace AM
 
                         // Type 0 is the player side; only that branch reads PlayerData, and the
                         // other branch reads enemyData.
-                        if ((int)_targetCharaData.eCHARATYPE == 0)
+                        if (_targetCharaData.eCHARATYPE == ECHARATYPE.PLAYER)
                         {
                             Debug.Log("攻撃されたキャラ :" + _targetCharaData.PlayerData.eCHARAID.ToString() + " ダメージ量" + (_str).ToString() + "ヒット数" + _cosHit.ToString());
                         }
@@ -408,7 +408,7 @@ namespace AM
                 case EMAGICKIND.TEXT_ONLY:
                     // The camera shakes only when an enemy targets a player and the magic has
                     // shaking enabled.
-                    if (charaData.eCHARATYPE == ECHARATYPE.ENEMY && (int)TARGETCHARATYPE == 0 && _currentMagic.ESHAKEFLG == true)
+                    if (charaData.eCHARATYPE == ECHARATYPE.ENEMY && TARGETCHARATYPE == ECHARATYPE.PLAYER && _currentMagic.ESHAKEFLG == true)
                     {
                         ShakeCamera(_currentMagic.ESHAKEDURATION, _currentMagic.ESHAKESTRENTGH, _currentMagic.ESHAKEVIBRATION);
                     }
@@ -486,11 +486,11 @@ namespace AM
                 eDAMGETYPE = MAGIC.EDAMGETYPE.GURD;
 
 
-                if ((int)_targetCharaData.eCHARATYPE == 0 && _targetCharaData.currentHp > 0)
+                if (_targetCharaData.eCHARATYPE == ECHARATYPE.PLAYER && _targetCharaData.currentHp > 0)
                 {
                     StartCoroutine(_targetGameObject.GetComponent<BattleActionManager>().Gurd(true));
                 }
-                else if ((int)charaData.eCHARATYPE == 0 && charaData.currentHp == 0)
+                else if (charaData.eCHARATYPE == ECHARATYPE.PLAYER && charaData.currentHp == 0)
                 {
                     StartCoroutine(_targetGameObject.GetComponent<BattleActionManager>().Gurd(false));
                 }
@@ -500,7 +500,7 @@ namespace AM
             // target held at 1 HP is not handled here.
             if (_targetCharaData.DeathFlg == false && _targetCharaData.currentHp == 0)
             {
-                if ((int)_targetCharaData.eCHARATYPE == 0)
+                if (_targetCharaData.eCHARATYPE == ECHARATYPE.PLAYER)
                 {
                     Debug.Log(_targetCharaData.PlayerData.eCHARAID.ToString() + "はちからつきた！");
                 }
