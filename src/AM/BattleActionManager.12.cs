@@ -112,7 +112,7 @@ namespace AM
             switch (equestType)
             {
                 case EQUESTTYPE.MULTI:
-                    if (_targetCharaData.eCHARATYPE == ECHARATYPE.ENEMY && (int)master.battleGimmick.eGIMICKID != 0)
+                    if (_targetCharaData.eCHARATYPE == ECHARATYPE.ENEMY && master.battleGimmick.eGIMICKID != GIMMICK.EGIMICKID.GIMMICK_NONE)
                     {
                         if (SingletonMonoBehaviour<GameManager>.Ins.enemyMaster.ENEMYs.Find(e => e.ID == _targetCharaData.enemyData.eENEMYID).GIMMICK_SHORT_FLG == true)
                         {
@@ -124,7 +124,7 @@ namespace AM
                     break;
                 case EQUESTTYPE.MUGEN:
                     // In MUGEN the shortening also needs at least two characters in the save data.
-                    if (2 <= saveData.charaDatas.Count && _targetCharaData.eCHARATYPE == ECHARATYPE.ENEMY && (int)master.battleGimmick.eGIMICKID != 0)
+                    if (2 <= saveData.charaDatas.Count && _targetCharaData.eCHARATYPE == ECHARATYPE.ENEMY && master.battleGimmick.eGIMICKID != GIMMICK.EGIMICKID.GIMMICK_NONE)
                     {
                         if (SingletonMonoBehaviour<GameManager>.Ins.enemyMaster.ENEMYs.Find(e => e.ID == _targetCharaData.enemyData.eENEMYID).GIMMICK_SHORT_FLG == true)
                         {
@@ -137,11 +137,11 @@ namespace AM
             // and value 5 gives 15 before difficulty tuning.
             if (buffDebuffIndividual.VALUE == -1)
             {
-                bd.Value = (float)master.VALUE;
+                bd.Value = master.VALUE;
             }
             else
             {
-                bd.Value = (float)buffDebuffIndividual.VALUE;
+                bd.Value = buffDebuffIndividual.VALUE;
             }
             bd.Value += value;
             //敵付与の場合は難易度による調整を行う
