@@ -279,14 +279,14 @@ namespace AM
                         {
                             if (TargetcharaData.eCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
                             {
-                                foreach (var exm in subKindData.EX_MAGIC_LISTs)
+                                foreach (var exMagicId in subKindData.EX_MAGIC_LISTs)
                                 {
                                     MAGIC.MagicSlotData mds = new MAGIC.MagicSlotData();
                                     // An offset of 1000 is added to the player's magic uid for
                                     // injected cards. Each card goes to index 0, so with several
                                     // ids the last one in the list ends up on top.
                                     mds.UID = TargetcharaData.PlayerData.GetMagicUid() + 1000;
-                                    mds.EMAGICID = exm;
+                                    mds.EMAGICID = exMagicId;
                                     mds.Seq = 0;
                                     mds.Count = 0;
                                     mds.Turn = 0;
@@ -388,14 +388,14 @@ namespace AM
                         {
                             if (TargetcharaData.eCHARATYPE == COMDATA.ECHARATYPE.PLAYER)
                             {
-                                MAGIC.MagicSlotData mdsl = TargetcharaData.PlayerData.HandCard.Find(hc =>
+                                MAGIC.MagicSlotData handSlot = TargetcharaData.PlayerData.HandCard.Find(hc =>
                                     hc.cOMMANDID == ActionCoSEQ.ASEQ[_actionControllCount - 1].cOMMANDID);
 
                                 MAGIC.CmdFieldMagicData cfCPdt = new MAGIC.CmdFieldMagicData();
                                 cfCPdt.fieldMagicData = subKindData.fieldMagicData;
                                 cfCPdt.Magic = _currentMagic;
                                 cfCPdt.EX_VALUE = SingletonMonoBehaviour<UtilityManager>.Ins.CalcBasePower(_currentMagic);
-                                mdsl.cmdFieldMagicDatas.Add(cfCPdt);
+                                handSlot.cmdFieldMagicDatas.Add(cfCPdt);
                             }
                             else
                             {
