@@ -47,9 +47,9 @@ public class BattleEnemyManager : MonoBehaviour
                     // Tweens over 0.1 seconds to the stored battle position.
                     moveRecievePosition.DOLocalMove(
                         new UnityEngine.Vector3(
-                        (float)this.gameObject.GetComponent<BattleActionManager>().charaData.Pos.x,
-                        (float)this.gameObject.GetComponent<BattleActionManager>().charaData.Pos.y,
-                        (float)this.gameObject.GetComponent<BattleActionManager>().charaData.Pos.z),
+                        this.gameObject.GetComponent<BattleActionManager>().charaData.Pos.x,
+                        this.gameObject.GetComponent<BattleActionManager>().charaData.Pos.y,
+                        this.gameObject.GetComponent<BattleActionManager>().charaData.Pos.z),
                         0.1f);
                     moveRecievePosition.transform.localRotation
                         = Quaternion.identity;
