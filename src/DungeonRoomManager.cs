@@ -324,8 +324,7 @@ public class DungeonRoomManager : MonoBehaviour
                     continue;
                 }
                 TerrainEffectData terrainEffectData = new TerrainEffectData();
-                GameObject frz0002 = SingletonMonoBehaviour<UtilityManager>.Ins.PlayFx(cutFx.FXOBJ, _terrainEffectPanel.transform, dungeonViewEffect.POS);
-                terrainEffectData.Obj = frz0002;
+                terrainEffectData.Obj = SingletonMonoBehaviour<UtilityManager>.Ins.PlayFx(cutFx.FXOBJ, _terrainEffectPanel.transform, dungeonViewEffect.POS);
                 // Every spawned object is recorded so ClearTerrainEffect can destroy it later.
                 _terrainEffects.Add(terrainEffectData);
             }
@@ -340,8 +339,7 @@ public class DungeonRoomManager : MonoBehaviour
                     continue;
                 }
                 TerrainEffectData terrainEffectData = new TerrainEffectData();
-                GameObject frz0002 = SingletonMonoBehaviour<UtilityManager>.Ins.CreObj(cutObj.OBJ, _terrainEffectPanel.transform, terrainViewObj.POS);
-                terrainEffectData.Obj = frz0002;
+                terrainEffectData.Obj = SingletonMonoBehaviour<UtilityManager>.Ins.CreObj(cutObj.OBJ, _terrainEffectPanel.transform, terrainViewObj.POS);
                 _terrainEffects.Add(terrainEffectData);
             }
         }
@@ -1495,7 +1493,7 @@ public class DungeonRoomManager : MonoBehaviour
 
     #endregion
 
-    #region hummer
+    #region Input
 
     [SerializeField]
     public GameObject _naviShortcutIcon;
