@@ -770,9 +770,8 @@ namespace DUNGEON
                     Vector2 newpos = currentRoomData.Id;
                     foreach (EROOMCONNECT ss in NEXT_CONNECTROOM)
                     {
-                        Vector2 temppos = newpos;
-                        RoomData ttempp = _DungeonRoomDatas.Find(crd => crd.Id == temppos);
-                        CreateNextRoomLong(NEXT_CONNECTROOM, ttempp);
+                        RoomData baseRoom = _DungeonRoomDatas.Find(crd => crd.Id == newpos);
+                        CreateNextRoomLong(NEXT_CONNECTROOM, baseRoom);
                     }
                     foreach (EROOMCONNECT ss in NEXT_CONNECTROOM)
                     {
@@ -789,10 +788,10 @@ namespace DUNGEON
                         // ODD passes branch from the rooms two offsets away from the current
                         // position, and skip any that do not exist yet.
                         Vector2 NextRoomID = _saveData.currentDungeon.CurrentPos + RoomID(ss) + RoomID(ss);
-                        RoomData temppp = _DungeonRoomDatas.Find(crd => crd.Id == NextRoomID);
-                        if (temppp != null)
+                        RoomData nextRoom = _DungeonRoomDatas.Find(crd => crd.Id == NextRoomID);
+                        if (nextRoom != null)
                         {
-                            CreateNextRoomCross(NEXT_CONNECTROOM, temppp);
+                            CreateNextRoomCross(NEXT_CONNECTROOM, nextRoom);
                         }
                     }
                     break;
