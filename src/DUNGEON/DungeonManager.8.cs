@@ -187,16 +187,16 @@ namespace DUNGEON
             {
                 if (_ViewroomDatas[i].DrawFlag == false)
                 {
-                    DungeonRoomManager_In drmi = new DungeonRoomManager_In();
-                    drmi.wait = wait;
-                    drmi.eDUNGEONID = eDUNGEONID;
-                    drmi.roomData = _ViewroomDatas[i];
+                    DungeonRoomManager_In roomInit = new DungeonRoomManager_In();
+                    roomInit.wait = wait;
+                    roomInit.eDUNGEONID = eDUNGEONID;
+                    roomInit.roomData = _ViewroomDatas[i];
                     GameObject roomobject = Instantiate(_roomPrefab);
                     _ViewroomDatas[i].RoomObj = roomobject;
                     roomobject.transform.SetParent(this.gameObject.transform);
                     roomobject.transform.localPosition = new Vector3(_ViewroomDatas[i].DrawPos.x, _ViewroomDatas[i].DrawPos.y, 0);
                     roomobject.transform.localScale = new Vector3(1f, 1f, 1f);
-                    roomobject.GetComponent<DungeonRoomManager>().Init(drmi);
+                    roomobject.GetComponent<DungeonRoomManager>().Init(roomInit);
                     RoomData viewRoomData = _ViewroomDatas[i];
                     // The room is captured into a local so that each click handler keeps its own
                     // room.
@@ -262,16 +262,16 @@ namespace DUNGEON
                     // The stored floor room and the view entry share the same tile object, so
                     // later lookups by RoomObj find the floor room.
                     roomData.RoomObj = _ViewroomDatas[i].RoomObj;
-                    DungeonRoomManager_In drmi = new DungeonRoomManager_In();
-                    drmi.wait = wait;
-                    drmi.eDUNGEONID = eDUNGEONID;
-                    drmi.roomData = _ViewroomDatas[i];
-                    drmi.RoomCreateBgmFlg = RoomCreateBgmFlg;
-                    drmi.uniTaskCompletion = uniTaskCompletionSource;
+                    DungeonRoomManager_In roomInit = new DungeonRoomManager_In();
+                    roomInit.wait = wait;
+                    roomInit.eDUNGEONID = eDUNGEONID;
+                    roomInit.roomData = _ViewroomDatas[i];
+                    roomInit.RoomCreateBgmFlg = RoomCreateBgmFlg;
+                    roomInit.uniTaskCompletion = uniTaskCompletionSource;
                     _ViewroomDatas[i].RoomObj.transform.SetParent(this.gameObject.transform);
                     _ViewroomDatas[i].RoomObj.transform.localPosition = new Vector3(_ViewroomDatas[i].DrawPos.x, _ViewroomDatas[i].DrawPos.y, 0);
                     _ViewroomDatas[i].RoomObj.transform.localScale = new Vector3(1f, 1f, 1f);
-                    _ViewroomDatas[i].RoomObj.GetComponent<DungeonRoomManager>().Init(drmi);
+                    _ViewroomDatas[i].RoomObj.GetComponent<DungeonRoomManager>().Init(roomInit);
                     _ViewroomDatas[i].RoomObj.GetComponent<DungeonRoomManager>().GetButton().RemoveAllAndAddListener(() => {
                         //ルームのイベントを可能にする
                         OnRoomTile(roomData.Id, roomData.RoomObj);
@@ -804,8 +804,8 @@ namespace DUNGEON
                         // below adds nothing.
                         eDIRECTION = (EROOMCONNECT)channel;
 
-                        var brd2 = _DungeonRoomDatas.Find(drd => drd.Id == currentRoomData.Id);
-                        var result = brd2.connectRooms.FindIndex(cr => cr.eROOMCONNECT == eDIRECTION);
+                        var currentRoom = _DungeonRoomDatas.Find(drd => drd.Id == currentRoomData.Id);
+                        var result = currentRoom.connectRooms.FindIndex(cr => cr.eROOMCONNECT == eDIRECTION);
 
                         switch (eDIRECTION)
                         {
