@@ -667,8 +667,7 @@ namespace DUNGEON
             float orthSize = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.MainCameraPrm.DungeonCameraSize;
             Vector3 cameraOffset = SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.MainCameraPrm.CameraPosOffset;
             float resetWait = _systemVariableMaster.ScreenDungeon.ResetWait;
-            BattleCameraManager battleCameraManager = SingletonMonoBehaviour<BattleCameraManager>.Ins;
-            battleCameraManager.CameraReset(resetWait, orthSize, cameraOffset);
+            SingletonMonoBehaviour<BattleCameraManager>.Ins.CameraReset(resetWait, orthSize, cameraOffset);
 
             _bDUiItem.SetActive(true);
             _bDUIMenu.SetActive(true);
@@ -678,8 +677,7 @@ namespace DUNGEON
                 SingletonMonoBehaviour<BDUIManager>.Ins.GetUIObject(EUIOBJ.REWARD).SetActive(true);
             }
 
-            UtilityManager utilityManager = SingletonMonoBehaviour<UtilityManager>.Ins;
-            utilityManager.DungeonScreenControl(true, EUIOBJ.NONE);
+            SingletonMonoBehaviour<UtilityManager>.Ins.DungeonScreenControl(true, EUIOBJ.NONE);
 
             DungeonShortCut();
 
