@@ -22,7 +22,6 @@ using LA;
 using MAPDATA;
 using QUEST;
 using Object = UnityEngine.Object;
-using RANDOM = UnityEngine.Random;
 using SYS;
 using TUT;
 using UnityEngine;
@@ -41,7 +40,7 @@ namespace DUNGEON
             // A BGM value of 0 in the quest details means "no override", so the quest's own BGM is
             // used. The chosen track is kept in _backUpBGM so battles and cut scenes can restore
             // it.
-            if ((int)CurrentQuestDetails.BGM == 0)
+            if (CurrentQuestDetails.BGM == EBGM.NONE)
             {
                 _backUpBGM = _quest.BGM;
                 SingletonMonoBehaviour<AudioManager>.Ins.PlayBGM(_quest.BGM);
