@@ -251,19 +251,19 @@ namespace DUNGEON
                                 CutSceneManager_in c1 = new CutSceneManager_in();
                                 c1.eCUTID1 = ss.eCUTID;
                                 c1.eADDRES = EADDRES.Dungeon;
-                                UnityEvent u1 = new UnityEvent();
+                                UnityEvent endEvent = new UnityEvent();
                                 // The end event runs in listener order. It first resets the
                                 // camera, then calls ReCheckStoryCut, so chained scenes can start
                                 // one after another.
-                                u1.AddListener((UnityAction)(() =>
+                                endEvent.AddListener(() =>
                                 {
                                     CameraInit();
-                                }));
-                                u1.AddListener((UnityAction)(() =>
+                                });
+                                endEvent.AddListener(() =>
                                 {
                                     ReCheckStoryCut();
-                                }));
-                                c1.EndEvent = u1;
+                                });
+                                c1.EndEvent = endEvent;
                                 SingletonMonoBehaviour<GameManager>.Ins.OpenCutScene(c1);
 
                                 //シーン見たことを記録する
