@@ -648,7 +648,7 @@ public class DbugOptopnScreenManager : SingletonMonoBehaviour<DbugOptopnScreenMa
         int index = 0;
         foreach (MAGIC.Magic m in SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs)
         {
-            if (m.eCHARAID != currentChara.PlayerData.eCHARAID && (int)m.eCHARAID != 0)
+            if (m.eCHARAID != currentChara.PlayerData.eCHARAID && m.eCHARAID != CHAR.ECHARAID.CH_None)
             {
                 Debug.Log("*-----キャラのでもないし、ノンでもないで除外されました" + m.ID);
                 continue;
