@@ -48,38 +48,38 @@ public class NameBoardManager : MonoBehaviour {
         this._textAka.GetComponent<TextMeshProUGUI>().text = nameBoard_In.Aka_Guild;
         this._textName.GetComponent<TextMeshProUGUI>().text = nameBoard_In.Name;
         this._textType.GetComponent<TextMeshProUGUI>().text = nameBoard_In.Type;
-        float num = 0f;
-        float num2 = 0f;
+        float thaiTextOffset = 0f;
+        float thaiLineExtra = 0f;
         // Thai gets extra vertical room: the title moves up 10, the type moves down 10, and the
         // line grows 15 taller (75 instead of 60).
         if (SingletonMonoBehaviour<GameManager>.Ins.LANG == COMDATA.ELANG.THAI) {
-            num = 10f;
-            num2 = 15f;
+            thaiTextOffset = 10f;
+            thaiLineExtra = 15f;
         }
-        float num3 = 0f;
-        float num4 = 0f;
-        float num5 = 0f;
-        float num6 = 0f;
+        float guildFadeDuration = 0f;
+        float textColorDuration = 0f;
+        float slideDuration = 0f;
+        float lineGrowDuration = 0f;
         // Tuple of durations: guild fade, text colour fade, slide-in, line growth. A type outside
         // these cases leaves them all at zero, so every tween finishes at once.
         switch (nameBoard_In.eNAMEBOARDTYPE) {
             case ENAMEBOARDTYPE.CHARA:
-                num3 = 0.7f;
-                num4 = 0.5f;
-                num5 = 0.1f;
-                num6 = 0.2f;
+                guildFadeDuration = 0.7f;
+                textColorDuration = 0.5f;
+                slideDuration = 0.1f;
+                lineGrowDuration = 0.2f;
                 break;
             case ENAMEBOARDTYPE.CUTCHARA:
-                num3 = 2f;
-                num4 = 1f;
-                num5 = 1f;
-                num6 = 0.5f;
+                guildFadeDuration = 2f;
+                textColorDuration = 1f;
+                slideDuration = 1f;
+                lineGrowDuration = 0.5f;
                 break;
             case ENAMEBOARDTYPE.ENEMY:
-                num3 = 0.7f;
-                num4 = 0.5f;
-                num5 = 0.1f;
-                num6 = 0.2f;
+                guildFadeDuration = 0.7f;
+                textColorDuration = 0.5f;
+                slideDuration = 0.1f;
+                lineGrowDuration = 0.2f;
                 // Only ENEMY swaps the guild icon for the enemy image and scales the plate by 1.3.
                 // Nothing here reactivates the guild icon, so a reused plate stays in enemy form.
                 this._imageGuild.SetActive(false);
@@ -88,10 +88,10 @@ public class NameBoardManager : MonoBehaviour {
                 base.gameObject.GetComponent<RectTransform>().localScale = new Vector3(1.3f, 1.3f);
                 break;
             case ENAMEBOARDTYPE.MESSAGE:
-                num3 = 2f;
-                num4 = 1f;
-                num5 = 1f;
-                num6 = 0.5f;
+                guildFadeDuration = 2f;
+                textColorDuration = 1f;
+                slideDuration = 1f;
+                lineGrowDuration = 0.5f;
                 break;
         }
         // A side outside RIGHT and LEFT leaves the texts where the prefab placed them with their
@@ -99,19 +99,19 @@ public class NameBoardManager : MonoBehaviour {
         switch (nameBoard_In.eNAMEBOARD) {
             case ENAMEBOARD.RIGHT:
                 {
-                    this._textAka.GetComponent<RectTransform>().localPosition = new Vector3(-95f, 21f + num);
+                    this._textAka.GetComponent<RectTransform>().localPosition = new Vector3(-95f, 21f + thaiTextOffset);
                     this._textName.GetComponent<RectTransform>().localPosition = new Vector3(-95f, -1f);
-                    this._textType.GetComponent<RectTransform>().localPosition = new Vector3(-95f, -26f - num);
-                    this._imageGuild.GetComponent<CanvasGroup>().DOFade(1f, num3);
-                    this._textAka.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, num4);
-                    this._textName.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, num4);
-                    this._textType.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, num4);
+                    this._textType.GetComponent<RectTransform>().localPosition = new Vector3(-95f, -26f - thaiTextOffset);
+                    this._imageGuild.GetComponent<CanvasGroup>().DOFade(1f, guildFadeDuration);
+                    this._textAka.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, textColorDuration);
+                    this._textName.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, textColorDuration);
+                    this._textType.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, textColorDuration);
                     this._imageLine.GetComponent<RectTransform>().localPosition = new Vector3(78f, -3f);
                     // Texts start at -95 and slide 6 units right to -89, all with the same
                     // duration.
-                    this._textAka.GetComponent<RectTransform>().DOLocalMoveX(-89f, num5).SetEase(Ease.OutQuad);
-                    this._textName.GetComponent<RectTransform>().DOLocalMoveX(-89f, num5).SetEase(Ease.OutQuad);
-                    this._textType.GetComponent<RectTransform>().DOLocalMoveX(-89f, num5).SetEase(Ease.OutQuad);
+                    this._textAka.GetComponent<RectTransform>().DOLocalMoveX(-89f, slideDuration).SetEase(Ease.OutQuad);
+                    this._textName.GetComponent<RectTransform>().DOLocalMoveX(-89f, slideDuration).SetEase(Ease.OutQuad);
+                    this._textType.GetComponent<RectTransform>().DOLocalMoveX(-89f, slideDuration).SetEase(Ease.OutQuad);
                     break;
                 }
             case ENAMEBOARD.LEFT:
@@ -119,19 +119,19 @@ public class NameBoardManager : MonoBehaviour {
                     this._textAka.GetComponent<TextMeshProUGUI>().alignment = TextAlignmentOptions.Left;
                     this._textName.GetComponent<TextMeshProUGUI>().alignment = TextAlignmentOptions.Left;
                     this._textType.GetComponent<TextMeshProUGUI>().alignment = TextAlignmentOptions.Left;
-                    this._textAka.GetComponent<RectTransform>().localPosition = new Vector3(107f, 21f + num);
+                    this._textAka.GetComponent<RectTransform>().localPosition = new Vector3(107f, 21f + thaiTextOffset);
                     this._textName.GetComponent<RectTransform>().localPosition = new Vector3(107f, -1f);
-                    this._textType.GetComponent<RectTransform>().localPosition = new Vector3(107f, -26f - num);
-                    this._imageGuild.GetComponent<CanvasGroup>().DOFade(1f, num3);
-                    this._textAka.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, num4);
-                    this._textName.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, num4);
-                    this._textType.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, num4);
+                    this._textType.GetComponent<RectTransform>().localPosition = new Vector3(107f, -26f - thaiTextOffset);
+                    this._imageGuild.GetComponent<CanvasGroup>().DOFade(1f, guildFadeDuration);
+                    this._textAka.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, textColorDuration);
+                    this._textName.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, textColorDuration);
+                    this._textType.GetComponent<TextMeshProUGUI>().DOColor(SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.SystemColor.SystemColorEnable, textColorDuration);
                     this._imageLine.GetComponent<RectTransform>().localPosition = new Vector3(-62f, -3f);
                     // The name and type slide in 0.2 and 0.3 seconds after the title, which
                     // staggers the lines. For CHARA these take 0.1, 0.3 and 0.4 seconds.
-                    this._textAka.GetComponent<RectTransform>().DOLocalMoveX(103f, num5).SetEase(Ease.OutQuad);
-                    this._textName.GetComponent<RectTransform>().DOLocalMoveX(101f, num5 + 0.2f).SetEase(Ease.OutQuad);
-                    this._textType.GetComponent<RectTransform>().DOLocalMoveX(101f, num5 + 0.3f).SetEase(Ease.OutQuad);
+                    this._textAka.GetComponent<RectTransform>().DOLocalMoveX(103f, slideDuration).SetEase(Ease.OutQuad);
+                    this._textName.GetComponent<RectTransform>().DOLocalMoveX(101f, slideDuration + 0.2f).SetEase(Ease.OutQuad);
+                    this._textType.GetComponent<RectTransform>().DOLocalMoveX(101f, slideDuration + 0.3f).SetEase(Ease.OutQuad);
                     switch (nameBoard_In.eNAMEBOARDTYPE)
                     {
                         case ENAMEBOARDTYPE.ENEMY:
@@ -143,7 +143,7 @@ public class NameBoardManager : MonoBehaviour {
                     break;
                 }
         }
-        this._imageLine.GetComponent<RectTransform>().DOSizeDelta(new Vector2(5f, 60f + num2), num6).SetEase(Ease.Linear);
+        this._imageLine.GetComponent<RectTransform>().DOSizeDelta(new Vector2(5f, 60f + thaiLineExtra), lineGrowDuration).SetEase(Ease.Linear);
         // A zero FadeDuration keeps the plate on screen until someone else calls SelfDestruct or
         // destroys it.
         if (nameBoard_In.FadeDuration != 0f) {
