@@ -19,8 +19,7 @@ public class BDUIDescriptionBoxManager : MonoBehaviour
 
 	private void Awake()
 	{
-		GameObject gameObject = GameObject.Find("GameManager");
-		_gameManager = gameObject.GetComponent<GameManager>();
+		_gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
 		_systemVariableMaster = _gameManager.systemVariableMaster;
 	}
 
@@ -37,18 +36,18 @@ public class BDUIDescriptionBoxManager : MonoBehaviour
 
 	private void ResizingTextBox(string descriptiontext)
 	{
-		int num = 0;
+		int height = 0;
 		// Estimated rows = newlines + length/10, each 15 high; e.g. 25 characters with 1 newline
 		// gives 1+2=3 rows, height 45. Empty text gives height 0.
-		int num2 = CountOf(descriptiontext, "\n");
+		int rows = CountOf(descriptiontext, "\n");
 		int length = descriptiontext.Length;
 		if (length != 0)
 		{
-			num2 += length / 10;
+			rows += length / 10;
 		}
-		num = num2 * 15;
-		_panelBackGround.GetComponent<RectTransform>().sizeDelta = new Vector2(125f, num);
-		_textDescription.GetComponent<RectTransform>().sizeDelta = new Vector2(125f, num);
+		height = rows * 15;
+		_panelBackGround.GetComponent<RectTransform>().sizeDelta = new Vector2(125f, height);
+		_textDescription.GetComponent<RectTransform>().sizeDelta = new Vector2(125f, height);
 	}
 
 	/// <summary>
@@ -56,17 +55,17 @@ public class BDUIDescriptionBoxManager : MonoBehaviour
 	/// </summary>
 	private static int CountOf(string target, params string[] strArray)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (string value in strArray)
 		{
-			int num2 = target.IndexOf(value, 0);
-			while (num2 != -1)
+			int index = target.IndexOf(value, 0);
+			while (index != -1)
 			{
-				num++;
-				num2 = target.IndexOf(value, num2 + value.Length);
+				count++;
+				index = target.IndexOf(value, index + value.Length);
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public void StatusDescription(CHAR.CharaData charaData)
