@@ -87,11 +87,11 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 		switch (SingletonMonoBehaviour<GameManager>.Ins.CURRENT_SCREENs[SingletonMonoBehaviour<GameManager>.Ins.CURRENT_SCREENs.Count - 1])
 		{
 		case COMDATA.ESCREEN.DUGEON:
-			foreach (GameObject item in _amuletIcons)
+			foreach (GameObject amuletIcon in _amuletIcons)
 			{
-				item.GetComponent<CustomButton>().RemoveAllAndAddListenerOnSelect(delegate
+				amuletIcon.GetComponent<CustomButton>().RemoveAllAndAddListenerOnSelect(delegate
 				{
-					TouchAmulet(item);
+					TouchAmulet(amuletIcon);
 				});
 			}
 			SingletonMonoBehaviour<DUNGEON.DungeonManager>.Ins.OpenBDUINavigate(ret);
@@ -100,11 +100,11 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 			TouchAmulet(_amuletIcons[ret]);
 			break;
 		case COMDATA.ESCREEN.CUT:
-			foreach (GameObject item2 in _amuletIcons)
+			foreach (GameObject amuletIcon in _amuletIcons)
 			{
-				item2.GetComponent<CustomButton>().RemoveAllAndAddListenerOnSelect(delegate
+				amuletIcon.GetComponent<CustomButton>().RemoveAllAndAddListenerOnSelect(delegate
 				{
-					TouchAmulet(item2);
+					TouchAmulet(amuletIcon);
 				});
 			}
 			SingletonMonoBehaviour<GameManager>.Ins.GetCutScreen().GetComponent<CutSceneManager>().OpenBDUINavigate(ret);
@@ -162,8 +162,8 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 			SingletonMonoBehaviour<UtilityManager>.Ins.SetPointer(obj, 20f, 20f, fromSelf: false, selectSE: false, selectVibe: false, selfparent: true);
 		}
 		AMULET.Amulet amuletData = obj.GetComponent<AMURETICON.AmuletIconManager>().AmuletIconView.AmuletData;
-		string @string = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, amuletData.ID.ToString());
-		Debug.Log("Call TouchAmulet" + @string);
+		string amuletName = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_N(COMDATA.ESTRINGTABLE.INPUT, amuletData.ID.ToString());
+		Debug.Log("Call TouchAmulet" + amuletName);
 		string desc = "";
 		// A magic-change name is shown first, but an instant charm's used or active text then
 		// overwrites it.
@@ -190,14 +190,13 @@ public class BDUIAmuletManager : SingletonMonoBehaviour<BDUIAmuletManager>
 		string episode = SingletonMonoBehaviour<UtilityManager>.Ins.MakeVolumeAndEpisode(amuletData.SOURCE_VOLUME, amuletData.SOURCE_OTHER_FLG, amuletData.SOURCE_EPISODE, amuletData.SOURCE_EPISODE_STRING);
 		DBOARD.DescriptionBoardViewData descriptionBoardViewData = new DBOARD.DescriptionBoardViewData();
 		descriptionBoardViewData.Type = COMDATA.EBOARD.AMULET_MULTI;
-		descriptionBoardViewData.Name = @string;
+		descriptionBoardViewData.Name = amuletName;
 		descriptionBoardViewData.Desc = desc;
 		descriptionBoardViewData.Effect = effect;
 		descriptionBoardViewData.EffectColor = SingletonMonoBehaviour<UtilityManager>.Ins.MakeAmuletEffectColor(amuletData);
 		descriptionBoardViewData.Episode = episode;
 		descriptionBoardViewData.Amulet = amuletData;
-		DBOARD.DescriptionBoardViewData ViewModel = descriptionBoardViewData;
-		SingletonMonoBehaviour<UtilityManager>.Ins.SetDescriptionBoard(ViewModel, SingletonMonoBehaviour<GameManager>.Ins.GetScreenBDUI(), SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.Utility.BOARD_BOTTOMLEFT);
+		SingletonMonoBehaviour<UtilityManager>.Ins.SetDescriptionBoard(descriptionBoardViewData, SingletonMonoBehaviour<GameManager>.Ins.GetScreenBDUI(), SingletonMonoBehaviour<GameManager>.Ins.systemVariableMaster.Utility.BOARD_BOTTOMLEFT);
 	}
 
 	public void SetSortingOveride(bool flg)
