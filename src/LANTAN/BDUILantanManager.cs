@@ -59,18 +59,18 @@ namespace LANTAN
             }
             else
             {
-                LantanAbility temp0 = SingletonMonoBehaviour<GameManager>.Ins.lantanAbilityMaster.lantanAbilities.Find(la => la.ID == _saveData.ELANTANABILITYID);
-                if (temp0 == null)
+                LantanAbility lantanAbility = SingletonMonoBehaviour<GameManager>.Ins.lantanAbilityMaster.lantanAbilities.Find(la => la.ID == _saveData.ELANTANABILITYID);
+                if (lantanAbility == null)
                 {
                     _lanternAbilityPanel.SetActive(false);
                 }
                 else
                 {
                     _lanternAbilityPanel.SetActive(true);
-                    _lanternAbilityPanel.GetComponent<Image>().sprite = temp0.ICON;
-                    _textCost.GetComponent<TextMeshProUGUI>().text = temp0.COST.ToString();
-                    _lanternAbilityPanel.GetComponent<CustomButton>().RemoveAllAndAddListenerOnSelect(() => LnatanAbilityDescription(temp0));
-                    _buttonLanternAbility_C.gameObject.GetComponent<Button>().RemoveAllAndAddListener(() => AbilityUse(temp0));
+                    _lanternAbilityPanel.GetComponent<Image>().sprite = lantanAbility.ICON;
+                    _textCost.GetComponent<TextMeshProUGUI>().text = lantanAbility.COST.ToString();
+                    _lanternAbilityPanel.GetComponent<CustomButton>().RemoveAllAndAddListenerOnSelect(() => LnatanAbilityDescription(lantanAbility));
+                    _buttonLanternAbility_C.gameObject.GetComponent<Button>().RemoveAllAndAddListener(() => AbilityUse(lantanAbility));
                     // Drives the fill image from the hold time that has elapsed. For example, 0.5
                     // elapsed over a holdTime of 2 gives a fill of 0.25.
                     _buttonLanternAbility_C.elapsed.Subscribe(x =>
@@ -161,8 +161,8 @@ namespace LANTAN
             { //バトル画面に居なかったら抜け出す
                 return false;
             }
-            LantanAbility temp0 = SingletonMonoBehaviour<GameManager>.Ins.lantanAbilityMaster.lantanAbilities.Find(la => la.ID == _saveData.ELANTANABILITYID);
-            if (temp0 == null)
+            LantanAbility lantanAbility = SingletonMonoBehaviour<GameManager>.Ins.lantanAbilityMaster.lantanAbilities.Find(la => la.ID == _saveData.ELANTANABILITYID);
+            if (lantanAbility == null)
             {
                 return false;
             }
@@ -176,7 +176,7 @@ namespace LANTAN
             // either.
             if (!BossBattleFlg)
             {
-                if (_saveData.currentDungeon.CurrentLantan < temp0.COST)
+                if (_saveData.currentDungeon.CurrentLantan < lantanAbility.COST)
                 {
                     SingletonMonoBehaviour<UtilityManager>.Ins.SetSystemMessagePop(SingletonMonoBehaviour<UtilityManager>.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, COMDATA.ESYSTEM_TEXT_LOCALIZATION_KEY.SYSTEM_SYSTEM_MSG_LANTAN_COST_SHORTAGE), COMDATA.ETEXTTYPE.WARNING, 2);
                     return false;
