@@ -314,8 +314,7 @@ namespace SAVELOAD
         private void DirectDeleteSaveData()
         {
             gameObject.GetComponent<CanvasGroup>().interactable = false;
-            int _slot = _selectSlotNum;
-            DirectDeleteSaveDataConfirm(_slot);
+            DirectDeleteSaveDataConfirm(_selectSlotNum);
         }
         private void DirectDeleteSaveDataConfirm(int slot)
         {
