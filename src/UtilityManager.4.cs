@@ -92,11 +92,11 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             if (SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Count((ab) => ab.ID == a &&
                 (ab.eVALUTYPE == EABILITYTYPE.COMBO_PLUS || ab.eVALUTYPE == EABILITYTYPE.COMBO_MULTI)) > 0)
             {
-                var testab = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find((ab) => ab.ID == a);
+                var comboAbility = SingletonMonoBehaviour<GameManager>.Ins.abilityMaster.ABILITIES.Find((ab) => ab.ID == a);
                 // A combo ability needs at least two entries in CONBOs. Any with fewer are logged
                 // and skipped without failing, and the return only ends this lambda iteration.
-                if (testab.CONBOs.Count < 2) { Debug.Log("コンビネーションアイビリティ魔法設定不備!"); return; }
-                ComboAbilitys.Add(testab);
+                if (comboAbility.CONBOs.Count < 2) { Debug.Log("コンビネーションアイビリティ魔法設定不備!"); return; }
+                ComboAbilitys.Add(comboAbility);
             }
         });
         return ComboAbilitys;
@@ -593,14 +593,14 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
             // Percentage mode: in_value is a fraction of the maximum. For example, MaxValue 200
             // with in_value 0.25 gives 50. If current is 180, the result is clipped to 20, so HP
             // never passes MaxValue.
-            int MaxHp = (int)Mathf.RoundToInt(MaxValue * in_value);
-            if (MaxValue < MaxHp + currentvalue)
+            int healAmount = Mathf.RoundToInt(MaxValue * in_value);
+            if (MaxValue < healAmount + currentvalue)
             {
                 HP_val = MaxValue - currentvalue;
             }
             else
             {
-                HP_val = MaxHp;
+                HP_val = healAmount;
             }
         }
         return HP_val;
