@@ -323,7 +323,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                                             {
                                                 tempprob = 1f;
                                             }
-                                            format.VALUE_F = (((int)Mathf.RoundToInt(tempprob * 100)).ToString() + "%");
+                                            format.VALUE_F = (Mathf.RoundToInt(tempprob * 100).ToString() + "%");
                                             additional += StringFormattingConv(format, true);
                                             break;
                                         default:
@@ -336,10 +336,10 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                                             buff.VALUE = updateValue.ToString();
                                             if (buff.format.Contains("[VALUE_F]"))
                                             {
-                                                float temp2 = updateValue * 100f;
+                                                float percent = updateValue * 100f;
                                                 // Fractional values display as rounded percents. For
                                                 // example, 0.255 shows "26%".
-                                                buff.VALUE_F = ((int)Mathf.RoundToInt(temp2)).ToString() + "%";
+                                                buff.VALUE_F = Mathf.RoundToInt(percent).ToString() + "%";
                                             }
                                             if (buff.format.Contains("[VALUE_F_G]"))
                                             {
@@ -479,8 +479,8 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                                     //パーセント表記対応
                                     if (buff.format.Contains("[VALUE_F]"))
                                     {
-                                        float temp2 = updateValue * 100f;
-                                        buff.VALUE_F = ((int)Mathf.RoundToInt(temp2)).ToString() + "%";
+                                        float percent = updateValue * 100f;
+                                        buff.VALUE_F = Mathf.RoundToInt(percent).ToString() + "%";
                                     }
                                     if (buff.format.Contains("[VALUE_F_G]"))
                                     {
@@ -653,10 +653,10 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                         buff.VALUE = updateValue.ToString();
                         if (buff.format.Contains("[VALUE_F]"))
                         {
-                            float temp2 = updateValue * 100f;
+                            float percent = updateValue * 100f;
                             // Unlike the other branches, this percent is not rounded. For example,
                             // 0.255 shows "25.5%".
-                            buff.VALUE_F = temp2.ToString() + "%";
+                            buff.VALUE_F = percent.ToString() + "%";
                         }
                         if (buff.format.Contains("[VALUE_F_G]"))
                         {
