@@ -241,12 +241,12 @@ public class MagicSelectManager : SingletonMonoBehaviour<MAGICSELECT.MagicSelect
 			return;
 		}
 
-		CHAR.CharaData tempvalue = _charaDatas[tempindex];
+		CHAR.CharaData selectedChara = _charaDatas[tempindex];
 		// _charaIndex is updated before the null check, so a null entry still moves the index that
 		// the pagination shortcuts use.
 		_charaIndex = tempindex;
 
-		if (tempvalue == null)
+		if (selectedChara == null)
 		{
 			Debug.Log("Index none");
 			return;
@@ -261,7 +261,7 @@ public class MagicSelectManager : SingletonMonoBehaviour<MAGICSELECT.MagicSelect
 			SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(AUDIO.ESE.BOOK_OPEN);
 		}
 
-		_selectCharaData = tempvalue;
+		_selectCharaData = selectedChara;
 		ShowBDUICharaStatsuRest();
 		ShowBDUICharaStatsu();
 		SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(AUDIO.ESE.SELECT);
@@ -1143,11 +1143,11 @@ public class MagicSelectManager : SingletonMonoBehaviour<MAGICSELECT.MagicSelect
 				// Builds one part per matching buff or debuff effect, joined by "/". Buff effects
 				// are skipped for debuff traits and debuff effects for BUFF_VALUE. For example,
 				// two matching buffs could produce "(ATK…/DEF…)".
-				foreach (var mgk in temp.MAGICKINDs)
+				foreach (var magicKind in temp.MAGICKINDs)
 				{
-					foreach (var mgks in mgk.BUFFDEBUFFIDs)
+					foreach (var buffDebuffData in magicKind.BUFFDEBUFFIDs)
 					{
-						var bd = SingletonMonoBehaviour<GameManager>.Ins.buffDebuffMaster.BuffDebuffs.Find(bdm => bdm.ID == mgks.EBUFFDEBUFFID);
+						var bd = SingletonMonoBehaviour<GameManager>.Ins.buffDebuffMaster.BuffDebuffs.Find(bdm => bdm.ID == buffDebuffData.EBUFFDEBUFFID);
 						switch (bd.CATEGORY)
 						{
 							case BU.EBUFFCATEGORY.BUFF:
