@@ -7,43 +7,43 @@ using UnityEngine.Events;
 namespace CALBETEC.Option.Element
 {
     /// <summary>
-    /// Language dropdown. Entry i of the shown list matches _resoOptions[i], and the callback
+    /// Language dropdown. Entry i of the shown list matches _languageOptions[i], and the callback
     /// receives that index.
     /// </summary>
     public class OptionLanguageDropdownController : OptionDropdownController
     {
-        private List<ELANG> _resoOptions;
-        private List<string> _vs = new List<string>();
+        private List<ELANG> _languageOptions;
+        private List<string> _languageNames = new List<string>();
 
-        public void SetOptions(IEnumerable<ELANG> options, ELANG initResolution, UnityAction<int> callback)
+        public void SetOptions(IEnumerable<ELANG> options, ELANG initLanguage, UnityAction<int> callback)
         {
-            _vs.Clear();
-            _resoOptions = options.ToList();
+            _languageNames.Clear();
+            _languageOptions = options.ToList();
             // An empty list falls back to Japanese alone, so the dropdown always has at least one
             // entry.
-            if (!_resoOptions.Any())
+            if (!_languageOptions.Any())
             {
-                _resoOptions.Add(ELANG.JAPANESE);
+                _languageOptions.Add(ELANG.JAPANESE);
             }
 
-            foreach (var lang in _resoOptions)
+            foreach (var lang in _languageOptions)
             {
-                _vs.Add(UtilityManager.Ins.GetString(ESTRINGTABLE.INPUT, StringKey(lang)));
+                _languageNames.Add(UtilityManager.Ins.GetString(ESTRINGTABLE.INPUT, StringKey(lang)));
             }
 
             // FindIndex gives -1 when the starting language is not in the list.
-            var resoIndex = _resoOptions.FindIndex(x => x == initResolution);
+            var initIndex = _languageOptions.FindIndex(x => x == initLanguage);
 
-            SetOptions(_vs, resoIndex, callback);
+            SetOptions(_languageNames, initIndex, callback);
         }
         public string StringKey(ELANG eLANG)
         {
             return "SYSTEM_ELANG_" + eLANG.ToString();
         }
 
-        public void SetValueWithoutNotify(ELANG resolution)
+        public void SetValueWithoutNotify(ELANG language)
         {
-            var index = _resoOptions.IndexOf(resolution);
+            var index = _languageOptions.IndexOf(language);
             // A language not in the list leaves the current selection unchanged.
             if(index < 0)
             {
