@@ -93,13 +93,13 @@ namespace CALBETEC.UI
             {
                 // The callbacks are removed in OnDestroy because the InputAction outlives this
                 // object and would otherwise keep calling into a destroyed component.
-                _inputActionRef.action.performed += cbx;
-                _inputActionRef.action.canceled += cby;
+                _inputActionRef.action.performed += OnActionPerformed;
+                _inputActionRef.action.canceled += OnActionCanceled;
 
                 this.OnDestroyAsObservable().Subscribe(_ =>
                 {
-                    _inputActionRef.action.performed -= cbx;
-                    _inputActionRef.action.canceled -= cby;
+                    _inputActionRef.action.performed -= OnActionPerformed;
+                    _inputActionRef.action.canceled -= OnActionCanceled;
                 }
                 );
                 
@@ -118,12 +118,12 @@ namespace CALBETEC.UI
                 .Subscribe(SetDeviceLayoutName).AddTo(this);
         }
 
-        void cbx(InputAction.CallbackContext a)
+        void OnActionPerformed(InputAction.CallbackContext a)
         {
             if (IsInputEnabled() == false) return;
             _performed.OnNext(Unit.Default);
         }
-        void cby(InputAction.CallbackContext a)
+        void OnActionCanceled(InputAction.CallbackContext a)
         {
             if (IsInputEnabled() == false) return;
             _canceled.OnNext(Unit.Default);
