@@ -294,8 +294,8 @@ public class AmuletSelectManager : SingletonMonoBehaviour<AmuletSelectManager>
             {
                 // Only the first selected character decides which charms can be equipped.
                 CHAR.ECHARAID setChara = _amuletSelectManager_In.SelectedCharaDatas[0].PlayerData.eCHARAID;
-                AMULET.Amulet icon = obj.GetComponent<AmuletIconManager>().AmuletIconView.AmuletData;
-                if (setChara == icon.eCHARAID || icon.eCHARAID == CHAR.ECHARAID.CH_None)
+                AMULET.Amulet amulet = obj.GetComponent<AmuletIconManager>().AmuletIconView.AmuletData;
+                if (setChara == amulet.eCHARAID || amulet.eCHARAID == CHAR.ECHARAID.CH_None)
                 {
                     obj.GetComponent<AmuletIconManager>().OpendView();
                     //アイコンのアイコンのビュー設定
