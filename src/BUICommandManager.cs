@@ -1358,7 +1358,7 @@ public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
         selectMagic.cmdFieldMagicDatas = magicSlotData.cmdFieldMagicDatas;
         selectMagic.exMagic = magicSlotData.ExMagic;
 
-        Magic selectMagicStr = selectMagic.magic;
+        Magic magic = selectMagic.magic;
 
         // 特定の対象を強制する
         if (ResumeFlg == true)
@@ -1374,7 +1374,7 @@ public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
             selectMagic.CTPartySEQ = BattleManager.Ins.TempBattleData.CTPartySEQ;
             // Forced targets override the current target. A self target uses this character's SEQ
             // for both the enemy and party indices.
-            switch (selectMagicStr.eFORCETARGET)
+            switch (magic.eFORCETARGET)
             {
                 case EFORCETARGET.FORCEENEMYTARGET:
                     selectMagic.currentTarget = COMDATA.ECHARATYPE.ENEMY;
@@ -2430,13 +2430,13 @@ public class BUICommandManager : SingletonMonoBehaviour<BUICommandManager>
         selectMagic.cmdFieldMagicDatas = magicSlotData.cmdFieldMagicDatas;
         selectMagic.exMagic = magicSlotData.ExMagic;
         
-        Magic selectMagicStr = selectMagic.magic;
+        Magic magic = selectMagic.magic;
 
         // 特定の対象を強制する
         selectMagic.currentTarget = BattleManager.Ins.TempBattleData.CurrentTarget;
         selectMagic.CTEnemySEQ = BattleManager.Ins.TempBattleData.CTEnemySEQ;
         selectMagic.CTPartySEQ = BattleManager.Ins.TempBattleData.CTPartySEQ;
-        switch (selectMagicStr.eFORCETARGET)
+        switch (magic.eFORCETARGET)
         {
             case EFORCETARGET.FORCEENEMYTARGET:
                 selectMagic.currentTarget = COMDATA.ECHARATYPE.ENEMY;
