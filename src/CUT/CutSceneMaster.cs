@@ -423,19 +423,19 @@ namespace CUT
                             }
                             break;
                         case EBHAVIORTYPE.TUTORIAL_TALK:
-                            string text2 = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_Editor(ESTRINGTABLE.INPUT, b.TUTORIAL_TALK.eCUTTALK.ToString() + "_" + b.TUTORIAL_TALK.CHARAID.ToString());
-                            if (text2 != "")
+                            string tutorialTag = SingletonMonoBehaviour<UtilityManager>.Ins.GetString_Editor(ESTRINGTABLE.INPUT, b.TUTORIAL_TALK.eCUTTALK.ToString() + "_" + b.TUTORIAL_TALK.CHARAID.ToString());
+                            if (tutorialTag != "")
                             {
-                                b.TAG = text2;
+                                b.TAG = tutorialTag;
                             }
                             break;
                         case EBHAVIORTYPE.STORY:
                             // Uses the runtime lookup, unlike the two cases above, which use the
                             // editor lookup.
-                            string text3 = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, b.STORY.eCUTTALK.ToString());
-                            if (text3 != "")
+                            string storyTag = SingletonMonoBehaviour<UtilityManager>.Ins.GetString(ESTRINGTABLE.INPUT, b.STORY.eCUTTALK.ToString());
+                            if (storyTag != "")
                             {
-                                b.TAG = text3;
+                                b.TAG = storyTag;
                             }
                             break;
 
