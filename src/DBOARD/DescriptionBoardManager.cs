@@ -344,9 +344,9 @@ namespace DBOARD
                     // that position.
                     _textEffect.transform.localPosition = new Vector3(_textEffect.transform.localPosition.x, _textEffect.transform.localPosition.y + 35);
                     _panelChainImage.GetComponent<CanvasGroup>().alpha = 1;
-                    GameObject magic1 = Instantiate(this._magicCommandPrefab);
-                    magic1.transform.SetParent(this._panelChainA.transform);
-                    magic1.transform.localPosition = Vector3.zero;
+                    GameObject commandA = Instantiate(this._magicCommandPrefab);
+                    commandA.transform.SetParent(this._panelChainA.transform);
+                    commandA.transform.localPosition = Vector3.zero;
                     MagicCommandManager.MagicViewData magicData1 = new MagicCommandManager.MagicViewData();
                     magicData1.MagicPosition = COMMANDID.NONE;
                     MAGIC.Magic magicA = SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find((m) => { return m.ID == _viewData.Amulet.AMULETVALUES[0].MagicChange.BaseMagic; });
@@ -355,12 +355,12 @@ namespace DBOARD
                     magicData1.Cost = magicA.MPCOST;
                     magicData1.SEQ = 0;
                     magicData1.SortingOder = this.gameObject.GetComponent<Canvas>().sortingOrder;
-                    magic1.GetComponent<MagicCommandManager>().Init(magicData1);
-                    magic1.GetComponent<MagicCommandManager>().SetLibraryView(true);
+                    commandA.GetComponent<MagicCommandManager>().Init(magicData1);
+                    commandA.GetComponent<MagicCommandManager>().SetLibraryView(true);
 
-                    GameObject magic2 = Instantiate(this._magicCommandPrefab);
-                    magic2.transform.SetParent(this._panelChainB.transform);
-                    magic2.transform.localPosition = Vector3.zero;
+                    GameObject commandB = Instantiate(this._magicCommandPrefab);
+                    commandB.transform.SetParent(this._panelChainB.transform);
+                    commandB.transform.localPosition = Vector3.zero;
                     MagicCommandManager.MagicViewData magicData2 = new MagicCommandManager.MagicViewData();
                     magicData2.MagicPosition = COMMANDID.NONE;
                     MAGIC.Magic magicB = SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find((m) => { return m.ID == _viewData.Amulet.AMULETVALUES[0].MagicChange.ChangeMagic; });
@@ -369,8 +369,8 @@ namespace DBOARD
                     magicData2.Cost = magicB.MPCOST;
                     magicData2.SEQ = 0;
                     magicData2.SortingOder = this.gameObject.GetComponent<Canvas>().sortingOrder;
-                    magic2.GetComponent<MagicCommandManager>().Init(magicData2);
-                    magic2.GetComponent<MagicCommandManager>().SetLibraryView(true);
+                    commandB.GetComponent<MagicCommandManager>().Init(magicData2);
+                    commandB.GetComponent<MagicCommandManager>().SetLibraryView(true);
                     switch (SingletonMonoBehaviour<GameManager>.Ins.LANG)
                     {
                         // For these languages the +35 offset above is kept as it is.
