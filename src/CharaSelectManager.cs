@@ -1661,8 +1661,8 @@ public class CharaSelectManager : SingletonMonoBehaviour<CharaSelectManager>
 			am.eAMULETID = amulet.ID;
 			// 変身アイコンの有無チェック
 			bool issprite = false;
-			Sprite sprite1 = null;
-			Sprite sprite2 = null;
+			Sprite iconA = null;
+			Sprite iconB = null;
 			Sprite iconSprite = null;
 			iconSprite = amulet.ICON;
 			// An amulet with no icon of its own but a first value of type MAGIC_CHANGE borrows the
@@ -1674,16 +1674,16 @@ public class CharaSelectManager : SingletonMonoBehaviour<CharaSelectManager>
 					if (amulet.AMULETVALUES[0].MagicChange != null)
 					{
 						issprite = true;
-						sprite1 = SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find(m => m.ID == amulet.AMULETVALUES[0].MagicChange.ChangeMagic).SPRITE_ICONA;
-						iconSprite = sprite1;
+						iconA = SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find(m => m.ID == amulet.AMULETVALUES[0].MagicChange.ChangeMagic).SPRITE_ICONA;
+						iconSprite = iconA;
 						if (SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find(m => m.ID == amulet.AMULETVALUES[0].MagicChange.ChangeMagic).SPRITE_ICONB != null)
 						{
-							sprite2 = SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find(m => m.ID == amulet.AMULETVALUES[0].MagicChange.ChangeMagic).SPRITE_ICONB;
+							iconB = SingletonMonoBehaviour<GameManager>.Ins.magicMaster.MAGICs.Find(m => m.ID == amulet.AMULETVALUES[0].MagicChange.ChangeMagic).SPRITE_ICONB;
 						}
 					}
 				}
 			}
-			am.AmuletObject.GetComponent<CharaSelectAmuletSlotManager>().SetAmulet(iconSprite, amulet.ID, eftxt, issprite, sprite1, sprite2);
+			am.AmuletObject.GetComponent<CharaSelectAmuletSlotManager>().SetAmulet(iconSprite, amulet.ID, eftxt, issprite, iconA, iconB);
 			// チュートリアル用
 			if (eCHARAID != CHAR.ECHARAID.CH_None)
 			{
