@@ -294,12 +294,12 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         foreach (EABILITID abid in charaData.PlayerData.currentLacryma.AbilityIds)
         {
             // Find returns null for an ability ID missing from the master; such an ID is skipped.
-            Ability id = GameManager.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == abid);
-            if (id?.eVALUTYPE == EABILITYTYPE.BUFF_TURN)
+            Ability ability = GameManager.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == abid);
+            if (ability?.eVALUTYPE == EABILITYTYPE.BUFF_TURN)
             {
                 // Values of all BUFF_TURN abilities add up: two abilities with VALUE 1 give +2
                 // turns. The result is 0 when none apply.
-                tmp += id.VALUE;
+                tmp += ability.VALUE;
             }
         }
 
@@ -310,10 +310,10 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         int tmp = 0;
         foreach (EABILITID aid in charaData.PlayerData.currentLacryma.AbilityIds)
         {
-            Ability id = GameManager.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == aid);
-            if (id?.eVALUTYPE == EABILITYTYPE.DEBUFF_TURN)
+            Ability ability = GameManager.Ins.abilityMaster.ABILITIES.Find(ab => ab.ID == aid);
+            if (ability?.eVALUTYPE == EABILITYTYPE.DEBUFF_TURN)
             {
-                tmp += id.VALUE;
+                tmp += ability.VALUE;
             }
         }
 
@@ -415,8 +415,8 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
                 tmptimeline.transform.localPosition = new Vector3(tmptimeline.transform.localPosition.x, tmptimeline.transform.localPosition.y + adjustY);
                 break;
             case ENAMEBOARDTYPE.ENEMY:
-                Enemy someen = GameManager.Ins.enemyMaster.ENEMYs.Find(c => c.ID == eENEMYID);
-                nameBoardprm.Name = GetString_N(ESTRINGTABLE.INPUT, someen.ID.ToString());
+                Enemy enemy = GameManager.Ins.enemyMaster.ENEMYs.Find(c => c.ID == eENEMYID);
+                nameBoardprm.Name = GetString_N(ESTRINGTABLE.INPUT, enemy.ID.ToString());
                 nameBoardprm.Aka_Guild = GetString(ESTRINGTABLE.INPUT, ESYSTEM_TEXT_LIST_LOCALIZATION_KEY.SYSTEM_ENEMY_DESC_.ToString() + eENEMYID.ToString());
                 // Enemies with no description text fall back to the guardian label.
                 if (nameBoardprm.Aka_Guild == "")
@@ -486,11 +486,10 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
         {
             return;
         }
-        var som = tmpprmcut.cutInText;
         var cutInObj = Instantiate(GameManager.Ins.systemVariableMaster.generalPrefab.CutinText);
         cutInObj.transform.SetParent(GameManager.Ins.GetSubCanvas().transform);
         cutInObj.transform.localPosition = Vector3.zero;
-        cutInObj.GetComponent<CutInTextManager>().SetStart(som);
+        cutInObj.GetComponent<CutInTextManager>().SetStart(tmpprmcut.cutInText);
 
     }
 
