@@ -267,7 +267,8 @@ namespace ACH
                     // Quest records are granted here through the per-character overload. Then
                     // result is forced to false, so the shared grant below never runs for them and
                     // the loop goes on to later tiers. Several quest tiers can therefore be
-                    // granted in one pass.
+                    // granted in one pass; an unmet tier ends the scan, as the stored level counts
+                    // the tiers granted in order.
                     case ECONDITION.QUEST_RECORD:
                         MatchClear = GetMatchingClearQuestInfoCount(eCHARAID, achieveRank.eDEFFID, achieveRank.eQUESTTYPE, achieveRank.eQUESTID);
                         result = achieveRank.Value <= MatchClear;
@@ -275,6 +276,7 @@ namespace ACH
                         {
                             GetAchieve(achieve, rnkIdx, eCHARAID);
                         }
+                        else return;
                         result = false;
                         break;
                     case ECONDITION.CUT_SCENE:

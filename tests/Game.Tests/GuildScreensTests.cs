@@ -80,6 +80,31 @@ public class GuildScreensTests
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
     }
 
+    /// <summary>A solo clear of the first quest on Normal (a beta build's debug menu ends the dungeon with its result) counts in
+    /// Natsu's rows: his quest tiers that start on Easy stay ungranted, as Easy is not cleared.</summary>
+    [Fact]
+    public void AchievementsShowACharactersQuestTiersAfterASoloClear()
+    {
+        Player.Program.Options(new[] { "--beta" });
+        try
+        {
+            Play.ToDungeon("GuildScreensAchieveQuest");
+            foreach (var line in new[] { "OptionButtonManager.OnOpenOption", "click debugEnableButton", "DbugOptopnScreenManager.DungeonResultCall", "wait 600" }) Play.Do(line);
+        }
+        finally { Player.Program.Options(new string[0]); }
+        Play.Do("action Button_Cancel"); // next: the rest stop
+        Play.Do("submit");
+        Play.CloseHelp();
+        foreach (var line in new[] { "RestManager.CloseScreen", "wait 900", "action button_OK" }) Play.Do(line); // next: the memory shelf
+        Play.CloseHelp();
+        Play.Do("submit"); // the first book: the guild
+        Play.Do("click achivement");
+        Play.CloseHelp();
+        Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
+        string texts = Play.Texts();
+        Assert.Contains("> textName: ナツではじめてのクエストをイージー、ノーマルの順にクリア\n> textRate: 0%\n> textCount: 0/1\n", texts);
+    }
+
     /// <summary>With a cleared quest's record in the save, clear data lists one summary row per record, opened again too.</summary>
     [Fact]
     public void ClearDataListsOneSummaryPerClearedQuestRecord()
