@@ -28,9 +28,8 @@ namespace ACH
         {
             _achivementBarManager_In = viewData;
 
-            // The rate always uses CH_None, so character rows show the same rate as the shared
-            // record for the achievement.
-            float rate = viewData.RecordData.GetAchieveRatio(viewData.achieve, CHAR.ECHARAID.CH_None);
+            // A character row's rate reads that character's own record and clears.
+            float rate = viewData.RecordData.GetAchieveRatio(viewData.achieve, viewData.eCHARAID);
 
             Achieve ach = viewData.achieve;
 

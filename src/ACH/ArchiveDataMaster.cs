@@ -452,7 +452,7 @@ namespace ACH
 
             int returnV = 0;
             float value = 0;
-            AcquiredAchieveRecod acquiredAchieveRecod = GameManager.Ins.GetSaveData().AcquiredAchieveRecods.Find(ac => ac.eACHIEVE == achieve.ID);
+            AcquiredAchieveRecod acquiredAchieveRecod = GameManager.Ins.GetSaveData().AcquiredAchieveRecods.Find(ac => ac.eACHIEVE == achieve.ID && (eCHARAID == CHAR.ECHARAID.CH_None || ac.ECHARAID == eCHARAID));
             if (acquiredAchieveRecod == null) return 0;
             int idx = acquiredAchieveRecod.ACHIVE_LEVEL;
 
