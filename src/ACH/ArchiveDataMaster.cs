@@ -443,9 +443,9 @@ namespace ACH
         }
 
         /// <summary>
-        /// Progress percentage measured against the last tier already granted, which is
-        /// RankValue[level - 1]. A missing record returns 0. The result is capped at 100 and
-        /// truncated to an int.
+        /// Progress percentage measured against the next tier to grant, RankValue[level], or the
+        /// last tier once all are granted; a missing record is level 0. The result is capped at
+        /// 100 and truncated to an int.
         /// </summary>
         public int GetAchieveRatio(Achieve achieve, CHAR.ECHARAID eCHARAID = CHAR.ECHARAID.CH_None)
         {
@@ -453,15 +453,13 @@ namespace ACH
             int returnV = 0;
             float value = 0;
             AcquiredAchieveRecod acquiredAchieveRecod = GameManager.Ins.GetSaveData().AcquiredAchieveRecods.Find(ac => ac.eACHIEVE == achieve.ID && (eCHARAID == CHAR.ECHARAID.CH_None || ac.ECHARAID == eCHARAID));
-            if (acquiredAchieveRecod == null) return 0;
-            int idx = acquiredAchieveRecod.ACHIVE_LEVEL;
+            int idx = (acquiredAchieveRecod != null) ? acquiredAchieveRecod.ACHIVE_LEVEL : 0;
 
 
-            // Returns 0 when the stored level is greater than the number of tiers. A level of 0
-            // reaches the index below only if a record was saved with level 0.
+            // Returns 0 when the stored level is greater than the number of tiers.
             if (achieve.RankValue.Count() < idx) return 0;
 
-            AchieveRankValue achieveRank = achieve.RankValue[idx - 1];
+            AchieveRankValue achieveRank = achieve.RankValue[Mathf.Min(idx, achieve.RankValue.Count - 1)];
             switch (achieve.eCONDITION)
             {
                 case ECONDITION.PLAY_TIME:

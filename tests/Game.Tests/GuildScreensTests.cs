@@ -81,8 +81,8 @@ public class GuildScreensTests
     }
 
     /// <summary>A solo clear of the first quest on Normal (a beta build's debug menu ends the dungeon with its result) counts in
-    /// Natsu's rows, each rated from his own record and clears: his first tier of one clear is granted; his quest tiers that
-    /// start on Easy stay ungranted, as Easy is not cleared.</summary>
+    /// Natsu's rows, each rated from his own record and clears: his first tier of one clear is granted and the row rates the
+    /// next (two clears: 50%); his quest tiers that start on Easy stay ungranted, as Easy is not cleared.</summary>
     [Fact]
     public void AchievementsShowACharactersQuestTiersAfterASoloClear()
     {
@@ -103,7 +103,7 @@ public class GuildScreensTests
         Play.CloseHelp();
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
         string texts = Play.Texts();
-        Assert.Contains("> textName: ナツではじめてのクエストを2回クリア\n> textRate: 100%\n> textCount: 1/2\n", texts);
+        Assert.Contains("> textName: ナツではじめてのクエストを2回クリア\n> textRate: 50%\n> textCount: 1/2\n", texts);
         Assert.Contains("> textName: ナツではじめてのクエストをイージー、ノーマルの順にクリア\n> textRate: 0%\n> textCount: 0/1\n", texts);
     }
 
