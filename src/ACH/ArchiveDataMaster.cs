@@ -463,47 +463,47 @@ namespace ACH
             switch (achieve.eCONDITION)
             {
                 case ECONDITION.PLAY_TIME:
-                    value = (100 / achieveRank.Value) * PlyaTime;
+                    value = 100f * PlyaTime / achieveRank.Value;
                     break;
                 case ECONDITION.QUEST_SUCCESS_SOLO:
-                    value = (100 / achieveRank.Value) * TotalSoloQuestSuccess;
+                    value = 100f * TotalSoloQuestSuccess / achieveRank.Value;
                     break;
                 case ECONDITION.QUEST_SUCCESS_MULTI:
-                    value = (100 / achieveRank.Value) * TotalMultiQuestSuccess;
+                    value = 100f * TotalMultiQuestSuccess / achieveRank.Value;
                     break;
                 case ECONDITION.QUEST_SUCCESS_MUGEN:
-                    value = (100 / achieveRank.Value) * TotalMugenQuestSuccess;
+                    value = 100f * TotalMugenQuestSuccess / achieveRank.Value;
                     break;
 
                 case ECONDITION.QUEST_FAILURE:
-                    value = (100 / achieveRank.Value) * QuestFailure;
+                    value = 100f * QuestFailure / achieveRank.Value;
                     break;
                 case ECONDITION.ENEMY_DEFEAT:
-                    value = (100 / achieveRank.Value) * EnemyDefeat;
+                    value = 100f * EnemyDefeat / achieveRank.Value;
                     break;
                 case ECONDITION.BOSS_SDEFEAT:
-                    value = (100 / achieveRank.Value) * BossDefeat;
+                    value = 100f * BossDefeat / achieveRank.Value;
                     break;
                 case ECONDITION.ROOM_STEPS:
-                    value = (100 / achieveRank.Value) * RoomSteps;
+                    value = 100f * RoomSteps / achieveRank.Value;
                     break;
                 case ECONDITION.MAGIC_RECORD:
-                    value = (100 / achieveRank.Value) * EMAGICRECORD.Count;
+                    value = 100f * EMAGICRECORD.Count / achieveRank.Value;
                     break;
                 case ECONDITION.ABILITY_RECODE:
-                    value = (100 / achieveRank.Value) * ABILITY_RECORD.Count;
+                    value = 100f * ABILITY_RECORD.Count / achieveRank.Value;
                     break;
                 case ECONDITION.AMULET_RECORD:
-                    value = (100 / achieveRank.Value) * EAMULETRECORD.Count;
+                    value = 100f * EAMULETRECORD.Count / achieveRank.Value;
                     break;
                 case ECONDITION.ITEM_RECORD:
-                    value = (100 / achieveRank.Value) * ITEMRECORD.Count;
+                    value = 100f * ITEMRECORD.Count / achieveRank.Value;
                     break;
                 case ECONDITION.ENEMY_RECORD:
-                    value = (100 / achieveRank.Value) * ENEMYRECORD.Count;
+                    value = 100f * ENEMYRECORD.Count / achieveRank.Value;
                     break;
                 case ECONDITION.MAGIC_CHAIN_RECODE:
-                    value = (100 / achieveRank.Value) * MAGIC_CHAIN_NUM;
+                    value = 100f * MAGIC_CHAIN_NUM / achieveRank.Value;
                     break;
 
                 case ECONDITION.CUT_SCENE:
@@ -520,7 +520,7 @@ namespace ACH
                 case ECONDITION.QUEST_RECORD:
                     returnV = GetMatchingClearQuestInfoCount(eCHARAID, achieveRank.eDEFFID, achieveRank.eQUESTTYPE, achieveRank.eQUESTID);
                     if (returnV != 0)
-                        value = (100 / achieveRank.Value) * returnV;
+                        value = 100f * returnV / achieveRank.Value;
                     break;
             }
             // Counters can exceed the tier threshold, so the percentage is capped at 100.

@@ -56,7 +56,8 @@ public class GuildScreensTests
         Assert.Equal(new[] { ESCREEN.GUILD }, Gm.CURRENT_SCREENs);
     }
 
-    /// <summary>First visit: the trophy help page is given and opened over the list; closing it, then the list, returns to the guild.</summary>
+    /// <summary>First visit: the trophy help page is given and opened over the list; closing it, then the list, returns to the guild.
+    /// A row rates its progress toward its tier: the three magics of the first deck toward six, 50%.</summary>
     [Fact]
     public void AchievementsFirstVisitOpensItsHelpPageThenClosesToGuild()
     {
@@ -68,7 +69,9 @@ public class GuildScreensTests
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.TUTORIAL, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
         Assert.True(UtilityManager.Ins.IsReadTutorial(TUT.TUTORIALID.TR_QUEST_004));
         Assert.Equal(Gm.achieveMaster.Achieves.Count, Object.FindObjectsOfType<ACH.AchivementBarManager>().Length);
-        Assert.Contains("> textName: はじめての焚き火\n> textRate: 0%\n> textCount: 0/1\n", Play.Texts());
+        string texts = Play.Texts();
+        Assert.Contains("> textName: はじめての焚き火\n> textRate: 0%\n> textCount: 0/1\n", texts);
+        Assert.Contains("> textName: 魔法を6種類記録する\n> textRate: 50%\n> textCount: 3/6\n", texts);
 
         Back();
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
