@@ -508,14 +508,14 @@ namespace ACH
 
                 case ECONDITION.CUT_SCENE:
                     returnV = achieve.RankValue.Count(cut => UtilityManager.Ins.IsCLEARCUT(cut.ECUTID));
-                    // This guard prevents division by zero when no cut scene has been cleared.
+                    // With no cut scene cleared the value stays 0.
                     if (returnV != 0)
-                        value = 100 / achieve.RankValue.Count / returnV;
+                        value = 100f * returnV / achieve.RankValue.Count;
                     break;
                 case ECONDITION.CUT_SCENE_ALL:
                     returnV = achieve.RankValue[0].ECUTIDs.Count(cut => UtilityManager.Ins.IsCLEARCUT(cut));
                     if (returnV != 0)
-                        value = 100 / achieve.RankValue[0].ECUTIDs.Count / returnV;
+                        value = 100f * returnV / achieve.RankValue[0].ECUTIDs.Count;
                     break;
                 case ECONDITION.QUEST_RECORD:
                     returnV = GetMatchingClearQuestInfoCount(eCHARAID, achieveRank.eDEFFID, achieveRank.eQUESTTYPE, achieveRank.eQUESTID);

@@ -57,7 +57,7 @@ public class GuildScreensTests
     }
 
     /// <summary>First visit: the trophy help page is given and opened over the list; closing it, then the list, returns to the guild.
-    /// A row rates its progress toward its tier: the three magics of the first deck toward six, 50%.</summary>
+    /// A row rates its progress toward its tier: the three magics of the first deck toward six, 50%; two of the three cuts, 66%.</summary>
     [Fact]
     public void AchievementsFirstVisitOpensItsHelpPageThenClosesToGuild()
     {
@@ -72,6 +72,7 @@ public class GuildScreensTests
         string texts = Play.Texts();
         Assert.Contains("> textName: はじめての焚き火\n> textRate: 0%\n> textCount: 0/1\n", texts);
         Assert.Contains("> textName: 魔法を6種類記録する\n> textRate: 50%\n> textCount: 3/6\n", texts);
+        Assert.Contains("> textName: 旅立ちの物語\n> textRate: 66%\n> textCount: 2/3\n", texts);
 
         Back();
         Assert.Equal(new[] { ESCREEN.GUILD, ESCREEN.ARCHIV }, Gm.CURRENT_SCREENs);
