@@ -96,7 +96,8 @@ public class ScreenPlaceholderTests
         Assert.Equal((false, false, 30), (saved.vibration, saved.vsync, saved.fps));
     }
 
-    /// <summary>Three steps right on the BGM slider show 53 and save 0.53; after a restart the options show 53 again (a whole number).</summary>
+    /// <summary>Three steps right on the BGM slider show 53 and save 0.53; after a restart the options show 53 again (a whole number);
+    /// restored to the defaults (50), one step right shows 51.</summary>
     [Fact]
     public void BgmSliderSavesTheValueItShows()
     {
@@ -108,6 +109,8 @@ public class ScreenPlaceholderTests
         Play.Restart(dir);
         Do("OptionButtonManager.OnOpenOption");
         Assert.Matches(@"sliderValueText: 53\r?\n", Play.Texts());
+        Do("action buttonDefault", "action button_OK", "click rightButton");
+        Assert.Matches(@"sliderValueText: 51\r?\n", Play.Texts());
     }
 
     /// <summary>Return to title, cancelled: the options stay open and their rows still change.</summary>

@@ -35,6 +35,8 @@ namespace CALBETEC.Option.Element
         public void Setup(SetupData data)
         {
             _slider.onValueChanged.RemoveAllListeners();
+            _leftButton.onClick.RemoveAllListeners();
+            _rightButton.onClick.RemoveAllListeners();
             // maxValue is set before the value, so an init value above the previous maximum is not
             // clamped by the slider.
             _slider.maxValue =  data.maxValue;
