@@ -80,7 +80,8 @@ public class ScreenPlaceholderTests
     }
 
     /// <summary>Option rows walked with the up/down keys and changed with the right key: vibration, window, resolution (from its list),
-    /// vsync and fps change; closing saves them to the system file, and the open list no longer holds the screen.</summary>
+    /// vsync and fps change; closing saves them to the system file, and the open list no longer holds the screen; reopened and
+    /// restored to the defaults, the rows show vsync on and 60 fps.</summary>
     [Fact]
     public void OptionRowsChangeAndCloseSavesThem()
     {
@@ -94,6 +95,8 @@ public class ScreenPlaceholderTests
         Assert.DoesNotContain(ESCREEN.OPTION, Gm.CURRENT_SCREENs);
         var saved = Gm.SystemDataLoad().optionData;
         Assert.Equal((false, false, 30), (saved.vibration, saved.vsync, saved.fps));
+        Do("OptionButtonManager.OnOpenOption", "action buttonDefault", "action button_OK");
+        Assert.Matches(@"optionText: ON\r?\n> textMain: 垂直同期\r?\n> optionText: 60\r?\n", Play.Texts());
     }
 
     /// <summary>Three steps right on the BGM slider show 53 and save 0.53; after a restart the options show 53 again (a whole number);

@@ -410,7 +410,7 @@ namespace CALBETEC.Option
             _vsyncSwitch.Setup(new OptionSwitchController.SetupData
             {
                 options = _onOffOptions.Select(x => UtilityManager.Ins.GetString(COMDATA.ESTRINGTABLE.INPUT, x.localizedText.ToString())),
-                initIndex = ConvIndexToOnOffOption(QualitySettings.vSyncCount != 0),
+                initIndex = ConvIndexToOnOffOption(SystemSaveDataManager.Ins.optionData.vsync),
                 callback = x =>
                 {
                     bool option = ConvOnOffOptionToIndex(x);
@@ -425,13 +425,13 @@ namespace CALBETEC.Option
 
         private void SetupFpsSettingOption()
         {
-            // The lock is taken from the engine's current vsync state so it is correct on first
-            // display.
-            _fpsSwitch.interactable = QualitySettings.vSyncCount == 0;
+            // The lock is taken from the saved vsync, which the engine follows, so it is also correct
+            // right after a restore to defaults.
+            _fpsSwitch.interactable = !SystemSaveDataManager.Ins.optionData.vsync;
             _fpsSwitch.Setup(new OptionSwitchController.SetupData()
             {
                 options = _fpsOptions.Select(x => $"{x}"),
-                initIndex = _fpsOptions.IndexOfAsEnumerable(x => x == Application.targetFrameRate),
+                initIndex = _fpsOptions.IndexOfAsEnumerable(x => x == SystemSaveDataManager.Ins.optionData.fps),
                 callback = x =>
                 {
                                       AudioManager.Ins.PlaySE(AUDIO.ESE.OK, true, 0, 1);
