@@ -80,7 +80,8 @@ public class ScreenPlaceholderTests
     }
 
     /// <summary>Option rows walked with the up/down keys and changed with the right key: vibration, window, resolution (from its list),
-    /// vsync and fps change; closing saves them to the system file, and the open list no longer holds the screen.</summary>
+    /// vsync and fps change; closing saves them to the system file, and the open list no longer holds the screen; reopened and
+    /// restored to the defaults, the rows show vsync on and 60 fps.</summary>
     [Fact]
     public void OptionRowsChangeAndCloseSavesThem()
     {
@@ -94,9 +95,12 @@ public class ScreenPlaceholderTests
         Assert.DoesNotContain(ESCREEN.OPTION, Gm.CURRENT_SCREENs);
         var saved = Gm.SystemDataLoad().optionData;
         Assert.Equal((false, false, 30), (saved.vibration, saved.vsync, saved.fps));
+        Do("OptionButtonManager.OnOpenOption", "action buttonDefault", "action button_OK");
+        Assert.Matches(@"optionText: ON\r?\n> textMain: 垂直同期\r?\n> optionText: 60\r?\n", Play.Texts());
     }
 
-    /// <summary>Three steps right on the BGM slider show 53 and save 0.53; after a restart the options show 53 again (a whole number).</summary>
+    /// <summary>Three steps right on the BGM slider show 53 and save 0.53; after a restart the options show 53 again (a whole number);
+    /// restored to the defaults (50), one step right shows 51.</summary>
     [Fact]
     public void BgmSliderSavesTheValueItShows()
     {
@@ -108,6 +112,8 @@ public class ScreenPlaceholderTests
         Play.Restart(dir);
         Do("OptionButtonManager.OnOpenOption");
         Assert.Matches(@"sliderValueText: 53\r?\n", Play.Texts());
+        Do("action buttonDefault", "action button_OK", "click rightButton");
+        Assert.Matches(@"sliderValueText: 51\r?\n", Play.Texts());
     }
 
     /// <summary>Return to title, cancelled: the options stay open and their rows still change.</summary>
