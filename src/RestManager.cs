@@ -646,8 +646,9 @@ public class RestManager : SingletonMonoBehaviour<RestManager> {
         ShowBDUICharaStatsuRest();
         ShowBDUICharaStatsu();
         SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(AUDIO.ESE.SELECT, true);
-        OpenStatus();
+        // The bonus icons are rebuilt before OpenStatus, whose magic list navigation takes them in.
         SetDeckBonus();
+        OpenStatus();
         // The index and page are updated before SetShortCut, because UpdatePaginationButton
         // decides which page arrows to offer from _currentPage.
         _charaIndex = tempindex;

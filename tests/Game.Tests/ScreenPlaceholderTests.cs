@@ -79,6 +79,23 @@ public class ScreenPlaceholderTests
         Assert.Contains(ESCREEN.REST, Gm.CURRENT_SCREENs);
     }
 
+    /// <summary>The HUD's book with Gray in the party too (a party of two: this data's multi quest takes one): paged to him and
+    /// back, left from Natsu's first card reaches Natsu's deck bonus icon again.</summary>
+    [Fact]
+    public void HudBookPagedBackReachesTheDeckBonusIcon()
+    {
+        Play.ToDungeon("PlaceholderBookPages");
+        var party = Gm.GetSaveData().charaDatas;
+        var chara = Gm.charaMaster.Charas.Find(c => c.ID == CHAR.ECHARAID.CH_Gray);
+        var gray = new CHAR.CharaData();
+        gray.PlayerData.PlayerDataInit(chara);
+        gray.PlayerData.MakeAbilityMatrix(chara);
+        gray.InitPlayerStatus(gray.PlayerData, party[0].ePOS, 1);
+        party.Add(gray);
+        Do("click bDUIMenu", "action buttonClose", "action nextCharaButton", "action prevCharaButton", "action buttonFocusMagic", "move left");
+        Assert.Equal("deckBonusIconPrefab(Clone)", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
+    }
+
     /// <summary>Option rows walked with the up/down keys and changed with the right key: vibration, window, resolution (from its list),
     /// vsync and fps change; closing saves them to the system file, and the open list no longer holds the screen.</summary>
     [Fact]
