@@ -50,7 +50,8 @@ public class ScreenPlaceholderTests
         Assert.NotNull(Object.FindObjectOfType<DBOARD.DescriptionBoardManager>());
     }
 
-    /// <summary>Clear-data record 1 (one member) fills the first of the three member panels and hides the other two.</summary>
+    /// <summary>Clear-data record 1 (one member) fills the first of the three member panels, its status with the member's MP,
+    /// and hides the other two.</summary>
     [Fact]
     public void ClearDataRecordOneFillsOnePanelAndHidesTheRest()
     {
@@ -59,6 +60,7 @@ public class ScreenPlaceholderTests
         Do("GuildManager.TouchGuildNaviClearData", "ClearDataManager.CreateClearData 1");
         var panels = Object.FindObjectOfType<ClearDataManager>().GetComponentsInChildren<ClearCharaDataManager>(true);
         Assert.Equal(new[] { true, false, false }, panels.Select(p => p.gameObject.activeSelf));
+        Assert.Contains("HP : 60 MP :  3 MPGAIN : 3 / ATK : 8", Play.Texts()); // the MP slot holds MP, not attack
     }
 
     /// <summary>Camera pan from the dungeon HUD, ended with its end key (the back shortcut), gives the dungeon back: the selected room can be entered.</summary>
