@@ -50,7 +50,8 @@ public class ScreenPlaceholderTests
         Assert.NotNull(Object.FindObjectOfType<DBOARD.DescriptionBoardManager>());
     }
 
-    /// <summary>Clear-data record 1 (one member) fills the first of the three member panels and hides the other two.</summary>
+    /// <summary>Clear-data record 1 (one member) fills the first of the three member panels, its status with the member's MP,
+    /// and hides the other two.</summary>
     [Fact]
     public void ClearDataRecordOneFillsOnePanelAndHidesTheRest()
     {
@@ -59,6 +60,7 @@ public class ScreenPlaceholderTests
         Do("GuildManager.TouchGuildNaviClearData", "ClearDataManager.CreateClearData 1");
         var panels = Object.FindObjectOfType<ClearDataManager>().GetComponentsInChildren<ClearCharaDataManager>(true);
         Assert.Equal(new[] { true, false, false }, panels.Select(p => p.gameObject.activeSelf));
+        Assert.Contains("HP : 60 MP :  3 MPGAIN : 3 / ATK : 8", Play.Texts()); // the MP slot holds MP, not attack
     }
 
     /// <summary>Camera pan from the dungeon HUD, ended with its end key (the back shortcut), gives the dungeon back: the selected room can be entered.</summary>
@@ -77,6 +79,23 @@ public class ScreenPlaceholderTests
         Play.ToDungeon("PlaceholderBook");
         Do("click bDUIMenu");
         Assert.Contains(ESCREEN.REST, Gm.CURRENT_SCREENs);
+    }
+
+    /// <summary>The HUD's book with Gray in the party too (a party of two: this data's multi quest takes one): paged to him and
+    /// back, left from Natsu's first card reaches Natsu's deck bonus icon again.</summary>
+    [Fact]
+    public void HudBookPagedBackReachesTheDeckBonusIcon()
+    {
+        Play.ToDungeon("PlaceholderBookPages");
+        var party = Gm.GetSaveData().charaDatas;
+        var chara = Gm.charaMaster.Charas.Find(c => c.ID == CHAR.ECHARAID.CH_Gray);
+        var gray = new CHAR.CharaData();
+        gray.PlayerData.PlayerDataInit(chara);
+        gray.PlayerData.MakeAbilityMatrix(chara);
+        gray.InitPlayerStatus(gray.PlayerData, party[0].ePOS, 1);
+        party.Add(gray);
+        Do("click bDUIMenu", "action buttonClose", "action nextCharaButton", "action prevCharaButton", "action buttonFocusMagic", "move left");
+        Assert.Equal("deckBonusIconPrefab(Clone)", UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject.name);
     }
 
     /// <summary>Option rows walked with the up/down keys and changed with the right key: vibration, window, resolution (from its list),
