@@ -322,7 +322,7 @@ namespace DUNGEON
                 else
                 {
                     csmi.enemyGroupData = CurrentQuestDetails.FLOORMASTARs[0];
-                    csmi.CUT_ENEMYID = CurrentQuestDetails.FLOORMASTARs[_eventNum].eNEMYGROUPs[0].eNEMYDATAs[0].eNEMYID;
+                    csmi.CUT_ENEMYID = CurrentQuestDetails.FLOORMASTARs[0].eNEMYGROUPs[0].eNEMYDATAs[0].eNEMYID;
                     SaveEntryBossId(0);
                 }
 

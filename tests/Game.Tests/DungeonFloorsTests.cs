@@ -96,6 +96,22 @@ public class DungeonFloorsTests
         Assert.Equal(1, Save.archiverecord.TotalMultiQuestSuccess);
     }
 
+    /// <summary>Floor 1 given two events (the first adds 3 lanterns, the second leads to floor 2): after the first floor master
+    /// the floor goes on; the event room east, then the floor's end west again plays its cut and its floor master talks.</summary>
+    [Fact]
+    public void FloorEndEnteredAgainAfterTheFirstEventPlaysItsFloorMaster()
+    {
+        Play.ToDungeon("FloorsSecondEvent");
+        var events = Gm.questMaster.Quests.Find(q => q.ID == QUEST.EQUESTID.QS_Q000).QUESTDETAILs[0].NEXTEVENTs;
+        events.Add(new QUEST.QuestNextEvent { EVENTCUTID = CUT.ECUTID.CHAPTER_1_1_FM, NEXTFLG = true, NEXTFLOOR = 2, EVENTCUTID_CHARA_FIRSTs = new() });
+        (events[0].NEXTFLG, events[0].ADD_LANTANN_NUM) = (false, 3);
+        ToFloorEnd();
+        Assert.Equal(new[] { ESCREEN.DUGEON }, Gm.CURRENT_SCREENs);
+        Assert.Equal((1, 3), (Save.currentDungeon.CurrentFloor, Save.currentDungeon.CurrentLantan));
+        Do("DungeonManager.OnSwipe 0,-1", "action buttonEvent", "move down", "submit", "DungeonManager.OnSwipe 0,1", "wait 300"); // the jar left, then west
+        Assert.Contains("> textTalk: フロアマスターだ。戦うぞ！", Play.Texts());
+    }
+
     /// <summary>East: the chest left shut, the lacrima room (10 lacrima), the shop beyond it: its goods are of more than one kind
     /// (listed by kind: wand, mana lacrima, charm, magic card), 5 lacrima each; the selected first one and the last of another kind
     /// are bought and land in the save (bag, charms, mana, deck), the third is refused, the lacrima spent.</summary>
