@@ -267,7 +267,7 @@ public partial class CutSceneManager : MonoBehaviour
     }
     
     /// <summary>
-    /// Fades this canvas group in for DURATION, then out. WaitBehavior holds the behavior flow only
+    /// Fades this canvas group out for DURATION, then back in. WaitBehavior holds the behavior flow only
     /// for the length of the fade.
     /// </summary>
     public IEnumerator CoAnten(float DURATION =0, float DURATION_SUB = 0)
@@ -275,10 +275,10 @@ public partial class CutSceneManager : MonoBehaviour
    
         SingletonMonoBehaviour<AudioManager>.Ins.PlaySE(ESE.EVENT_END);
         StartFade(FadeManager.EFADETYPE.BATTLEIN);
-        gameObject.GetComponent<CanvasGroup>().DOFade(1, DURATION_SUB);
+        gameObject.GetComponent<CanvasGroup>().DOFade(0, DURATION_SUB);
         StartCoroutine(WaitBehavior(DURATION_SUB));
         yield return new WaitForSeconds(DURATION);
-        gameObject.GetComponent<CanvasGroup>().DOFade(0, DURATION_SUB);
+        gameObject.GetComponent<CanvasGroup>().DOFade(1, DURATION_SUB);
     }
     public IEnumerator CoMeiten(float DURATION = 0, float DURATION_SUB = 0)
     {

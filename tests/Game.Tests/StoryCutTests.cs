@@ -22,7 +22,7 @@ public class StoryCutTests
 
     /// <summary>New game → the guild's tutorial button → its entry cut (talk advanced, or skipped by the held key) → the tutorial's
     /// dungeon, rest, battle, reward, chest, second rest and floor-master battle steps → its end cut → back at the guild, where the
-    /// Q&A waits.</summary>
+    /// Q&A waits, its answers shown after its blackout (ANTEN).</summary>
     static void TutorialToTheQA(string name, bool skip)
     {
         Play.ToGuild(name);
@@ -49,6 +49,7 @@ public class StoryCutTests
         Assert.False(UtilityManager.Ins.IsTutorial());
         Assert.Contains(ECUTID.TUTORIAL_END_02, Save.archiverecord.eCLREARCUTIDs);
         Assert.Equal(2, Object.FindObjectsOfType<CutButtonManager>().Length);
+        Assert.Contains("> textButtonCommit: 使う\n> textButtonCommit: 捨てる\n", Play.Texts()); // shown again after the blackout before them
     }
 
     /// <summary>The first answer's sub-cut talks and shows the CUTINFO news; the chapter ends and the guild plays the ending: its
