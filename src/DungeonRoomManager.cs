@@ -585,9 +585,8 @@ public class DungeonRoomManager : MonoBehaviour
         }
         if (fx_SelectableRoom != null)
         {
-            // StopOpenRoomFx resets the condition to NONE, so a closed room reports NONE once this
-            // has run.
-            StopOpenRoomFx();
+            // Only the open effect is hidden; the condition stays CLOSE.
+            fx_SelectableRoom.SetActive(false);
         }
 
         ClearTerrainEffect();
