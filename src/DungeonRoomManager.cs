@@ -585,8 +585,9 @@ public class DungeonRoomManager : MonoBehaviour
         }
         if (fx_SelectableRoom != null)
         {
-            // Only the open effect is hidden; the condition stays CLOSE.
-            fx_SelectableRoom.SetActive(false);
+            StopOpenRoomFx();
+            // StopOpenRoomFx resets the condition to NONE; a closed room stays CLOSE.
+            rOOM_CONDITION = EROOM_CONDITION.CLOSE;
         }
 
         ClearTerrainEffect();
