@@ -395,7 +395,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         }
     }
 
-    public async UniTask TaskVibe(float wait=0.2f,float strength=0)
+    public async UniTask TaskVibe(float wait=0.2f,float strength=30)
     {
         var controllerIconManager = SingletonMonoBehaviour<GameControllerIconsManager>.Ins;
         string device = controllerIconManager.GetDevice();
@@ -431,7 +431,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         string res = "";
 
         // Above 60 gives HIGH, 31 to 60 gives MID, above 0 up to 30 gives LOW, and 0 or less gives
-        // NONE. The default strength of 0 therefore gives NONE. SUPER_LOW is never produced here.
+        // NONE. The default strength of 30 therefore gives LOW. SUPER_LOW is never produced here.
         if (strength > 60)
             res = EVIBERATION.HIGH.ToString();
         else if (strength > 30)
