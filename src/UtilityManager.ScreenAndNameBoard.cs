@@ -324,7 +324,7 @@ public partial class UtilityManager : SingletonMonoBehaviour<UtilityManager>
     {
         // The wait parameter is not used. All three sounds and the vibration start in the same
         // frame.
-        AudioManager.Ins.TaskVibe(30, 0);
+        AudioManager.Ins.TaskVibe(0, 30);
         AudioManager.Ins.PlaySE(ESE.se_adv_zoomin);
         AudioManager.Ins.PlaySE(ESE.se_btl_guard);
         AudioManager.Ins.PlaySE(ESE.se_btl_wind);

@@ -73,12 +73,15 @@ public class StartOptionTests
             else Assert.Matches(@"gamepad motors: 0\.1, 0\.1[\s\S]*gamepad motors: 0, 0", l);
     }
 
-    /// <summary>On a gamepad, a sound that asks for vibration (the dungeon help's close) rumbles the pad lightly, then stops it.</summary>
+    /// <summary>On a gamepad, a sound that asks for vibration (the dungeon help's close) rumbles the pad lightly, then stops it; so do
+    /// the battle's start and, right after it, a card chosen.</summary>
     [Fact]
     public void SoundAskingForVibrationRumblesTheGamepad()
     {
         Play.ToCharaSelect("StartOptionSoundRumble");
         Play.Hold("buttonDungeonStart_C", 90);
         Assert.Matches(@"BOOK_CLOSE[\s\S]*gamepad motors: 0\.3, 0\.3[\s\S]*gamepad motors: 0, 0", Play.Log("action <Gamepad>/buttonClose"));
+        Assert.Contains("gamepad motors: 0.3, 0.3", Play.Log("submit"));
+        Assert.Contains("gamepad motors: 0.3, 0.3", Play.Log("hold <Gamepad>/IAR_TOP 10"));
     }
 }
