@@ -160,6 +160,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
     public void StopBGM()
     {
         _AudioBGM.Stop();
+        EBGM_backup = EBGM.NONE;
     }
 
     public void StopSE()
@@ -172,6 +173,7 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         if (eBGM == EBGM.NONE)
         {
             _AudioBGM.Stop();
+            EBGM_backup = eBGM;
             return;
         }
 
@@ -201,9 +203,9 @@ public class AudioManager : SingletonMonoBehaviour<AudioManager>
         if (clip == null)
             return;
 
-        // Requesting the track that is already recorded does nothing. StopBGM and PlayOP leave
-        // EBGM_backup unchanged, so after them the same id will not restart. The multi-battle swap
-        // is also decided only on the first request.
+        // Requesting the track that is already recorded does nothing. StopBGM and NONE clear the
+        // record, so the same id starts again after them; PlayOP leaves EBGM_backup unchanged. The
+        // multi-battle swap is also decided only on the first request.
         if (EBGM_backup != eBGM)
         {
             EBGM_backup = eBGM;
